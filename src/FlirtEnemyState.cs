@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Base flirt registers only ActionEnd to WALK; each subclass adds its own sighting transitions.
+/// </summary>
+public class FlirtEnemyState : EnemyFSMState
+{
+    public FlirtEnemyState()
+    {
+        stateID = StateID.FLIRT;
+        AddTransition(Transition.ActionEnd,StateID.WALK);
+    }
+}

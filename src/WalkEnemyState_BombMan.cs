@@ -1,0 +1,89 @@
+using UnityEngine;
+
+
+// 炸弹人的自由行走
+public class WalkEnemyState_BombMan : WalkEnemyState
+{
+    /// <summary>
+    /// Bombers only add ALERT on top of the base transitions.
+    /// </summary>
+    public WalkEnemyState_BombMan()
+    {
+        // 添加可跳转的目标
+        AddTransition(Transition.SawPlayer, StateID.ALERT);
+    }
+    public override void DoBeforeEntering()
+    {
+        base.DoBeforeEntering();
+    }
+
+    public override void DoBeforeLeaving()
+    {
+        base.DoBeforeLeaving();
+    }
+
+    public override void UpdateState()
+    {
+        base.UpdateState();
+        BombMan bombman = GetTargetNPC<BombMan>();
+
+        if (bombman.IsFollower)
+        {
+            SetTransition(Transition.HasLeader);
+            return;
+        }
+
+        // 检查是否发现目标   
+        if (bombman.canAttackFang( bombman.SqrtDistanceToFang ) )
+        {
+            bombman.IsAlertByOthers = false;
+
+            SetTransition(Transition.SawPlayer);
+            npc.CallTeamSawPlayer();
+            return;
+        }
+
+        // 计算寻路，实时追踪玩家
+        if (bombman.FangScript.IsInAllEnemyChase(npc))
+        {
+            if (Time.frameCount % 30 == bombman.FrameCountIndex)
+            {
+                bombman.NavAgent.destination = bombman.FangObj.transform.position;
+            }
+        }
+        //第3点，如果关卡配置项"追踪Fang的情况下，是否可看见Fang" 为true（（默认值为true（默认为看见目标时，都会被追踪到）），改变自由行走状态下，被偷袭回来的敌人追踪Fang的追踪方式：
+        //被偷袭回来的敌人在AI寻路范围内追踪Fang至最后一次看见目标的位置；追踪过程中，一旦丢失目标（正式看不见目标），追踪状态立刻停止重置（不论丢失目标所处位置点是否在农民寻路范围内）；然后回到农民寻路范围并执行"休假"动作
+        else if ( WiningConditionManager.CanEnemySeeFang() && !bombman.FangScript.IsDead(true) && bombman.SqrtDistanceToFang <= bombman.radiusAttribute.radiusForChasingFang * bombman.radiusAttribute.radiusForChasingFang)
+        {
+            if (Time.frameCount % 30 == bombman.FrameCountIndex)
+            {
+                bombman.NavAgent.destination = bombman.FangObj.transform.position;
+            }
+        }
+
+        // 如果到达目标点则设置下一个目标点
+        if (npc.HasGiveAPath() && bombman.NavAgent.remainingDistance < 0.5f)
+        {
+            if (bombman.PresetNodes != null && bombman.CurrentNodeIndex < bombman.PresetNodes.Length && bombman.CurrentNodeIndex >= 0)
+            {
+                var node = bombman.PresetNodes[bombman.CurrentNodeIndex];
+
+                // 如果到达点是停下待机的点
+                if (node.idleOnReach
+                    ||
+                    bombman.PresetNodes.Length == 1)		// 如果只有一个路点则停下
+                {
+                    // ActionEnd leads to SEARCH.
+                    SetTransition(Transition.ActionEnd);
+                }
+                else
+                {
+                    bombman.SetNavAgentDestination();
+                }
+                return;
+            }
+            // Invalid node index ends the walk.
+            SetTransition(Transition.ActionEnd);
+        }
+    }
+}
