@@ -1,4 +1,3 @@
-using AssetQualityLower;
 using Assets.Scripts.Utility;
 using UnityEngine;
 

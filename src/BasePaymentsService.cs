@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Plugin.DORSALIO.Common;
 using UnityEngine;
 
 public class BasePaymentsService 

@@ -4,9 +4,7 @@ using System.Linq;
 using Assets.Plugins.GlobalUtility.Online;
 using Assets.Plugins.GlobalUtility.Online.OnlineResult;
 using Assets.Scripts;
-using Assets.Scripts.UI;
-using Assets.Scripts.UI.Utilites;
-using Assets.Scripts._SharedData.SpecialParamData;
+using static Assets.Scripts._SharedData.SpecialParamData;
 using UnityEngine;
 
 /// <summary>

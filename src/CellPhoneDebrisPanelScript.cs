@@ -2,7 +2,6 @@ using System.Text.RegularExpressions;
 using Assets.Plugins.GlobalUtility.Online;
 using Assets.Plugins.GlobalUtility.Online.OnlineResult;
 using Assets.Scripts;
-using Assets.Scripts.UI.Utilites;
 using UnityEngine;
 
 /// <summary>

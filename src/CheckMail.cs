@@ -5,7 +5,6 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using Assets.Plugins.GlobalUtility.Online.OnlineResult;
-using Assets.Scripts.UI;
 using CodeStage.AntiCheat;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Assets.Scripts._SharedData.SpecialParamData;
+using static Assets.Scripts._SharedData.SpecialParamData;
 
 public class Civilian : BaseEnemy
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Linq;
-using Assets.Scripts._SharedData.LevelHintData;
+using static Assets.Scripts._SharedData.LevelHintData;
 
 
 public class FE_Loading : MonoBehaviour 

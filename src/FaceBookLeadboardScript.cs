@@ -1,8 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts._SharedData.SpecialParamData;
-using P31RestKit;
+using static Assets.Scripts._SharedData.SpecialParamData;
 using UnityEngine;
 using System.Linq;
 

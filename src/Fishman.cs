@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Assets.Scripts._SharedData;
-using Assets.Scripts._SharedData.SpecialParamData;
+using static Assets.Scripts._SharedData.SpecialParamData;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using Assets.Scripts._SharedData;
-using Assets.Scripts._SharedData.SpecialParamData;
+using static Assets.Scripts._SharedData.SpecialParamData;
 using UnityEngine;
 
 /// <summary>

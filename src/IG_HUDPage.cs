@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Frontend_Logic.HUD;
-using FE_UI.MainGame;
-using Rewards;
-using Welvolia.ServerTime;
 
 /// <summary>
 /// Single in-game HUD controller; Instance is set in Awake and cleared in OnDestroy, so callers

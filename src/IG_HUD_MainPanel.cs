@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts._SharedData;
 using Assets.Scripts._SharedData.MissionSystem;
-using DataDictionary.Action;
 using LevelSetting;
 using UnityEngine;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Assets.Scripts._SharedData.SpecialParamData;
+using static Assets.Scripts._SharedData.SpecialParamData;
 
 /// <summary>
 /// Applies drop and consume item effects to the player: garlic damage over time, the sleeping bomb,

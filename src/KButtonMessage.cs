@@ -4,8 +4,6 @@ using System.Collections; //IEnumerator
 using UnityEngine;
 
 using Assets.Scripts._SharedData;
-using GlobalUtility;
-using Assets.Scripts.UI._3DUI;
 
 /// <summary>
 /// Forwards an NGUI input event as a SendMessage call to a target, gated by page changes, input

@@ -252,10 +252,10 @@ public class Priest : BaseEnemy
 	public override void AttackVampire()
 	{
 		// The combo is cleared on every call while all three conditions hold.
-		if( null != Assets.Scripts.UI.Panels.ComboSystem.Instance &&
+		if( null != ComboSystem.Instance &&
 		    ! GameService.FangScript.IsImmunity &&
 		    hpByAttack > 0){
-			Assets.Scripts.UI.Panels.ComboSystem.Instance.ClearAll();
+			ComboSystem.Instance.ClearAll();
 		}
 
 		// Priest attack vampire

@@ -1,13 +1,8 @@
 using UnityEngine;
-using Mogo.FSM;
-using Mogo.Util;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Serialization;
 using System.Xml;
-using HutongGames.PlayMaker;
-using _SharedData;
-using _FSM.Action.Raid;
 using Assets.Scripts._SharedData;
 using Assets.Scripts._SharedData.MissionSystem;
 using Assets.Services.Convertor;

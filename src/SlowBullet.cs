@@ -1,6 +1,6 @@
 using System.Linq;
 using UnityEngine;
-using Assets.Scripts._SharedData.SpecialParamData;
+using static Assets.Scripts._SharedData.SpecialParamData;
 
 /// <summary>
 /// Straight-moving projectile that hurts the player or a defence target and is removed after

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using Assets.Scripts._GUI.SettingAi;
 
 public class SpawnerService : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Enemy_GameData;
 
 /// <summary>
 /// Applies and undoes per-step side effects of tutorial talk boxes: pausing play, limiting input,

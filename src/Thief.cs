@@ -1,5 +1,3 @@
-using Assets.Scripts.UI.Panels;
-using Assets.Scripts.UI.Popup;
 using UnityEngine;
 
 public class Thief : BaseEnemy {

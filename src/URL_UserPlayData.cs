@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Assets.FriendListScript;
+using static Assets.FriendListScript;
 
 /// <summary>
 /// Leaderboard and score-upload requests for one social ID; only the latest callback of each kind

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Common.Vo;
 
 public class VipModeTutorialFlow : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.EnemySpawnSequences.Group;
 using Assets.Services.Parameter;
 using UnityEngine;
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.SurvivalMode;
 using Assets.Scripts.Utility;
 using Assets.Services.Convertor;
 using Assets.Services.Implement;
 using Assets.Services.Interface;
 using Assets.Services.Parameter;
-using Parameter;
 using UnityEngine;
 
 public class WaveGroup : MonoBehaviour

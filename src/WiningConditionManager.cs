@@ -1,5 +1,5 @@
 using System;
-using Assets.Scripts._SharedData.SpecialParamData;
+using static Assets.Scripts._SharedData.SpecialParamData;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

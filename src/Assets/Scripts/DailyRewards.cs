@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using GlobalUtility;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Globalization;
-using Assets.Plugins.GlobalUtility.Utility;
 using Assets.Plugins.GlobalUtility.Online;
 
 namespace Assets.Scripts

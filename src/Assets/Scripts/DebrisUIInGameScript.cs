@@ -3,7 +3,7 @@ using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Assets.Scripts;
 using UnityEngine;
-using Assets.Scripts._SharedData.SpecialParamData;
+using static Assets.Scripts._SharedData.SpecialParamData;
 using System.Globalization;
 
 namespace Assets.Scripts

@@ -2,8 +2,7 @@ using System;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
-using GlobalUtility;
-using Assets.Scripts._SharedData.SpecialParamData;
+using static Assets.Scripts._SharedData.SpecialParamData;
 using System.Globalization;
 
 namespace Assets.Scripts

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Plugins.GlobalUtility.Logic;
 using Assets.Plugins.GlobalUtility.Online;
-using Assets.Scripts.SocialWrapper;
 using Assets.Scripts2;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;

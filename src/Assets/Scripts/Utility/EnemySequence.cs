@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Assets.Scripts.UI;
 using Assets.Scripts.Utility;
 
 namespace Assets.Scripts.Utility

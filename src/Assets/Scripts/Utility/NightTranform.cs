@@ -5,7 +5,6 @@ using UnityEngine;
 using Assets.Services.Interface;
 using Assets.Services.Parameter;
 using Assets.Services.Convertor;
-using Assets.Scripts.Common.Utility;
 
 namespace Assets.Scripts.Utility
 {

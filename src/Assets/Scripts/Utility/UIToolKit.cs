@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.UI;
 
 namespace Assets.Scripts.Utility
 {

@@ -1,4 +1,4 @@
-using Assets.Scripts._SharedData.Encylopedia;
+using static Assets.Scripts._SharedData.Encylopedia;
 using Assets.Services.Parameter;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using Assets.Services.Interface;
 using System;
 using System.Data;
 using System.Collections.Generic;
-using System.Data.OleDb;
 using System.Data.Odbc;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data; 
 using System.Data.Odbc;
-using System.Data.OleDb;
 using Assets.Services.Interface;
 using Assets.Services.Parameter;
 
