@@ -72,7 +72,7 @@ public class AssetBundlesLoader
             {
                 if (IG_HUDPage.Instance == null && FE_MainMap.instance != null)
                 {
-                    FE_MainMap.instance.ShowMessageBox(EUIMessageType.NotEnoughSpace, "LOC_UI_DOWNLOADING_TITLE", "LOC_UI_DOWNLOADING_NOSPEACE_TEXT", "LOC_UI_DOWNLOADHINT_BUTTON");
+                    FE_MainMap.instance.ShowMessageBox(EUIMessageType.NotEnoughSpace, "LOC_UI_DOWNLOADING_TITLE", "LOC_UI_DOWNLOADING_NOSPEACE_TEXT", "LOC_UI_DOWNLOADHINT_BUTTON", string.Empty);
                 }
                 finishLoaded = true;
                 yield break;

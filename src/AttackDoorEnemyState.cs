@@ -7,7 +7,7 @@ public class AttackDoorEnemyState : EnemyFSMState
 {
 	public AttackDoorEnemyState()
 	{
-		stateID = StateID.ATTACKDOOR;
+		stateID = StateID.ATTACK_DOOR;
 	}
 	
 	public override void DoBeforeEntering()

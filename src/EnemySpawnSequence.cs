@@ -280,7 +280,7 @@ public class EnemySpawnSequence : MonoBehaviour
                 Query<IEnemyPatternProperty>();
             // If the pattern name cannot be resolved, the sequence stays inactive for its whole
             // life.
-            bool bRetrievePattern = pallete.GetPatternMetaData(patternName, out _patternMeta);
+            bool bRetrievePattern = pallete.GetPatternMetaData(patternName, ref _patternMeta);
             if (!bRetrievePattern)
                 return false;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using LevelSetting;
 
 using PrefabID = BaseEnemy.PrefabID;
 
@@ -351,7 +352,7 @@ public class EnemyWaveSpawner : MonoBehaviour
     /// <summary>
     /// check whether enemy killed should be recoreded in the task server`
     /// </summary>
-    public bool CheckIsLastEnemyInGroup(GameObject enemyToKill,
+    public bool CheckIsLastEnemyInGroup(GameObject enemyToKill = null,
          bool passUnspawn = false,
         bool cheatForce = false,
         bool onlyCheck = false)

@@ -7,7 +7,7 @@ public class FSM_DropGarlic : EnemyFSMState
 {
     public FSM_DropGarlic()
     {
-        stateID = StateID.DROPGARLIC;
+        stateID = StateID.DROP_GARLIC;
         AddTransition(Transition.SawPlayer, StateID.SPOTFANG);
         AddTransition(Transition.ActionEnd,StateID.WALK);
         AddTransition(Transition.Chat,StateID.CHAT);

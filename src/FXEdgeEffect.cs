@@ -68,7 +68,7 @@ public class FXEdgeEffect : MonoBehaviour
                     oldMatrial = GetComponent<SkinnedMeshRenderer>().material;
                 }
                 _Outline = minRange;
-                GetComponent<SkinnedMeshRenderer>().material = (int)DataDictionary.Instance.CurFangModelStyle == (int)ItemDefine.FangModelStyle.VIP ? this.edgeVipMaterial : this.edgeMaterial;
+                GetComponent<SkinnedMeshRenderer>().material = (int)DataDictionary.Instance.CurFangModelStyle == (int)FangModelStyleType.QiPao ? this.edgeVipMaterial : this.edgeMaterial;
                 isUseingEdgeMaterial = true;
                 bottomRingFx.FxActive = true;
             }

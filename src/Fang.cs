@@ -1517,7 +1517,7 @@ public class Fang : MonoBehaviour {
 				}
 				
 				if(ComboSystemTutorial.Instance) {
-					ComboSystemTutorial.Instance.CheckWhenKillOrFeedEnemy(true);
+					ComboSystemTutorial.Instance.CheckWhenKillOrFeedEnemy(true, false);
 				}
 				break;
 			case PlayerState.DASH:
@@ -3748,9 +3748,9 @@ public class Fang : MonoBehaviour {
 		}
 					
 					
-		bool hasAUseItem = DataDictionary.Instance.ItemSlot01 == SharedDataBase.Instance.tutorialData.itemTypeOfUseItem ||
-			DataDictionary.Instance.ItemSlot02 == SharedDataBase.Instance.tutorialData.itemTypeOfUseItem ||
-			DataDictionary.Instance.ItemSlot03 == SharedDataBase.Instance.tutorialData.itemTypeOfUseItem;
+		bool hasAUseItem = DataDictionary.Instance.ItemSlot01 == (int)SharedDataBase.Instance.tutorialData.itemTypeOfUseItem ||
+			DataDictionary.Instance.ItemSlot02 == (int)SharedDataBase.Instance.tutorialData.itemTypeOfUseItem ||
+			DataDictionary.Instance.ItemSlot03 == (int)SharedDataBase.Instance.tutorialData.itemTypeOfUseItem;
 		
 		if(useItemTutorialStep == UseItemTutorialStep.None) {
 			if(!GameConfiguration.enableFlowChart ||

@@ -74,7 +74,7 @@ public class FangAnimationPlay : MonoBehaviour
         // Two model variants can sit under this object. The one that does not match the chosen
         // style is destroyed, and fangName selects the one that remains for every FindChild below.
         string fangName = "fang";
-        if (DataDictionary.Instance.CurFangModelStyle == default(FangModelStyle))
+        if ((int)DataDictionary.Instance.CurFangModelStyle == (int)FangModelStyleType.Default)
         {
             GameObject rFang = GameObject.Find("fang_sf");
             if (rFang != null)

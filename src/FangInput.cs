@@ -106,6 +106,7 @@ public class FangInput : MonoBehaviour
     public float curveSwipeStartRaius = 2;
     public float curveSwipeRecordThreshold = 2;
     public float maxCurveLength = 10;
+    public float doorEpsilon = 0.5f;
     public float rotateBlendRatio = 0.2f;
 
     private bool needRecordCurve = true;
@@ -1259,6 +1260,27 @@ public class FangInput : MonoBehaviour
             }
     }
 
+    /// <summary>
+    /// True once the dash has passed the last point of the drawn curve.
+    /// </summary>
+    public bool isLeaveCurve()
+    {
+        return curveIndex >= curvePoints.Count;
+    }
+
+    /// <summary>
+    /// Next to a door, a dash at the end of its curve goes on by doorEpsilon along its last
+    /// segment, so it carries Fang into the door.
+    /// </summary>
+    public void AddDoorEpsilon()
+    {
+        if (curvePoints.Count > 1 && isLeaveCurve())
+        {
+            Vector3 last = curvePoints[curvePoints.Count - 1];
+            curvePoints.Add(last + (last - curvePoints[curvePoints.Count - 2]).normalized * doorEpsilon);
+        }
+    }
+
     public float CalculateCurveLength(int first = 0)
     {
         float ret = 0;
@@ -1477,7 +1499,7 @@ public class FangInput : MonoBehaviour
         {
             bool isTouchOnFang = false;
             isTouchOnFang = IsTouchOnFang();
-            if (isTouchOnFang && fang.playerState == Fang.State.idle)//并且状态为idle时
+            if (isTouchOnFang && fang.playerState == Fang.PlayerState.IDLE)//并且状态为idle时
             {
                 fang.AnimationPlayer.PlayDontTouchMe();
             }

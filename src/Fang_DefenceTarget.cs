@@ -291,7 +291,7 @@ public class Fang_DefenceTarget : Fang {
         }
 
 		// if is not facing path, do moving and facing
-		if(WiningConditionManager.Instance.levelStatus == WiningConditionManager.LevelStatus.InLevel && 
+		if(WiningConditionManager.Instance.levelStatus == WiningConditionManager.LevelStatus.InProgress && 
            !GameService.FangScript.IsDead(true) && pathList.Count > 0 ) {
 
             // player not pass all path

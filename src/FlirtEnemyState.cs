@@ -7,7 +7,7 @@ public class FlirtEnemyState : EnemyFSMState
 {
     public FlirtEnemyState()
     {
-        stateID = StateID.FLIRT;
+        stateID = StateID.TIAOQIN;
         AddTransition(Transition.ActionEnd,StateID.WALK);
     }
 }

@@ -153,7 +153,7 @@ public class IG_HUD_MainPanel : MonoBehaviour
 
         // The stored best score is looked up by night index offset by the arena leaderboard base
         // index; the same key is used in Update.
-        inGameBestScore.text = (DataDictionary.DataDictionary.Instance.GetLevelScore(GameConfiguration.nightIndexGlobal + FaceBookLeadboardScript.ArenaLeadBoardIndexBegin)).ToString();
+        inGameBestScore.text = (DataDictionary.Instance.GetLevelScore(GameConfiguration.nightIndexGlobal + FaceBookLeadboardScript.ArenaLeadBoardIndexBegin)).ToString();
 
         // Bleeding mode uses the poison shine sprite. The unused sprite is disabled so only one
         // can ever appear.
@@ -198,7 +198,7 @@ public class IG_HUD_MainPanel : MonoBehaviour
         sleepBomb.gameObject.SetActive(false);
 
         // The pause button appears only once overall level progress reaches the unlock level.
-        btnPause.SetActive(DataDictionary.DataDictionary.Instance.GlobleLevelProgress >= SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockPauseMenuAtLeveln);
+        btnPause.SetActive(DataDictionary.Instance.GlobleLevelProgress >= SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockPauseMenuAtLeveln);
     
         bonusSprite.gameObject.SetActive(false);
         bonusWaveTime.gameObject.SetActive(false);
@@ -229,7 +229,7 @@ public class IG_HUD_MainPanel : MonoBehaviour
         // level. Survival mode always shows it.
         if(!GameConfiguration.isSurvivalMode
             &&( GameConfiguration.isTutorialMode 
-                || DataDictionary.DataDictionary.Instance.GlobleLevelProgress < 
+                || DataDictionary.Instance.GlobleLevelProgress < 
                     SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockItemAtLevel ))
         {   // set deactive for disable item click
             hideItemLan.SetActive(false);
@@ -265,7 +265,7 @@ public class IG_HUD_MainPanel : MonoBehaviour
                 playNgui.Play(true, inGameScoreBg.gameObject, false, true);
             }
 
-            int highScore = DataDictionary.DataDictionary.Instance.GetLevelScore(GameConfiguration.nightIndexGlobal + FaceBookLeadboardScript.ArenaLeadBoardIndexBegin);
+            int highScore = DataDictionary.Instance.GetLevelScore(GameConfiguration.nightIndexGlobal + FaceBookLeadboardScript.ArenaLeadBoardIndexBegin);
             // The best label rises with the current score only after it meets the stored best;
             // below that it keeps the stored value set in Awake.
             if (scoreNumber >= highScore)
@@ -742,14 +742,14 @@ public class IG_HUD_MainPanel : MonoBehaviour
         return false;
     }
 
-    public void ShowTouchMarker(Vector3 toPosition, bool bValid)
+    public void ShowTouchMarker(Vector3 toPosition, bool bValid = true)
     {
         touchMarker.SetActive(true);
         touchMarker.GetComponent<UITouchMarkerPosition>().InitPosition(toPosition);
         touchMarker.GetComponent<UITouchMarkerSelecter>().SetShowType(bValid);
     }
 
-    public void ShowTouchMarker(Transform toTransform, bool bValid)
+    public void ShowTouchMarker(Transform toTransform, bool bValid = true)
     {
         touchMarker.SetActive(true);
         touchMarker.GetComponent<UITouchMarkerPosition>().InitPosition(toTransform);

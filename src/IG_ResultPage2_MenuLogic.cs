@@ -327,7 +327,7 @@ public class IG_ResultPage2_MenuLogic : MonoBehaviour
 					{
 						// Retrying calls ShowResultPage again from the top, which creates a new
 						// message box and resends the whole request.
-						_messageBox.ShowOnlineTimeOut(closeAfterClick: false, delegate
+						_messageBox.ShowOnlineTimeOut(relaunch: false, delegate
 						{
 							ShowResultPage(bWin);
 						});
@@ -431,7 +431,7 @@ public class IG_ResultPage2_MenuLogic : MonoBehaviour
 				}
 				else if (result == OnlineResult.Result.kConnectionError || result == OnlineResult.Result.kTaskTimeOutError || result == OnlineResult.Result.kServerError_ServerMaintaining)
 				{
-					_messageBox.ShowOnlineTimeOut(closeAfterClick: false, delegate
+					_messageBox.ShowOnlineTimeOut(relaunch: false, delegate
 					{
 						ShowResultPage(bWin);
 					});
@@ -508,7 +508,7 @@ public class IG_ResultPage2_MenuLogic : MonoBehaviour
 				}
 				else if (result == OnlineResult.Result.kConnectionError || result == OnlineResult.Result.kTaskTimeOutError || result == OnlineResult.Result.kServerError_ServerMaintaining)
 				{
-					_messageBox.ShowOnlineTimeOut(closeAfterClick: false, delegate
+					_messageBox.ShowOnlineTimeOut(relaunch: false, delegate
 					{
 						ShowResultPage(bWin);
 					});

@@ -166,7 +166,7 @@ public class ItemFxOnFang : MonoBehaviour
                 // Add combo
                 if (ComboSystem.Instance != null)
                 {
-                    ComboSystem.Instance.AddCombo();
+                    ComboSystem.Instance.AddCombo(1);
                 }
                 
 

@@ -138,6 +138,17 @@ public class LevelData : IData//levelmanager
 	/// <summary>
 	/// Main-map indices outside the level range return 0, and any other level type also returns 0.
 	/// </summary>
+	/// <summary>
+	/// The map icon of a night: its sprite by kind (bridge, survival arena or story night) and lock
+	/// state, tinted grey while locked.
+	/// </summary>
+	public static string GetSceneIcon(bool isLocked, LevelSetting.LevelType levelType, int nightIndexGlobal, bool isBridge, out Color color)
+	{
+		color = isLocked ? new Color(0.4f, 0.4f, 0.4f, 1f) : Color.white;
+		string kind = isBridge ? "bridge" : (levelType == LevelSetting.LevelType.Survival ? "survival" : "night");
+		return "mainmap_icon_" + kind + (isLocked ? "_locked" : string.Empty);
+	}
+
 	public int GetSceneIndexInGlobal(LevelSetting.LevelType levelType, int levelIndex, int sceneIndexInLevel)
 	{
 		int sceneIndexInGlobal = 0;

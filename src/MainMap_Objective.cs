@@ -259,7 +259,7 @@ public class MainMap_Objective : MonoBehaviour
             if (typeAnim != null)
             {
                 coinFlowUI coinFlow = typeAnim.GetComponent<coinFlowUI>();
-                coinFlow.coinModelType = (_bRewardRed ? CoinType.CoinType_RedDiamond : CoinType.CoinType_Water);
+                coinFlow.coinModelType = (_bRewardRed ? CoinType.coin : CoinType.LifeEssence);
                 coinFlow.startPosition = _transReward;
                 coinFlow.coinIconPos = TransCoinPos;
                 coinFlow.numberOfRealCoins = _counter;

@@ -542,7 +542,7 @@ public class MainMap_SingleScene : MonoBehaviour
         GameConfiguration.isSurvivalMode = false;
         GameConfiguration.enterNormalMode();
 
-        sceneLogic.OnClickLevelIcon_SingleScene(levelType, levelIndex, sceneIndexInLevel, true);
+        sceneLogic.OnClickLevelIcon_SingleScene(levelType, levelIndex, sceneIndexInLevel, true, true);
     }
 
     //special unlock

@@ -7,7 +7,7 @@ public class OnFireEnemyState : EnemyFSMState
 {
 	public OnFireEnemyState()
 	{
-        stateID = StateID.ONFIRE;
+        stateID = StateID.ON_FIRE;
         AddTransition(Transition.ActionEnd, StateID.WALK);
 	}
 

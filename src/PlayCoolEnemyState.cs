@@ -4,7 +4,7 @@ public class PlayCoolEnemyState : EnemyFSMState
 {
 	public PlayCoolEnemyState()
 	{
-        stateID = StateID.PlayCool;
+        stateID = StateID.PLAYCOOL;
         AddTransition(Transition.SawPlayer, StateID.SPOTFANG);
         AddTransition(Transition.ActionEnd, StateID.WALK);
 	}

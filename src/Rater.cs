@@ -33,7 +33,7 @@ public class Rater {
 		this.currentScore = 0f;
 		this.hasShowUI = false;
 		
-		if (this.type == RatingSystem.RatingType.Complete) {
+		if (this.type == RatingSystem.RatingType.killNumber) {
 			scoreForYES = (float)data.killNumber;
 			judgmentType = JudgmentType.MoreToWin;
 		} else if (type == RatingSystem.RatingType.TimeCost) {

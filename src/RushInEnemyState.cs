@@ -11,7 +11,7 @@ public class RushInEnemyState : EnemyFSMState
     /// </summary>
     public RushInEnemyState()
     {
-        stateID = StateID.RUSHIN;
+        stateID = StateID.RUSH_IN;
         AddTransition(Transition.ActionEnd, StateID.SEARCH);
     }
 

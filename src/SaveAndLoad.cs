@@ -219,10 +219,10 @@ public static class SaveAndLoad
 			SaveAndLoad.ConvertJsonToDictionary ( PlayerPrefsObscured.GetString ( "FreeGemLeftSeconds", string.Empty ), ref DataDictionary.Instance.FreeGemLeftSeconds );
 		}
 		if ( PlayerPrefsObscured.HasKey ( "FreeGemRewardType" ) ) {
-			DataDictionary.Instance.LifeSystemMaxValue = ( ObscuredInt )PlayerPrefsObscured.GetInt ( "FreeGemRewardType", ( int ) 0 );
+			DataDictionary.Instance.FreeGemRewardType = ( ObscuredInt )PlayerPrefsObscured.GetInt ( "FreeGemRewardType", ( int ) 0 );
 		}
 		if ( PlayerPrefsObscured.HasKey ( "FreeGemRewardCount" ) ) {
-			DataDictionary.Instance.LifeSystemMaxValue = ( ObscuredInt )PlayerPrefsObscured.GetInt ( "FreeGemRewardCount", ( int )0 );
+			DataDictionary.Instance.FreeGemRewardCount = ( ObscuredInt )PlayerPrefsObscured.GetInt ( "FreeGemRewardCount", ( int )0 );
 		}
 		if ( PlayerPrefsObscured.HasKey ( "AbilityItemInfo" ) ) {
 			SaveAndLoad.ConvertJsonToDictionary ( PlayerPrefsObscured.GetString ( "AbilityItemInfo", string.Empty ), ref DataDictionary.Instance.AbilityItemInfo );

@@ -9,7 +9,7 @@ public abstract class FSMState
 	public delegate void GeneralDelegate();
 	public delegate bool SpecialActionDelegate();
 	
-	protected int stateID;	
+	protected StateID stateID;	
 	public StateID ID { get { return (StateID)stateID; } }
 	
 	public bool invulnerable;
@@ -95,7 +95,7 @@ public abstract class FSMState
 		
 		npc.hitEnemy.Clear();
 			
-		if (this.stateID == (int)StateID.ATTACK)
+		if (this.stateID == StateID.ATTACK)
 		{
 			if (WiningConditionManager.IsInLevelEndType(WiningConditionType.DefendVip) 			|| 
 				WiningConditionManager.IsInLevelEndType(WiningConditionType.DefendVip2))
@@ -113,7 +113,7 @@ public abstract class FSMState
 		
 		// ForceTransition passes NullTransition, so forced entries only trigger the lost or saw
 		// callbacks through the state-ID checks.
-		if (this.stateID == (int)StateID.SCARED || this.stateID == (int)StateID.RELAX
+		if (this.stateID == StateID.SCARED || this.stateID == StateID.RELAX
 			|| trans == Transition.LostPlayer)
 		{
 			npc.OnLostFang();
@@ -128,7 +128,7 @@ public abstract class FSMState
 	
 	public void DoBeforeLeaving_Common(Transition trans = Transition.NullTransition)
 	{
-		if (this.stateID == (int)StateID.ATTACK)
+		if (this.stateID == StateID.ATTACK)
 		{ 
 			FangDetectDanger.attackEnemyList.Remove(npc);
 		}
@@ -471,14 +471,14 @@ public class BossChargeState : EnemyFSMState
 	
 	public BossChargeState()
 	{
-		this.stateID						= (int)StateID.ATTACK;	
+		this.stateID						= StateID.ATTACK;	
 		AddTransition(Transition.Blocked,	StateID.BossStun);
 		invulnerable						= false;
 	}
 	
 	public BossChargeState(float speed, float delay)
 	{
-		this.stateID						= (int)StateID.ATTACK;
+		this.stateID						= StateID.ATTACK;
 		chargeSpeed							= speed;
 		chargeDelay							= delay;
 		AddTransition(Transition.Blocked,	StateID.BossStun);
@@ -625,7 +625,7 @@ public class BossDieState : EnemyFSMState
 	
 	public BossDieState()
 	{
-		stateID = (int)StateID.DEAD;
+		stateID = StateID.DEAD;
 		invulnerable = true;
 	}
 	
@@ -760,7 +760,7 @@ public class BossMeleeAttackState : EnemyFSMState
 	
 	public BossMeleeAttackState()
 	{
-		stateID = (int)StateID.ATTACK;			
+		stateID = StateID.ATTACK;			
 	}
 	
 	public override void DoBeforeEntering()
@@ -906,14 +906,14 @@ public sealed class BossRageSwitchState : EnemyFSMState
 
 	public BossRageSwitchState()
 	{
-		stateID							= (int)StateID.BossRageSwitch;
+		stateID							= StateID.BossRageSwitch;
 		invulnerable					= true;
 		AddTransition(Transition.ActionEnd, StateID.WALK);
 	}
 	
 	public BossRageSwitchState(StateID nextAction, float delayTimeInSecond)
 	{
-		stateID							= (int)StateID.BossRageSwitch;
+		stateID							= StateID.BossRageSwitch;
 		invulnerable					= true;
 		delayTime						= delayTimeInSecond;
 		AddTransition(Transition.ActionEnd, nextAction);

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Xml;
 using Assets.Scripts._SharedData;
 using Assets.Scripts._SharedData.MissionSystem;
+using Assets.Services;
 using Assets.Services.Convertor;
 using Assets.Services.Parameter;
 using Assets.Services.Implement;

@@ -8,7 +8,7 @@ public class StunAttackEnemyState : EnemyFSMState
     public StunAttackEnemyState()
         : base()
     {
-        stateID = StateID.STUN_ATTACK;
+        stateID = StateID.STUNATTACK_legacy;
         AddTransition(Transition.ActionEnd, StateID.ATTACK);
         AddTransition(Transition.LostPlayer, StateID.WALK);
     }

@@ -7,7 +7,7 @@ public class SwingFireEnemyState : EnemyFSMState
 {
     public SwingFireEnemyState()
     {
-        stateID = StateID.SWINGFIRE;
+        stateID = StateID.SWING_FIRE;
         AddTransition(Transition.ActionEnd, StateID.WALK);
     }
 

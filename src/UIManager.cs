@@ -229,7 +229,7 @@ public float indicatorPathDistance = 30f;
 			}
 			else
 			{
-				if (GameConfiguration.levelType == GameConfiguration.GameLevelType.NORMAL)
+				if (GameConfiguration.levelType == LevelSetting.LevelType.Story)
 				{
 					GameService.SoundManager.PlayResultMusic();
 				}

@@ -279,7 +279,7 @@ public class UI_Prepare_ItemStore_Item : MonoBehaviour
         }
 
         // The invalid sound plays when all slots are full or the item is already equipped.
-        SoundData.Play(canUse ? SoundData.SoundType.Upgrade : SoundData.SoundType.Invalid);
+        SoundData.Play(canUse ? SoundData.SoundType.UpgradeBuy : SoundData.SoundType.Warning);
         if (canUse)
             Panel_Consume.Instance.OnUseItem();
     }

@@ -3,6 +3,11 @@ using UnityEngine;
 
 public class VersionUpdater
 {
+	public enum VersionUpdateMode
+	{
+		Normal,
+		Enforce,
+	}
 
 	private static VersionUpdater instance = null;
 	public static VersionUpdater Instance {

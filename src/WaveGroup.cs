@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Utility;
+using Assets.Services;
 using Assets.Services.Convertor;
 using Assets.Services.Implement;
 using Assets.Services.Interface;

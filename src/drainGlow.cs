@@ -40,7 +40,7 @@ public class drainGlow : MonoBehaviour {
 		planeMat = glowPlanes[0].GetComponent<MeshRenderer>().sharedMaterial;
 		originalColor = planeMat.GetColor("_TintColor");
 		
-		if(DataDictionary.Instance.CurFangModelStyle == DataDictionary.FangModelStyle.JapanCostume)
+		if((int)DataDictionary.Instance.CurFangModelStyle == (int)FangModelStyleType.QiPao)
 		{
 			// This costume uses a different rig, so the planes are looked up by full bone path;
 			// each lookup gives null if the path is missing.

@@ -101,7 +101,7 @@ public class lineEnergy : MonoBehaviour {
 			string bone = null;
 			// The costume rig has a different root bone, so the spine path changes with the model
 			// style.
-			if(DataDictionary.Instance.CurFangModelStyle == DataDictionary.FangModelStyle.JapanCostume) bone = "fang_sf/Bip01/Bip01 Pelvis/Bip01 Spine";
+			if((int)DataDictionary.Instance.CurFangModelStyle == (int)FangModelStyleType.QiPao) bone = "fang_sf/Bip01/Bip01 Pelvis/Bip01 Spine";
 			else bone = "fang/Bip01/Bip01 Pelvis/Bip01 Spine";
 			Transform spine = priest.FangObj.transform.FindChild(bone);
 			srcPos = spine.position + startLocal;

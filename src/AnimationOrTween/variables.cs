@@ -299,6 +299,8 @@ public enum IapPlatform
 {
 	Apple,
 	DORSALIO,
+	UC,
+	IN_HOUSE,
 	None = 999 //随意设置
 }
 #region Trade相关
@@ -361,6 +363,7 @@ public enum WiningConditionType
 	Fog,
 	DefendVip2,// defend = being harmed can continue play, vip= one of victims
 	GetEnoughScore,
+	Hand_KillHunters,
 }
 #endregion
 
@@ -593,6 +596,9 @@ public enum StateID
 	TIAOQIN,
 	QURRAL,
 	PLAYCOOL,
+	SCARED,
+	RELAX,
+	DEAD,
 
 
 	//Boss state
@@ -601,6 +607,13 @@ public enum StateID
 	BossIdle = 1001,
 	BossChase = 1002,
 	BOSS_GET_TARGET = 1003,
+	BossLaydown = 1004,
+	BossStunAfterFeed = 1005,
+	BossRangeAttack = 1006,
+	BossRageSwitch = 1007,
+	BossSearchTornado = 1008,
+	BossSearchTorandoGotTarget = 1009,
+	BossSearchTornadoRage = 1010,
 }
 
 

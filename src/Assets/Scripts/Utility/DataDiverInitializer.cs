@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Services;
 using Assets.Services.Implement;
 using Assets.Services.Interface;
 using Assets.Services.Parameter;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using Assets.Services;
 using Assets.Services.Interface;
 using Assets.Services.Parameter;
 using Assets.Services.Convertor;
@@ -20,7 +21,7 @@ namespace Assets.Scripts.Utility
             double iFangUpgradeTypeLastIndex = 0;
             // Highest UpgradeID in the table; IDs are treated as 0 through that max, so a max of 3
             // means four abilities.
-            ServiceFactory.Query<T, IDataDriverOperator2<double>>().Query(QueryCore.Max, FangsAbilitySettingParams.DatabaseField.Field1_UpgradeID, out iFangUpgradeTypeLastIndex);
+            ServiceFactory.Query<T, IDataDriverOperator2<double>>().Query(QueryCore.Max, FangsAbilitySettingParams.DatabaseField.Field1_UpgradeID, ref iFangUpgradeTypeLastIndex);
             int iFangUpgradeTypeLastIndex_int = Convert.ToInt32(iFangUpgradeTypeLastIndex);
             // Zero or negative means an empty or broken table, and no matrix is built.
             if (iFangUpgradeTypeLastIndex_int <= 0) return false;
@@ -30,7 +31,7 @@ namespace Assets.Scripts.Utility
             
             for (int iUpgradeID = 0; iUpgradeID < iFangUpgradeTypeLastIndex_int + 1; ++iUpgradeID)
             {
-                ReturnResult retVal = ServiceFactory.Query<T, IDataDriverOperator2<double>>().Query(QueryCore.Max, FangsAbilitySettingParams.DatabaseField.Field8_Level, out iFangUpgradeTypeLastIndex, FangsAbilitySettingParams.DatabaseField.Field1_UpgradeID, iUpgradeID.ToString(CultureInfo.InvariantCulture));
+                ReturnResult retVal = ServiceFactory.Query<T, IDataDriverOperator2<double>>().Query(QueryCore.Max, FangsAbilitySettingParams.DatabaseField.Field8_Level, ref iFangUpgradeTypeLastIndex, FangsAbilitySettingParams.DatabaseField.Field1_UpgradeID, iUpgradeID.ToString(CultureInfo.InvariantCulture));
                 if (retVal != ReturnResult.Success) return false;
                 // The stored max Level counts one extra row, so the upgrade count is Level minus
                 // 1, for example Level 5 gives 4 upgrades; a max below 2 gives 0.

@@ -37,22 +37,22 @@ namespace Assets.Services.Convertor
         /// </summary>
         public static void ToComponent(EnemyPropertyParams enemyPropertyParams, ref BaseEnemy enemy)
         {
-            enemy.hpByAttack = enemyPropertyParams.Attack;
-            enemy.hpByAddAttack = enemyPropertyParams.ADDAttack;
+            enemy.hpByAttack = (float)enemyPropertyParams.Attack;
+            enemy.hpByAddAttack = (float)enemyPropertyParams.ADDAttack;
             // attackBeginRadius is written twice. The later write from AttactBeginRadius wins, so
             // an edited AttackRange has no effect.
-            enemy.radiusAttribute.attackBeginRadius = enemyPropertyParams.AttackRange;
-            enemy.speedAttribute.chargeWalkSpeed = enemyPropertyParams.ChargeSpeed;
-            enemy.speedAttribute.addChargeWalkSpeed = enemyPropertyParams.ADDCharge;
-            enemy.speedAttribute.normalWalkSpeed = enemyPropertyParams.WalkSpeed;
-            enemy.speedAttribute.addNormalWalkSpeed = enemyPropertyParams.ADDWalk;
+            enemy.radiusAttribute.attackBeginRadius = (float)enemyPropertyParams.AttackRange;
+            enemy.speedAttribute.chargeWalkSpeed = (float)enemyPropertyParams.ChargeSpeed;
+            enemy.speedAttribute.addChargeWalkSpeed = (float)enemyPropertyParams.ADDCharge;
+            enemy.speedAttribute.normalWalkSpeed = (float)enemyPropertyParams.WalkSpeed;
+            enemy.speedAttribute.addNormalWalkSpeed = (float)enemyPropertyParams.ADDWalk;
             enemy.maxHp = enemyPropertyParams.EnemyHP;
             enemy.maxAddHp = enemyPropertyParams.ADDHP;
             enemy.scoreByKilled = enemyPropertyParams.score;
-            enemy.radiusAttribute.attackBeginRadius = enemyPropertyParams.AttactBeginRadius;
-            enemy.radiusAttribute.attackEndRadius = enemyPropertyParams.AttactEndRadius;
-            enemy.radiusAttribute.shadowRadiusWhenNormal = enemyPropertyParams.NormalShowRadius;
-            enemy.angleOfView = enemyPropertyParams.AngleOfView;
+            enemy.radiusAttribute.attackBeginRadius = (float)enemyPropertyParams.AttactBeginRadius;
+            enemy.radiusAttribute.attackEndRadius = (float)enemyPropertyParams.AttactEndRadius;
+            enemy.radiusAttribute.shadowRadiusWhenNormal = (float)enemyPropertyParams.NormalShowRadius;
+            enemy.angleOfView = (float)enemyPropertyParams.AngleOfView;
         }
     }
 }

@@ -68,8 +68,8 @@ namespace Assets.Services.Convertor
             }
 
             spawnSequence.spawnNum = sequenceParams.SpawnNumber;
-            spawnSequence.delayTime = sequenceParams.SpawnTime;
-            spawnSequence.intervalTime = sequenceParams.SpawnIntervals;
+            spawnSequence.delayTime = (float)sequenceParams.SpawnTime;
+            spawnSequence.intervalTime = (float)sequenceParams.SpawnIntervals;
             spawnSequence.needMoveUp = sequenceParams.IsMoveUp;
             spawnSequence.checkMoveUpLessThanEnemyNumber = sequenceParams.MoveUpNum;
             spawnSequence.LoopMark = sequenceParams.LoopMark;

@@ -80,7 +80,7 @@ namespace Assets.Services.Convertor
                     // Enum.Parse here is case-sensitive and throws on an unknown type name.
                     abilitySetting.type = (FangAbilityType)Enum.Parse(typeof(FangAbilityType), abilityData.UpgradeType);
                     abilitySetting.name = abilityData.UpgradeName;
-                    abilitySetting.basicValue = abilityData.AbilityValue;
+                    abilitySetting.basicValue = (float)abilityData.AbilityValue;
                     abilitySetting.abbreviation = abilityData.Abbr;
                     abilitySetting.icon = abilityData.Icon;                   
                     abilitySetting.description = abilityData.Decription;
@@ -88,7 +88,7 @@ namespace Assets.Services.Convertor
                 }
                 else
                 {
-                    upgradeInfo[abilityData.UpgradeLevel - 2].abilityValue = abilityData.AbilityValue;
+                    upgradeInfo[abilityData.UpgradeLevel - 2].abilityValue = (float)abilityData.AbilityValue;
                     upgradeInfo[abilityData.UpgradeLevel - 2].upgradeCost = abilityData.UpgradeCoin;
                     upgradeInfo[abilityData.UpgradeLevel - 2].upgradeCostLifeEsssence = abilityData.LifeEssence;
                     upgradeInfo[abilityData.UpgradeLevel - 2].needSmile = abilityData.NeedSmile;

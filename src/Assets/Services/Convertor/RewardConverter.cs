@@ -31,13 +31,13 @@ namespace Assets.Services.Convertor{
 		/// </summary>
 		public static void ConvertBackToBaseEnemy (EnemyPropertyParams enemyPropertyParams, ref BaseEnemy enemy) {
 
-			enemy.hpByAttack = enemyPropertyParams.Attack;
-			enemy.hpByAddAttack = enemyPropertyParams.ADDAttack;
-			enemy.radiusAttribute.attackBeginRadius = enemyPropertyParams.AttackRange;
-			enemy.speedAttribute.chargeWalkSpeed = enemyPropertyParams.ChargeSpeed;
-			enemy.speedAttribute.addChargeWalkSpeed = enemyPropertyParams.ADDCharge;
-			enemy.speedAttribute.normalWalkSpeed = enemyPropertyParams.WalkSpeed;
-			enemy.speedAttribute.addNormalWalkSpeed = enemyPropertyParams.ADDWalk;
+			enemy.hpByAttack = (float)enemyPropertyParams.Attack;
+			enemy.hpByAddAttack = (float)enemyPropertyParams.ADDAttack;
+			enemy.radiusAttribute.attackBeginRadius = (float)enemyPropertyParams.AttackRange;
+			enemy.speedAttribute.chargeWalkSpeed = (float)enemyPropertyParams.ChargeSpeed;
+			enemy.speedAttribute.addChargeWalkSpeed = (float)enemyPropertyParams.ADDCharge;
+			enemy.speedAttribute.normalWalkSpeed = (float)enemyPropertyParams.WalkSpeed;
+			enemy.speedAttribute.addNormalWalkSpeed = (float)enemyPropertyParams.ADDWalk;
 			enemy.maxHp = enemyPropertyParams.EnemyHP;
 			enemy.maxAddHp = enemyPropertyParams.ADDHP;
 			enemy.scoreByKilled = enemyPropertyParams.score;

@@ -117,12 +117,12 @@ namespace Assets.Services.Convertor{
 			output.StealthKillScore = input[0].stealth;
 			output.scoreOfNoHit = input[0].hitTimes;
 			output.socreOfLowestHp = input[0].lowestHP;
-			output.hpPercentOfLowestHp = input[0].lowestHPValue;
+			output.hpPercentOfLowestHp = (float)input[0].lowestHPValue;
 			output.scoreOfNoHitByFire = input[0].hitByFire;
 			output.scoreOfKillinLight = input[0].killInLight;
-			output.killPercentOfKillInLight = input[0].killInLightValue;
+			output.killPercentOfKillInLight = (float)input[0].killInLightValue;
 			output.scoreOfVipHp = input[0].HPOfVIP;
-			output.hpPercentOfVipHp = input[0].HPOfVIPValue;
+			output.hpPercentOfVipHp = (float)input[0].HPOfVIPValue;
 			output.HpBonus = input[0].HpBonus;
 			output.baseComboScore = input[0].baseComboScore;
 			output.ComboScoreIncrease = input[0].ComboScoreIncrease;

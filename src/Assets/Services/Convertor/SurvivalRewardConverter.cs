@@ -20,7 +20,7 @@ namespace Assets.Services.Convertor{
 				if(param.ItemID != 0)
 				{
 					rewardSystem.itemList[param.ItemID - 1].num = param.ItemNum;
-					rewardSystem.itemList[param.ItemID - 1].probability = param.ItemProbablity;
+					rewardSystem.itemList[param.ItemID - 1].probability = (float)param.ItemProbablity;
 					rewardSystem.itemList[param.ItemID - 1].itemType = (ConsumeItemType)param.ItemType;
 				}
 

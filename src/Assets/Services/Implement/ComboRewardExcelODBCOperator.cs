@@ -60,8 +60,8 @@ namespace Assets.Services.Implement
                 ComboRewardParams pram = new ComboRewardParams();
                 // Columns are read by position, so the enum order must match the sheet's column
                 // order.
-                pram.killCount = Convert.ToInt32(dataRow[(int)ComboRewardParams.ExcelField.Field1_KillCount]);
-                pram.score = Convert.ToInt32(dataRow[(int)ComboRewardParams.ExcelField.Field2_DropCoin]);
+                pram.killCount = Convert.ToInt32(dataRow[ComboRewardParams.ExcelField.Field1_KillCount]);
+                pram.score = Convert.ToInt32(dataRow[ComboRewardParams.ExcelField.Field2_DropCoin]);
                 param.Add(pram);
             }
 

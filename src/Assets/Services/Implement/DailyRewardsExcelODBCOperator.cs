@@ -58,10 +58,10 @@ namespace Assets.Services.Implement
                 // clause uses the Field1_Day name, so the header must match that name.
                 DailyRewardsParams pram = new DailyRewardsParams()
                 {
-                    Day = Convert.ToInt32(dataSet.Tables[0].Rows[i][(int)DailyRewardsParams.DatabaseField.Field1_Day]),
-                    RewardType = Convert.ToInt32(dataSet.Tables[0].Rows[i][(int)DailyRewardsParams.DatabaseField.Field2_Type]),
-                    Count = Convert.ToInt32(dataSet.Tables[0].Rows[i][(int)DailyRewardsParams.DatabaseField.Field3_Count]),
-                    RewardTypeIconName = dataSet.Tables[0].Rows[i][(int)DailyRewardsParams.DatabaseField.Field4_RewardTypeIconName].ToString()
+                    Day = Convert.ToInt32(dataSet.Tables[0].Rows[i][DailyRewardsParams.DatabaseField.Field1_Day]),
+                    RewardType = Convert.ToInt32(dataSet.Tables[0].Rows[i][DailyRewardsParams.DatabaseField.Field2_Type]),
+                    Count = Convert.ToInt32(dataSet.Tables[0].Rows[i][DailyRewardsParams.DatabaseField.Field3_Count]),
+                    RewardTypeIconName = dataSet.Tables[0].Rows[i][DailyRewardsParams.DatabaseField.Field4_RewardTypeIconName].ToString()
                 };
                 outValue.Add(pram);
             }
@@ -104,10 +104,10 @@ namespace Assets.Services.Implement
             {
                 VipDailyRewardsParams pram = new VipDailyRewardsParams()
                 {
-                    Day = Convert.ToInt32(dataSet.Tables[0].Rows[i][(int)DailyRewardsParams.DatabaseField.Field1_Day]),
-                    RewardType = Convert.ToInt32(dataSet.Tables[0].Rows[i][(int)DailyRewardsParams.DatabaseField.Field2_Type]),
-                    Count = Convert.ToInt32(dataSet.Tables[0].Rows[i][(int)DailyRewardsParams.DatabaseField.Field3_Count]),
-                    RewardTypeIconName = dataSet.Tables[0].Rows[i][(int)DailyRewardsParams.DatabaseField.Field4_RewardTypeIconName].ToString()
+                    Day = Convert.ToInt32(dataSet.Tables[0].Rows[i][DailyRewardsParams.DatabaseField.Field1_Day]),
+                    RewardType = Convert.ToInt32(dataSet.Tables[0].Rows[i][DailyRewardsParams.DatabaseField.Field2_Type]),
+                    Count = Convert.ToInt32(dataSet.Tables[0].Rows[i][DailyRewardsParams.DatabaseField.Field3_Count]),
+                    RewardTypeIconName = dataSet.Tables[0].Rows[i][DailyRewardsParams.DatabaseField.Field4_RewardTypeIconName].ToString()
                 };
                 // Results are appended to outValue, so existing contents are kept.
                 outValue.Add(pram);

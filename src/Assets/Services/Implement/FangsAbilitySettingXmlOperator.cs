@@ -28,7 +28,7 @@ namespace Assets.Services.Implement
             Init();
             Load();
 
-            const string rootNodePath = XmlWrapper.ApplicationName + "/" +
+            string rootNodePath = XmlWrapper.ApplicationName + "/" +
                                         FangsAbilitySettingParams.ElementAttribute.RootElement;
 
             // The whole upgrade table is removed and rebuilt from inValue, so Add replaces every

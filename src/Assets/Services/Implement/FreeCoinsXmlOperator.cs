@@ -24,7 +24,7 @@ namespace Assets.Services.Implement
             Load();
 
             // This path selects every free-coin record element under the free-coin root.
-            const string servantNodeName = XmlWrapper.ApplicationName + "/" +
+            string servantNodeName = XmlWrapper.ApplicationName + "/" +
                                            FreeCoinParams.ElementAttribute.RootElement + "/" +
                                            FreeCoinParams.ElementAttribute.ElementName;
 
@@ -93,7 +93,7 @@ namespace Assets.Services.Implement
             Init();
             Load();
 
-            const string rootNodePath = XmlWrapper.ApplicationName + "/" +
+            string rootNodePath = XmlWrapper.ApplicationName + "/" +
                                         FreeCoinParams.ElementAttribute.RootElement;
 
             // The free-coin table is rebuilt each time: old records are cleared and inValue

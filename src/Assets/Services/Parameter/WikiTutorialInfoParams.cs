@@ -1,0 +1,20 @@
+namespace Assets.Services.Parameter
+{
+    /// <summary>
+    /// An encyclopedia entry of the tutorial page.
+    /// </summary>
+    public class WikiTutorialInfoParams : WikiInfoParams
+    {
+        public static class ElementAttribute
+        {
+            public static string RootParentElement = "Wiki";
+            public static string RootElement = "TutorialInfo";
+            public static string ElementName = "InfoElement";
+            public static string Attr1_LevelID = DatabaseField.Field1_LevelID;
+            public static string Attr2_InfoTitle = DatabaseField.Field2_Title;
+            public static string Attr3_ImageName = DatabaseField.Field3_ImageName;
+            public static string Attr4_Description = DatabaseField.Field4_Description;
+            public static string Attr5_UnlockDescription = DatabaseField.Field5_UnlockDescription;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A friend of the signed-in user on the social platform.
+/// </summary>
+public class FriendInfo
+{
+    public string ID;
+}

@@ -1,0 +1,55 @@
+// Stand-in for the StoreKit event listener of Prime31's StoreKit plugin: it turns the store's answers
+// into the states ApplePaymentClient and StoreInfoScript poll. Only the failure answers come from
+// StoreKitBinding; productListReceived and purchaseSuccessful run only when a test calls them.
+using System.Collections.Generic;
+
+public class StoreKitEventListener
+{
+	public enum GetProductStates
+	{
+		None,
+		Enter,
+		Successed,
+		Failed,
+	}
+
+	public enum PurchaseStates
+	{
+		None,
+		Enter,
+		Successed,
+		Failed,
+	}
+
+	public static readonly StoreKitEventListener Instance = new StoreKitEventListener();
+
+	public GetProductStates GetProductState;
+	public PurchaseStates PurchaseState;
+	// Product identifier -> price text, as the store gave it.
+	public Dictionary<string, string> PurchaseInfo = new Dictionary<string, string>();
+	public string lastError;
+
+	public void productListReceived(Dictionary<string, string> prices)
+	{
+		PurchaseInfo = prices;
+		GetProductState = GetProductStates.Successed;
+	}
+
+	public void productListRequestFailed(string error)
+	{
+		lastError = error;
+		GetProductState = GetProductStates.Failed;
+	}
+
+	public void purchaseSuccessful(StoreKitTransaction transaction)
+	{
+		ApplePaymentClient.OnPayPluginReturnTrue(transaction);
+		PurchaseState = PurchaseStates.Successed;
+	}
+
+	public void purchaseFailed(string error)
+	{
+		lastError = error;
+		PurchaseState = PurchaseStates.Failed;
+	}
+}
