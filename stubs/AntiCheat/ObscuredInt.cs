@@ -1,8 +1,6 @@
 // Stand-in for the Anti-Cheat Toolkit's ObscuredInt (CodeStage.AntiCheat.ObscuredTypes): an int that
 // converts to and from int both ways, so arithmetic, ++/-- and comparisons work as on int. It keeps the
 // plain value; nothing is obscured in memory.
-using System;
-
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
 	public struct ObscuredInt
@@ -37,21 +35,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public override string ToString()
 		{
 			return value.ToString();
-		}
-
-		public string ToString(string format)
-		{
-			return value.ToString(format);
-		}
-
-		public string ToString(IFormatProvider provider)
-		{
-			return value.ToString(provider);
-		}
-
-		public string ToString(string format, IFormatProvider provider)
-		{
-			return value.ToString(format, provider);
 		}
 	}
 }

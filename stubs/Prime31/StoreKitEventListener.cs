@@ -27,7 +27,6 @@ public class StoreKitEventListener
 	public PurchaseStates PurchaseState;
 	// Product identifier -> price text, as the store gave it.
 	public Dictionary<string, string> PurchaseInfo = new Dictionary<string, string>();
-	public string lastError;
 
 	public void productListReceived(Dictionary<string, string> prices)
 	{
@@ -37,7 +36,6 @@ public class StoreKitEventListener
 
 	public void productListRequestFailed(string error)
 	{
-		lastError = error;
 		GetProductState = GetProductStates.Failed;
 	}
 
@@ -49,7 +47,6 @@ public class StoreKitEventListener
 
 	public void purchaseFailed(string error)
 	{
-		lastError = error;
 		PurchaseState = PurchaseStates.Failed;
 	}
 }

@@ -1,0 +1,44 @@
+// The scenes the engine would load, built in code by the start program: each builder makes the
+// objects and components that the scene's scripts look up or have wired in the inspector.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+
+        /// <summary>Hands the scene builders to the engine's Application.LoadLevel.</summary>
+        public static void Register()
+        {
+            Engine.SceneLoader = Load;
+            // The project's layers, as its settings name them.
+            foreach (PathfindingMap.UserLayer layer in Enum.GetValues(typeof(PathfindingMap.UserLayer)))
+                Engine.LayerNames[(int)layer] = layer.ToString();
+        }
+
+        static void Load(string level)
+        {
+            Console.WriteLine("[level] " + level);
+            Action build;
+            if (builders.TryGetValue(level, out build)) build();
+            else Debug.LogWarning("[host] no scene is built for level " + level);
+        }
+
+        /// <summary>A new object under parent, or at the root.</summary>
+        public static GameObject Obj(string name, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.parent = parent;
+            return go;
+        }
+
+        /// <summary>A new object under parent with one component, returned for wiring.</summary>
+        public static T Obj<T>(string name, Transform parent = null) where T : Component
+        {
+            return Obj(name, parent).AddComponent<T>();
+        }
+    }
+}
