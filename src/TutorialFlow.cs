@@ -171,11 +171,11 @@ public class TutorialFlow : MonoBehaviour
 			delegate (OnlineResult.Result result) {
                     //记得把canBonusStage写回0！（似乎什么地方未来会用到特殊关的canBonusStage！）
                     DataDictionary.Instance.CanBonusStage = 0;
-                    if (result == Assets.Plugins.GlobalUtility.Online.OnlineResult.Result.LoginError)
+                    if (result == Assets.Plugins.GlobalUtility.Online.OnlineResult.Result.Success)
                     {
-                        // On a login error the level exit is recorded through LocalServerReturn
-                        // with the same arguments, then the game saves and returns to the main
-                        // menu.
+                        // Once the server took it, the level exit is recorded through
+                        // LocalServerReturn with the same arguments, then the game saves and
+                        // returns to the main menu.
                         LocalServerReturn.OnLeaveALevel(levelID, isWin, GameService.CurrentScoreManager.eatCoins,
                                                                         new Dictionary<int, ObscuredInt>(),
                                                                         new Dictionary<int, ObscuredInt>(),

@@ -7,8 +7,8 @@ namespace Assets.Plugins.GlobalUtility.Online.OnlineResult
     /// <summary>
     /// What a request of OnlineHelper came to; the server names its answer's result by these names.
     /// The scripts were built against several versions of this library that gave the same code other
-    /// names (the level-result screens read kOK or SUCCESS, the tutorial LoginError and the debris pickup
-    /// OutOfMaximun where the others read Success), so every name is kept and stands for its code.
+    /// names (the level-result screens read kOK or SUCCESS and the debris pickup OutOfMaximun where the
+    /// others read Success), so every name is kept and stands for its code.
     /// </summary>
     public enum Result
     {
@@ -19,7 +19,6 @@ namespace Assets.Plugins.GlobalUtility.Online.OnlineResult
         kOK = Success,
         SUCCESS = Success,
         Finish = Success,
-        LoginError = Success,
         OutOfMaximun = Success,
 
         /// <summary>Nothing newer to get (version check), or the newest data was got (download).</summary>
