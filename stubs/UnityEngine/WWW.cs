@@ -36,7 +36,8 @@ namespace UnityEngine
                 catch (Exception e) { failure = e.GetBaseException().Message; }
             });
         }
-        public bool isDone => task.IsCompleted;
+        // The request runs on while a frame lasts: an answer that comes within a frame's time is there at the next look.
+        public bool isDone => task.Wait((int)(Engine.DeltaTime * 1000f));
         public float progress => isDone ? 1f : 0f;
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
         // Reading the answer before it came waits for it.

@@ -1,0 +1,175 @@
+// The boot scenes FE_BootUp and FE_PlayMovie, and the persistent objects the boot scene holds for
+// the rest of the game (Scenes.EnsurePersistent, which other builders and tests may call too).
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Assets.Scripts._SharedData;
+using Assets.Scripts._SharedData.MissionSystem;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        [ModuleInitializer]
+        internal static void AddBootScenes()
+        {
+            builders["FE_BootUp"] = BootUp;
+            builders["FE_PlayMovie"] = PlayMovie;
+        }
+
+        static void BootUp()
+        {
+            EnsurePersistent(false);
+            var bootUp = Obj<FE_BootUp>("FE_BootUp", UiRoot().transform);
+            bootUp.MessageBoxObject = MessageBoxPrefab();
+        }
+
+        static void PlayMovie()
+        {
+            Obj<FE_PlayMovie>("FE_PlayMovie");
+            var billboard = Obj<BootupBillboardScript>("Billboard", UiRoot().transform);
+            billboard.MessageBoxObject = MessageBoxPrefab();
+            billboard.AdUI = Obj<UITexture>("AdUI", billboard.transform);
+            billboard.WaitingPanel = Obj("WaitingPanel", billboard.transform);
+            billboard.BackwardButton = BillboardButton("BackwardButton", billboard, "OnBackwardClicked");
+            billboard.ForewardButton = BillboardButton("ForewardButton", billboard, "OnForewardClicked");
+            Button(Obj("CloseButton", billboard.transform), billboard.gameObject, "OnCloseButton");
+        }
+
+        // A page button: its "core" child takes the tap (collider) and shows the state (sprite).
+        static GameObject BillboardButton(string name, BootupBillboardScript billboard, string function)
+        {
+            var button = Obj(name, billboard.transform);
+            var core = Obj<UISprite>("core", button.transform).gameObject;
+            Button(core, billboard.gameObject, function);
+            return button;
+        }
+
+        /// <summary>A UI root with its camera, under which a scene's panels hang.</summary>
+        public static GameObject UiRoot()
+        {
+            var root = Obj<UIRoot>("UI Root (2D)").gameObject;
+            var camera = Obj<Camera>("Camera", root.transform);
+            camera.gameObject.AddComponent<UICamera>();
+            return Obj("Anchor", camera.transform);
+        }
+
+        /// <summary>A button: a collider to take the tap and a UIButtonMessage that calls function on target.</summary>
+        public static UIButtonMessage Button(GameObject go, GameObject target, string function)
+        {
+            go.AddComponent<BoxCollider>();
+            var message = go.AddComponent<UIButtonMessage>();
+            message.target = target;
+            message.functionName = function;
+            return message;
+        }
+
+        /// <summary>A MessageBox prefab (an asset, registered as the resource "MessageBox"), as the scripts' MessageBoxObject fields take it.</summary>
+        public static GameObject MessageBoxPrefab()
+        {
+            var box = Obj<MessageBox>("MessageBox");
+            box.DefaultBackground = Obj("DefaultBackground", box.transform);
+            box.DefaultCollision = Obj("DefaultCollision", box.transform);
+            box.WaitingUI = Obj("WaitingUI", box.transform);
+            var main = box.MainUI = new MessageBox.MainUIStruct();
+            main.Target = Obj("MainUI", box.transform);
+            main.Title = Obj<UILabel>("Title", main.Target.transform);
+            main.Description = Obj<UILabel>("Description", main.Target.transform);
+            main.DefaultCloseButton = Obj("DefaultCloseButton", main.Target.transform);
+            Button(main.DefaultCloseButton, box.gameObject, "OnDefaultClose");
+            main.Button01 = MessageBoxButton("Button01", main.Target, box, "OnButton1Clicked", new Vector3(-150f, -100f, 0f));
+            main.Button02 = MessageBoxButton("Button02", main.Target, box, "OnButton2Clicked", new Vector3(150f, -100f, 0f));
+            Engine.RegisterResource("MessageBox", box.gameObject);
+            return box.gameObject;
+        }
+
+        static MessageBox.NormalButton MessageBoxButton(string name, GameObject parent, MessageBox box, string function, Vector3 position)
+        {
+            var button = new MessageBox.NormalButton { Target = Obj(name, parent.transform) };
+            button.Target.transform.localPosition = position;
+            Button(button.Target, box.gameObject, function);
+            button.Text = Obj<UILabel>("Label", button.Target.transform);
+            return button;
+        }
+
+        /// <summary>
+        /// The objects the boot scene makes and keeps across loads (SharedDataBase with its data
+        /// components, FrontendPersistent, the payment client, input reset and bundle references),
+        /// made once: a builder of any scene calls it so that the scene can be started directly.
+        /// With loadData (not on the boot, which does it itself) the game data and the save are
+        /// loaded as the boot loads them, right after SharedDataBase wakes.
+        /// </summary>
+        public static void EnsurePersistent(bool loadData = true)
+        {
+            if (SharedDataBase.Instance != null) return;
+            var root = Obj("SharedDataBase");
+            root.SetActive(false);
+            root.AddComponent<SharedDataBase>();
+            if (loadData) root.AddComponent<DirectStart>();
+            var levels = Data<LevelData>(root);
+            levels.levels = new LevelData.LevelInfo[0];
+            levels.arenaLevels = new LevelData.ArenaLevelInfo[0];
+            levels.gameObject.AddComponent<WiningConditionDataBase>();
+            var abilities = Data<FangAbilitySettings>(root);
+            abilities.ConsumeItemService = Obj<ConsumeItemService>("ConsumeItemService", abilities.transform);
+            abilities.ConsumeItemService.infoList = new ConsumeItemService.ItemInfo[0];
+            abilities.ConsumeItemService.lan1PriceType = string.Empty;
+            abilities.ConsumeItemService.doubleScoreParameter = new DoubleScoreParameters { noItem = new DoubleScoreParameter(), hasItem = new DoubleScoreParameter() };
+            abilities.ComboImprove = Obj<ComboImprovementData>("ComboImprovementData", abilities.transform);
+            abilities.ComboImprove.dashComboScoreInfos = new List<ComboImprovementData.ComboScorePair>();
+            abilities.ComboImprove.FeedComboScoreInfos = new List<ComboImprovementData.ComboScorePair>();
+            abilities.UnlockSetting = Obj<UnlockSetting>("UnlockSetting", abilities.transform);
+            Data<RatingData>(root);
+            Data<TutorialData>(root).tutorialList = new List<TutorialData.TutorialDataInfo>();
+            var score = Data<ScoreData>(root);
+            score.feedScore = new ScoreData.FeedScoreAttribute();
+            score.feedDropCoin = new ScoreData.FeedDropCoinAttribute();
+            score.coinFlyDisplaySetting = new ScoreData.CoinFlyDisplaySetting();
+            Data<SurvivalRewardItemData>(root);
+            Data<SoundData>(root);
+            Data<PurchaseData>(root);
+            Data<RevivalCost>(root);
+            Data<MissionSystemData>(root);
+            Data<LifeSystem>(root);
+            Data<Encylopedia>(root).TutorialInfo = new List<Encylopedia.BaseInfo>();
+            var dailyRewards = Data<DailyRewards>(root);
+            dailyRewards.Rewards = new List<DailyRewardInfo>();
+            dailyRewards.VipRewards = new List<VipDailyRewardInfo>();
+            Data<LocalizationData>(root).mListLocalization = new List<LocalizeInfo>();
+            Data<FreeCoin>(root);
+            Data<AssetBundlesDataBase>(root);
+            Data<LevelHintData>(root).HintList = new List<LevelHintData.HintData>();
+            Data<FangLevelUpSetting>(root);
+            Data<SpecialParamData>(root).Data = new List<SpecialParamData.ParamStruct>();
+            Data<UploadSaveData>(root);
+            Data<GetTop1Data>(root);
+            Data<IOSPushNotification>(root);
+            root.SetActive(true);
+
+            var frontend = Obj<FrontendPersistent>("FrontendPersistent").gameObject;
+            frontend.AddComponent<AudioSource>();
+            frontend.AddComponent<AudioSource>();
+            Obj<PaymentsClientManager>("PaymentsClientManager");
+            Obj<ResetInput>("ResetInput");
+            Obj<ReferenceToLoadedBundleInGame>("ReferenceToLoadedBundleInGame");
+        }
+
+        static T Data<T>(GameObject root) where T : Component
+        {
+            return Obj<T>(typeof(T).Name, root.transform);
+        }
+
+        // What FE_BootUp does with the save and the game data, for a scene started without the boot.
+        sealed class DirectStart : MonoBehaviour
+        {
+            void Awake()
+            {
+                GameConfiguration.GetGameSaveInfo(true);
+                XmlWrapper.ExtractFromResouce();
+                XmlWrapper.Extract(true);
+                Assets.Scripts.Utility.DataDiverInitializer.InitShareDataBase();
+                TaskMng.Instance.Init();
+            }
+        }
+    }
+}
