@@ -23,9 +23,8 @@ public class FE_PlayMovie : MonoBehaviour {
 		{
 			CanLoadNextScene = false;
 			
-            // The flow-chart tutorial runs on first launch while the register page has not been
-            // shown.
-            if (GameConfiguration.enableFlowChart && DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.RegisterPageAlreadyShow] == "0") 
+            // The flow-chart tutorial runs on launch until it has been finished once.
+            if (GameConfiguration.enableFlowChart && DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialResult] == "0") 
 			{
                 if (_timer > 0.2f)
 			        GotoTutorial();

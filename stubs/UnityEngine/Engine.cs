@@ -421,6 +421,27 @@ namespace UnityEngine
                     f.SetValue(to, CopyValue(f.GetValue(from), map, 0));
                 }
         }
+        // What the engine's serializer leaves in a script's saved fields that its scene or prefab gives no
+        // value: empty strings, arrays and lists, and a new instance of each savable class (to its depth).
+        internal static void FillSerializedDefaults(object target, int depth)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(InstanceFields))
+                {
+                    Type ft = f.FieldType;
+                    if (f.IsLiteral || f.IsNotSerialized || f.IsInitOnly || ft.IsValueType || typeof(Object).IsAssignableFrom(ft)) continue;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !Savable(ft) || f.GetValue(target) != null) continue;
+                    if (ft == typeof(string)) f.SetValue(target, "");
+                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType) f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (depth < 7 && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object value = Activator.CreateInstance(ft);
+                        FillSerializedDefaults(value, depth + 1);
+                        f.SetValue(target, value);
+                    }
+                }
+        }
         static bool Savable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;

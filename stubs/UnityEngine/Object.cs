@@ -68,6 +68,7 @@ namespace UnityEngine
                 foreach (Type required in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
                     if (required != null && GetComponent(required) == null) AddComponent(required);
             var c = (Component)Activator.CreateInstance(type, true);
+            if (type.Namespace != "UnityEngine") Engine.FillSerializedDefaults(c, 0);
             Attach(c);
             Engine.ComponentAdded(c);
             return c;
