@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The engine and the game's singletons are static: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts on an empty engine with a new persistent-data folder and no player state
+/// (what a first start of the game on a new device sees).
+/// </summary>
+public abstract class World
+{
+    protected readonly string Persistent;
+
+    protected World()
+    {
+        Engine.Reset();
+        Persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Persistent);
+        ReloadSaves();
+        Forget(typeof(TaskMng), "instance");
+        GameConfiguration.enableInputFilter = false;
+        GameConfiguration.levelLoadedFrame = 0;
+    }
+
+    /// <summary>What a new start of the program reads: PlayerPrefs again from their file, no state in memory.</summary>
+    protected static void ReloadSaves()
+    {
+        Forget(typeof(PlayerPrefs), "values");
+        Forget(typeof(DataDictionary), "instance");
+        Forget(typeof(GameConfiguration), "saveInfo");
+    }
+
+    static void Forget(Type type, string field) =>
+        type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+
+    /// <summary>Runs frames until done holds (waiting for answers from the server), for ten seconds at most.</summary>
+    protected static void StepUntil(Func<bool> done)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < 10)
+        {
+            Engine.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+        Assert.True(done(), "not done after ten seconds");
+    }
+}
