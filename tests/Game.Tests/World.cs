@@ -13,13 +13,10 @@ using Xunit;
 /// </summary>
 public abstract class World
 {
-    protected readonly string Persistent;
-
     protected World()
     {
         Engine.Reset();
-        Persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Persistent);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
         ReloadSaves();
         Forget(typeof(TaskMng), "instance");
         GameConfiguration.enableInputFilter = false;

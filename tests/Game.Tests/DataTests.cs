@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Odbc;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using Assets.Services;
+using Assets.Services.Implement;
+using Assets.Services.Interface;
+using Assets.Services.Parameter;
+using Xunit;
+
+/// <summary>The XML tables through their operators, and the designers' workbooks through the ODBC import.</summary>
+public class DataTests : World
+{
+    static string Json(object value) => JsonSerializer.Serialize(value, new JsonSerializerOptions { IncludeFields = true });
+
+    // Through IDataDriverOperator<T>, as SharedDataBase reads the tables: the shipped table, written
+    // again by Add into a new file, reads back the same.
+    [Theory]
+    [InlineData(typeof(ComboRewardXmlOperator), typeof(ComboRewardParams))]
+    [InlineData(typeof(DailyRewardsXmlOperator), typeof(DailyRewardsParams))]
+    [InlineData(typeof(DailyRewardsXmlOperator), typeof(VipDailyRewardsParams))]
+    [InlineData(typeof(FreeCoinsXmlOperator), typeof(FreeCoinParams))]
+    [InlineData(typeof(ItemXmlOperator), typeof(ItemParams))]
+    [InlineData(typeof(LevelHintXmlOperator), typeof(LevelHintParams))]
+    [InlineData(typeof(LocalizationXmlOperator), typeof(LocalizationParams))]
+    [InlineData(typeof(MissionSystemXmlOperator), typeof(MissionSystemParams))]
+    [InlineData(typeof(PurchaseDataXmlOperator), typeof(PurchaseDataParams))]
+    [InlineData(typeof(SpecialParamsXmlOperator), typeof(SpecialParams))]
+    [InlineData(typeof(SurvivalLevelXmlOperator), typeof(SurvivalLevelParams))]
+    [InlineData(typeof(VitaeSettingXmlOperator), typeof(VitaeSettingParams))]
+    [InlineData(typeof(WikiXmlOperator), typeof(WikiEnemyInfoParams))]
+    [InlineData(typeof(WikiXmlOperator), typeof(WikiTutorialInfoParams))]
+    public void TableWrittenByAddReadsBackTheSame(Type operatorType, Type rowType)
+    {
+        XmlWrapper.ExtractFromResouce();
+        typeof(DataTests).GetMethod(nameof(RoundTrip), BindingFlags.NonPublic | BindingFlags.Static)
+            .MakeGenericMethod(rowType).Invoke(null, new[] { Activator.CreateInstance(operatorType) });
+    }
+
+    static void RoundTrip<T>(XmlWrapper table)
+    {
+        var rows = (IDataDriverOperator<T>)table;
+        var shipped = new List<T>();
+        Assert.Equal(ReturnResult.Success, rows.Read(shipped));
+        Assert.NotEmpty(shipped);
+        File.Delete(table.FilePath);
+        Assert.Equal(ReturnResult.Success, rows.Add(shipped));
+        var back = new List<T>();
+        Assert.Equal(ReturnResult.Success, rows.Read(back));
+        Assert.Equal(Json(shipped), Json(back));
+    }
+
+    [Fact]
+    public void WorkbookGoesThroughTheImportIntoTheXmlTable()
+    {
+        string workbook = Path.Combine(UnityEngine.Application.persistentDataPath, "config_item.xls");
+        using (var connection = new OdbcConnection("Driver={" + WrapperExcelODBCOperation.DriverName + "};Database=" + workbook + ";"))
+        {
+            connection.Open();
+            new OdbcCommand("CREATE TABLE [Item$] (type INTEGER, itemNumber INTEGER, itemValue REAL, delayTimer REAL, name TEXT, desc TEXT, icon TEXT, " +
+                "priceCoin INTEGER, priceLifeEssence INTEGER, unlockAfterLevel INTEGER, server_item_type INTEGER, server_value INTEGER)", connection).ExecuteNonQuery();
+            foreach (object[] row in new[]
+            {
+                new object[] { 0, 1, 30.0, 0.0, "Blood Potion", "Restores 30% of your health.", "item_gain", 200, 1, 0, 1, 1 },
+                new object[] { 5, 3, 0.5, 2.5, "Magnet", "Pulls coins & gems.", "item_magnet", 150, 2, 4, 6, 3 },
+            })
+            {
+                var insert = new OdbcCommand("INSERT INTO [Item$] VALUES (?,?,?,?,?,?,?,?,?,?,?,?)", connection);
+                foreach (object value in row) insert.Parameters.AddWithValue("", value);
+                insert.ExecuteNonQuery();
+            }
+        }
+
+        var import = new ItemExcelODBCOperator { FilePath = workbook };
+        var rows = new List<ItemParams>();
+        Assert.Equal(ReturnResult.Success, import.Read(rows));
+        Assert.Equal(new[] { "Blood Potion", "Magnet" }, rows.Select(r => r.name));
+        Assert.Equal(new object[] { 5, 3, 0.5f, 2.5f, "Pulls coins & gems.", "item_magnet", 150, 2, 4, 6, 3 },
+            new object[] { rows[1].type, rows[1].itemNumber, rows[1].itemValue, rows[1].delayTimer, rows[1].description, rows[1].icon,
+                rows[1].priceCoin, rows[1].priceLifeEssence, rows[1].unlockAfterLevel, rows[1].ServerItemType, rows[1].ServerValue });
+
+        var table = new ItemXmlOperator();
+        Assert.Equal(ReturnResult.Success, table.Add(rows));
+        Assert.Contains("Name=\"Magnet\"", File.ReadAllText(table.FilePath));
+        var back = new List<ItemParams>();
+        Assert.Equal(ReturnResult.Success, table.Read(back));
+        Assert.Equal(Json(rows), Json(back));
+
+        Assert.Equal(ReturnResult.NoExisted, new ItemExcelODBCOperator { FilePath = workbook + ".missing" }.Read(rows));
+    }
+
+    // The operators name one outcome differently; their callers compare with one name.
+    [Theory]
+    [InlineData(ReturnResult.NO_ERROR, ReturnResult.Success)]
+    [InlineData(ReturnResult.SR_SUCCESS, ReturnResult.Success)]
+    [InlineData(ReturnResult.SUCCESS, ReturnResult.Success)]
+    [InlineData(ReturnResult.OK, ReturnResult.Success)]
+    [InlineData(ReturnResult.READ_FAIL, ReturnResult.ReadingFailure)]
+    [InlineData(ReturnResult.ST_DATA_INIT_FAIL, ReturnResult.ReadingFailure)]
+    [InlineData(ReturnResult.NoExisted, ReturnResult.FileNotExisted)]
+    [InlineData(ReturnResult.COULD_NOT_OPEN_XLS, ReturnResult.ConnectionError)]
+    public void NamesOfOneOutcomeCompareEqual(ReturnResult name, ReturnResult outcome)
+    {
+        Assert.Equal(outcome, name);
+    }
+}
