@@ -11,24 +11,32 @@ using Xunit;
 /// Each test starts on an empty engine with a new persistent-data folder and no player state
 /// (what a first start of the game on a new device sees).
 /// </summary>
-public abstract class World
+public abstract class World : IDisposable
 {
+    readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
     protected World()
     {
         Engine.Reset();
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
         ReloadSaves();
         Forget(typeof(TaskMng), "instance");
         GameConfiguration.enableInputFilter = false;
         GameConfiguration.levelLoadedFrame = 0;
     }
 
-    /// <summary>What a new start of the program reads: PlayerPrefs again from their file, no state in memory.</summary>
+    public virtual void Dispose()
+    {
+        Engine.Reset();
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+    }
+
+    /// <summary>A new start of the program: no state in memory, the save loaded from the PlayerPrefs file as the boot does.</summary>
     protected static void ReloadSaves()
     {
         Forget(typeof(PlayerPrefs), "values");
         Forget(typeof(DataDictionary), "instance");
-        Forget(typeof(GameConfiguration), "saveInfo");
+        GameConfiguration.GetGameSaveInfo(true);
     }
 
     static void Forget(Type type, string field) =>
