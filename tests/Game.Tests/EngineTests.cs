@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -70,22 +71,24 @@ public class EngineTests : World
     }
 
     [Fact]
-    public void LoadLevelKeepsPersistentObjectsAndTellsThemTheLevelIsLoaded()
+    public void LoadingSceneLoadsTheMapKeepingPersistentObjectsAndTellingThem()
     {
         Engine.SceneLoader = name => new GameObject(name).AddComponent<ResetInput>();
         var keeper = new GameObject("input").AddComponent<ResetInput>();
-        var scenery = new GameObject("scenery");
         Engine.RunFrames(GameConfiguration.delayInputFrame + 5);
         Assert.False(GameConfiguration.CheckDelayInput());
 
-        Application.LoadLevel("Next");
+        var loading = new GameObject("loading").AddComponent<LoadingMainMap>();
         Engine.Step();
-        Assert.Equal("Next", Application.loadedLevelName);
-        Assert.True(scenery == null);
+        Assert.Equal("", Application.loadedLevelName);
+        Engine.Step();
+        Assert.Equal("FE_MainMap", Application.loadedLevelName);
+        Assert.NotNull(GameObject.Find("FE_MainMap"));
+        Assert.True(loading == null);
         Assert.False(keeper == null);
         Assert.True(GameConfiguration.CheckDelayInput());
-        Assert.Single(Object.FindObjectsOfType(typeof(ResetInput)));
         Engine.RunFrames(GameConfiguration.delayInputFrame + 1);
         Assert.False(GameConfiguration.CheckDelayInput());
+        Assert.Same(keeper, Object.FindObjectsOfType(typeof(ResetInput)).Single());
     }
 }
