@@ -80,15 +80,24 @@ public class OnlineTests : World
         string id = DataDictionary.Instance.PlayerID;
         Assert.Equal(Result.Success, Call(done => online.RenamePlayer("Nosferatu", done)));
         DataDictionary.Instance.SyncLevelProgress(1);
+        DataDictionary.Instance.ConsumeItemInfo[(int)ConsumeItemType.SleepingBomb] = 3;
+        DataDictionary.Instance.FinishedMissionID.Add(1);
         new GameObject("UploadSave").AddComponent<UploadSaveData>().Activate(true);
         StepUntil(() => GameConfiguration.GetGameSaveInfo().UploadedSaveData.ContainsKey((int)UploadSaveData.SaveDataCategory.night_progress));
         Assert.Equal(Result.Success, Call(done => online.GetLeaderBoard(1, 0, done)));
         Assert.Equal(0, DataDictionary.Instance.GetPlayerSelfRankingInLeaderboard(1));
 
         Assert.Equal(Result.Success, Call(done => online.LeaveALevel(1, 1, 0, null, null, 600, 2, DataDictionary.Instance.ActiveMissionInfo, null, 7, done)));
+        SaveAndLoad.DoClear();
+        ReloadSaves();
+        DataDictionary.Instance.PlayerID = id;
         Assert.Equal(Result.Success, Call(done => online.PullSaveInfo(done)));
         Assert.Equal(2, (int)DataDictionary.Instance.GlobleLevelProgress);
         Assert.Equal(600, DataDictionary.Instance.GetLevelScore(1));
+        Assert.Equal(3, (int)DataDictionary.Instance.ConsumeItemInfo[(int)ConsumeItemType.SleepingBomb]);
+        Assert.Equal(new[] { 1 }, DataDictionary.Instance.FinishedMissionID);
+        Assert.Equal(7, (int)DataDictionary.Instance.KilledEnemyCount);
+        Assert.Equal("Nosferatu", (string)DataDictionary.Instance.NickName);
         Assert.Equal(Result.Success, Call(done => online.GetLeaderBoard(1, 0, done)));
         Assert.Equal(1, DataDictionary.Instance.GetPlayerSelfRankingInLeaderboard(1));
         Assert.Equal("Nosferatu", (string)DataDictionary.Instance.LeaderboardTopNNames[1][id]);

@@ -18,6 +18,7 @@ public abstract class World : IDisposable
     protected World()
     {
         Engine.Reset();
+        Engine.SceneLoader = null;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
         ReloadSaves();
         Forget(typeof(TaskMng), "instance");
@@ -28,6 +29,7 @@ public abstract class World : IDisposable
     public virtual void Dispose()
     {
         Engine.Reset();
+        PlayerPrefs.Save();
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
     }
 
