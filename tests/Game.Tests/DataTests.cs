@@ -96,16 +96,16 @@ public class DataTests : World
 
     // The operators name one outcome differently; their callers compare with one name.
     [Theory]
-    [InlineData(ReturnResult.NO_ERROR, ReturnResult.Success)]
-    [InlineData(ReturnResult.SR_SUCCESS, ReturnResult.Success)]
-    [InlineData(ReturnResult.SUCCESS, ReturnResult.Success)]
-    [InlineData(ReturnResult.OK, ReturnResult.Success)]
-    [InlineData(ReturnResult.READ_FAIL, ReturnResult.ReadingFailure)]
-    [InlineData(ReturnResult.ST_DATA_INIT_FAIL, ReturnResult.ReadingFailure)]
-    [InlineData(ReturnResult.NoExisted, ReturnResult.FileNotExisted)]
-    [InlineData(ReturnResult.COULD_NOT_OPEN_XLS, ReturnResult.ConnectionError)]
-    public void NamesOfOneOutcomeCompareEqual(ReturnResult name, ReturnResult outcome)
+    [InlineData("NO_ERROR", "Success")]
+    [InlineData("SR_SUCCESS", "Success")]
+    [InlineData("SUCCESS", "Success")]
+    [InlineData("OK", "Success")]
+    [InlineData("READ_FAIL", "ReadingFailure")]
+    [InlineData("ST_DATA_INIT_FAIL", "ReadingFailure")]
+    [InlineData("NoExisted", "FileNotExisted")]
+    [InlineData("COULD_NOT_OPEN_XLS", "ConnectionError")]
+    public void NamesOfOneOutcomeCompareEqual(string name, string outcome)
     {
-        Assert.Equal(outcome, name);
+        Assert.Equal(Enum.Parse<ReturnResult>(outcome), Enum.Parse<ReturnResult>(name));
     }
 }
