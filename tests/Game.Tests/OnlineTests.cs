@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using Assets.Plugins.GlobalUtility.Online;
 using Assets.Scripts._SharedData;
@@ -10,26 +8,8 @@ using Xunit;
 using Result = Assets.Plugins.GlobalUtility.Online.OnlineResult.Result;
 
 /// <summary>The game's server client against the server stand-in, run in this process on a free port.</summary>
-public class OnlineTests : World
+public class OnlineTests : ServerWorld
 {
-    readonly GameServer.Server server;
-
-    public OnlineTests()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server = new GameServer.Server(port).Start();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-    }
-
-    public override void Dispose()
-    {
-        server.Stop();
-        base.Dispose();
-    }
-
     /// <summary>Sends a request and runs frames until its callback comes.</summary>
     static Result Call(Action<Action<Result>> request)
     {

@@ -56,3 +56,25 @@ public abstract class World : IDisposable
         Assert.True(done(), "not done after ten seconds");
     }
 }
+
+/// <summary>A world with the server stand-in running in this process on a free loopback port, the client pointed at it.</summary>
+public abstract class ServerWorld : World
+{
+    protected readonly GameServer.Server server;
+
+    protected ServerWorld()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server = new GameServer.Server(port).Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+    }
+
+    public override void Dispose()
+    {
+        server.Stop();
+        base.Dispose();
+    }
+}

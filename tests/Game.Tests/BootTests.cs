@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The start: the scenes as the start program builds them, against the server stand-in.</summary>
+public class BootTests : ServerWorld
+{
+    /// <summary>Boots as the start program does, until the boot has loaded the level after FE_PlayMovie; returns the log.</summary>
+    static string Boot()
+    {
+        var log = new StringWriter();
+        TextWriter error = Console.Error;
+        Console.SetError(log);
+        try
+        {
+            Scenes.Register();
+            Application.LoadLevel("FE_BootUp");
+            StepUntil(() => Application.loadedLevelName == "FE_Loading");
+        }
+        finally
+        {
+            Console.SetError(error);
+        }
+        Assert.Equal(0, Engine.ExceptionCount);
+        return log.ToString();
+    }
+
+    [Fact]
+    public void FirstStartLoadsTheTablesAndBootsIntoTheTutorialAndTheNextStartKeepsThePlayer()
+    {
+        Assert.DoesNotContain("[Error Xml]", Boot());
+        Assert.NotEmpty(SharedDataBase.Instance.levelData.levels);
+        Assert.NotEmpty(SharedDataBase.Instance.localizationData.mListLocalization);
+        string playerId = DataDictionary.Instance.PlayerID;
+        Assert.Single(server.State.Players);
+
+        Engine.Reset();
+        ReloadSaves();
+        Boot();
+        Assert.Equal(playerId, (string)DataDictionary.Instance.PlayerID);
+        Assert.Single(server.State.Players);
+    }
+}
