@@ -1107,7 +1107,7 @@ public class FE_MainMap : MonoBehaviour
             hasShownSomething = true;
             ShowUIRate();
         }
-        else if (!MainMap_TalkBox.IsTutorialComplete(TutorialInfoType.UpgradeComplete1) && !hasShownSomething)
+        else if (!MainMap_TalkBox.IsTutorialComplete(TutorialInfoType.UpgradeComplete1) && !hasShownSomething && DataDictionary.Instance.GlobleLevelProgress >= SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockUpgradeAtLevel)
         {
             hasShownSomething = true;
             ShowTutorialTalkBox(TutorialInfoType.ResultUpgrade1);

@@ -1,0 +1,286 @@
+// The main map scene FE_MainMap: the map with a node for each story night of the first level and
+// for the survival arena, the HUD with gems and lives, and the panels FE_MainMap makes from its
+// prefabs (talk box, consume panel with its item store, shop, VIP pack, message boxes, unlock).
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>Map nodes: the story nights of the first level (Graveyard) and the survival arena.</summary>
+        const int MapStoryNights = 4, MapArenas = 1;
+
+        /// <summary>The consumables the consume panel's item store offers (the item table's items).</summary>
+        static readonly ConsumeItemType[] MapStoreItems =
+        {
+            ConsumeItemType.ConsumeItem_Gain, ConsumeItemType.ConsumeItem_Immunity1, ConsumeItemType.BoostFree, ConsumeItemType.BackOneStepOnce,
+            ConsumeItemType.ConsumeItem_Immunity2, ConsumeItemType.ConsumeItem_AttackRange1, ConsumeItemType.ConsumeItem_AttackRange2,
+            ConsumeItemType.ConsumeItem_Sandglass, ConsumeItemType.ConsumeItem_Regeneration,
+        };
+
+        [ModuleInitializer]
+        internal static void AddMainMapScene()
+        {
+            builders["FE_MainMap"] = MainMap;
+        }
+
+        static void MainMap()
+        {
+            EnsurePersistent();
+            Obj<StoreInfoScript>("StoreInfoScript");
+            var anchor = UiRoot().transform;
+            var map = Obj<FE_MainMap>("FE_MainMap", anchor);
+            var go = map.gameObject;
+            map.fadeObj = MenuFade(anchor);
+            map.BillBoardButton = Obj("BillboardButton", anchor);
+            map.menuButtonAnimation = Obj<Animation>("MenuButton", anchor);
+            foreach (string clip in new[] { "mainmap_TopLeftBtn_appear", "mainmap_TopLeftBtn_disappear" })
+                map.menuButtonAnimation.AddClip(new AnimationClip(), clip);
+            map.levelAnimationComponent.colliderAboveAll = Obj("ColliderAboveAll", anchor);
+            map.unlockPanel = Obj<UIPanel>("UnlockPanel", anchor).gameObject.AddComponent<IG_HUD_UnlockPanel>();
+            map.unlockPanel.labelName = Obj<UILabel>("Name", map.unlockPanel.transform);
+            map.unlockPanel.spriteIcon = Obj<UISprite>("Icon", map.unlockPanel.transform);
+            Button(Obj("CloseButton", map.unlockPanel.transform), map.unlockPanel.gameObject, "OnClickClose");
+            map.panelMap = MapPanel(anchor, map);
+            map.btnUpgrade = MapMenuButton("UpgradeButton", anchor);
+            map.btnObjective = MapMenuButton("ObjectiveButton", anchor);
+            map.btnVip = Obj("VipButton", anchor);
+            Obj<UISlicedSprite>("Background", map.btnVip.transform);
+            Button(map.btnVip, go, "OnClickVipButton");
+            Button(Obj("ShopButton", anchor), go, "OnClickShop");
+            map.objBgNotice = Obj<Animation>("BgNotice", Obj("ObjectiveNotice", anchor).transform).gameObject;
+            map.livesPlus = Obj("LivesPlus", anchor);
+
+            var hud = Obj<UpdateMoneyValueScript>("Hud", anchor);
+            hud.RedGem = Obj<UILabel>("RedGem", hud.transform);
+            hud.GreenGem = Obj<UILabel>("GreenGem", hud.transform);
+            var lives = hud.gameObject.AddComponent<UpdateLifeValueScript>();
+            lives.LeftLives = Obj<UILabel>("Lives", hud.transform);
+            lives.LifeRecoverTime = Obj<UILabel>("LifeRecoverTime", hud.transform);
+
+            var surpass = Obj<SurpassInfoScript>("SurpassInfo", anchor);
+            surpass.objShow = Obj("Show", surpass.transform);
+            surpass.labelInfo = Obj<UILabel>("Info", surpass.objShow.transform);
+            Button(Obj("CloseButton", surpass.objShow.transform), surpass.gameObject, "OnClickClose");
+
+            map.prefabPanelTalkBox = TalkBoxPrefab();
+            map.prefabPanelConsume = ConsumePrefab();
+            map.prefabPanelShop = ShopPrefab();
+            map.prefabPanelVip = VipPrefab();
+            map.prefabMessageBox = map.prefabPanelPayEssenceUnlockLevel = CommonMessageBoxPrefab();
+            map.prefabPanelUnlockLevel = UnlockLevelPrefab();
+        }
+
+        static FadeInOut MenuFade(Transform parent)
+        {
+            return Obj<UISprite>("Fade", parent).gameObject.AddComponent<FadeInOut>();
+        }
+
+        // A scene's template that FE_MainMap instantiates: it leaves the scene as an asset.
+        static GameObject MapPrefab(Component root)
+        {
+            Engine.RegisterResource(root.name, root.gameObject);
+            return root.gameObject;
+        }
+
+        // The map panel: the map that moves, with a place for each night's node and the node prefabs.
+        static UIPanel MapPanel(Transform parent, FE_MainMap map)
+        {
+            var panel = Obj<UIPanel>("Panel_Map", parent);
+            var mapScript = panel.gameObject.AddComponent<MainMap_Map>();
+            panel.gameObject.AddComponent<PlayNGUI_Action>();
+            map.mapTransform = mapScript.dragTarget = Obj("Map", panel.transform).transform;
+            for (int i = 0; i < MapStoryNights; i++)
+            {
+                mapScript.tStoryList.Add(Obj("Night" + (i + 1), map.mapTransform).transform);
+                mapScript.tStoryList[i].localPosition = new Vector3(-300f + 200f * i, -100f + 60f * i, 0f);
+            }
+            for (int i = 0; i < MapArenas; i++)
+            {
+                mapScript.tSurvivalList.Add(Obj("Arena" + (i + 1), map.mapTransform).transform);
+                mapScript.tSurvivalList[i].localPosition = new Vector3(300f, -200f, 0f);
+            }
+            mapScript.prefabStoryIcon = MapNodePrefab("StoryIcon", FE_MainMap.InputFilterType.TapLevel);
+            mapScript.prefabSurvivalIcon = MapNodePrefab("SurvivalIcon", FE_MainMap.InputFilterType.Others);
+            return panel;
+        }
+
+        // A night's node: its number, icon and the button that chooses it.
+        static GameObject MapNodePrefab(string name, FE_MainMap.InputFilterType inputType)
+        {
+            var node = Obj<MainMap_SingleScene>(name);
+            node.labelName = Obj<UILabel>("Name", node.transform);
+            node.levelIcon = Obj<UISprite>("Icon", node.transform);
+            Button(node.gameObject, node.gameObject, "OnClickSceneButton").tutorialInputType = inputType;
+            return MapPrefab(node);
+        }
+
+        // A menu button that greys out while locked: its collider and its two language versions.
+        static GameObject MapMenuButton(string name, Transform parent)
+        {
+            var button = Obj(name, parent);
+            button.AddComponent<BoxCollider>();
+            var localization = Obj<IGameObjectLocalization>("Localization", button.transform);
+            foreach (string language in new[] { "Chinese", "English" })
+            {
+                var widgets = Obj<Result_WidgetList>(language, localization.transform);
+                widgets.sprite1 = Obj<UISprite>("Sprite", widgets.transform);
+                if (language == "Chinese") localization.objectChinese = widgets;
+                else localization.objectEnglish = widgets;
+            }
+            return button;
+        }
+
+        static GameObject TalkBoxPrefab()
+        {
+            var talkBox = Obj<MainMap_TalkBox>("Panel_TalkBox");
+            var box = talkBox.transform;
+            talkBox.objBox = Obj("Box", box);
+            talkBox.labelTalk = Obj<UILabel>("Talk", talkBox.objBox.transform);
+            talkBox.objCharacters = new[] { Obj("Bat", box), Obj("Fang", box) };
+            talkBox.objBoxFinger = Obj("BoxFinger", box);
+            talkBox.objFinger = Obj("Finger", box);
+            talkBox.highLight = Obj<TalkBox_HighLight>("HighLight", box);
+            talkBox.highLight.scaleObj = Obj("Scale", talkBox.highLight.transform);
+            talkBox.highLight.spriteHighLight = Obj<UISprite>("Sprite", talkBox.highLight.scaleObj.transform);
+            Button(Obj("TalkBoxButton", box), talkBox.gameObject, "OnClickTalkBox").tutorialInputType = FE_MainMap.InputFilterType.TutorialScreenButton;
+            return MapPrefab(talkBox);
+        }
+
+        // The preparation before a night: item slots, the item store, the slot unlock and the hunt button.
+        static GameObject ConsumePrefab()
+        {
+            var consume = Obj<Panel_Consume>("Panel_Consume");
+            var panel = consume.gameObject;
+            consume.MessageBoxObject = MessageBoxPrefab();
+            Button(Obj("HuntButton", consume.transform), panel, "OnClickConsumeHunt");
+            Button(Obj("BackButton", consume.transform), panel, "OnClickConsumeBack");
+            Button(Obj("ShopButton", consume.transform), panel, "OnClickConsumeRealMoney");
+
+            consume.itemsBarScript = Obj<ItemsBarInPrepareScript>("ItemsBar", consume.transform);
+            for (int i = 1; i <= 3; i++)
+            {
+                var slot = Obj("Slot" + i, consume.itemsBarScript.transform);
+                Button(slot, consume.itemsBarScript.gameObject, "OnClickSlot" + i);
+                var close = Obj("Close", slot.transform);
+                Button(close, consume.itemsBarScript.gameObject, "OnClickCloseSlot" + i);
+                consume.itemsBarScript.ItemsProperties.Add(new ItemsBarInPrepareScript.ItemProperty
+                {
+                    Target = slot, CloseButton = close, Frame = Obj<UISprite>("Frame", slot.transform), Icon = Obj<UISprite>("Icon", slot.transform),
+                    LockUIIcon = Obj("Lock", slot.transform), Number = Obj<UILabel>("Number", slot.transform),
+                });
+            }
+
+            consume.itemStore = Obj<UI_Prepare_ItemStore>("ItemStore", consume.transform);
+            consume.itemStore.itemTypes = MapStoreItems;
+            consume.itemStore.basicHeight = 100f;
+            var item = Obj<UI_Prepare_ItemStore_Item>("Item", consume.itemStore.transform);
+            consume.itemStore.unitPrefeb = item.gameObject;
+            item.nameLabel = Obj<UILabel>("Name", item.transform);
+            item.descriptionLabel = Obj<UILabel>("Description", item.transform);
+            item.itemIcon = Obj<UISprite>("Icon", item.transform);
+            item.labelItemNum = Obj<UILabel>("Number", item.transform);
+            item.labelLock = Obj<UILabel>("Lock", item.transform);
+            item.objBuySong = Obj("BuySong", item.transform);
+            item.RedGemBuyButton = ItemBuyButton("RedGemBuy", item, "OnBuy");
+            item.GreenGemBuyButton = ItemBuyButton("GreenGemBuy", item, "OnBuyLifeEssence");
+            item.RealMoneyBuyButton = ItemBuyButton("RealMoneyBuy", item, "OnBuyRealMoney");
+            Button(item.itemIcon.gameObject, item.gameObject, "OnClickUnit");
+            item.buttonCollision = new[] { item.itemIcon.gameObject, item.RedGemBuyButton.transform.Find("Button").gameObject,
+                item.GreenGemBuyButton.transform.Find("Button").gameObject, item.RealMoneyBuyButton.transform.Find("Button").gameObject };
+
+            var equip = consume.equipItemUI = Obj<Preparation_EquipItemUI>("EquipItemUI", consume.transform);
+            var equipAnimation = equip.gameObject.AddComponent<Animation>();
+            equip.clipIn = new AnimationClip { name = "EquipItemIn" };
+            equip.clipOut = new AnimationClip { name = "EquipItemOut" };
+            equipAnimation.AddClip(equip.clipIn, equip.clipIn.name);
+            equipAnimation.AddClip(equip.clipOut, equip.clipOut.name);
+            equip.labelDescription = Obj<UILabel>("Description", equip.transform);
+            equip.emptyitemSelect1 = Obj<UISprite>("EmptyItem1", equip.transform);
+            equip.emptyitemSelect2 = Obj<UISprite>("EmptyItem2", equip.transform);
+            equip.emptyitemSelect3 = Obj<UISprite>("EmptyItem3", equip.transform);
+
+            var lanLock = consume.itemLanLock = Obj<UI_FangItemLanLock>("ItemLanLock", consume.transform);
+            lanLock.gameObject.AddComponent<Animation>().AddClip(new AnimationClip(), "popup_normal_movein");
+            lanLock.labelItemLanDescript = Obj<UILabel>("Description", lanLock.transform);
+            lanLock.objItemLanCoin = Obj("Coin", lanLock.transform);
+            lanLock.labelItemLanCoin = Obj<UILabel>("Label", lanLock.objItemLanCoin.transform);
+            lanLock.objItemLanEssence = Obj("Essence", lanLock.transform);
+            lanLock.labelItemLanEssence = Obj<UILabel>("Label", lanLock.objItemLanEssence.transform);
+            Button(Obj("YesButton", lanLock.transform), lanLock.gameObject, "OnYesBuy");
+            Button(Obj("NoButton", lanLock.transform), lanLock.gameObject, "OnNoBuy");
+            lanLock.gameObject.SetActive(false);
+            return MapPrefab(consume);
+        }
+
+        // A buy button of the item store: its price label and its "Button" with a background.
+        static GameObject ItemBuyButton(string name, UI_Prepare_ItemStore_Item item, string function)
+        {
+            var buy = Obj(name, item.transform);
+            Obj<UILabel>("LabelPrice", buy.transform);
+            var button = Obj("Button", buy.transform);
+            Button(button, item.gameObject, function);
+            Obj<UISprite>("Background", button.transform);
+            return buy;
+        }
+
+        // The gem shop: a button for each pack of the purchase table.
+        static GameObject ShopPrefab()
+        {
+            var shop = Obj<MainMap_Shop>("Panel_Shop");
+            shop.MessageBoxObject = MessageBoxPrefab();
+            shop.labelRedGem = Obj<UILabel>("RedGem", shop.transform);
+            shop.labelGreenGem = Obj<UILabel>("GreenGem", shop.transform);
+            Button(Obj("CloseButton", shop.transform), shop.gameObject, "OnClickClose");
+            for (int i = 0; i < 8; i++)
+            {
+                var pack = Obj<Store_Button>("GemPack" + (i + 1), shop.transform);
+                pack.ShopStore = shop;
+                pack.index = i;
+                pack.btnCollider = Button(pack.gameObject, pack.gameObject, "OnClickButton").GetComponent<Collider>();
+                pack.btnSprite = Obj<UISprite>("Background", pack.transform);
+                pack.labelCost = Obj<UILabel>("Cost", pack.transform);
+                pack.labelGet = Obj<UILabel>("Get", pack.transform);
+            }
+            return MapPrefab(shop);
+        }
+
+        static GameObject VipPrefab()
+        {
+            var vip = Obj<Panel_BuyVipPack>("Panel_Vip");
+            vip.MessageBoxObject = MessageBoxPrefab();
+            vip.labelPrice = Obj<UILabel>("Price", vip.transform);
+            vip.btnBuy = Obj("BuyButton", vip.transform);
+            Button(vip.btnBuy, vip.gameObject, "OnClickBuy");
+            vip.objVipTutorial = Obj("VipTutorial", vip.transform);
+            Button(Obj("CloseButton", vip.transform), vip.gameObject, "OnClickClose");
+            return MapPrefab(vip);
+        }
+
+        static GameObject CommonMessageBoxPrefab()
+        {
+            var box = Obj<Panel_CommonMessageBox>("Panel_CommonMessageBox");
+            box.labelTitle = Obj<UILabel>("Title", box.transform);
+            box.labelContent = Obj<UILabel>("Content", box.transform);
+            var yes = Obj("YesButton", box.transform);
+            Button(yes, box.gameObject, "OnClickYes");
+            box.labelYes = Obj<UILabel>("Label", yes.transform);
+            box.btnNo = Obj("NoButton", box.transform);
+            Button(box.btnNo, box.gameObject, "OnClickNo");
+            box.labelNo = Obj<UILabel>("Label", box.btnNo.transform);
+            return MapPrefab(box);
+        }
+
+        static GameObject UnlockLevelPrefab()
+        {
+            var unlock = Obj<MainMap_UnlockLevel>("Panel_UnlockLevel");
+            unlock.labelSmile = Obj<UILabel>("Smile", unlock.transform);
+            unlock.labelPrice = Obj<UILabel>("Price", unlock.transform);
+            Button(Obj("SmileButton", unlock.transform), unlock.gameObject, "OnClickUnlockBySmile");
+            Button(Obj("EssenceButton", unlock.transform), unlock.gameObject, "OnClickUnlockByEssence");
+            Button(Obj("CloseButton", unlock.transform), unlock.gameObject, "OnClickClose");
+            return MapPrefab(unlock);
+        }
+    }
+}

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Assets.Scripts;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The front-end jobs as the start program joins them: the boot to the main menu, Play through the
+/// daily reward to the main map, and the map's night, shop and consume panel. Each test is a first
+/// start on a new device, with the server stand-in in-process.
+/// </summary>
+public class FrontendTests : IClassFixture<FrontendTests.ServerFixture>
+{
+    public sealed class ServerFixture : IDisposable
+    {
+        public readonly GameServer.Server Server = new GameServer.Server(30941).Start();
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "frontend-tests-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            Server.Stop();
+            Engine.Reset();
+            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+        }
+    }
+
+    readonly List<string> loaded = new List<string>();
+
+    public FrontendTests(ServerFixture fixture)
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", fixture.Folder);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", fixture.Server.Url);
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        typeof(DataDictionary).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        FE_GUI.isChangeingPage = false;
+        // A player who has finished the tutorial night, so the boot goes on to the main menu.
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialResult] = "1";
+        Host.Scenes.Register();
+        var build = Engine.SceneLoader;
+        Engine.SceneLoader = level => { loaded.Add(level); build(level); };
+        Application.LoadLevel("FE_BootUp");
+        StepUntil(() => GameObject.Find("Play") != null);
+    }
+
+    static void StepUntil(Func<bool> done)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < 20)
+            Engine.Step();
+        Assert.True(done(), "not done in time");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    static void Press(string name)
+    {
+        GameObject button = GameObject.Find(name);
+        Assert.NotNull(button);
+        UICamera.Click(button);
+    }
+
+    // Play, then the day's reward taken on the daily-reward panel, then the map.
+    void PlayToMainMap()
+    {
+        Press("Play");
+        StepUntil(() => GameObject.Find("GetRewardButton") != null);
+        Press("GetRewardButton");
+        StepUntil(() => GameObject.Find("NextStep") != null);
+        Press("NextStep");
+        StepUntil(() => FE_MainMap.instance != null && Time.frameCount > 2 && GameObject.Find("StoryIcon(Clone)") != null);
+    }
+
+    [Fact]
+    public void PlayTakesTheDailyRewardAndOpensTheMainMap()
+    {
+        var reward = SharedDataBase.Instance.dailyRewards.Rewards[0];
+        Assert.Equal(0, (int)DataDictionary.Instance.DailyRewardRewardIndex);
+        int redGems = DataDictionary.Instance.RedGem;
+        PlayToMainMap();
+        Assert.Equal(-1, (int)DataDictionary.Instance.DailyRewardRewardIndex);
+        Assert.Equal(ConsumeItemType.Red, (ConsumeItemType)reward.RewardType);
+        Assert.Equal(redGems + reward.Count, (int)DataDictionary.Instance.RedGem);
+        Assert.Equal(new[] { "FE_BootUp", "FE_PlayMovie", "FE_Mainmenu", "FE_MainMap" }, loaded);
+    }
+
+    [Fact]
+    public void FirstNightOnTheMapLoadsIt()
+    {
+        PlayToMainMap();
+        UICamera.Click(FE_MainMap.instance.mapScript.storyList[0].gameObject);
+        StepUntil(() => loaded.Contains("FE_Loading"));
+        Assert.Equal("02_GY_Night1", GameConfiguration.loadLevelName);
+    }
+
+    [Fact]
+    public void GemPackInTheShopIsRefused()
+    {
+        PlayToMainMap();
+        int greenGems = DataDictionary.Instance.GreenGem;
+        Press("ShopButton");
+        Press("GemPack1");
+        Assert.True(BasePaymentsService.IsDoingPurchase);
+        StepUntil(() => !BasePaymentsService.IsDoingPurchase);
+        Assert.True(MessageBox.FindExisted().MainUI.Target.activeInHierarchy);
+        Assert.Equal(greenGems, (int)DataDictionary.Instance.GreenGem);
+    }
+
+    [Fact]
+    public void ConsumePanelBuysAnItemWithCoins()
+    {
+        DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockItemAtLevel);
+        DataDictionary.Instance.AddRedGem(1000);
+        PlayToMainMap();
+        UICamera.Click(FE_MainMap.instance.mapScript.storyList[0].gameObject);
+        StepUntil(() => Panel_Consume.Instance != null && GameObject.Find("Item01") != null);
+        int redGems = DataDictionary.Instance.RedGem;
+        Press("Item01/RedGemBuy/Button");
+        ObscuredInt count;
+        Assert.True(DataDictionary.Instance.ConsumeItemInfo.TryGetValue((int)ConsumeItemType.ConsumeItem_Gain, out count));
+        Assert.Equal(1, (int)count);
+        int price = SharedDataBase.Instance.fangAbilitySettings.ConsumeItemService.GetItemPriceCoin(ConsumeItemType.ConsumeItem_Gain);
+        Assert.Equal(redGems - price, (int)DataDictionary.Instance.RedGem);
+        Press("HuntButton");
+        StepUntil(() => loaded.Contains("FE_Loading"));
+    }
+}
