@@ -1,6 +1,7 @@
 // The main map scene FE_MainMap: the map with a node for each story night of the first level and
 // for the survival arena, the HUD with gems and lives, and the panels FE_MainMap makes from its
-// prefabs (talk box, consume panel with its item store, shop, VIP pack, message boxes, unlock).
+// prefabs (talk box, consume panel with its item store, shop, VIP pack, message boxes, unlock,
+// more lives, goods got).
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -51,6 +52,7 @@ namespace Host
             Button(Obj("ShopButton", anchor), go, "OnClickShop");
             map.objBgNotice = Obj<Animation>("BgNotice", Obj("ObjectiveNotice", anchor).transform).gameObject;
             map.livesPlus = Obj("LivesPlus", anchor);
+            Button(map.livesPlus, go, "OnClickGetMoreLives");
 
             var hud = Obj<UpdateMoneyValueScript>("Hud", anchor);
             hud.RedGem = Obj<UILabel>("RedGem", hud.transform);
@@ -70,6 +72,11 @@ namespace Host
             map.prefabPanelVip = VipPrefab();
             map.prefabMessageBox = map.prefabPanelPayEssenceUnlockLevel = CommonMessageBoxPrefab();
             map.prefabPanelUnlockLevel = UnlockLevelPrefab();
+            map.prefabPanelGetMoreLives = GetMoreLivesPrefab();
+            var goods = Obj<MainMap_GetGoods>("Panel_GetGoods");
+            goods.labelContent = Obj<UILabel>("Content", goods.transform);
+            Button(Obj("CloseButton", goods.transform), goods.gameObject, "OnClickClose");
+            map.prefabGetGoods = MapPrefab(goods);
         }
 
         static FadeInOut MenuFade(Transform parent)
@@ -270,6 +277,17 @@ namespace Host
             Button(box.btnNo, box.gameObject, "OnClickNo");
             box.labelNo = Obj<UILabel>("Label", box.btnNo.transform);
             return MapPrefab(box);
+        }
+
+        static GameObject GetMoreLivesPrefab()
+        {
+            var lives = Obj<MainMap_GetMoreLives>("Panel_GetMoreLives");
+            lives.MessageBoxObject = MessageBoxPrefab();
+            lives.Titlelabel = Obj<UILabel>("Title", lives.transform);
+            lives.PriceLabel = Obj<UILabel>("Price", lives.transform);
+            Button(Obj("BuyButton", lives.transform), lives.gameObject, "OnClickBuy");
+            Button(Obj("CloseButton", lives.transform), lives.gameObject, "OnClickClose");
+            return MapPrefab(lives);
         }
 
         static GameObject UnlockLevelPrefab()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using Assets.Scripts;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -16,8 +15,17 @@ public class FrontendTests : IClassFixture<FrontendTests.ServerFixture>
 {
     public sealed class ServerFixture : IDisposable
     {
-        public readonly GameServer.Server Server = new GameServer.Server(30941).Start();
+        public readonly GameServer.Server Server = new GameServer.Server(FreePort()).Start();
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "frontend-tests-" + Guid.NewGuid().ToString("N"));
+
+        static int FreePort()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
 
         public void Dispose()
         {
