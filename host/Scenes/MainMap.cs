@@ -12,7 +12,10 @@ namespace Host
         /// <summary>Map nodes: the story nights of the first level (Graveyard) and the survival arena.</summary>
         const int MapStoryNights = 4, MapArenas = 1;
 
-        /// <summary>The consumables the consume panel's item store offers (the item table's items).</summary>
+        /// <summary>
+        /// The consumables the consume panel's item store offers: the item table's items, less the life
+        /// and the two whose numbers the slot unlocks share (ItemLanSlot1/2).
+        /// </summary>
         static readonly ConsumeItemType[] MapStoreItems =
         {
             ConsumeItemType.ConsumeItem_Gain, ConsumeItemType.ConsumeItem_Immunity1, ConsumeItemType.BoostFree, ConsumeItemType.BackOneStepOnce,
@@ -67,12 +70,13 @@ namespace Host
             Button(Obj("CloseButton", surpass.objShow.transform), surpass.gameObject, "OnClickClose");
 
             map.prefabPanelTalkBox = TalkBoxPrefab();
-            map.prefabPanelConsume = ConsumePrefab();
-            map.prefabPanelShop = ShopPrefab();
-            map.prefabPanelVip = VipPrefab();
+            var messageBox = MessageBoxPrefab();
+            map.prefabPanelConsume = ConsumePrefab(messageBox);
+            map.prefabPanelShop = ShopPrefab(messageBox);
+            map.prefabPanelVip = VipPrefab(messageBox);
             map.prefabMessageBox = map.prefabPanelPayEssenceUnlockLevel = CommonMessageBoxPrefab();
             map.prefabPanelUnlockLevel = UnlockLevelPrefab();
-            map.prefabPanelGetMoreLives = GetMoreLivesPrefab();
+            map.prefabPanelGetMoreLives = GetMoreLivesPrefab(messageBox);
             var goods = Obj<MainMap_GetGoods>("Panel_GetGoods");
             goods.labelContent = Obj<UILabel>("Content", goods.transform);
             Button(Obj("CloseButton", goods.transform), goods.gameObject, "OnClickClose");
@@ -156,11 +160,11 @@ namespace Host
         }
 
         // The preparation before a night: item slots, the item store, the slot unlock and the hunt button.
-        static GameObject ConsumePrefab()
+        static GameObject ConsumePrefab(GameObject messageBox)
         {
             var consume = Obj<Panel_Consume>("Panel_Consume");
             var panel = consume.gameObject;
-            consume.MessageBoxObject = MessageBoxPrefab();
+            consume.MessageBoxObject = messageBox;
             Button(Obj("HuntButton", consume.transform), panel, "OnClickConsumeHunt");
             Button(Obj("BackButton", consume.transform), panel, "OnClickConsumeBack");
             Button(Obj("ShopButton", consume.transform), panel, "OnClickConsumeRealMoney");
@@ -233,10 +237,10 @@ namespace Host
         }
 
         // The gem shop: a button for each pack of the purchase table.
-        static GameObject ShopPrefab()
+        static GameObject ShopPrefab(GameObject messageBox)
         {
             var shop = Obj<MainMap_Shop>("Panel_Shop");
-            shop.MessageBoxObject = MessageBoxPrefab();
+            shop.MessageBoxObject = messageBox;
             shop.labelRedGem = Obj<UILabel>("RedGem", shop.transform);
             shop.labelGreenGem = Obj<UILabel>("GreenGem", shop.transform);
             Button(Obj("CloseButton", shop.transform), shop.gameObject, "OnClickClose");
@@ -253,10 +257,10 @@ namespace Host
             return MapPrefab(shop);
         }
 
-        static GameObject VipPrefab()
+        static GameObject VipPrefab(GameObject messageBox)
         {
             var vip = Obj<Panel_BuyVipPack>("Panel_Vip");
-            vip.MessageBoxObject = MessageBoxPrefab();
+            vip.MessageBoxObject = messageBox;
             vip.labelPrice = Obj<UILabel>("Price", vip.transform);
             vip.btnBuy = Obj("BuyButton", vip.transform);
             Button(vip.btnBuy, vip.gameObject, "OnClickBuy");
@@ -279,10 +283,10 @@ namespace Host
             return MapPrefab(box);
         }
 
-        static GameObject GetMoreLivesPrefab()
+        static GameObject GetMoreLivesPrefab(GameObject messageBox)
         {
             var lives = Obj<MainMap_GetMoreLives>("Panel_GetMoreLives");
-            lives.MessageBoxObject = MessageBoxPrefab();
+            lives.MessageBoxObject = messageBox;
             lives.Titlelabel = Obj<UILabel>("Title", lives.transform);
             lives.PriceLabel = Obj<UILabel>("Price", lives.transform);
             Button(Obj("BuyButton", lives.transform), lives.gameObject, "OnClickBuy");
