@@ -60,7 +60,8 @@ public class UIButtonMessage : MonoBehaviour
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
 	public bool includeChildren = false;
-	// The game's addition: with the flow chart on, input of another type than the tutorial's filter is dropped.
+	// The game's addition: with the flow chart on, input of another type than the tutorial's filter is dropped,
+	// and the awaited input closes the tutorial's talk box.
 	public FE_MainMap.InputFilterType tutorialInputType = FE_MainMap.InputFilterType.Others;
 
 	void OnPress(bool isPressed)
@@ -77,7 +78,14 @@ public class UIButtonMessage : MonoBehaviour
 	void Send()
 	{
 		if (string.IsNullOrEmpty(functionName)) return;
-		if (GameConfiguration.enableFlowChart && !GameConfiguration.CheckIsValidInputByFilter(tutorialInputType)) return;
+		if (GameConfiguration.enableFlowChart)
+		{
+			if (!GameConfiguration.CheckIsValidInputByFilter(tutorialInputType)) return;
+			// The tutorial's awaited input closes its talk box, as the game's KButtonMessage does.
+			if (GameConfiguration.enableInputFilter && GameConfiguration.inputFilterType != FE_MainMap.InputFilterType.TutorialScreenButton
+				&& GameConfiguration.inputFilterType != FE_MainMap.InputFilterType.UseItem_UseItem)
+				MainMap_TalkBox.Instance.gameObject.SendMessage("OnCloseTalkBox", true, SendMessageOptions.DontRequireReceiver);
+		}
 		if (target == null) target = gameObject;
 		if (includeChildren)
 		{
