@@ -18,6 +18,7 @@ public class NguiTests : World
         message.functionName = "SoundOff";
         GameConfiguration.enableAudioEffect = true;
         GameConfiguration.enableInputFilter = tutorialFilter;
+        if (tutorialFilter) new GameObject("TalkBox").AddComponent<MainMap_TalkBox>(); // a filter is on while a tutorial talks
         GameConfiguration.inputFilterType = allowed;
 
         UICamera.Click(button);
