@@ -1,7 +1,7 @@
 // The main map scene FE_MainMap: the map with a node for each story night of the first level and
 // for the survival arena, the HUD with gems and lives, and the panels FE_MainMap makes from its
 // prefabs (talk box, consume panel with its item store, shop, VIP pack, message boxes, unlock,
-// more lives, goods got).
+// more lives, goods got, abilities upgrade, missions board, wiki, game options).
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -21,6 +21,13 @@ namespace Host
             ConsumeItemType.ConsumeItem_Gain, ConsumeItemType.ConsumeItem_Immunity1, ConsumeItemType.BoostFree, ConsumeItemType.BackOneStepOnce,
             ConsumeItemType.ConsumeItem_Immunity2, ConsumeItemType.ConsumeItem_AttackRange1, ConsumeItemType.ConsumeItem_AttackRange2,
             ConsumeItemType.ConsumeItem_Sandglass, ConsumeItemType.ConsumeItem_Regeneration,
+        };
+
+        /// <summary>The abilities the upgrade page offers, in the order of the ability table.</summary>
+        static readonly FangAbilityType[] MapUpgradeAbilities =
+        {
+            FangAbilityType.HpUpgrade, FangAbilityType.FeedHp, FangAbilityType.DrawDistance,
+            FangAbilityType.AttackRange, FangAbilityType.CoinMagnet, FangAbilityType.Defence,
         };
 
         [ModuleInitializer]
@@ -47,8 +54,10 @@ namespace Host
             map.unlockPanel.spriteIcon = Obj<UISprite>("Icon", map.unlockPanel.transform);
             Button(Obj("CloseButton", map.unlockPanel.transform), map.unlockPanel.gameObject, "OnClickClose");
             map.panelMap = MapPanel(anchor, map);
-            map.btnUpgrade = MapMenuButton("UpgradeButton", anchor);
-            map.btnObjective = MapMenuButton("ObjectiveButton", anchor);
+            map.btnUpgrade = MapMenuButton("UpgradeButton", anchor, go, "OnClickUpgrade");
+            map.btnObjective = MapMenuButton("ObjectiveButton", anchor, go, "OnClickObjective");
+            Button(Obj("WikiButton", anchor), go, "OnClickWikiBaike");
+            Button(Obj("GameOptionButton", anchor), go, "OnClickGameOption");
             map.btnVip = Obj("VipButton", anchor);
             Obj<UISlicedSprite>("Background", map.btnVip.transform);
             Button(map.btnVip, go, "OnClickVipButton");
@@ -81,6 +90,10 @@ namespace Host
             goods.labelContent = Obj<UILabel>("Content", goods.transform);
             Button(Obj("CloseButton", goods.transform), goods.gameObject, "OnClickClose");
             map.prefabGetGoods = MapPrefab(goods);
+            map.prefabPanelUpgrade = UpgradePrefab(messageBox);
+            map.prefabPanelObjective = ObjectivePrefab();
+            map.prefabPanelWiki = WikiPrefab();
+            map.prefabPanelGameOption = GameOptionPrefab(anchor);
         }
 
         static FadeInOut MenuFade(Transform parent)
@@ -128,10 +141,10 @@ namespace Host
         }
 
         // A menu button that greys out while locked: its collider and its two language versions.
-        static GameObject MapMenuButton(string name, Transform parent)
+        static GameObject MapMenuButton(string name, Transform parent, GameObject target, string function)
         {
             var button = Obj(name, parent);
-            button.AddComponent<BoxCollider>();
+            Button(button, target, function);
             var localization = Obj<IGameObjectLocalization>("Localization", button.transform);
             foreach (string language in new[] { "Chinese", "English" })
             {
@@ -303,6 +316,118 @@ namespace Host
             Button(Obj("EssenceButton", unlock.transform), unlock.gameObject, "OnClickUnlockByEssence");
             Button(Obj("CloseButton", unlock.transform), unlock.gameObject, "OnClickClose");
             return MapPrefab(unlock);
+        }
+
+        // The abilities page: a card for each ability, made from the first, with its two gem buy buttons.
+        static GameObject UpgradePrefab(GameObject messageBox)
+        {
+            var upgrade = Obj<MainMap_Upgrade>("Panel_Upgrade");
+            upgrade.MessageBoxObject = messageBox;
+            upgrade.labelDescription = Obj<UILabel>("Description", upgrade.transform);
+            upgrade.spriteSelect = Obj<UISlicedSprite>("Select", upgrade.transform);
+            upgrade.vfxUpgrade = Obj<FxInstanceLoader>("VfxUpgrade", upgrade.transform);
+            upgrade.btnBack = Obj("BackButton", upgrade.transform);
+            Button(upgrade.btnBack, upgrade.gameObject, "OnClickBack");
+            var page = Obj<UpdatePageLogic_Upgrade>("Page", upgrade.transform);
+            upgrade.pageUpgrade = page;
+            page.itemTypes = MapUpgradeAbilities;
+            page.dragPlane = Obj("DragPlane", page.transform).transform;
+            var unit = Obj<UI_FangAbility>("Ability", page.dragPlane);
+            page.unitPrefeb = unit.gameObject;
+            unit.sceneManager = upgrade;
+            unit.itemIcon = Obj<UISprite>("Icon", unit.transform);
+            unit.nameLabel = Obj<UILabel>("Name", unit.transform);
+            unit.labelLock = Obj<UILabel>("Lock", unit.transform);
+            unit.labelUpgradeDescription = Obj<UILabel>("Description", unit.transform);
+            unit.labelUpgradeDescription2 = Obj<UILabel>("Description2", unit.transform);
+            unit.spriteArrow = Obj<UISprite>("Arrow", unit.transform);
+            unit.maxUpgradeObj = Obj("Max", unit.transform);
+            var bar = unit.levelBar1 = Obj<Upgrade_LevelbarType1>("LevelBar", unit.transform);
+            bar.arrowSprite = Obj<UISprite>("Arrow", bar.transform);
+            bar.centerLabel = Obj<UILabel>("Center", bar.transform);
+            bar.curLevelLabel = Obj<UILabel>("Level", bar.transform);
+            bar.nextLevelLabel = Obj<UILabel>("NextLevel", bar.transform);
+            unit.RedGemBuyButton = AbilityBuyButton("RedGemBuy", unit, "OnBuy");
+            unit.GreenGemBuyButton = AbilityBuyButton("GreenGemBuy", unit, "OnBuyLifeEssence");
+            return MapPrefab(upgrade);
+        }
+
+        static UI_FangAbility.GemBuyButtonStruct AbilityBuyButton(string name, UI_FangAbility unit, string function)
+        {
+            var buy = new UI_FangAbility.GemBuyButtonStruct { Button = Obj(name, unit.transform) };
+            buy.MessageScript = Button(buy.Button, unit.gameObject, function);
+            buy.ButtonCollider = buy.Button.GetComponent<BoxCollider>();
+            buy.MainColorObject = Obj<UISprite>("Sprite", buy.Button.transform);
+            buy.Background = Obj("Background", buy.Button.transform);
+            buy.Value = Obj<UILabel>("Value", buy.Button.transform);
+            return buy;
+        }
+
+        // The missions board: a row for each of the three open missions, with its skip and reward buttons.
+        static GameObject ObjectivePrefab()
+        {
+            var objective = Obj<MainMap_Objective>("Panel_Objective");
+            objective.gameObject.AddComponent<Animation>().AddClip(new AnimationClip(), "objective_movein");
+            objective.VfxGetReward = Obj<FxInstanceLoader>("VfxGetReward", objective.transform);
+            objective.TransCoinPos = Obj("CoinPosition", objective.transform).transform;
+            objective.RewardAnimation = MapPrefab(Obj<coinFlowUI>("RewardAnimation"));
+            Button(Obj("BackButton", objective.transform), objective.gameObject, "OnClickBack");
+            var items = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                var item = items[i] = Obj("Task" + (i + 1), objective.transform);
+                var animation = item.AddComponent<Animation>();
+                foreach (string clip in new[] { "_in", "_out" }) animation.AddClip(new AnimationClip(), "obj" + (i + 1) + clip);
+                var row = objective.TaskItemDetailedUI[i] = new Assets.Scripts.Frontend_Logic.MainMap.TaskDisplayInfo();
+                row.desc = Obj<UILabel>("Description", item.transform);
+                row.cleanBtn = Obj("Reward", item.transform);
+                Button(row.cleanBtn, objective.gameObject, "OnClickObjReward" + (i + 1));
+                row.paySkipBtn = Obj("PaySkip", item.transform);
+                Button(row.paySkipBtn, objective.gameObject, "OnClickObjPaySkip" + (i + 1));
+                row.progress = Obj<UISlider>("Progress", item.transform);
+                row.progressText = Obj<UILabel>("ProgressText", item.transform);
+                row.greenGem = Obj<UISprite>("GreenGem", item.transform);
+                row.redGem = Obj<UISprite>("RedGem", item.transform);
+                row.rewardNum = Obj<UILabel>("RewardNumber", item.transform);
+                row.statusDone = Obj<UISprite>("Done", item.transform);
+                row.icon = Obj<UISprite>("Icon", Obj("IconFrame", item.transform).transform);
+            }
+            objective.TaskItem1 = items[0];
+            objective.TaskItem2 = items[1];
+            objective.TaskItem3 = items[2];
+            return MapPrefab(objective);
+        }
+
+        static GameObject WikiPrefab()
+        {
+            var wiki = Obj<MainMap_Wiki>("Panel_Wiki");
+            wiki.labelTitle = Obj<UILabel>("Title", wiki.transform);
+            wiki.labelDescription = Obj<UILabel>("Description", wiki.transform);
+            wiki.spriteImage = Obj<UISprite>("Image", wiki.transform);
+            Button(Obj("NextButton", wiki.transform), wiki.gameObject, "OnClickNext");
+            Button(Obj("PrevButton", wiki.transform), wiki.gameObject, "OnClickPrev");
+            Button(Obj("CloseButton", wiki.transform), wiki.gameObject, "OnClickClose");
+            return MapPrefab(wiki);
+        }
+
+        // The game options: each toggle shows one of its two buttons, and that one switches to the other state.
+        // The social sign-in it reads stays signed out.
+        static GameObject GameOptionPrefab(Transform anchor)
+        {
+            var login = Obj<FacebooklLogin>("FacebookLogin", anchor);
+            login.PanelConnect = Obj("Connect", login.transform);
+            login.PanelMask = Obj("Mask", login.transform);
+            login.PopBox.Target = Obj("PopBox", login.transform);
+            var option = Obj<GameOptionBehvr>("Panel_GameOption");
+            var panel = option.gameObject;
+            option.soundOn = Button(Obj("SoundOn", option.transform), panel, "SoundOff").gameObject;
+            option.soundOff = Button(Obj("SoundOff", option.transform), panel, "SoundOn").gameObject;
+            option.musicOn = Button(Obj("MusicOn", option.transform), panel, "MusicOff").gameObject;
+            option.musicOff = Button(Obj("MusicOff", option.transform), panel, "MusicOn").gameObject;
+            option.modelOn = Button(Obj("ModelOn", option.transform), panel, "ModelOff").gameObject;
+            option.modelOff = Button(Obj("ModelOff", option.transform), panel, "ModelOn").gameObject;
+            Button(Obj("CloseButton", option.transform), panel, "ClickGameOptionClose");
+            return MapPrefab(option);
         }
     }
 }

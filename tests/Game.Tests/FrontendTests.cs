@@ -11,46 +11,8 @@ using Xunit;
 /// daily reward to the main map, and the map's night, shop and consume panel. Each test is a first
 /// start on a new device, with the server stand-in in-process.
 /// </summary>
-public class FrontendTests : ServerWorld
+public class FrontendTests : FrontendWorld
 {
-    readonly List<string> loaded = new List<string>();
-
-    public FrontendTests()
-    {
-        FE_GUI.isChangeingPage = false;
-        // A player who has finished the tutorial night, so the boot goes on to the main menu.
-        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialResult] = "1";
-        Host.Scenes.Register();
-        var build = Engine.SceneLoader;
-        Engine.SceneLoader = level => { loaded.Add(level); build(level); };
-        Application.LoadLevel("FE_BootUp");
-        StepUntil(() => GameObject.Find("Play") != null);
-    }
-
-    static new void StepUntil(Func<bool> done)
-    {
-        World.StepUntil(done);
-        Assert.Equal(0, Engine.ExceptionCount);
-    }
-
-    static void Press(string name)
-    {
-        GameObject button = GameObject.Find(name);
-        Assert.NotNull(button);
-        UICamera.Click(button);
-    }
-
-    // Play, then the day's reward taken on the daily-reward panel, then the map.
-    void PlayToMainMap()
-    {
-        Press("Play");
-        StepUntil(() => GameObject.Find("GetRewardButton") != null);
-        Press("GetRewardButton");
-        StepUntil(() => GameObject.Find("NextStep") != null);
-        Press("NextStep");
-        StepUntil(() => FE_MainMap.instance != null && Time.frameCount > 2 && GameObject.Find("StoryIcon(Clone)") != null);
-    }
-
     [Fact]
     public void PlayTakesTheDailyRewardAndOpensTheMainMap()
     {

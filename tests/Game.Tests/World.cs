@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -76,5 +77,50 @@ public abstract class ServerWorld : World
     {
         server.Stop();
         base.Dispose();
+    }
+}
+
+/// <summary>
+/// A first start on a new device, booted to the main menu by a player who has finished the tutorial
+/// night, with the server stand-in in-process; PlayToMainMap goes on to the main map.
+/// </summary>
+public abstract class FrontendWorld : ServerWorld
+{
+    protected readonly List<string> loaded = new List<string>();
+
+    protected FrontendWorld()
+    {
+        FE_GUI.isChangeingPage = false;
+        // A player who has finished the tutorial night, so the boot goes on to the main menu.
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialResult] = "1";
+        Host.Scenes.Register();
+        var build = Engine.SceneLoader;
+        Engine.SceneLoader = level => { loaded.Add(level); build(level); };
+        Application.LoadLevel("FE_BootUp");
+        StepUntil(() => GameObject.Find("Play") != null);
+    }
+
+    protected static new void StepUntil(Func<bool> done)
+    {
+        World.StepUntil(done);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    protected static void Press(string name)
+    {
+        GameObject button = GameObject.Find(name);
+        Assert.NotNull(button);
+        UICamera.Click(button);
+    }
+
+    // Play, then the day's reward taken on the daily-reward panel, then the map.
+    protected void PlayToMainMap()
+    {
+        Press("Play");
+        StepUntil(() => GameObject.Find("GetRewardButton") != null);
+        Press("GetRewardButton");
+        StepUntil(() => GameObject.Find("NextStep") != null);
+        Press("NextStep");
+        StepUntil(() => FE_MainMap.instance != null && Time.frameCount > 2 && GameObject.Find("StoryIcon(Clone)") != null);
     }
 }
