@@ -31,7 +31,7 @@ public enum ConsumeItemType
 	MagnetOnce = 11,
 	ITEM_DASH = 12,
 	ITEM_EXTRALIFE = 13,
-	ITEM_DOUBLE_SCORE = 14,
+	ITEM_DOUBLE_SCORE = MultiplierKill,
 	AddTime = 15,
 	CallThunder = 16,
 	Invincibility = 17,

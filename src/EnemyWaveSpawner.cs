@@ -229,6 +229,7 @@ public class EnemyWaveSpawner : MonoBehaviour
 
     void Start()
     {
+        ReplayReset();
     }
 
     /// <summary>

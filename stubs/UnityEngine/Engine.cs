@@ -434,9 +434,9 @@ namespace UnityEngine
                     if (ft == typeof(string)) f.SetValue(target, "");
                     else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType) f.SetValue(target, Activator.CreateInstance(ft));
-                    else if (depth < 7 && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+                    else if (depth < 7 && !ft.IsAbstract && ft.GetConstructor(InstanceFields & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null)
                     {
-                        object value = Activator.CreateInstance(ft);
+                        object value = Activator.CreateInstance(ft, true);
                         FillSerializedDefaults(value, depth + 1);
                         f.SetValue(target, value);
                     }

@@ -56,9 +56,15 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
         public static void PressMouseButton(int button) { if (!Input.buttons[button]) Input.buttonsDown[button] = true; Input.buttons[button] = true; }
         public static void ReleaseMouseButton(int button) { if (Input.buttons[button]) Input.buttonsUp[button] = true; Input.buttons[button] = false; }
-        // Puts a finger down (Began), moves it (Moved) or lifts it (Ended/Canceled) for the next frame.
+        // Puts a finger down (Began), moves it (Moved) or lifts it (Ended/Canceled) for the next frame; the first finger also drives the mouse, as the engine simulates it from touches.
         public static void SetTouch(int fingerId, Vector2 position, TouchPhase phase)
         {
+            if (fingerId == 0)
+            {
+                SetMousePosition(position);
+                if (phase == TouchPhase.Began) PressMouseButton(0);
+                else if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) ReleaseMouseButton(0);
+            }
             int i = Input.touchList.FindIndex(t => t.fingerId == fingerId);
             var touch = new Touch { fingerId = fingerId, position = position, phase = phase };
             if (i >= 0) Input.touchList[i] = touch; else Input.touchList.Add(touch);

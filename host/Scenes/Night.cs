@@ -1,0 +1,488 @@
+// The nights: the tutorial night 01_GY_ZXY and the story nights, one builder for all (the scene's
+// name picks the tutorial). A night holds the GameManager (score, pause, path map), the gameplay
+// camera, Fang, the spawners with the wave group the EnemySequence/RewardWave tables fill, the
+// managers, the HUD and the result pages; the enemy and coin prefabs are assets.
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        [ModuleInitializer]
+        internal static void AddNightScenes()
+        {
+            builders["01_GY_ZXY"] = () => Night(true);
+            foreach (string name in new[] { "02_GY_Night1", "03_GY_Night2", "04_GY_Night3", "05_GY_Night4", "06_VL_Night1", "07_VL_Night2" })
+                builders[name] = () => Night(false);
+        }
+
+        static void Night(bool tutorial)
+        {
+            EnsurePersistent();
+            var configure = Obj<SceneConfigure>("SceneConfigure");
+            configure.levelType = LevelSetting.LevelType.Story;
+            configure.sceneSizeX = 42;
+            configure.sceneSizeZ = 32;
+
+            var gameManager = Obj<ScoreManager>("GameManager").gameObject;
+            gameManager.AddComponent<PauseObject>();
+            gameManager.AddComponent<PathfindingMap>();
+            var waypoints = Obj("Waypoints");
+            foreach (var at in new[] { new Vector3(10f, 0f, 8f), new Vector3(30f, 0f, 8f), new Vector3(30f, 0f, 24f), new Vector3(10f, 0f, 24f) })
+                Obj("Waypoint", waypoints.transform).transform.position = at;
+
+            var geometry = Obj("LevelGeometry");
+            var coins = Obj<CoinSpawner>("CoinSpawner", geometry.transform);
+            Obj("CubePlaceHolders", coins.transform);
+            coins.coinPrefeb = CoinPrefab();
+            coins.rewardCoinMultiForMultiKill = new[] { 1, 2, 3 };
+            coins.coinMultiSetting = new[] { new CoinMultiInfo { coinMulti = 1, killCount = 5 }, new CoinMultiInfo { coinMulti = 2, killCount = 15 }, new CoinMultiInfo { coinMulti = 3, killCount = 30 } };
+
+            NightCamera();
+            NightFang();
+            var portrait = Obj<PortraitScreen>("PortraitScreen");
+            Obj<Camera>("PortraitCamera", portrait.transform);
+            Obj<UIPanel>("PortraitPanel", portrait.transform);
+            portrait.elapseTime = new PortraitScreen.ElapseTimeForScreenType[(int)PortraitScreen.ScreenType.SCREEN_TYPE_COUNT];
+            for (int i = 0; i < portrait.elapseTime.Length; i++) portrait.elapseTime[i] = new PortraitScreen.ElapseTimeForScreenType();
+            Obj("DoorObjects");
+
+            var ui = Obj<UIManager>("UIManager");
+            var feedBlood = Obj<FX_feedBlood>("FeedBlood");
+            feedBlood.gameObject.AddComponent<TrailRenderer>();
+            feedBlood.gameObject.AddComponent<ParticleEmitter>();
+            feedBlood.spiralObj = Obj<TrailRenderer>("Spiral", feedBlood.transform).gameObject;
+            ui.fxFeedBlood = Fx("FxFeedBlood", ui.transform, feedBlood.gameObject);
+            ui.bloodOverlay = Obj<BloodOverlayBlink>("BloodOverlay", ui.transform).transform;
+            ui.bloodOverlay.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+            ui.FxBulletTime = Fx("FxBulletTime", ui.transform);
+            // The score numbers that rise from the hero and the kill combo labels, found by their names.
+            var numbers = Obj<ScoreNumberSpawner>("ScoreNumberSpawner");
+            var number = Obj<ScoreNumber>("scoreLabel", numbers.transform);
+            numbers.ObjectPrefab = number.gameObject;
+            number.gameObject.AddComponent<Animation>();
+            number.scoreLabel = Obj<UILabel>("Label", number.transform);
+            number.scaleVectorArray = new[] { Vector3.one, Vector3.one };
+            number.scaleTimeArray = new[] { 1f };
+            var combos = Obj<ScoreComboSpawner>("ScoreKillComboSpawner");
+            combos.Combos = new[] { ScoreCombo("Combo", combos.transform) };
+            combos.stealthKill = ScoreCombo("StealthKill", combos.transform);
+            combos.FriendliesKill = ScoreCombo("FriendliesKill", combos.transform);
+            combos.FxCombo = Fx("FxCombo", combos.transform);
+            combos.FxAwesome = Fx("FxAwesome", combos.transform);
+            var sound = Obj<StreamingSoundManager>("StreamingSoundManager").gameObject;
+            for (int i = 0; i < 3; i++) sound.AddComponent<AudioSource>();
+            Obj<BulletTimeManager>("BulletTimeManager");
+            var items = Obj<DropItemSpawner>("DropItemSpawner");
+            Obj("CubePlaceHolders", items.transform);
+            Obj<ComboSystem>("ComboSystem", Obj("ComboManager").transform);
+            Obj<RatingSystem>("RatingSystem");
+            Obj<GlobalRandom>("GlobalRandom");
+            NightSpawners(tutorial, coins.coinPrefeb);
+            NightHud();
+            if (tutorial) Tutorial();
+        }
+
+        // The camera tagged MainCamera that plays the night, with the feed blood's end point and the drop-item card.
+        static void NightCamera()
+        {
+            var camera = Obj<Camera>("Main Camera");
+            camera.gameObject.tag = "MainCamera";
+            var main = camera.gameObject.AddComponent<MainCamera>();
+            main.bloodChannelLocator = Obj("BloodChannelLocator", camera.transform);
+            var card = Obj<DropItemCard>("Card", Obj("PickUpCard", camera.transform).transform);
+            card.slotCamera = Obj<Camera>("DropItemSlotCamera", card.transform).gameObject;
+            // Where the coins and score numbers fly to.
+            Obj<ParticleSystem>("coinPosition", camera.transform);
+            Obj<ParticleSystem>("coinPosition_LifeEssence", camera.transform);
+            Obj("scoreUiPosition", camera.transform);
+            card.cardBgFx = Obj("CardBgFx", card.transform);
+        }
+
+        static void NightFang()
+        {
+            var fang = Obj<Fang>("Fang");
+            var go = fang.gameObject;
+            go.layer = (int)PathfindingMap.UserLayer.Player;
+            go.transform.position = new Vector3(20f, 0f, 16f);
+            go.AddComponent<CapsuleCollider>().radius = 0.5f;
+            go.AddComponent<Rigidbody>();
+            go.AddComponent<NavMeshAgent>();
+            for (int i = 0; i < 4; i++) go.AddComponent<AudioSource>();
+            // One sound group for each FangSoundType, in the type's order.
+            fang.fangSoundGroup = new FangSoundItem[(int)FangSoundType.TorchHurt + 1];
+            for (int i = 0; i < fang.fangSoundGroup.Length; i++)
+                fang.fangSoundGroup[i] = new FangSoundItem { soundType = (FangSoundType)i, soundClips = new[] { Clip(i + "a"), Clip(i + "b"), Clip(i + "c"), Clip(i + "d") } };
+            go.AddComponent<FangInput>().fangCalcuNav = Obj<NavMeshAgent>("FangCalcuNav");
+            go.AddComponent<FangAnimationPlay>();
+            var itemFx = go.AddComponent<ItemFxOnFang>();
+            itemFx.FxGarlic = Fx("FxGarlic", fang.transform);
+            itemFx.FxGarlicEat = Fx("FxGarlicEat", fang.transform);
+            itemFx.explodeFxOnFang = Obj("ExplodeFx", fang.transform);
+            var glow = go.AddComponent<drainGlow>();
+            glow.prefebCage = Fx("Cage", fang.transform).gameObject;
+            glow.prefebCageBroken = Fx("CageBroken", fang.transform).gameObject;
+            var plane = Obj<MeshRenderer>("drainDot", fang.transform);
+            plane.sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+            glow.glowPlanes = new[] { plane.gameObject };
+
+            Obj<sparkle>("sparkles", fang.transform);
+            Obj<MeshFilter>("Marker", Obj("AlertMarker2", fang.transform).transform).gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+            Obj<LineRenderer>("DashLine", fang.transform).gameObject.AddComponent<CurveIndicator>();
+            var model = Obj<Animation>("fang", fang.transform);
+            Clips(model, "idle", "closethedoor", "die", "feed01", "feedjump", "feedboss01", "feedboss02", "finishboss01", "finishboss02", "finishboss03",
+                "dash", "dashout01", "dashout02", "dashout03", "dashkill01", "dashkill02", "dashkill03", "musonidle", "musonin", "musonout", "useitem", "walk",
+                "throwup", "victory01", "victory02", "victory03", "victory04", "gethit01", "suffer", "idlebreak", "idlebreak02", "laydown", "stablized",
+                "dontouchme01", "dontouchme02", "stun", "reborn", "quickfeed");
+            Obj<SkinnedMeshRenderer>("vampGirl", model.transform).gameObject.AddComponent<FXEdgeEffect>().bottomRingFx = Fx("BottomRing", fang.transform);
+            var bone = model.transform;
+            foreach (string name in new[] { "Bip01", "Bip01 Pelvis", "Bip01 Spine", "Bip01 Spine1", "Bip01 Spine2" }) bone = Obj(name, bone).transform;
+            Obj("invincible", fang.transform);
+            Fx("PowerFx_combo1", fang.transform);
+            Fx("PowerFx_combo2", fang.transform);
+            Obj("PowerFx_begin", fang.transform);
+            var ghost = Obj<Animation>("ghost", Obj<FangTrailAnim>("fang_trail_root", fang.transform).transform);
+            ghost.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+
+            fang.trailRenderer = Obj<FangTrailRenderer>("FangTrail");
+            fang.trailRenderer.fangObj = fang.transform;
+            Obj<TrailRenderer>("Trail", fang.trailRenderer.transform);
+            Obj<TrailRenderer>("TrailDash", fang.trailRenderer.transform);
+            fang.trailRenderer.gameObject.AddComponent<ParticleSystem>();
+            fang.PrefebFXBeHit = Fx("FXBeHit", fang.transform, Damage("FXBeHitPrefab"));
+            fang.prefebFXBeShoot = Fx("FXBeShoot", fang.transform, Damage("FXBeShootPrefab"));
+            fang.DustFx = Fx("DustFx", fang.transform);
+            fang.VertigoFx = Fx("VertigoFx", fang.transform);
+            fang.batRangeFx = Fx("BatRangeFx", fang.transform);
+            fang.healingFx = Fx("HealingFx", fang.transform);
+            fang.reduceDamageFx = Fx("ReduceDamageFx", fang.transform);
+            fang.gainHpFX = Fx("GainHpFx", fang.transform);
+            fang.dashFX = Fx("DashFx", fang.transform);
+            fang.fx_niahtCompleteLight = Obj("NightCompleteLight", fang.transform);
+            fang.FxAwesomeKill = Obj("FxAwesomeKill");
+            Engine.RegisterResource("Fx/FxAwesomeKill", fang.FxAwesomeKill);
+            fang.bloodingFxMaterial = new Material(Shader.Find("Particles/Additive"));
+        }
+
+        // SpawnerService with the enemy prefabs, the wave spawner with its wave group and the spawn points.
+        static void NightSpawners(bool tutorial, GameObject coin)
+        {
+            var spawner = Obj<SpawnerService>("SpawnerService");
+            spawner.spawnedEnemyContainer = Obj("Enemies", spawner.transform);
+            spawner.spawnedItemContainer = Obj("Items", spawner.transform);
+            spawner.spawnedCoinContainer = Obj("Coins", spawner.transform);
+            spawner.spawnedVFXContainer = Obj("Vfx", spawner.transform);
+            var coinInfo = Obj<Assets.Scripts._GameLogic.CoinSpawnInfo>("CoinSpawnInfo", spawner.transform);
+            // The small, middle and big coin: drops of more coins than a coin's scale value use the next.
+            foreach (int scale in new[] { 1, 5, 10 }) coinInfo.CoinInfo.Add(new SpawnInfoEx { prefabObject = coin, preSpawnNumber = 5, scaleValue = scale });
+            spawner.coinSpawnInfo = coinInfo.gameObject;
+            spawner.enemySpawnInfo = Enemies();
+            var axe = Obj<AxeImpact>("AxeImpact").gameObject;
+            Engine.RegisterResource("Fx/AxeImpact", axe);
+            spawner.vfxAxeInfo.prefabObject = axe;
+
+            Obj<SpawnPoint>("Spawn_A").transform.position = new Vector3(4f, 0f, 16f);
+            Obj<SpawnPoint>("Spawn_B").transform.position = new Vector3(36f, 0f, 16f);
+
+            var waves = Obj<EnemyWaveSpawner>("AttackEnemySpawner");
+            var group = Obj<WaveGroup>("Night", waves.transform);
+            waves.waveGroupList.Add(group);
+            if (tutorial)
+            {
+                // The tutorial's one villager stands near Fang until he feeds on it.
+                var wave = Wave("Wave00", group, 600f);
+                wave.isTutorial = true;
+                var villager = Obj<EnemySpawnSequence>("Villager", wave.transform);
+                villager.prefabToSpawn = BaseEnemy.PrefabID.A;
+                villager.spawnNum = 1;
+                villager.tutorialCanMove = false;
+                villager.spawnPoint = Obj<SpawnPoint>("Spawn_Tutorial");
+                villager.spawnPoint.transform.position = new Vector3(25f, 0f, 18f);
+                villager.presetWaypointList = Obj<WayPointList>("VillagerPost");
+                villager.presetWaypointList.presetNodes = new[] { new WayPointList.WayPointNode { wayPointTransform = villager.spawnPoint.transform } };
+                return;
+            }
+            // The tables fill the first two waves' sequences by the spawn points' names.
+            Wave("Wave00", group, 20f);
+            Wave("Wave01", group, 600f).checkAllSpawnedBeKilled = true;
+            Wave("Wave04_reward", group, 10f);
+        }
+
+        // The plainest tutorial the flow supports: a talk the player taps through, then a feed on the villager.
+        static void Tutorial()
+        {
+            var flow = Obj<TutorialFlow>("TutorialFlow");
+            flow.tutorials = new[]
+            {
+                new TutorialFlow.TutorialMove { type = TutorialFlow.OperateType.Talk, textUI = "A villager! Tap him to feed on his blood.", extraInfo = new TutorialFlow.TutorialFlowExtraInfo() },
+                new TutorialFlow.TutorialMove { type = TutorialFlow.OperateType.FeedEnemy, textUI = "Tap the villager.", extraInfo = new TutorialFlow.TutorialFlowExtraInfo() },
+            };
+        }
+
+        static WaveExecution Wave(string name, WaveGroup group, float duration)
+        {
+            var wave = Obj<WaveExecution>(name, group.transform);
+            wave.waveDuration = duration;
+            return wave;
+        }
+
+        // The villagers (A man, D old man, E boy, G ragged man, H maiden), the farmer T and the hunter P that the tables send.
+        static SpawnInfo[] Enemies()
+        {
+            var hunter = Enemy<Hunter>(BaseEnemy.PrefabID.P, FarmerAnimationPlay.CharacterType.HUNTER);
+            var arrow = Obj<SlowBullet>("Arrow");
+            arrow.bulletFX = Obj("ArrowFx");
+            Engine.RegisterResource("Enemies/ArrowFx", arrow.bulletFX);
+            Engine.RegisterResource("Enemies/Arrow", arrow.gameObject);
+            hunter.bulletInfo.bulletPrefeb = arrow.gameObject;
+            hunter.bulletInfo.shootPoint = Obj("ShootPoint", hunter.transform).transform;
+            return new[]
+            {
+                Info(Enemy<Civilian>(BaseEnemy.PrefabID.A, FarmerAnimationPlay.CharacterType.CIVILIAN)),
+                Info(Enemy<Civilian>(BaseEnemy.PrefabID.D, FarmerAnimationPlay.CharacterType.CIVILIAN)),
+                Info(Enemy<Civilian>(BaseEnemy.PrefabID.E, FarmerAnimationPlay.CharacterType.CIVILIAN)),
+                Info(Enemy<Civilian>(BaseEnemy.PrefabID.G, FarmerAnimationPlay.CharacterType.CIVILIAN)),
+                Info(Enemy<Civilian>(BaseEnemy.PrefabID.H, FarmerAnimationPlay.CharacterType.CIVILIAN)),
+                Info(Enemy<Farmer>(BaseEnemy.PrefabID.T, FarmerAnimationPlay.CharacterType.FARMER)),
+                Info(hunter),
+            };
+        }
+
+        // An enemy prefab (an asset that SpawnerService loads by its path): the enemy script, its
+        // agent, collider, body and shadow, the model whose animation the enemy plays, and its effects.
+        static T Enemy<T>(BaseEnemy.PrefabID id, FarmerAnimationPlay.CharacterType character) where T : BaseEnemy
+        {
+            var enemy = Obj<T>(typeof(T).Name + "_" + id);
+            enemy.prefabID = id;
+            var go = enemy.gameObject;
+            go.tag = "Enemies";
+            go.layer = (int)PathfindingMap.UserLayer.Enemies;
+            go.AddComponent<CapsuleCollider>().radius = 0.5f;
+            go.AddComponent<Rigidbody>();
+            go.AddComponent<NavMeshAgent>();
+            go.AddComponent<AudioSource>();
+            var shadow = Obj<MeshFilter>("Shadow", go.transform).gameObject;
+            shadow.AddComponent<MeshRenderer>();
+            go.AddComponent<FarmerShadow>().shadowObject = shadow;
+            go.AddComponent<FarmerAnimationPlay>().characterType = character;
+            var model = Obj<Animation>(character == FarmerAnimationPlay.CharacterType.FARMER ? "farmer" : character == FarmerAnimationPlay.CharacterType.HUNTER ? "hunter" : "civilian", go.transform);
+            Clips(model, "aim", "alerted", "argue", "ass", "attack", "attack01", "attack02", "charge", "charge01", "charge02", "chat", "die", "diefed",
+                "dropgarlic", "fallingover", "fed", "fedback", "fedcombo", "fedjump", "fedtodeath", "feed", "fidget", "flirting", "idle", "knock", "quickfed",
+                "run", "runaway", "search", "sleep", "spot", "spot01", "spot02", "swing", "victory", "victory01", "victory02", "victory03", "walk");
+            model.gameObject.AddComponent<FarmerAnimEvent>().neckObj = Obj("neck", model.transform).transform;
+            Obj("DressingOnFire", go.transform);
+            Obj("AlertMarker", go.transform);
+            Fx("ZZZWrap", go.transform);
+            Obj("blobShadow", go.transform);
+            Obj("BodyBreakFX", go.transform);
+            enemy.killVFX = Fx("KillVFX", go.transform);
+            enemy.bleedVFX = Fx("BleedVFX", go.transform);
+            enemy.bloodstain = Fx("Bloodstain", go.transform);
+            enemy.fxDieLinePlane = Fx("DieLinePlane", go.transform);
+            enemy.alwaysDropCoin = true;
+            Engine.RegisterResource("Enemies/" + go.name, go);
+            return enemy;
+        }
+
+        static SpawnInfo Info(BaseEnemy enemy)
+        {
+            return new SpawnInfo { resourceLoadPath = "Enemies/" + enemy.name, preSpawnNumber = 3 };
+        }
+
+        // The coin (vitae) prefab: a box the hero eats within, its model and the fly-to-HUD effect.
+        static GameObject CoinPrefab()
+        {
+            var coin = Obj<Coin>("Coin");
+            coin.coinType = CoinType.coin;
+            coin.gameObject.AddComponent<BoxCollider>();
+            var model = Obj<MeshRenderer>("coin", coin.transform).gameObject;
+            Clips(model.AddComponent<Animation>(), "coin_idle01");
+            model.AddComponent<coinAnimationEvent>();
+            coin.fxGem = Fx("FxGem", coin.transform);
+            var flow = Obj<coinFlow>("CoinFlow");
+            flow.coinModel = Obj("FlyingCoin");
+            flow.lifeEssenceModel = Obj("FlyingLifeEssence");
+            Engine.RegisterResource("Coins/FlyingCoin", flow.coinModel);
+            Engine.RegisterResource("Coins/FlyingLifeEssence", flow.lifeEssenceModel);
+            coin.fxFlowPreb = flow.gameObject;
+            Engine.RegisterResource("Coins/CoinFlow", coin.fxFlowPreb);
+            Engine.RegisterResource("Coins/Coin", coin.gameObject);
+            return coin.gameObject;
+        }
+
+        static void NightHud()
+        {
+            var anchor = UiRoot().transform;
+            var hud = Obj<IG_HUDPage>("IG_HUDPage", anchor);
+            hud.MessageBoxObject = MessageBoxPrefab();
+            hud.nameMainPanel = "IG_HUD_MainPanel";
+            hud.namePausePanel = "IG_HUD_PausePanel";
+            hud.nameResurrectionPanel = "IG_HUD_ResurrectionPanel";
+            hud.nameUnlockPanel = "IG_HUD_UnlockPanel";
+            hud.nameBuyItemInScenePanel = "IG_HUD_BuyItemInScenePanel";
+            hud.nameUseItemDlg = "IG_HUD_UseItemDlg";
+            hud.namePureTextDlg = "IG_HUD_PureTextPanel";
+            var main = Panel<IG_HUD_MainPanel>(hud.nameMainPanel, anchor);
+            var pause = Panel<IG_HUD_PausePanel>(hud.namePausePanel, anchor);
+            Wire(pause, "ConformBox", "MainBox");
+            Clips(pause.ConformBox.AddComponent<Animation>(), "pause_popup");
+            Panel<IG_HUD_ResurrectionPanel>(hud.nameResurrectionPanel, anchor);
+            Panel<IG_HUD_UnlockPanel>(hud.nameUnlockPanel, anchor);
+            Panel<IG_HUD_BuyItemInScenePanel>(hud.nameBuyItemInScenePanel, anchor);
+            Panel<IG_HUD_UseItemDlg>(hud.nameUseItemDlg, anchor);
+            Panel<Assets.Scripts.Frontend_Logic.HUD.IG_HUD_PureTextPanel>(hud.namePureTextDlg, anchor);
+            Clips(main.gameObject.AddComponent<Animation>(), "bar_tutorial_appear", "wavebar_tutorial_appear", "pickup_movein", "pickup_moveout", "wave_complete_movein", "wave_complete_moveout");
+            Wire(main, "gameStart", "gameStartSurvival", "bonusStart", "gameLevel", "powerBar", "killCountObj", "scoreObj", "inGameScoreBg", "inGameBestScore",
+                "scoreConditionObj", "scoreConditionSlider", "scoreConditionStar", "scoreConditionVfx", "btnBuyRealMoney", "sleepBomb", "bonusWaveTime", "waveBar",
+                "bonusSprite", "beginInvicible", "beginInvicible_flash", "barShiningNormal", "barShiningPoison", "hpNumber", "dropItemSlot", "waveCompleteSprite",
+                "MainUIElements", "spriteInvincibleFrame", "touchMarker", "btnPause", "hideItemLan", "survivalTime", "objectiveHint", "objectiveHintLabel", "comboVfx1", "comboVfx2");
+            foreach (var popUp in new[] { main.gameStart, main.gameStartSurvival, main.bonusStart, main.bonusSprite })
+            {
+                popUp.moveIn = "movein";
+                popUp.moveOut = "moveout";
+                Clips(popUp.gameObject.AddComponent<Animation>(), popUp.moveIn, popUp.moveOut);
+            }
+            // Widgets whose parent the panel shows and hides or scales.
+            main.actionTip = Obj<UISprite>("ActionTip", Obj("ActionTipRoot", main.transform).transform);
+            main.actionTip.gameObject.AddComponent<Animation>();
+            main.progressBar = Obj<UISlider>("ProgressBar", Obj("HpBar", main.transform).transform);
+            main.inGameScore = Obj<UILabel>("InGameScore", main.scoreObj.transform);
+            main.inGameScoreMultiplier = Obj<UILabel>("InGameScoreMultiplier", Obj("Multiplier", main.transform).transform);
+            main.beginInvicible.target = Obj<UISprite>("Sprite", main.beginInvicible.transform);
+            main.dropItemSlot.slotSprite = Obj<UISprite>("Slot", main.dropItemSlot.transform);
+            main.dropItemSlot.itemSprite = Obj<UISprite>("Item", main.dropItemSlot.transform);
+            main.dropItemSlot.gameObject.AddComponent<BoxCollider>();
+            Wire(main.waveBar, "progressSlider", "icon", "waveNumber", "labelText");
+            main.touchMarker.AddComponent<UISprite>();
+            main.touchMarker.AddComponent<UITouchMarkerAnimation>().validType = true;
+            main.touchMarker.AddComponent<UITouchMarkerAnimation>();
+            main.touchMarker.AddComponent<UITouchMarkerPosition>();
+            main.touchMarker.AddComponent<UITouchMarkerSelecter>();
+            Clips(main.objectiveHint.gameObject.AddComponent<Animation>(), "objectiveHint_movein", "objectiveHint_moveout");
+            main.objectiveHintLabel.gameObject.AddComponent<UILabel>();
+            main.prefebFxWaveComplete = Fx("FxWaveComplete", main.transform);
+
+            var fade = Obj<UISprite>("FadeInOut", anchor);
+            fade.gameObject.AddComponent<FadeInOut>();
+            hud.nameFadeInOut = fade.name;
+            var talkBox = Obj<MainMap_TalkBox>("Panel_TalkBox");
+            Wire(talkBox, "labelTalk", "objBox", "objBoxFinger", "objFinger", "highLight");
+            talkBox.objCharacters = new[] { Obj("Bat", talkBox.transform), Obj("Fang", talkBox.transform) };
+            Wire(talkBox.highLight, "scaleObj", "spriteHighLight");
+            Engine.RegisterResource("UI/Panel_TalkBox", talkBox.gameObject);
+            hud.prefabPanelTalkBox = talkBox.gameObject;
+            Button(Obj("TutorialScreenButton", main.transform), main.gameObject, "OnTutorialFlowScreenButtonClick").tutorialInputType = FE_MainMap.InputFilterType.TutorialScreenButton;
+
+            var result = Obj<IG_ResultPage2_MenuLogic>("IG_ResultPage2_MenuLogic", anchor);
+            result.nameFadeInOut = fade.name;
+            result.MessageBoxObject = hud.MessageBoxObject;
+            result.nameResultNone = "ResultNone";
+            result.prefabPanelMainStory = StoryResultPrefab();
+            Panel<PanelObject>(result.nameResultNone, anchor);
+        }
+
+        // The story result page (a prefab the result logic puts up): title, score, smile bar, rewards and its buttons.
+        static GameObject StoryResultPrefab()
+        {
+            var page = Panel<IG_ResultPage2_mainStory_RatingWin>("Result_Panel_result_main_Story", null);
+            page.gameObject.AddComponent<PlayNGUI_Action>();
+            Clips(page.gameObject.AddComponent<Animation>(), "result01_move");
+            Wire(page, "labelVitae", "labelEssence", "coinPosition", "lifePosition", "labelTotalScore", "rewardCoin", "labelAddRewardVitae", "labelAddRewardEssence",
+                "normalButtonsGroup", "detailButtonsGroup", "buttonReplay", "buttonUpgrade", "buttonNext", "buttonNext1", "buttonNext2", "buttonNext3",
+                "titleObj", "scoreObj", "levelSmileBar", "ExternalLeaderBoardPanel", "labelRewardHelp", "HighLightFinalScore");
+            page.labelRewardVitaeList = new UILabel[3];
+            page.labelRewardEssenceList = new UILabel[3];
+            for (int i = 0; i < 3; i++)
+            {
+                page.labelRewardVitaeList[i] = Obj<UILabel>("Vitae", Obj("RewardVitae" + i, page.transform).transform);
+                page.labelRewardEssenceList[i] = Obj<UILabel>("Essence", Obj("RewardEssence" + i, page.transform).transform);
+            }
+            page.titleObj.label1 = Obj<UILabel>("Title", page.titleObj.transform);
+            Clips(page.titleObj.gameObject.AddComponent<Animation>(), "NewResult_title");
+            var bar = page.levelSmileBar;
+            Wire(bar, "slider", "bonus", "myBestScore", "pointOfCircle");
+            for (int i = 0; i < 3; i++)
+            {
+                var smile = Obj<Result_WidgetList>("Smile" + i, bar.transform);
+                Wire(smile, "label1", "sprite1", "object1");
+                bar.smileList.Add(smile);
+            }
+            Wire(bar.myBestScore, "label2");
+            page.HighLightFinalScore.Target = Obj("Target", page.HighLightFinalScore.transform);
+            Clips(page.HighLightFinalScore.gameObject.AddComponent<Animation>(), "result_highlightscore", "arena_result_highlightscore");
+            // The leaderboard that slides in beside the result, under the page's anchor.
+            Obj("AnchorCenterResizeUniform", page.transform);
+            page.InnerLeaderBoardPanel = Obj("InnerLeaderBoardPanel");
+            Clips(page.InnerLeaderBoardPanel.AddComponent<Animation>(), "movein_consume");
+            Engine.RegisterResource("UI/InnerLeaderBoardPanel", page.InnerLeaderBoardPanel);
+            // The reward coins that fly to the red and green gem counters.
+            var rewardCoin = page.rewardCoin.AddComponent<coinFlowUI>();
+            rewardCoin.enabled = false;
+            rewardCoin.coinModel = Obj("RewardCoinModel");
+            rewardCoin.lifeEssenceModel = Obj("RewardLifeEssenceModel");
+            Engine.RegisterResource("UI/RewardCoinModel", rewardCoin.coinModel);
+            Engine.RegisterResource("UI/RewardLifeEssenceModel", rewardCoin.lifeEssenceModel);
+            rewardCoin.startPosition = page.labelTotalScore.transform;
+            rewardCoin.coinIconPos = page.coinPosition;
+            Engine.RegisterResource("UI/Result_Panel_result_main_Story", page.gameObject);
+            return page.gameObject;
+        }
+
+        static T Panel<T>(string name, Transform parent) where T : Component
+        {
+            var panel = Obj<T>(name, parent);
+            panel.gameObject.AddComponent<UIPanel>();
+            return panel;
+        }
+
+        /// <summary>An effect holder (FxInstanceLoader) under parent, showing an instance of prefab if one is given.</summary>
+        static FxInstanceLoader Fx(string name, Transform parent, GameObject prefab = null)
+        {
+            var fx = Obj<FxInstanceLoader>(name, parent);
+            if (prefab != null)
+            {
+                Engine.RegisterResource("Fx/" + prefab.name, prefab);
+                fx.FxPrefab = prefab;
+            }
+            return fx;
+        }
+
+        static ScoreCombo ScoreCombo(string name, Transform parent)
+        {
+            var combo = Obj<ScoreCombo>(name, parent);
+            combo.comboAnim = combo.gameObject.AddComponent<Animation>();
+            combo.multiNumSprite = Obj<UILabel>("Number", combo.transform);
+            return combo;
+        }
+
+        // A hit marker effect prefab: a mesh whose material it tints.
+        static GameObject Damage(string name)
+        {
+            var damage = Obj<FXDamage>(name);
+            damage.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+            return damage.gameObject;
+        }
+
+        /// <summary>Gives each named field of owner (a GameObject, Transform or component field) a new child object of that name.</summary>
+        static void Wire(Component owner, params string[] fields)
+        {
+            foreach (string name in fields)
+            {
+                var field = owner.GetType().GetField(name);
+                var go = Obj(name, owner.transform);
+                field.SetValue(owner, field.FieldType == typeof(GameObject) ? go : field.FieldType == typeof(Transform) ? go.transform : (object)go.AddComponent(field.FieldType));
+            }
+        }
+
+        static AudioClip Clip(string name)
+        {
+            return new AudioClip { name = name };
+        }
+
+        static void Clips(Animation animation, params string[] names)
+        {
+            foreach (string name in names) animation.AddClip(new AnimationClip { name = name }, name);
+        }
+    }
+}
