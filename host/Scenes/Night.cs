@@ -162,6 +162,8 @@ namespace Host
             fang.fx_niahtCompleteLight = Obj("NightCompleteLight", fang.transform);
             fang.FxAwesomeKill = Obj("FxAwesomeKill");
             Engine.RegisterResource("Fx/FxAwesomeKill", fang.FxAwesomeKill);
+            fang.fxBigBlood = Obj("FxBigBlood");
+            Engine.RegisterResource("Fx/FxBigBlood", fang.fxBigBlood);
             fang.bloodingFxMaterial = new Material(Shader.Find("Particles/Additive"));
         }
 
@@ -278,8 +280,8 @@ namespace Host
             Obj("BodyBreakFX", go.transform);
             enemy.killVFX = Fx("KillVFX", go.transform);
             enemy.bleedVFX = Fx("BleedVFX", go.transform);
-            enemy.bloodstain = Fx("Bloodstain", go.transform);
-            enemy.fxDieLinePlane = Fx("DieLinePlane", go.transform);
+            enemy.bloodstain = Fx("Bloodstain", go.transform, Obj("BloodstainFx"));
+            enemy.fxDieLinePlane = Fx("DieLinePlane", go.transform, Obj("DieLinePlaneFx"));
             enemy.alwaysDropCoin = true;
             Engine.RegisterResource("Enemies/" + go.name, go);
             return enemy;

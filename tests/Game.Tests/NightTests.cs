@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Assets.Plugins.GlobalUtility.Online;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The nights as the start program builds them (FE_Loading, the tutorial night, the first story
+/// night) with the first commit's scripts, driven by the frame loop and played with taps as the
+/// device gives them; a new save for each test and the server stand-in in-process.
+/// </summary>
+public class NightTests : IDisposable
+{
+    static readonly string save = Path.Combine(Path.GetTempPath(), "night-tests-" + Guid.NewGuid().ToString("N"));
+    readonly GameServer.Server server;
+
+    public NightTests()
+    {
+        Engine.Reset();
+        if (Directory.Exists(save)) Directory.Delete(save, true);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", save);
+        NewStart();
+        typeof(TaskMng).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        FE_GUI.isChangeingPage = false;
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server = new GameServer.Server(port).Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+        Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        server.Stop();
+    }
+
+    // The program starts again: nothing in memory, the save read back from its file.
+    static void NewStart()
+    {
+        typeof(PlayerPrefs).GetField("values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(DataDictionary).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        GameConfiguration.GetGameSaveInfo(true);
+    }
+
+    static void StepUntil(Func<bool> done, float seconds = 300f)
+    {
+        float end = Time.time + seconds;
+        while (!done() && Time.time < end) Engine.Step();
+        Assert.True(done(), "not done in " + seconds + " s of game time");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    static void Tap(Vector3 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        Engine.SetTouch(0, screen, TouchPhase.Began);
+        Engine.Step();
+        Engine.SetTouch(0, screen, TouchPhase.Ended);
+        Engine.Step();
+    }
+
+    // The first story night, loaded through FE_Loading as the main map loads it, until play starts.
+    static void LoadFirstNight()
+    {
+        Scenes.EnsurePersistent();
+        Assert.True(SharedDataBase.Instance.levelData.SetLevelToLoad(0));
+        Application.LoadLevel("FE_Loading");
+        StepUntil(() => Application.loadedLevelName == "02_GY_Night1" && GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
+    }
+
+    // While Fang stands idle, taps a villager he can feed on that is on screen and that chosen(villager) accepts.
+    static void PlayUntil(Func<bool> done, Func<BaseEnemy, bool> chosen)
+    {
+        StepUntil(() =>
+        {
+            if (done()) return true;
+            if (GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME && GameService.FangScript.playerState == Fang.PlayerState.IDLE)
+            {
+                BaseEnemy target = Villagers().FirstOrDefault(e => e.CanBeFed() && chosen(e) && !GlobalGameState.Instance.IsOutOfScreen(e.transform.position));
+                if (target != null) Tap(target.transform.position);
+            }
+            return false;
+        });
+    }
+
+    static BaseEnemy[] Villagers() => GameService.Spawner.ActiveEnemyList.SelectMany(l => l).Select(e => e.GetComponent<BaseEnemy>()).ToArray();
+
+    [Fact]
+    public void FangFeedingOnVillagersRaisesTheScoreAndTheCoinsAsScoreDataSays()
+    {
+        LoadFirstNight();
+        ScoreManager score = GameService.CurrentScoreManager;
+        ScoreData data = SharedDataBase.Instance.scoreData;
+        BaseEnemy fed = null;
+        // Feeds on a villager that stands apart, so that Fang's dash and feed meet no other one,
+        // then stands while its coins drop and fly to the counter.
+        Action feed = () =>
+        {
+            int feeds = score.feedCount;
+            PlayUntil(() => score.feedCount > feeds, e =>
+            {
+                Vector3 from = GameService.FangTransform.position, to = e.transform.position;
+                bool apart = Villagers().All(o => o == e || (Vector3.Distance(o.transform.position, to) > 4f && DistanceToSegment(o.transform.position, from, to) > 2f));
+                if (apart) fed = e;
+                return apart;
+            });
+            Engine.RunSeconds(3f);
+        };
+
+        feed();
+        int feedScore = Mathf.RoundToInt(fed.scoreByKilled * data.feedScore.basicScore);
+        Assert.Equal(1, score.feedCount);
+        Assert.Equal(feedScore, score.feedScore);
+        Assert.Equal(0, score.feedComboScore);
+        Assert.Equal(fed.dropCoinByKilled, score.eatCoins);
+
+        // The second feed in a row: the combo score, and the bonus coins of the one-feed combo.
+        feed();
+        Assert.Equal(2, score.feedCount);
+        Assert.Equal(2 * feedScore, score.feedScore);
+        Assert.Equal(data.feedScore.comboScore, score.feedComboScore);
+        Assert.Equal(2 * fed.dropCoinByKilled + data.GetFeedDropCoin(1), score.eatCoins);
+        Assert.Equal(feedScore * 2 + data.feedScore.comboScore, score.GetScoreForDisplay());
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    static float DistanceToSegment(Vector3 point, Vector3 a, Vector3 b)
+    {
+        Vector3 ab = b - a;
+        float t = Mathf.Clamp01(Vector3.Dot(point - a, ab) / Mathf.Max(ab.sqrMagnitude, 1e-6f));
+        return Vector3.Distance(point, a + ab * t);
+    }
+
+    [Fact]
+    public void TutorialFinishedGoesOnToTheMapAndTheNextStartToTheMainMenu()
+    {
+        Application.LoadLevel("FE_BootUp");
+        StepUntil(() => Application.loadedLevelName == "01_GY_ZXY" && GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
+        // The talk: one tap shows all its text, the next goes on to the feed.
+        UICamera.Click(GameObject.Find("TutorialScreenButton"));
+        Engine.RunSeconds(0.5f);
+        UICamera.Click(GameObject.Find("TutorialScreenButton"));
+        StepUntil(() => GameService.InstanceTutorialFlow.CurrentStep == 1);
+        Tap(Villagers().Single().transform.position);
+        StepUntil(() => Application.loadedLevelName == "FE_MainMap");
+        Assert.Equal("1", (string)DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialResult]);
+
+        Engine.Reset();
+        NewStart();
+        Application.LoadLevel("FE_BootUp");
+        StepUntil(() => Application.loadedLevelName == "FE_Mainmenu");
+    }
+
+    [Fact]
+    public void WonNightSendsTheResultAndTheProgressAdvances()
+    {
+        Scenes.EnsurePersistent();
+        bool signedIn = false;
+        OnlineHelper.Instance.InitClient2(DataDictionary.Instance.ChannelID, result => signedIn = true);
+        StepUntil(() => signedIn);
+        LoadFirstNight();
+        Assert.Equal(0, (int)DataDictionary.Instance.GlobleLevelProgress);
+        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT, e => true);
+        StepUntil(() => DataDictionary.Instance.GlobleLevelProgress == 1);
+
+        GameServer.Player player = server.State.Players[DataDictionary.Instance.PlayerID];
+        Assert.Equal(EnemyWaveSpawner.Instance.totalKillCount, player.KilledEnemies);
+        Assert.Equal(GameService.CurrentScoreManager.finalScoreForDisplay, player.LevelScores[0]);
+        Assert.True(IG_ResultPage2_MenuLogic.Instance.IsPanelActive(IG_ResultPage2_MenuLogic.PANELTYPE.MAIN));
+        NewStart();
+        Assert.Equal(1, (int)DataDictionary.Instance.GlobleLevelProgress);
+    }
+}
