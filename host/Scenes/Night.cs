@@ -2,6 +2,7 @@
 // name picks the tutorial). A night holds the GameManager (score, pause, path map), the gameplay
 // camera, Fang, the spawners with the wave group the EnemySequence/RewardWave tables fill, the
 // managers, the HUD and the result pages; the enemy and coin prefabs are assets.
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -20,6 +21,7 @@ namespace Host
         static void Night(bool tutorial)
         {
             EnsurePersistent();
+            var kept = Object.FindObjectsOfType(typeof(Transform));
             var configure = Obj<SceneConfigure>("SceneConfigure");
             configure.levelType = LevelSetting.LevelType.Story;
             configure.sceneSizeX = 42;
@@ -82,6 +84,10 @@ namespace Host
             NightSpawners(tutorial, coins.coinPrefeb);
             NightHud();
             if (tutorial) Tutorial();
+            // The level's part that a replay resets (ResetAll sends ReplayReset through it).
+            var begining = Obj("Begining").transform;
+            foreach (Transform root in Object.FindObjectsOfType(typeof(Transform)).Except(kept))
+                if (root.parent == null && root != begining) root.parent = begining;
         }
 
         // The camera tagged MainCamera that plays the night, with the feed blood's end point and the drop-item card.

@@ -25,6 +25,7 @@ public class NightTests : IDisposable
         NewStart();
         typeof(TaskMng).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         FE_GUI.isChangeingPage = false;
+        GameConfiguration.enableInputFilter = false;
         var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();
         int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
