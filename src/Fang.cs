@@ -3365,7 +3365,7 @@ public class Fang : MonoBehaviour {
     
     public void SetAlertMarkerAlpha(float alpha)
     {
-        var mesh = alertMarker.GetComponentInChildren<MeshFilter>() as MeshFilter;
+        var mesh = alertMarker.GetComponentsInChildren<MeshFilter>(true)[0];
         Color clr = mesh.renderer.material.color;
         clr.a = alpha;
         mesh.renderer.material.color = clr;

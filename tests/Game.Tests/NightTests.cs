@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Assets.Plugins.GlobalUtility.Online;
 using Host;
 using UnityEngine;
@@ -107,6 +106,16 @@ public class NightTests : ServerWorld
         Vector3 ab = b - a;
         float t = Mathf.Clamp01(Vector3.Dot(point - a, ab) / Mathf.Max(ab.sqrMagnitude, 1e-6f));
         return Vector3.Distance(point, a + ab * t);
+    }
+
+    [Fact]
+    public void FarmerChasingFangRaisesHisAlertMarker()
+    {
+        Scenes.EnsurePersistent();
+        Assert.True(SharedDataBase.Instance.levelData.SetLevelToLoad(2));
+        Application.LoadLevel("FE_Loading");
+        StepUntil(() => Application.loadedLevelName == "04_GY_Night3" && GameService.FangScript != null
+            && GameService.FangScript.GetFarmerChaseStatus() != Fang.FarmerChaseStatus.None);
     }
 
     [Fact]
