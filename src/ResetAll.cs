@@ -69,6 +69,8 @@ public class ResetAll : MonoBehaviour {
 		GameConfiguration.inGameCatch_Minion = null;
 		GameConfiguration.inGameUse_Minion = null;
             
+	    // brings back the spawners the result page paused, so the broadcast reaches them
+	    GameObject.Find("GameManager").SendMessage("UnPauseAllSpawners");
 	    // for game objects
 	    gameObject.BroadcastMessage("ReplayReset", SendMessageOptions.DontRequireReceiver);
 	    // hard code begining

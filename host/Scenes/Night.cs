@@ -336,7 +336,10 @@ namespace Host
             Wire(pause, "ConformBox", "MainBox");
             Clips(pause.ConformBox.AddComponent<Animation>(), "pause_popup");
             Panel<IG_HUD_ResurrectionPanel>(hud.nameResurrectionPanel, anchor);
-            Panel<IG_HUD_UnlockPanel>(hud.nameUnlockPanel, anchor);
+            var unlock = Panel<IG_HUD_UnlockPanel>(hud.nameUnlockPanel, anchor);
+            unlock.labelName = Obj<UILabel>("Name", unlock.transform);
+            unlock.spriteIcon = Obj<UISprite>("Icon", unlock.transform);
+            Button(Obj("CloseButton", unlock.transform), unlock.gameObject, "OnClickClose");
             Panel<IG_HUD_BuyItemInScenePanel>(hud.nameBuyItemInScenePanel, anchor);
             Panel<IG_HUD_UseItemDlg>(hud.nameUseItemDlg, anchor);
             Panel<Assets.Scripts.Frontend_Logic.HUD.IG_HUD_PureTextPanel>(hud.namePureTextDlg, anchor);
@@ -417,6 +420,8 @@ namespace Host
                 bar.smileList.Add(smile);
             }
             Wire(bar.myBestScore, "label2");
+            Button(page.buttonReplay, page.gameObject, "OnClickReplay");
+            Button(page.buttonNext, page.gameObject, "OnClickNextLevel");
             page.HighLightFinalScore.Target = Obj("Target", page.HighLightFinalScore.transform);
             Clips(page.HighLightFinalScore.gameObject.AddComponent<Animation>(), "result_highlightscore", "arena_result_highlightscore");
             // The leaderboard that slides in beside the result, under the page's anchor.

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Assets.Plugins.GlobalUtility.Online;
-using Host;
 using UnityEngine;
 using Xunit;
 
@@ -11,57 +9,8 @@ using Xunit;
 /// night) with the first commit's scripts, driven by the frame loop and played with taps as the
 /// device gives them; a new save for each test and the server stand-in in-process.
 /// </summary>
-public class NightTests : ServerWorld
+public class NightTests : NightWorld
 {
-    public NightTests()
-    {
-        FE_GUI.isChangeingPage = false;
-        Scenes.Register();
-    }
-
-    static new void StepUntil(Func<bool> done, float seconds = 300f)
-    {
-        float end = Time.time + seconds;
-        while (!done() && Time.time < end) Engine.Step();
-        Assert.True(done(), "not done in " + seconds + " s of game time");
-        Assert.Equal(0, Engine.ExceptionCount);
-    }
-
-    static void Tap(Vector3 world)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(world);
-        Engine.SetTouch(0, screen, TouchPhase.Began);
-        Engine.Step();
-        Engine.SetTouch(0, screen, TouchPhase.Ended);
-        Engine.Step();
-    }
-
-    // The first story night, loaded through FE_Loading as the main map loads it, until play starts.
-    static void LoadFirstNight()
-    {
-        Scenes.EnsurePersistent();
-        Assert.True(SharedDataBase.Instance.levelData.SetLevelToLoad(0));
-        Application.LoadLevel("FE_Loading");
-        StepUntil(() => Application.loadedLevelName == "02_GY_Night1" && GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
-    }
-
-    // While Fang stands idle, taps a villager he can feed on that is on screen and that chosen(villager) accepts.
-    static void PlayUntil(Func<bool> done, Func<BaseEnemy, bool> chosen)
-    {
-        StepUntil(() =>
-        {
-            if (done()) return true;
-            if (GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME && GameService.FangScript.playerState == Fang.PlayerState.IDLE)
-            {
-                BaseEnemy target = Villagers().FirstOrDefault(e => e.CanBeFed() && chosen(e) && !GlobalGameState.Instance.IsOutOfScreen(e.transform.position));
-                if (target != null) Tap(target.transform.position);
-            }
-            return false;
-        });
-    }
-
-    static BaseEnemy[] Villagers() => GameService.Spawner.ActiveEnemyList.SelectMany(l => l).Select(e => e.GetComponent<BaseEnemy>()).ToArray();
-
     [Fact]
     public void FangFeedingOnVillagersRaisesTheScoreAndTheCoinsAsScoreDataSays()
     {
@@ -111,7 +60,7 @@ public class NightTests : ServerWorld
     [Fact]
     public void FarmerChasingFangRaisesHisAlertMarker()
     {
-        Scenes.EnsurePersistent();
+        Host.Scenes.EnsurePersistent();
         Assert.True(SharedDataBase.Instance.levelData.SetLevelToLoad(2));
         Application.LoadLevel("FE_Loading");
         StepUntil(() => Application.loadedLevelName == "04_GY_Night3" && GameService.FangScript != null
@@ -141,13 +90,10 @@ public class NightTests : ServerWorld
     [Fact]
     public void WonNightSendsTheResultAndTheProgressAdvances()
     {
-        Scenes.EnsurePersistent();
-        bool signedIn = false;
-        OnlineHelper.Instance.InitClient2(DataDictionary.Instance.ChannelID, result => signedIn = true);
-        StepUntil(() => signedIn);
+        SignIn();
         LoadFirstNight();
         Assert.Equal(0, (int)DataDictionary.Instance.GlobleLevelProgress);
-        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT, e => true);
+        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
         StepUntil(() => DataDictionary.Instance.GlobleLevelProgress == 1);
 
         GameServer.Player player = server.State.Players[DataDictionary.Instance.PlayerID];

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -123,4 +124,69 @@ public abstract class FrontendWorld : ServerWorld
         Press("NextStep");
         StepUntil(() => FE_MainMap.instance != null && Time.frameCount > 2 && GameObject.Find("StoryIcon(Clone)") != null);
     }
+}
+
+/// <summary>
+/// The nights as the start program builds them, driven by the frame loop and played with taps as
+/// the device gives them; the helpers that load a night and play it.
+/// </summary>
+public abstract class NightWorld : ServerWorld
+{
+    protected NightWorld()
+    {
+        FE_GUI.isChangeingPage = false;
+        Host.Scenes.Register();
+    }
+
+    protected static new void StepUntil(Func<bool> done, float seconds = 300f)
+    {
+        float end = Time.time + seconds;
+        while (!done() && Time.time < end) Engine.Step();
+        Assert.True(done(), "not done in " + seconds + " s of game time");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    protected static void Tap(Vector3 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        Engine.SetTouch(0, screen, TouchPhase.Began);
+        Engine.Step();
+        Engine.SetTouch(0, screen, TouchPhase.Ended);
+        Engine.Step();
+    }
+
+    /// <summary>Signs the player in with the server, as the boot does.</summary>
+    protected static void SignIn()
+    {
+        Host.Scenes.EnsurePersistent();
+        bool signedIn = false;
+        Assets.Plugins.GlobalUtility.Online.OnlineHelper.Instance.InitClient2(DataDictionary.Instance.ChannelID, result => signedIn = true);
+        StepUntil(() => signedIn);
+    }
+
+    // The first story night, loaded through FE_Loading as the main map loads it, until play starts.
+    protected static void LoadFirstNight()
+    {
+        Host.Scenes.EnsurePersistent();
+        Assert.True(SharedDataBase.Instance.levelData.SetLevelToLoad(0));
+        Application.LoadLevel("FE_Loading");
+        StepUntil(() => Application.loadedLevelName == "02_GY_Night1" && GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
+    }
+
+    // While Fang stands idle, taps a villager he can feed on that is on screen and that chosen(villager) accepts (any when not given).
+    protected static void PlayUntil(Func<bool> done, Func<BaseEnemy, bool> chosen = null)
+    {
+        StepUntil(() =>
+        {
+            if (done()) return true;
+            if (GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME && GameService.FangScript.playerState == Fang.PlayerState.IDLE)
+            {
+                BaseEnemy target = Villagers().FirstOrDefault(e => e.CanBeFed() && (chosen == null || chosen(e)) && !GlobalGameState.Instance.IsOutOfScreen(e.transform.position));
+                if (target != null) Tap(target.transform.position);
+            }
+            return false;
+        });
+    }
+
+    protected static BaseEnemy[] Villagers() => GameService.Spawner.ActiveEnemyList.SelectMany(l => l).Select(e => e.GetComponent<BaseEnemy>()).ToArray();
 }

@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The in-game jobs around a night, each from the press that starts it to its effect: the result
+/// page's buttons and leaderboard, the pause menu, Fang's death and the resurrection panel, and the
+/// item bar's items used and bought in the night.
+/// </summary>
+public class InGameTests : NightWorld
+{
+    const string ResultPage = "Result_Panel_result_main_Story(Clone)/";
+
+    public InGameTests()
+    {
+        // A player past every tutorial, who has played the first night's bonus stage.
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', Enum.GetValues(typeof(TutorialInfoType)).Length);
+        DataDictionary.Instance.LevelFinishedBonus[0] = 1;
+        SignIn();
+    }
+
+    static void Press(string path)
+    {
+        GameObject button = GameObject.Find(path);
+        Assert.NotNull(button);
+        UICamera.Click(button);
+    }
+
+    // Wins the first night and waits for the result page's buttons, closing the items-unlocked panel on the way.
+    static void WinFirstNight()
+    {
+        LoadFirstNight();
+        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
+        StepUntil(() =>
+        {
+            if (IG_HUDPage.Instance.unlockPanelScript.GetComponent<UIPanel>().enabled) Press("IG_HUD_UnlockPanel/CloseButton");
+            return GameObject.Find(ResultPage + "buttonNext") != null;
+        });
+    }
+
+    [Fact]
+    public void ReplayOnTheResultPagePlaysTheNightAgain()
+    {
+        WinFirstNight();
+        Press(ResultPage + "buttonReplay");
+        StepUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
+        Assert.Equal(0, GameService.CurrentScoreManager.GetScoreForDisplay());
+        StepUntil(() => Villagers().Length > 0, 30f);
+    }
+}
