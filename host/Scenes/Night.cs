@@ -428,6 +428,7 @@ namespace Host
             Obj("AnchorCenterResizeUniform", page.transform);
             page.InnerLeaderBoardPanel = Obj("InnerLeaderBoardPanel");
             Clips(page.InnerLeaderBoardPanel.AddComponent<Animation>(), "movein_consume");
+            Leaderboard(page.InnerLeaderBoardPanel.AddComponent<LeaderboardScript>());
             Engine.RegisterResource("UI/InnerLeaderBoardPanel", page.InnerLeaderBoardPanel);
             // The reward coins that fly to the red and green gem counters.
             var rewardCoin = page.rewardCoin.AddComponent<coinFlowUI>();
@@ -440,6 +441,37 @@ namespace Host
             rewardCoin.coinIconPos = page.coinPosition;
             Engine.RegisterResource("UI/Result_Panel_result_main_Story", page.gameObject);
             return page.gameObject;
+        }
+
+        // The level's leaderboard: a waiting box, a message with its retry button, the top rows (made from a
+        // sample row) and the player's own row.
+        static void Leaderboard(LeaderboardScript board)
+        {
+            var ui = board.LeaderboardUIScriptElement;
+            ui.MainUI = Obj("MainUI", board.transform);
+            ui.WaitingBox = Obj("WaitingBox", board.transform);
+            var message = ui.InnerMessage;
+            message.BaseObject = Obj("Message", ui.MainUI.transform);
+            message.MessageContent = Obj<UILabel>("Content", message.BaseObject.transform);
+            message.RetryButton = Obj("RetryButton", message.BaseObject.transform);
+            Obj<UILabel>("Label", message.RetryButton.transform);
+            Button(message.RetryButton, board.gameObject, "Retry");
+            message.CoreUIObject = Obj("Core", ui.MainUI.transform);
+            var core = ui.CoreUIObject;
+            core.AllSlotsParent = Obj("AllSlots", message.CoreUIObject.transform);
+            core.AllSlotsPackageGrid = Obj<UIGrid>("Grid", core.AllSlotsParent.transform);
+            core.SampleSlot = LeaderboardSlot(core.AllSlotsPackageGrid.transform);
+            core.MySlotParent = Obj("MySlot", ui.MainUI.transform);
+            core.SelfSlot = LeaderboardSlot(core.MySlotParent.transform);
+        }
+
+        static LeaderboardSlotScript LeaderboardSlot(Transform parent)
+        {
+            var slot = Obj<LeaderboardSlotScript>("Slot", parent);
+            Wire(slot, "ExtScore", "Name", "Ranking", "RankingBackground", "Score");
+            Obj("special_ui", slot.ExtScore.transform);
+            Obj<UILabel>("special_title", slot.ExtScore.transform);
+            return slot;
         }
 
         static T Panel<T>(string name, Transform parent) where T : Component

@@ -47,4 +47,25 @@ public class InGameTests : NightWorld
         Assert.Equal(0, GameService.CurrentScoreManager.GetScoreForDisplay());
         StepUntil(() => Villagers().Length > 0, 30f);
     }
+
+    [Fact]
+    public void NextOnTheResultPageGoesThroughTheMapToTheNextNight()
+    {
+        WinFirstNight();
+        Press(ResultPage + "buttonNext");
+        StepUntil(() => Application.loadedLevelName == "FE_MainMap" && GameObject.Find("StoryIcon(Clone)") != null);
+        UICamera.Click(FE_MainMap.instance.mapScript.storyList[1].gameObject);
+        StepUntil(() => Application.loadedLevelName == "03_GY_Night2" && GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
+    }
+
+    [Fact]
+    public void ResultPageShowsTheLeaderboardWithTheServersRanks()
+    {
+        server.State.Players["1"] = new GameServer.Player { Id = "1", NickName = "Rival", LevelScores = { [0] = 1000000 } };
+        server.State.Players[DataDictionary.Instance.PlayerID].NickName = DataDictionary.Instance.NickName = "Me";
+        WinFirstNight();
+        Assert.Equal("Rival", GameObject.Find("LeaderboardSlotScript0/Name").GetComponent<UILabel>().text);
+        Assert.Equal("Me", GameObject.Find("LeaderboardSlotScript1/Name").GetComponent<UILabel>().text);
+        Assert.Equal("2", GameObject.Find("MySlot/LeaderboardSlotScript-1/Ranking").GetComponent<UILabel>().text);
+    }
 }
