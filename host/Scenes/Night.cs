@@ -335,6 +335,19 @@ namespace Host
             var pause = Panel<IG_HUD_PausePanel>(hud.namePausePanel, anchor);
             Wire(pause, "ConformBox", "MainBox");
             Clips(pause.ConformBox.AddComponent<Animation>(), "pause_popup");
+            pause.ConformBox.SetActive(false);
+            pause.MessageBoxObject = hud.MessageBoxObject;
+            // The menu: resume, restart, quit to the map (each asked again in the confirm box) and the current missions.
+            Button(Obj("ResumeButton", pause.MainBox.transform), pause.gameObject, "OnClickResume");
+            pause.ResetButton = Button(Obj("ResetButton", pause.MainBox.transform), pause.gameObject, "OnClickReplay").gameObject;
+            pause.QuitButton = Button(Obj("QuitButton", pause.MainBox.transform), pause.gameObject, "OnClickMainmenu").gameObject;
+            Button(Obj("YesButton", pause.ConformBox.transform), pause.gameObject, "OnPausePopupYES");
+            Button(Obj("NoButton", pause.ConformBox.transform), pause.gameObject, "OnPausePopupNO");
+            pause.MissionScript = Obj<Assets.PauseMenuMissionScript>("Missions", pause.MainBox.transform);
+            pause.missionObj = pause.MissionScript.gameObject;
+            Wire(pause.MissionScript, "MissionBar1", "MissionBar2", "MissionBar3");
+            foreach (var bar in new[] { pause.MissionScript.MissionBar1, pause.MissionScript.MissionBar2, pause.MissionScript.MissionBar3 })
+                Wire(bar, "FinishedMark", "Processor", "ProcessorText", "Title");
             Panel<IG_HUD_ResurrectionPanel>(hud.nameResurrectionPanel, anchor);
             var unlock = Panel<IG_HUD_UnlockPanel>(hud.nameUnlockPanel, anchor);
             unlock.labelName = Obj<UILabel>("Name", unlock.transform);
@@ -365,6 +378,7 @@ namespace Host
             main.dropItemSlot.itemSprite = Obj<UISprite>("Item", main.dropItemSlot.transform);
             main.dropItemSlot.gameObject.AddComponent<BoxCollider>();
             Wire(main.waveBar, "progressSlider", "icon", "waveNumber", "labelText");
+            Button(main.btnPause, main.gameObject, "OnPressPause");
             main.touchMarker.AddComponent<UISprite>();
             main.touchMarker.AddComponent<UITouchMarkerAnimation>().validType = true;
             main.touchMarker.AddComponent<UITouchMarkerAnimation>();
@@ -390,6 +404,9 @@ namespace Host
             result.MessageBoxObject = hud.MessageBoxObject;
             result.nameResultNone = "ResultNone";
             result.prefabPanelMainStory = StoryResultPrefab();
+            // After a lost night: the preparation to hunt again or go back to the map; the gem shop.
+            result.prefabPanelConsume = ConsumePrefab(hud.MessageBoxObject);
+            result.prefabPanelShop = ShopPrefab(hud.MessageBoxObject);
             Panel<PanelObject>(result.nameResultNone, anchor);
         }
 

@@ -68,4 +68,30 @@ public class InGameTests : NightWorld
         Assert.Equal("Me", GameObject.Find("LeaderboardSlotScript1/Name").GetComponent<UILabel>().text);
         Assert.Equal("2", GameObject.Find("MySlot/LeaderboardSlotScript-1/Ranking").GetComponent<UILabel>().text);
     }
+
+    [Fact]
+    public void PauseMenuResumesRestartsAndQuitsToTheMap()
+    {
+        DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockPauseMenuAtLeveln);
+        LoadFirstNight();
+        Press("btnPause");
+        Assert.Equal(UIManager.UIPage.PAUSE, GameService.CurrentUIManager.CurrentPage);
+        Assert.Equal(0f, Time.timeScale);
+        Press("ResumeButton");
+        Assert.Equal(UIManager.UIPage.INGAME, GameService.CurrentUIManager.CurrentPage);
+        Assert.Equal(1f, Time.timeScale);
+
+        // Restart gives the night up (the lost night's preparation panel), whose hunt plays it again.
+        Press("btnPause");
+        Press("ResetButton");
+        Press("YesButton");
+        StepUntil(() => GameObject.Find("Panel_Consume(Clone)/HuntButton") != null);
+        Press("Panel_Consume(Clone)/HuntButton");
+        StepUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME && Villagers().Length > 0);
+
+        Press("btnPause");
+        Press("QuitButton");
+        Press("YesButton");
+        StepUntil(() => Application.loadedLevelName == "FE_MainMap");
+    }
 }
