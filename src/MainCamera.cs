@@ -5,8 +5,8 @@ using UnityEngine;
 /// from offset, scaled by the zoom of the current move, and takes its moves as messages from the
 /// hero and the UI (DoCarmeraGameStartMove, DoCameraFeedMove, ...). The game-start move ends by
 /// starting play (UI page INGAME); the zoom out to the level's centre ends in
-/// EndZoomOutToCenterCallBack; a tutorial cut scene ends by completing its tutorial step. It also
-/// switches the screen effects that hang on it.
+/// EndZoomOutToCenterCallBack; the die move ends in the hero's OnDieCameraEnd; a tutorial cut scene
+/// ends by completing its tutorial step. It also switches the screen effects that hang on it.
 /// </summary>
 public class MainCamera : MonoBehaviour
 {
@@ -111,6 +111,9 @@ public class MainCamera : MonoBehaviour
 		case MOVETYPE.ZOOM_OUT_TO_CENTER_MOVE:
 			EndZoomOutToCenterCallBack();
 			break;
+		case MOVETYPE.DIE_MOVE:
+			GameService.FangScript.OnDieCameraEnd();
+			break;
 		case MOVETYPE.CUT_SCENE_MOVE:
 			DoCameraNormalMove();
 			if (GameService.InstanceTutorialFlow)
@@ -155,7 +158,7 @@ public class MainCamera : MonoBehaviour
 
 	void DoCameraDieMove()
 	{
-		BeginMove(MOVETYPE.DIE_MOVE, closeUpZoom, 0f);
+		BeginMove(MOVETYPE.DIE_MOVE, closeUpZoom, moveTime);
 	}
 
 	void DoCameraZoomOutToCenterMove()

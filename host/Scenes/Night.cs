@@ -97,6 +97,8 @@ namespace Host
             camera.gameObject.tag = "MainCamera";
             var main = camera.gameObject.AddComponent<MainCamera>();
             main.bloodChannelLocator = Obj("BloodChannelLocator", camera.transform);
+            // Greys the picture while Fang lies dead.
+            camera.gameObject.AddComponent<GrayscaleEffect>().enabled = false;
             var card = Obj<DropItemCard>("Card", Obj("PickUpCard", camera.transform).transform);
             card.slotCamera = Obj<Camera>("DropItemSlotCamera", card.transform).gameObject;
             // Where the coins and score numbers fly to.
@@ -120,6 +122,8 @@ namespace Host
             fang.fangSoundGroup = new FangSoundItem[(int)FangSoundType.TorchHurt + 1];
             for (int i = 0; i < fang.fangSoundGroup.Length; i++)
                 fang.fangSoundGroup[i] = new FangSoundItem { soundType = (FangSoundType)i, soundClips = new[] { Clip(i + "a"), Clip(i + "b"), Clip(i + "c"), Clip(i + "d") } };
+            // The energy that keeps him invincible drains in ten seconds.
+            fang.energyDecreaseSpeed = -0.1f;
             go.AddComponent<FangInput>().fangCalcuNav = Obj<NavMeshAgent>("FangCalcuNav");
             go.AddComponent<FangAnimationPlay>();
             var itemFx = go.AddComponent<ItemFxOnFang>();
@@ -150,6 +154,16 @@ namespace Host
             Obj("PowerFx_begin", fang.transform);
             var ghost = Obj<Animation>("ghost", Obj<FangTrailAnim>("fang_trail_root", fang.transform).transform);
             ghost.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+
+            // The close-up that circles Fang while he turns invincible, along its spline's nodes.
+            var closeUp = Obj<CloseUpCamera>("CloseUpCamera");
+            closeUp.gameObject.AddComponent<Camera>();
+            closeUp.gameObject.AddComponent<HermiteSplineController>();
+            closeUp.fangObj = go;
+            closeUp.fakeLight = Obj("FakeLight", closeUp.transform);
+            closeUp.invincibleCamera = Obj<MoveInfo>("InvincibleCamera").gameObject;
+            Obj("Node0", closeUp.invincibleCamera.transform);
+            Obj("Node1", closeUp.invincibleCamera.transform).transform.localPosition = new Vector3(0f, 3f, -5f);
 
             fang.trailRenderer = Obj<FangTrailRenderer>("FangTrail");
             fang.trailRenderer.fangObj = fang.transform;
@@ -348,7 +362,13 @@ namespace Host
             Wire(pause.MissionScript, "MissionBar1", "MissionBar2", "MissionBar3");
             foreach (var bar in new[] { pause.MissionScript.MissionBar1, pause.MissionScript.MissionBar2, pause.MissionScript.MissionBar3 })
                 Wire(bar, "FinishedMark", "Processor", "ProcessorText", "Title");
-            Panel<IG_HUD_ResurrectionPanel>(hud.nameResurrectionPanel, anchor);
+            // Fang dead: revive (with gems, else through the shop), jump the night, the shop, give up (to the HUD page).
+            var resurrection = Panel<IG_HUD_ResurrectionPanel>(hud.nameResurrectionPanel, anchor);
+            Wire(resurrection, "labelReviveCost", "labelJumpNightCost", "btnJumpNight", "labelTime");
+            Button(Obj("ReviveButton", resurrection.transform), resurrection.gameObject, "OnClickRevive");
+            Button(resurrection.btnJumpNight, resurrection.gameObject, "OnClickJumpNight");
+            Button(Obj("ShopButton", resurrection.transform), resurrection.gameObject, "OnClickShop");
+            Button(Obj("CancelButton", resurrection.transform), hud.gameObject, "OnCancelResurrection");
             var unlock = Panel<IG_HUD_UnlockPanel>(hud.nameUnlockPanel, anchor);
             unlock.labelName = Obj<UILabel>("Name", unlock.transform);
             unlock.spriteIcon = Obj<UISprite>("Icon", unlock.transform);

@@ -29,7 +29,7 @@ public class InGameTests : NightWorld
     // Wins the first night and waits for the result page's buttons, closing the items-unlocked panel on the way.
     static void WinFirstNight()
     {
-        LoadFirstNight();
+        LoadNight();
         PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
         StepUntil(() =>
         {
@@ -73,7 +73,7 @@ public class InGameTests : NightWorld
     public void PauseMenuResumesRestartsAndQuitsToTheMap()
     {
         DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockPauseMenuAtLeveln);
-        LoadFirstNight();
+        LoadNight();
         Press("btnPause");
         Assert.Equal(UIManager.UIPage.PAUSE, GameService.CurrentUIManager.CurrentPage);
         Assert.Equal(0f, Time.timeScale);
@@ -92,6 +92,65 @@ public class InGameTests : NightWorld
         Press("btnPause");
         Press("QuitButton");
         Press("YesButton");
+        StepUntil(() => Application.loadedLevelName == "FE_MainMap");
+    }
+
+    // Fang takes a blow he doesn't survive, then lies dead until the resurrection panel shows.
+    static void Die()
+    {
+        GameService.FangScript.DecreaseHP(BaseEnemy.PrefabID.T, GameService.FangScript.MaxHP);
+        StepUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESURRECTION);
+    }
+
+    [Fact]
+    public void DeadFangRevivesWithGemsWithoutThemTheShopRefusesAndJumpsTheNight()
+    {
+        SharedDataBase.Instance.revivalCost.revivalA = 100;
+        int cost = SharedDataBase.Instance.fangAbilitySettings.GetRevivalCost(GameConfiguration.reviveTimes);
+        LoadNight(1);
+        int greenGems = DataDictionary.Instance.GreenGem;
+        Die();
+        // Too few gems: the shop, whose gem pack the store refuses.
+        Press("ReviveButton");
+        Press("Panel_Shop(Clone)/GemPack1");
+        StepUntil(() => !BasePaymentsService.IsDoingPurchase);
+        Press("Panel_Shop(Clone)/CloseButton");
+        Assert.Equal(UIManager.UIPage.RESURRECTION, GameService.CurrentUIManager.CurrentPage);
+
+        DataDictionary.Instance.AddGreenGem(cost);
+        Press("ReviveButton");
+        StepUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
+        Assert.Equal(greenGems, (int)DataDictionary.Instance.GreenGem);
+        Assert.Equal(GameService.FangScript.MaxHP, GameService.FangScript.CurrentHP);
+
+        // Dead again when the revive's invincibility is over: the night is jumped for its unlock price.
+        StepUntil(() => !GameService.FangScript.IsInvincible);
+        Die();
+        LevelData.SCENEINFO scene;
+        SharedDataBase.Instance.levelData.GetStorySceneInfo(1, out scene);
+        DataDictionary.Instance.AddGreenGem(scene.payEssenceToUnlock);
+        Press("btnJumpNight");
+        StepUntil(() => IG_ResultPage2_MenuLogic.Instance.IsPanelActive(IG_ResultPage2_MenuLogic.PANELTYPE.MAIN) && IG_ResultPage2_MenuLogic.Instance.GetIsWinStoryMode());
+        Assert.Equal(greenGems, (int)DataDictionary.Instance.GreenGem);
+    }
+
+    [Fact]
+    public void GivingUpDeadLosesTheNightAndTheRetryCostsALife()
+    {
+        int lives = DataDictionary.Instance.LifeSystemLeftLives;
+        LoadNight();
+        Die();
+        Press("CancelButton");
+        StepUntil(() => GameObject.Find("Panel_Consume(Clone)/HuntButton") != null);
+        Press("Panel_Consume(Clone)/HuntButton");
+        StepUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
+        Assert.Equal(lives - 1, (int)DataDictionary.Instance.LifeSystemLeftLives);
+
+        // Given up again, the lost night's panel goes back to the map.
+        Die();
+        Press("CancelButton");
+        StepUntil(() => GameObject.Find("Panel_Consume(Clone)/BackButton") != null);
+        Press("Panel_Consume(Clone)/BackButton");
         StepUntil(() => Application.loadedLevelName == "FE_MainMap");
     }
 }

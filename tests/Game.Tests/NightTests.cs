@@ -14,7 +14,7 @@ public class NightTests : NightWorld
     [Fact]
     public void FangFeedingOnVillagersRaisesTheScoreAndTheCoinsAsScoreDataSays()
     {
-        LoadFirstNight();
+        LoadNight();
         ScoreManager score = GameService.CurrentScoreManager;
         ScoreData data = SharedDataBase.Instance.scoreData;
         BaseEnemy fed = null;
@@ -91,7 +91,7 @@ public class NightTests : NightWorld
     public void WonNightSendsTheResultAndTheProgressAdvances()
     {
         SignIn();
-        LoadFirstNight();
+        LoadNight();
         Assert.Equal(0, (int)DataDictionary.Instance.GlobleLevelProgress);
         PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
         StepUntil(() => DataDictionary.Instance.GlobleLevelProgress == 1);

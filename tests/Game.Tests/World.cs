@@ -164,13 +164,13 @@ public abstract class NightWorld : ServerWorld
         StepUntil(() => signedIn);
     }
 
-    // The first story night, loaded through FE_Loading as the main map loads it, until play starts.
-    protected static void LoadFirstNight()
+    // A story night (the first unless told), loaded through FE_Loading as the main map loads it, until play starts.
+    protected static void LoadNight(int index = 0)
     {
         Host.Scenes.EnsurePersistent();
-        Assert.True(SharedDataBase.Instance.levelData.SetLevelToLoad(0));
+        Assert.True(SharedDataBase.Instance.levelData.SetLevelToLoad(index));
         Application.LoadLevel("FE_Loading");
-        StepUntil(() => Application.loadedLevelName == "02_GY_Night1" && GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
+        StepUntil(() => Application.loadedLevelName == GameConfiguration.loadLevelName && GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
     }
 
     // While Fang stands idle, taps a villager he can feed on that is on screen and that chosen(villager) accepts (any when not given).
