@@ -196,6 +196,11 @@ public class ItemsBarInGameScript : MonoBehaviour
 
 	#region Private Functions
 
+	private void Start()
+	{
+		ReplayReset();
+	}
+
 	private void ReplayReset()
 	{
 		ItemsProperties[0].Init((int) DataDictionary.Instance.ItemSlot01);

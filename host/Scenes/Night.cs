@@ -126,6 +126,7 @@ namespace Host
             fang.energyDecreaseSpeed = -0.1f;
             go.AddComponent<FangInput>().fangCalcuNav = Obj<NavMeshAgent>("FangCalcuNav");
             go.AddComponent<FangAnimationPlay>();
+            go.AddComponent<FangDetectDanger>();
             var itemFx = go.AddComponent<ItemFxOnFang>();
             itemFx.FxGarlic = Fx("FxGarlic", fang.transform);
             itemFx.FxGarlicEat = Fx("FxGarlicEat", fang.transform);
@@ -373,8 +374,16 @@ namespace Host
             unlock.labelName = Obj<UILabel>("Name", unlock.transform);
             unlock.spriteIcon = Obj<UISprite>("Icon", unlock.transform);
             Button(Obj("CloseButton", unlock.transform), unlock.gameObject, "OnClickClose");
-            Panel<IG_HUD_BuyItemInScenePanel>(hud.nameBuyItemInScenePanel, anchor);
-            Panel<IG_HUD_UseItemDlg>(hud.nameUseItemDlg, anchor);
+            // Buying an item that ran out, with red or green gems, and using one that may save Fang.
+            var buyItem = Panel<IG_HUD_BuyItemInScenePanel>(hud.nameBuyItemInScenePanel, anchor);
+            Wire(buyItem, "labelName", "spriteIcon", "btnRedGem", "labelRedGemPrice", "btnGreenGem", "labelGreenGemPrice");
+            Button(buyItem.btnRedGem, buyItem.gameObject, "OnClickBuyRedGem");
+            Button(buyItem.btnGreenGem, buyItem.gameObject, "OnClickBuyGreenGem");
+            Button(Obj("CloseButton", buyItem.transform), hud.gameObject, "OnClickBuyItemResume");
+            var useItem = Panel<IG_HUD_UseItemDlg>(hud.nameUseItemDlg, anchor);
+            Wire(useItem, "labelName", "labelNumber", "spriteIcon");
+            Button(Obj("UseButton", useItem.transform), useItem.gameObject, "OnClickUse");
+            Button(Obj("CloseButton", useItem.transform), hud.gameObject, "OnClickUseItemResume");
             Panel<Assets.Scripts.Frontend_Logic.HUD.IG_HUD_PureTextPanel>(hud.namePureTextDlg, anchor);
             Clips(main.gameObject.AddComponent<Animation>(), "bar_tutorial_appear", "wavebar_tutorial_appear", "pickup_movein", "pickup_moveout", "wave_complete_movein", "wave_complete_moveout");
             Wire(main, "gameStart", "gameStartSurvival", "bonusStart", "gameLevel", "powerBar", "killCountObj", "scoreObj", "inGameScoreBg", "inGameBestScore",
@@ -399,6 +408,18 @@ namespace Host
             main.dropItemSlot.gameObject.AddComponent<BoxCollider>();
             Wire(main.waveBar, "progressSlider", "icon", "waveNumber", "labelText");
             Button(main.btnPause, main.gameObject, "OnPressPause");
+            // The item bar: three slots, each its item's icon, count, buy mark and in-use fill.
+            var itemsBar = main.hideItemLan.AddComponent<ItemsBarInGameScript>();
+            for (int i = 1; i <= 3; i++)
+            {
+                var slot = Obj("Slot" + i, itemsBar.transform);
+                Button(slot, itemsBar.gameObject, "OnClickSlot" + i);
+                itemsBar.ItemsProperties.Add(new ItemsBarInGameScript.ItemProperty
+                {
+                    Target = slot, Frame = Obj<UISprite>("Frame", slot.transform), Icon = Obj<UISprite>("Icon", slot.transform), Number = Obj<UILabel>("Number", slot.transform),
+                    AddButton = Obj("Add", slot.transform), UsedAnimSprite = Obj<UIFilledSprite>("InUse", slot.transform),
+                });
+            }
             main.touchMarker.AddComponent<UISprite>();
             main.touchMarker.AddComponent<UITouchMarkerAnimation>().validType = true;
             main.touchMarker.AddComponent<UITouchMarkerAnimation>();

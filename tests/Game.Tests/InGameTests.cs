@@ -153,4 +153,40 @@ public class InGameTests : NightWorld
         Press("Panel_Consume(Clone)/BackButton");
         StepUntil(() => Application.loadedLevelName == "FE_MainMap");
     }
+
+    [Fact]
+    public void ItemOfferedInDangerIsUsedOnFang()
+    {
+        DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockItemAtLevel);
+        DataDictionary.Instance.ItemSlot01 = (int)ConsumeItemType.MultiKill;
+        DataDictionary.Instance.ConsumeItemInfo[(int)ConsumeItemType.MultiKill] = 1;
+        LoadNight(2);
+        // Fang near his end: the next blow of a farmer who attacks him would kill him.
+        GameService.FangScript.DecreaseHP(BaseEnemy.PrefabID.T, GameService.FangScript.MaxHP - 2);
+        StepUntil(() => IG_HUDPage.Instance.useItemDlgScript.GetComponent<UIPanel>().enabled);
+        int killed = EnemyWaveSpawner.Instance.totalKillCount;
+        // The scope bomb around Fang kills the enemies about him.
+        Press("UseButton");
+        StepUntil(() => EnemyWaveSpawner.Instance.totalKillCount > killed, 5f);
+        Assert.Equal(0, (int)DataDictionary.Instance.ConsumeItemInfo[(int)ConsumeItemType.MultiKill]);
+        Assert.False(GameService.FangScript.IsDead(true));
+    }
+
+    [Fact]
+    public void ItemThatRanOutIsBoughtWithGemsInTheNightAndUsed()
+    {
+        DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockItemAtLevel);
+        DataDictionary.Instance.ItemSlot01 = (int)ConsumeItemType.Armor;
+        DataDictionary.Instance.ConsumeItemInfo[(int)ConsumeItemType.Armor] = 0;
+        int price = SharedDataBase.Instance.fangAbilitySettings.ConsumeItemService.GetItemPriceCoin(ConsumeItemType.Armor);
+        DataDictionary.Instance.AddRedGem(price);
+        int redGems = DataDictionary.Instance.RedGem;
+        LoadNight();
+        Press("Slot1");
+        Press("btnRedGem");
+        Assert.Equal(redGems - price, (int)DataDictionary.Instance.RedGem);
+        Assert.Equal(1, (int)DataDictionary.Instance.ItemsPurchasedByRedGemInGame[(int)ConsumeItemType.Armor]);
+        Assert.Equal(1, (int)DataDictionary.Instance.ItemsUsedInGame[(int)ConsumeItemType.Armor]);
+        Assert.True(GameService.FangScript.IsImmunity);
+    }
 }
