@@ -105,6 +105,7 @@ public class InGameTests : NightWorld
     [Fact]
     public void DeadFangRevivesWithGemsWithoutThemTheShopRefusesAndJumpsTheNight()
     {
+        // A revive that costs more gems than the player has.
         SharedDataBase.Instance.revivalCost.revivalA = 100;
         int cost = SharedDataBase.Instance.fangAbilitySettings.GetRevivalCost(GameConfiguration.reviveTimes);
         LoadNight(1);
