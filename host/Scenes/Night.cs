@@ -97,6 +97,8 @@ namespace Host
             camera.gameObject.tag = "MainCamera";
             var main = camera.gameObject.AddComponent<MainCamera>();
             main.bloodChannelLocator = Obj("BloodChannelLocator", camera.transform);
+            // Greys the picture while Fang lies dead.
+            camera.gameObject.AddComponent<GrayscaleEffect>().enabled = false;
             var card = Obj<DropItemCard>("Card", Obj("PickUpCard", camera.transform).transform);
             card.slotCamera = Obj<Camera>("DropItemSlotCamera", card.transform).gameObject;
             // Where the coins and score numbers fly to.
@@ -120,8 +122,11 @@ namespace Host
             fang.fangSoundGroup = new FangSoundItem[(int)FangSoundType.TorchHurt + 1];
             for (int i = 0; i < fang.fangSoundGroup.Length; i++)
                 fang.fangSoundGroup[i] = new FangSoundItem { soundType = (FangSoundType)i, soundClips = new[] { Clip(i + "a"), Clip(i + "b"), Clip(i + "c"), Clip(i + "d") } };
+            // The energy that keeps him invincible drains in ten seconds.
+            fang.energyDecreaseSpeed = -0.1f;
             go.AddComponent<FangInput>().fangCalcuNav = Obj<NavMeshAgent>("FangCalcuNav");
             go.AddComponent<FangAnimationPlay>();
+            go.AddComponent<FangDetectDanger>();
             var itemFx = go.AddComponent<ItemFxOnFang>();
             itemFx.FxGarlic = Fx("FxGarlic", fang.transform);
             itemFx.FxGarlicEat = Fx("FxGarlicEat", fang.transform);
@@ -150,6 +155,16 @@ namespace Host
             Obj("PowerFx_begin", fang.transform);
             var ghost = Obj<Animation>("ghost", Obj<FangTrailAnim>("fang_trail_root", fang.transform).transform);
             ghost.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+
+            // The close-up that circles Fang while he turns invincible, along its spline's nodes.
+            var closeUp = Obj<CloseUpCamera>("CloseUpCamera");
+            closeUp.gameObject.AddComponent<Camera>();
+            closeUp.gameObject.AddComponent<HermiteSplineController>();
+            closeUp.fangObj = go;
+            closeUp.fakeLight = Obj("FakeLight", closeUp.transform);
+            closeUp.invincibleCamera = Obj<MoveInfo>("InvincibleCamera").gameObject;
+            Obj("Node0", closeUp.invincibleCamera.transform);
+            Obj("Node1", closeUp.invincibleCamera.transform).transform.localPosition = new Vector3(0f, 3f, -5f);
 
             fang.trailRenderer = Obj<FangTrailRenderer>("FangTrail");
             fang.trailRenderer.fangObj = fang.transform;
@@ -335,10 +350,40 @@ namespace Host
             var pause = Panel<IG_HUD_PausePanel>(hud.namePausePanel, anchor);
             Wire(pause, "ConformBox", "MainBox");
             Clips(pause.ConformBox.AddComponent<Animation>(), "pause_popup");
-            Panel<IG_HUD_ResurrectionPanel>(hud.nameResurrectionPanel, anchor);
-            Panel<IG_HUD_UnlockPanel>(hud.nameUnlockPanel, anchor);
-            Panel<IG_HUD_BuyItemInScenePanel>(hud.nameBuyItemInScenePanel, anchor);
-            Panel<IG_HUD_UseItemDlg>(hud.nameUseItemDlg, anchor);
+            pause.ConformBox.SetActive(false);
+            pause.MessageBoxObject = hud.MessageBoxObject;
+            // The menu: resume, restart, quit to the map (each asked again in the confirm box) and the current missions.
+            Button(Obj("ResumeButton", pause.MainBox.transform), pause.gameObject, "OnClickResume");
+            pause.ResetButton = Button(Obj("ResetButton", pause.MainBox.transform), pause.gameObject, "OnClickReplay").gameObject;
+            pause.QuitButton = Button(Obj("QuitButton", pause.MainBox.transform), pause.gameObject, "OnClickMainmenu").gameObject;
+            Button(Obj("YesButton", pause.ConformBox.transform), pause.gameObject, "OnPausePopupYES");
+            Button(Obj("NoButton", pause.ConformBox.transform), pause.gameObject, "OnPausePopupNO");
+            pause.MissionScript = Obj<Assets.PauseMenuMissionScript>("Missions", pause.MainBox.transform);
+            pause.missionObj = pause.MissionScript.gameObject;
+            Wire(pause.MissionScript, "MissionBar1", "MissionBar2", "MissionBar3");
+            foreach (var bar in new[] { pause.MissionScript.MissionBar1, pause.MissionScript.MissionBar2, pause.MissionScript.MissionBar3 })
+                Wire(bar, "FinishedMark", "Processor", "ProcessorText", "Title");
+            // Fang dead: revive (with gems, else through the shop), jump the night, the shop, give up (to the HUD page).
+            var resurrection = Panel<IG_HUD_ResurrectionPanel>(hud.nameResurrectionPanel, anchor);
+            Wire(resurrection, "labelReviveCost", "labelJumpNightCost", "btnJumpNight", "labelTime");
+            Button(Obj("ReviveButton", resurrection.transform), resurrection.gameObject, "OnClickRevive");
+            Button(resurrection.btnJumpNight, resurrection.gameObject, "OnClickJumpNight");
+            Button(Obj("ShopButton", resurrection.transform), resurrection.gameObject, "OnClickShop");
+            Button(Obj("CancelButton", resurrection.transform), hud.gameObject, "OnCancelResurrection");
+            var unlock = Panel<IG_HUD_UnlockPanel>(hud.nameUnlockPanel, anchor);
+            unlock.labelName = Obj<UILabel>("Name", unlock.transform);
+            unlock.spriteIcon = Obj<UISprite>("Icon", unlock.transform);
+            Button(Obj("CloseButton", unlock.transform), unlock.gameObject, "OnClickClose");
+            // Buying an item that ran out, with red or green gems, and using one that may save Fang.
+            var buyItem = Panel<IG_HUD_BuyItemInScenePanel>(hud.nameBuyItemInScenePanel, anchor);
+            Wire(buyItem, "labelName", "spriteIcon", "btnRedGem", "labelRedGemPrice", "btnGreenGem", "labelGreenGemPrice");
+            Button(buyItem.btnRedGem, buyItem.gameObject, "OnClickBuyRedGem");
+            Button(buyItem.btnGreenGem, buyItem.gameObject, "OnClickBuyGreenGem");
+            Button(Obj("CloseButton", buyItem.transform), hud.gameObject, "OnClickBuyItemResume");
+            var useItem = Panel<IG_HUD_UseItemDlg>(hud.nameUseItemDlg, anchor);
+            Wire(useItem, "labelName", "labelNumber", "spriteIcon");
+            Button(Obj("UseButton", useItem.transform), useItem.gameObject, "OnClickUse");
+            Button(Obj("CloseButton", useItem.transform), hud.gameObject, "OnClickUseItemResume");
             Panel<Assets.Scripts.Frontend_Logic.HUD.IG_HUD_PureTextPanel>(hud.namePureTextDlg, anchor);
             Clips(main.gameObject.AddComponent<Animation>(), "bar_tutorial_appear", "wavebar_tutorial_appear", "pickup_movein", "pickup_moveout", "wave_complete_movein", "wave_complete_moveout");
             Wire(main, "gameStart", "gameStartSurvival", "bonusStart", "gameLevel", "powerBar", "killCountObj", "scoreObj", "inGameScoreBg", "inGameBestScore",
@@ -362,6 +407,19 @@ namespace Host
             main.dropItemSlot.itemSprite = Obj<UISprite>("Item", main.dropItemSlot.transform);
             main.dropItemSlot.gameObject.AddComponent<BoxCollider>();
             Wire(main.waveBar, "progressSlider", "icon", "waveNumber", "labelText");
+            Button(main.btnPause, main.gameObject, "OnPressPause");
+            // The item bar: three slots, each its item's icon, count, buy mark and in-use fill.
+            var itemsBar = main.hideItemLan.AddComponent<ItemsBarInGameScript>();
+            for (int i = 1; i <= 3; i++)
+            {
+                var slot = Obj("Slot" + i, itemsBar.transform);
+                Button(slot, itemsBar.gameObject, "OnClickSlot" + i);
+                itemsBar.ItemsProperties.Add(new ItemsBarInGameScript.ItemProperty
+                {
+                    Target = slot, Frame = Obj<UISprite>("Frame", slot.transform), Icon = Obj<UISprite>("Icon", slot.transform), Number = Obj<UILabel>("Number", slot.transform),
+                    AddButton = Obj("Add", slot.transform), UsedAnimSprite = Obj<UIFilledSprite>("InUse", slot.transform),
+                });
+            }
             main.touchMarker.AddComponent<UISprite>();
             main.touchMarker.AddComponent<UITouchMarkerAnimation>().validType = true;
             main.touchMarker.AddComponent<UITouchMarkerAnimation>();
@@ -387,6 +445,9 @@ namespace Host
             result.MessageBoxObject = hud.MessageBoxObject;
             result.nameResultNone = "ResultNone";
             result.prefabPanelMainStory = StoryResultPrefab();
+            // After a lost night: the preparation to hunt again or go back to the map; the gem shop.
+            result.prefabPanelConsume = ConsumePrefab(hud.MessageBoxObject);
+            result.prefabPanelShop = ShopPrefab(hud.MessageBoxObject);
             Panel<PanelObject>(result.nameResultNone, anchor);
         }
 
@@ -417,12 +478,15 @@ namespace Host
                 bar.smileList.Add(smile);
             }
             Wire(bar.myBestScore, "label2");
+            Button(page.buttonReplay, page.gameObject, "OnClickReplay");
+            Button(page.buttonNext, page.gameObject, "OnClickNextLevel");
             page.HighLightFinalScore.Target = Obj("Target", page.HighLightFinalScore.transform);
             Clips(page.HighLightFinalScore.gameObject.AddComponent<Animation>(), "result_highlightscore", "arena_result_highlightscore");
             // The leaderboard that slides in beside the result, under the page's anchor.
             Obj("AnchorCenterResizeUniform", page.transform);
             page.InnerLeaderBoardPanel = Obj("InnerLeaderBoardPanel");
             Clips(page.InnerLeaderBoardPanel.AddComponent<Animation>(), "movein_consume");
+            Leaderboard(page.InnerLeaderBoardPanel.AddComponent<LeaderboardScript>());
             Engine.RegisterResource("UI/InnerLeaderBoardPanel", page.InnerLeaderBoardPanel);
             // The reward coins that fly to the red and green gem counters.
             var rewardCoin = page.rewardCoin.AddComponent<coinFlowUI>();
@@ -435,6 +499,37 @@ namespace Host
             rewardCoin.coinIconPos = page.coinPosition;
             Engine.RegisterResource("UI/Result_Panel_result_main_Story", page.gameObject);
             return page.gameObject;
+        }
+
+        // The level's leaderboard: a waiting box, a message with its retry button, the top rows (made from a
+        // sample row) and the player's own row.
+        static void Leaderboard(LeaderboardScript board)
+        {
+            var ui = board.LeaderboardUIScriptElement;
+            ui.MainUI = Obj("MainUI", board.transform);
+            ui.WaitingBox = Obj("WaitingBox", board.transform);
+            var message = ui.InnerMessage;
+            message.BaseObject = Obj("Message", ui.MainUI.transform);
+            message.MessageContent = Obj<UILabel>("Content", message.BaseObject.transform);
+            message.RetryButton = Obj("RetryButton", message.BaseObject.transform);
+            Obj<UILabel>("Label", message.RetryButton.transform);
+            Button(message.RetryButton, board.gameObject, "Retry");
+            message.CoreUIObject = Obj("Core", ui.MainUI.transform);
+            var core = ui.CoreUIObject;
+            core.AllSlotsParent = Obj("AllSlots", message.CoreUIObject.transform);
+            core.AllSlotsPackageGrid = Obj<UIGrid>("Grid", core.AllSlotsParent.transform);
+            core.SampleSlot = LeaderboardSlot(core.AllSlotsPackageGrid.transform);
+            core.MySlotParent = Obj("MySlot", ui.MainUI.transform);
+            core.SelfSlot = LeaderboardSlot(core.MySlotParent.transform);
+        }
+
+        static LeaderboardSlotScript LeaderboardSlot(Transform parent)
+        {
+            var slot = Obj<LeaderboardSlotScript>("Slot", parent);
+            Wire(slot, "ExtScore", "Name", "Ranking", "RankingBackground", "Score");
+            Obj("special_ui", slot.ExtScore.transform);
+            Obj<UILabel>("special_title", slot.ExtScore.transform);
+            return slot;
         }
 
         static T Panel<T>(string name, Transform parent) where T : Component
