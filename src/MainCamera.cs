@@ -4,8 +4,8 @@ using UnityEngine;
 /// The gameplay camera, on the camera tagged MainCamera. It follows its target (the hero unless set)
 /// from offset, scaled by the zoom of the current move, and takes its moves as messages from the
 /// hero and the UI (DoCarmeraGameStartMove, DoCameraFeedMove, ...). The game-start move ends by
-/// starting play (UI page INGAME); the zoom out to the level's centre ends in
-/// EndZoomOutToCenterCallBack; a tutorial cut scene ends by completing its tutorial step. It also
+/// starting play (UI page INGAME); the close-up on the hero's death ends in his OnDieCameraEnd; the
+/// zoom out to the level's centre ends in EndZoomOutToCenterCallBack; a tutorial cut scene ends by completing its tutorial step. It also
 /// switches the screen effects that hang on it.
 /// </summary>
 public class MainCamera : MonoBehaviour
@@ -108,6 +108,9 @@ public class MainCamera : MonoBehaviour
 			currentMoveType = MOVETYPE.NORMAL_MOVE;
 			GameService.CurrentUIManager.ChangeToPage(UIManager.UIPage.INGAME);
 			break;
+		case MOVETYPE.DIE_MOVE:
+			GameService.FangScript.OnDieCameraEnd();
+			break;
 		case MOVETYPE.ZOOM_OUT_TO_CENTER_MOVE:
 			EndZoomOutToCenterCallBack();
 			break;
@@ -155,7 +158,7 @@ public class MainCamera : MonoBehaviour
 
 	void DoCameraDieMove()
 	{
-		BeginMove(MOVETYPE.DIE_MOVE, closeUpZoom, 0f);
+		BeginMove(MOVETYPE.DIE_MOVE, closeUpZoom, moveTime);
 	}
 
 	void DoCameraZoomOutToCenterMove()

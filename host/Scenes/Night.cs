@@ -96,6 +96,7 @@ namespace Host
             var camera = Obj<Camera>("Main Camera");
             camera.gameObject.tag = "MainCamera";
             var main = camera.gameObject.AddComponent<MainCamera>();
+            camera.gameObject.AddComponent<GrayscaleEffect>();
             main.bloodChannelLocator = Obj("BloodChannelLocator", camera.transform);
             var card = Obj<DropItemCard>("Card", Obj("PickUpCard", camera.transform).transform);
             card.slotCamera = Obj<Camera>("DropItemSlotCamera", card.transform).gameObject;
@@ -241,6 +242,7 @@ namespace Host
             var hunter = Enemy<Hunter>(BaseEnemy.PrefabID.P, FarmerAnimationPlay.CharacterType.HUNTER);
             var arrow = Obj<SlowBullet>("Arrow");
             arrow.bulletFX = Obj("ArrowFx");
+            arrow.collisionLayers1 = 1 << (int)PathfindingMap.UserLayer.Player;
             Engine.RegisterResource("Enemies/ArrowFx", arrow.bulletFX);
             Engine.RegisterResource("Enemies/Arrow", arrow.gameObject);
             hunter.bulletInfo.bulletPrefeb = arrow.gameObject;
@@ -335,7 +337,7 @@ namespace Host
             var pause = Panel<IG_HUD_PausePanel>(hud.namePausePanel, anchor);
             Wire(pause, "ConformBox", "MainBox");
             Clips(pause.ConformBox.AddComponent<Animation>(), "pause_popup");
-            Panel<IG_HUD_ResurrectionPanel>(hud.nameResurrectionPanel, anchor);
+            Wire(Panel<IG_HUD_ResurrectionPanel>(hud.nameResurrectionPanel, anchor), "labelReviveCost", "labelJumpNightCost", "btnJumpNight", "labelTime");
             Panel<IG_HUD_UnlockPanel>(hud.nameUnlockPanel, anchor);
             Panel<IG_HUD_BuyItemInScenePanel>(hud.nameBuyItemInScenePanel, anchor);
             Panel<IG_HUD_UseItemDlg>(hud.nameUseItemDlg, anchor);
