@@ -256,6 +256,7 @@ namespace Host
             var hunter = Enemy<Hunter>(BaseEnemy.PrefabID.P, FarmerAnimationPlay.CharacterType.HUNTER);
             var arrow = Obj<SlowBullet>("Arrow");
             arrow.bulletFX = Obj("ArrowFx");
+            arrow.collisionLayers1 = 1 << (int)PathfindingMap.UserLayer.Player;
             Engine.RegisterResource("Enemies/ArrowFx", arrow.bulletFX);
             Engine.RegisterResource("Enemies/Arrow", arrow.gameObject);
             hunter.bulletInfo.bulletPrefeb = arrow.gameObject;
