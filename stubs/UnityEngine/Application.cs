@@ -223,7 +223,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random generator = new System.Random();
+        static System.Random generator = new System.Random();
+        // The same numbers again from the start (for tests).
+        internal static void Reset() => generator = new System.Random(0);
         public static float value => (float)generator.NextDouble();
         public static int Range(int min, int max) => max > min ? generator.Next(min, max) : min;
         public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);

@@ -110,13 +110,13 @@ namespace UnityEngine
             if (pendingLevel != null) LoadPendingLevel();
         }
 
-        // Ends every object and puts time back to zero (for tests).
+        // Ends every object and puts time and the random numbers back to their start (for tests).
         public static void Reset()
         {
             foreach (GameObject g in scene.ToArray()) if (g.transform.parentTransform == null) DestroyNow(g);
             scene.Clear(); running.Clear(); ticking.Clear(); coroutines.Clear(); invocations.Clear(); destroyQueue.Clear(); resources.Clear(); levelNames.Clear();
             pendingLevel = null; pendingOperation = null; fixedTimeLeft = 0f; ExceptionCount = 0;
-            Time.Reset(); Input.Clear(); Physics.Clear();
+            Time.Reset(); Input.Clear(); Physics.Clear(); Random.Reset();
             Application.loadedLevelName = "";
         }
 

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,15 +7,6 @@ using Xunit;
 /// </summary>
 public class SurvivalTests : FrontendWorld
 {
-    static void Tap(Vector3 world)
-    {
-        Vector3 screen = Camera.main.WorldToScreenPoint(world);
-        Engine.SetTouch(0, screen, TouchPhase.Began);
-        Engine.Step();
-        Engine.SetTouch(0, screen, TouchPhase.Ended);
-        Engine.Step();
-    }
-
     [Fact]
     public void ArenaOnTheMapIsPlayedUntilFangDiesAndItsScoreAndRewardAreKept()
     {
@@ -33,16 +23,9 @@ public class SurvivalTests : FrontendWorld
 
         // Fang feeds until the score reaches the first reward, then stands until the hunters kill him.
         ScoreManager score = GameService.CurrentScoreManager;
-        StepUntil(() =>
-        {
-            if (score.GetScoreForDisplay() < SharedDataBase.Instance.survivalReward.rewardLists[0].content[0].scoreCriteria && GameService.FangScript.playerState == Fang.PlayerState.IDLE)
-            {
-                BaseEnemy villager = GameService.Spawner.ActiveEnemyList.SelectMany(l => l).Select(e => e.GetComponent<BaseEnemy>())
-                    .FirstOrDefault(e => e.CanBeFed() && !GlobalGameState.Instance.IsOutOfScreen(e.transform.position));
-                if (villager != null) Tap(villager.transform.position);
-            }
-            return IG_ResultPage2_MenuLogic.Instance.IsPanelActive(IG_ResultPage2_MenuLogic.PANELTYPE.MAIN);
-        });
+        int criteria = SharedDataBase.Instance.survivalReward.rewardLists[0].content[0].scoreCriteria;
+        NightWorld.PlayUntil(() => IG_ResultPage2_MenuLogic.Instance.IsPanelActive(IG_ResultPage2_MenuLogic.PANELTYPE.MAIN),
+            villager => score.GetScoreForDisplay() < criteria);
         var page = IG_ResultPage2_MenuLogic.Instance.GetResultPagePanels[1].GetComponent<IG_ResultPage2_mainSurvive>();
         StepUntil(() => page.ChestBoxObject.object1.activeInHierarchy);
         Press(page.ChestBoxObject.object1.name);

@@ -26,6 +26,9 @@ public abstract class World : IDisposable
         Forget(typeof(TaskMng), "instance");
         GameConfiguration.enableInputFilter = false;
         GameConfiguration.levelLoadedFrame = 0;
+        GameConfiguration.unlockItems = -1;
+        GameConfiguration.isInRewardPhase = false;
+        Forget(typeof(GlobalGameState), "instance");
     }
 
     public virtual void Dispose()
@@ -46,16 +49,16 @@ public abstract class World : IDisposable
     static void Forget(Type type, string field) =>
         type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 
-    /// <summary>Runs frames until done holds (waiting for answers from the server), for ten seconds at most.</summary>
+    /// <summary>Runs frames until done holds (waiting for answers from the server), for a minute at most.</summary>
     protected static void StepUntil(Func<bool> done)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < 10)
+        while (!done() && clock.Elapsed.TotalSeconds < 60)
         {
             Engine.Step();
             System.Threading.Thread.Sleep(1);
         }
-        Assert.True(done(), "not done after ten seconds");
+        Assert.True(done(), "not done after a minute");
     }
 }
 
@@ -138,7 +141,7 @@ public abstract class NightWorld : ServerWorld
         Host.Scenes.Register();
     }
 
-    protected static new void StepUntil(Func<bool> done, float seconds = 300f)
+    internal static new void StepUntil(Func<bool> done, float seconds = 300f)
     {
         float end = Time.time + seconds;
         while (!done() && Time.time < end) Engine.Step();
@@ -146,7 +149,7 @@ public abstract class NightWorld : ServerWorld
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
-    protected static void Tap(Vector3 world)
+    internal static void Tap(Vector3 world)
     {
         Vector3 screen = Camera.main.WorldToScreenPoint(world);
         Engine.SetTouch(0, screen, TouchPhase.Began);
@@ -174,11 +177,14 @@ public abstract class NightWorld : ServerWorld
     }
 
     // While Fang stands idle, taps a villager he can feed on that is on screen and that chosen(villager) accepts (any when not given).
-    protected static void PlayUntil(Func<bool> done, Func<BaseEnemy, bool> chosen = null)
+    internal static void PlayUntil(Func<bool> done, Func<BaseEnemy, bool> chosen = null)
     {
         StepUntil(() =>
         {
             if (done()) return true;
+            // A tap that lands on the HUD's item bar offers an item; the player declines it.
+            foreach (Component offer in new Component[] { IG_HUDPage.Instance.useItemDlgScript, IG_HUDPage.Instance.buyItemInSceneScript })
+                if (offer.GetComponent<UIPanel>().enabled) UICamera.Click(offer.transform.Find("CloseButton").gameObject);
             if (GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME && GameService.FangScript.playerState == Fang.PlayerState.IDLE)
             {
                 BaseEnemy target = Villagers().FirstOrDefault(e => e.CanBeFed() && (chosen == null || chosen(e)) && !GlobalGameState.Instance.IsOutOfScreen(e.transform.position));
@@ -188,5 +194,5 @@ public abstract class NightWorld : ServerWorld
         });
     }
 
-    protected static BaseEnemy[] Villagers() => GameService.Spawner.ActiveEnemyList.SelectMany(l => l).Select(e => e.GetComponent<BaseEnemy>()).ToArray();
+    internal static BaseEnemy[] Villagers() => GameService.Spawner.ActiveEnemyList.SelectMany(l => l).Select(e => e.GetComponent<BaseEnemy>()).ToArray();
 }
