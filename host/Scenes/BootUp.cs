@@ -114,13 +114,40 @@ namespace Host
             abilities.ConsumeItemService = Obj<ConsumeItemService>("ConsumeItemService", abilities.transform);
             abilities.ConsumeItemService.infoList = new ConsumeItemService.ItemInfo[0];
             abilities.ConsumeItemService.lan1PriceType = string.Empty;
-            abilities.ConsumeItemService.doubleScoreParameter = new DoubleScoreParameters { noItem = new DoubleScoreParameter(), hasItem = new DoubleScoreParameter() };
+            // The item slots of the preparation: the first is open, the second is bought with red gems, the third with green.
+            abilities.ConsumeItemService.lanInfoList = new[]
+            {
+                new ConsumeItemService.ItemLanInfo { descript = string.Empty },
+                new ConsumeItemService.ItemLanInfo { isLock = true, priceCoin = 1000, descript = "Unlocks a second item slot." },
+                new ConsumeItemService.ItemLanInfo { isLock = true, priceLifeEssence = 5, descript = "Unlocks a third item slot." },
+            };
+            // Coin drop chances in percent, without and with the double-score item.
+            abilities.ConsumeItemService.doubleScoreParameter = new DoubleScoreParameters
+            {
+                noItem = new DoubleScoreParameter { coinProbablityOnKill = 50, coinProbablityOnKillBonus = 50, coinProbablityOnFeed = 100, coinProbablityOnFeedBonus = 100 },
+                hasItem = new DoubleScoreParameter { coinProbablityOnKill = 100, coinProbablityOnKillBonus = 100, coinProbablityOnFeed = 100, coinProbablityOnFeedBonus = 100 },
+            };
             abilities.ComboImprove = Obj<ComboImprovementData>("ComboImprovementData", abilities.transform);
             abilities.ComboImprove.dashComboScoreInfos = new List<ComboImprovementData.ComboScorePair>();
             abilities.ComboImprove.FeedComboScoreInfos = new List<ComboImprovementData.ComboScorePair>();
             abilities.UnlockSetting = Obj<UnlockSetting>("UnlockSetting", abilities.transform);
             Data<RatingData>(root);
-            Data<TutorialData>(root).tutorialList = new List<TutorialData.TutorialDataInfo>();
+            // A talk for each tutorial the scenes show; its last talk waits for the input TalkBox_Detail sets for it.
+            var tutorials = Data<TutorialData>(root);
+            tutorials.tutorialList = new List<TutorialData.TutorialDataInfo>();
+            foreach (TutorialInfoType type in new[]
+            {
+                TutorialInfoType.ResultUpgrade1, TutorialInfoType.Upgrade1, TutorialInfoType.CongratulateUpgrade, TutorialInfoType.MapTutorial2,
+                TutorialInfoType.MapTutorial3TapLevel, TutorialInfoType.ObjectiveStepIn, TutorialInfoType.ObjectiveStepOut, TutorialInfoType.Result1,
+                TutorialInfoType.BloodingMode, TutorialInfoType.FixedHpMode, TutorialInfoType.TeachStormMode, TutorialInfoType.TutorialFlow_Feed,
+                TutorialInfoType.TutorialFlow_HpBelowUseMultiKill, TutorialInfoType.UseItem_Feed, TutorialInfoType.UseItem_UseItem, TutorialInfoType.TeachScoreUi,
+                TutorialInfoType.TeachWaveBarUi, TutorialInfoType.WiningCondition_DefendVip, TutorialInfoType.MouseInScene, TutorialInfoType.MouseInScene2,
+                TutorialInfoType.Night2TutWhenHpIsLess50, TutorialInfoType.Night12TutAfterCameraMove, TutorialInfoType.ComboSystem_FirstTalk,
+                TutorialInfoType.ComboSystem_IntroduceBar, TutorialInfoType.ComboSystem_Feed, TutorialInfoType.ComboSystem_FeedMore,
+                TutorialInfoType.ComboSystem_Success, TutorialInfoType.ComboSystem_Fail,
+            })
+                tutorials.tutorialList.Add(new TutorialData.TutorialDataInfo { tutorialName = type.ToString(), tutorialType = type,
+                    talks = new[] { new TutorialData.TutorialTalkInfo { word = "LOC_TUTORIAL_" + type.ToString().ToUpperInvariant() } } });
             var score = Data<ScoreData>(root);
             score.feedScore = new ScoreData.FeedScoreAttribute();
             score.feedDropCoin = new ScoreData.FeedDropCoinAttribute();

@@ -54,8 +54,8 @@ namespace Host
             map.unlockPanel.spriteIcon = Obj<UISprite>("Icon", map.unlockPanel.transform);
             Button(Obj("CloseButton", map.unlockPanel.transform), map.unlockPanel.gameObject, "OnClickClose");
             map.panelMap = MapPanel(anchor, map);
-            map.btnUpgrade = MapMenuButton("UpgradeButton", anchor, go, "OnClickUpgrade");
-            map.btnObjective = MapMenuButton("ObjectiveButton", anchor, go, "OnClickObjective");
+            map.btnUpgrade = MapMenuButton("UpgradeButton", anchor, go, "OnClickUpgrade", FE_MainMap.InputFilterType.ResultUpgradeButton);
+            map.btnObjective = MapMenuButton("ObjectiveButton", anchor, go, "OnClickObjective", FE_MainMap.InputFilterType.ObjectiveMenuButton);
             Button(Obj("WikiButton", anchor), go, "OnClickWikiBaike");
             Button(Obj("GameOptionButton", anchor), go, "OnClickGameOption");
             map.btnVip = Obj("VipButton", anchor);
@@ -140,11 +140,11 @@ namespace Host
             return MapPrefab(node);
         }
 
-        // A menu button that greys out while locked: its collider and its two language versions.
-        static GameObject MapMenuButton(string name, Transform parent, GameObject target, string function)
+        // A menu button that greys out while locked: its collider (the input a tutorial may wait for) and its two language versions.
+        static GameObject MapMenuButton(string name, Transform parent, GameObject target, string function, FE_MainMap.InputFilterType inputType)
         {
             var button = Obj(name, parent);
-            Button(button, target, function);
+            Button(button, target, function).tutorialInputType = inputType;
             var localization = Obj<IGameObjectLocalization>("Localization", button.transform);
             foreach (string language in new[] { "Chinese", "English" })
             {
@@ -356,6 +356,7 @@ namespace Host
         {
             var buy = new UI_FangAbility.GemBuyButtonStruct { Button = Obj(name, unit.transform) };
             buy.MessageScript = Button(buy.Button, unit.gameObject, function);
+            buy.TutorialType = FE_MainMap.InputFilterType.UpgradeUiBuy;
             buy.ButtonCollider = buy.Button.GetComponent<BoxCollider>();
             buy.MainColorObject = Obj<UISprite>("Sprite", buy.Button.transform);
             buy.Background = Obj("Background", buy.Button.transform);
@@ -381,7 +382,7 @@ namespace Host
                 var row = objective.TaskItemDetailedUI[i] = new Assets.Scripts.Frontend_Logic.MainMap.TaskDisplayInfo();
                 row.desc = Obj<UILabel>("Description", item.transform);
                 row.cleanBtn = Obj("Reward", item.transform);
-                Button(row.cleanBtn, objective.gameObject, "OnClickObjReward" + (i + 1));
+                Button(row.cleanBtn, objective.gameObject, "OnClickObjReward" + (i + 1)).tutorialInputType = i == 0 ? FE_MainMap.InputFilterType.ObjectiveGetReward1 : FE_MainMap.InputFilterType.Others;
                 row.paySkipBtn = Obj("PaySkip", item.transform);
                 Button(row.paySkipBtn, objective.gameObject, "OnClickObjPaySkip" + (i + 1));
                 row.progress = Obj<UISlider>("Progress", item.transform);

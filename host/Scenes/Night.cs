@@ -304,7 +304,6 @@ namespace Host
             enemy.bleedVFX = Fx("BleedVFX", go.transform);
             enemy.bloodstain = Fx("Bloodstain", go.transform, Obj("BloodstainFx"));
             enemy.fxDieLinePlane = Fx("DieLinePlane", go.transform, Obj("DieLinePlaneFx"));
-            enemy.alwaysDropCoin = true;
             Engine.RegisterResource("Enemies/" + go.name, go);
             return enemy;
         }
@@ -437,6 +436,7 @@ namespace Host
             Wire(talkBox, "labelTalk", "objBox", "objBoxFinger", "objFinger", "highLight");
             talkBox.objCharacters = new[] { Obj("Bat", talkBox.transform), Obj("Fang", talkBox.transform) };
             Wire(talkBox.highLight, "scaleObj", "spriteHighLight");
+            Button(Obj("TalkBoxButton", talkBox.transform), talkBox.gameObject, "OnClickTalkBox").tutorialInputType = FE_MainMap.InputFilterType.TutorialScreenButton;
             Engine.RegisterResource("UI/Panel_TalkBox", talkBox.gameObject);
             hud.prefabPanelTalkBox = talkBox.gameObject;
             Button(Obj("TutorialScreenButton", main.transform), main.gameObject, "OnTutorialFlowScreenButtonClick").tutorialInputType = FE_MainMap.InputFilterType.TutorialScreenButton;
