@@ -4,8 +4,8 @@ using UnityEngine;
 /// The gameplay camera, on the camera tagged MainCamera. It follows its target (the hero unless set)
 /// from offset, scaled by the zoom of the current move, and takes its moves as messages from the
 /// hero and the UI (DoCarmeraGameStartMove, DoCameraFeedMove, ...). The game-start move ends by
-/// starting play (UI page INGAME); the zoom out to the level's centre ends in
-/// EndZoomOutToCenterCallBack; the die move ends in the hero's OnDieCameraEnd; a tutorial cut scene
+/// starting play (UI page INGAME); the zoom out to the level's centre (the bonus stage) ends in
+/// EndZoomOutToCenterCallBack and gives the hero his input back; the die move ends in the hero's OnDieCameraEnd; a tutorial cut scene
 /// ends by completing its tutorial step. It also switches the screen effects that hang on it.
 /// </summary>
 public class MainCamera : MonoBehaviour
@@ -110,6 +110,7 @@ public class MainCamera : MonoBehaviour
 			break;
 		case MOVETYPE.ZOOM_OUT_TO_CENTER_MOVE:
 			EndZoomOutToCenterCallBack();
+			GameService.FangScript.InputControl.EnableInput(true);
 			break;
 		case MOVETYPE.DIE_MOVE:
 			GameService.FangScript.OnDieCameraEnd();

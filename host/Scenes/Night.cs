@@ -38,6 +38,8 @@ namespace Host
             var coins = Obj<CoinSpawner>("CoinSpawner", geometry.transform);
             Obj("CubePlaceHolders", coins.transform);
             coins.coinPrefeb = CoinPrefab();
+            coins.patterns.Add(new CoinPattern { name = "Row", data = "111" });
+            coins.patterns.Add(new CoinPattern { name = "Square", data = "11;11" });
             coins.rewardCoinMultiForMultiKill = new[] { 1, 2, 3 };
             coins.coinMultiSetting = new[] { new CoinMultiInfo { coinMulti = 1, killCount = 5 }, new CoinMultiInfo { coinMulti = 2, killCount = 15 }, new CoinMultiInfo { coinMulti = 3, killCount = 30 } };
 
@@ -229,7 +231,10 @@ namespace Host
             // The tables fill the first two waves' sequences by the spawn points' names.
             Wave("Wave00", group, 20f);
             Wave("Wave01", group, 600f).checkAllSpawnedBeKilled = true;
-            Wave("Wave04_reward", group, 10f);
+            // The bonus stage: coins in three groups (the coin spawner's patterns) to eat in its ten seconds.
+            var reward = Wave("Wave04_reward", group, 10f);
+            reward.rewardCoins.spawnCoinNumber = 10;
+            reward.rewardCoins.spawnCoinGroupNumber = 3;
         }
 
         // The plainest tutorial the flow supports: a talk the player taps through, then a feed on the villager.
@@ -250,7 +255,7 @@ namespace Host
             return wave;
         }
 
-        // The villagers (A man, D old man, E boy, G ragged man, H maiden), the farmer T and the hunter P that the tables send.
+        // The villagers (A man, D old man, E boy, G ragged man, H maiden, O the priest who drops a golden coin), the farmer T and the hunter P that the tables send.
         static SpawnInfo[] Enemies()
         {
             var hunter = Enemy<Hunter>(BaseEnemy.PrefabID.P, FarmerAnimationPlay.CharacterType.HUNTER);
@@ -261,6 +266,8 @@ namespace Host
             Engine.RegisterResource("Enemies/Arrow", arrow.gameObject);
             hunter.bulletInfo.bulletPrefeb = arrow.gameObject;
             hunter.bulletInfo.shootPoint = Obj("ShootPoint", hunter.transform).transform;
+            var priest = Enemy<Civilian>(BaseEnemy.PrefabID.O, FarmerAnimationPlay.CharacterType.CIVILIAN);
+            priest.GoldItem = GoldItemPrefab();
             return new[]
             {
                 Info(Enemy<Civilian>(BaseEnemy.PrefabID.A, FarmerAnimationPlay.CharacterType.CIVILIAN)),
@@ -268,6 +275,7 @@ namespace Host
                 Info(Enemy<Civilian>(BaseEnemy.PrefabID.E, FarmerAnimationPlay.CharacterType.CIVILIAN)),
                 Info(Enemy<Civilian>(BaseEnemy.PrefabID.G, FarmerAnimationPlay.CharacterType.CIVILIAN)),
                 Info(Enemy<Civilian>(BaseEnemy.PrefabID.H, FarmerAnimationPlay.CharacterType.CIVILIAN)),
+                Info(priest),
                 Info(Enemy<Farmer>(BaseEnemy.PrefabID.T, FarmerAnimationPlay.CharacterType.FARMER)),
                 Info(hunter),
             };
@@ -334,6 +342,22 @@ namespace Host
             return coin.gameObject;
         }
 
+        // The golden coin (a debris) a priest drops (DropItemGold, the game's internal class): its trigger box and its model's clips.
+        static GameObject GoldItemPrefab()
+        {
+            var go = Obj("GoldItem");
+            var box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(2f, 2f, 2f);
+            var core = Obj<Animation>("Core", go.transform);
+            Clips(core, "coin spawn", "coin_idle02");
+            var gold = go.AddComponent(typeof(Coin).Assembly.GetType("Assets.Scripts.DropItemGold"));
+            gold.GetType().GetField("Core").SetValue(gold, core.gameObject);
+            gold.GetType().GetField("Collider").SetValue(gold, box);
+            Engine.RegisterResource("Enemies/GoldItem", go);
+            return go;
+        }
+
         static void NightHud()
         {
             var anchor = UiRoot().transform;
@@ -370,6 +394,8 @@ namespace Host
             Button(resurrection.btnJumpNight, resurrection.gameObject, "OnClickJumpNight");
             Button(Obj("ShopButton", resurrection.transform), resurrection.gameObject, "OnClickShop");
             Button(Obj("CancelButton", resurrection.transform), hud.gameObject, "OnCancelResurrection");
+            // The debris counter that shows a collected golden coin.
+            Wire(Obj<Assets.Scripts.DebrisUIInGameScript>("DebrisUIInGame", anchor), "CoreElement", "CurrentCount", "MaxCount");
             var unlock = Panel<IG_HUD_UnlockPanel>(hud.nameUnlockPanel, anchor);
             unlock.labelName = Obj<UILabel>("Name", unlock.transform);
             unlock.spriteIcon = Obj<UISprite>("Icon", unlock.transform);

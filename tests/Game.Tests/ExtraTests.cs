@@ -1,14 +1,18 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The map's jobs that read the inspector data the boot scene gives: the locked item slot bought on
-/// the consume panel, the map's tutorial talks closed by the input each waits for.
+/// The map's jobs that read the inspector data the boot scene gives (the locked item slot bought on
+/// the consume panel, the map's tutorial talks closed by the input each waits for), a spent life
+/// recovering on the HUD and the refused VIP pack.
 /// </summary>
 public class ExtraMapTests : FrontendWorld
 {
     static string Talk => MainMap_TalkBox.Instance.labelTalk.text;
+
+    static string Label(string path) => GameObject.Find(path).GetComponent<UILabel>().text;
 
     [Fact]
     public void LockedItemSlotIsBoughtWithRedGems()
@@ -21,10 +25,43 @@ public class ExtraMapTests : FrontendWorld
         UICamera.Click(FE_MainMap.instance.mapScript.storyList[0].gameObject);
         StepUntil(() => GameObject.Find("Panel_Consume(Clone)/ItemsBar/Slot2") != null);
         Press("Slot2");
-        Assert.Equal(price.ToString(), GameObject.Find("ItemLanLock/Coin/Label").GetComponent<UILabel>().text);
+        Assert.Equal(price.ToString(), Label("ItemLanLock/Coin/Label"));
         Press("ItemLanLock/YesButton");
         Assert.Equal((int)ConsumeItemType.SLOT_INFO_NONE, (int)DataDictionary.Instance.ItemSlot02);
         Assert.Equal(redGems - price, (int)DataDictionary.Instance.RedGem);
+    }
+
+    [Fact]
+    public void SpentLifeComesBackAfterItsRecoveryTimeOnTheHud()
+    {
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', Enum.GetValues(typeof(TutorialInfoType)).Length);
+        // A life spent (as a replay of a lost night spends it).
+        SharedDataBase.Instance.lives.LoseLife();
+        PlayToMainMap();
+        Engine.RunSeconds(1.1f);
+        Assert.Equal("4", Label("Hud/Lives"));
+        Assert.Matches("^0[67]:[0-5][0-9]$", Label("Hud/LifeRecoverTime"));
+        // The first recovery time (seven minutes) goes by.
+        DataDictionary.Instance.LifeSystemTimeStamp -= 7 * 60 + 1;
+        Engine.RunSeconds(1.1f);
+        Assert.Equal("5", Label("Hud/Lives"));
+        Assert.Equal("LOC_UI_LIFE_FULL_TEXT", Label("Hud/LifeRecoverTime"));
+    }
+
+    [Fact]
+    public void VipPackOnTheMapIsRefusedAndGrantsNothing()
+    {
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', Enum.GetValues(typeof(TutorialInfoType)).Length);
+        PlayToMainMap();
+        Press("VipButton");
+        Assert.Equal(StoreInfoScript.ProductIdentifierList["VIP1"], Label("Panel_Vip(Clone)/Price"));
+        Press("Panel_Vip(Clone)/BuyButton");
+        Assert.True(BasePaymentsService.IsDoingPurchase);
+        StepUntil(() => !BasePaymentsService.IsDoingPurchase);
+        Assert.True(MessageBox.FindExisted().MainUI.Target.activeInHierarchy);
+        Assert.False(DataDictionary.Instance.IsVip(1));
+        Assert.DoesNotContain(1, DataDictionary.Instance.OwnedFangModelStyleLise);
+        Assert.NotNull(GameObject.Find("Panel_Vip(Clone)/BuyButton"));
     }
 
     [Fact]
@@ -69,7 +106,7 @@ public class ExtraMapTests : FrontendWorld
     }
 }
 
-/// <summary>The jobs around a night that read the boot scene's inspector data or were built last.</summary>
+/// <summary>The first won night's result talk, a priest's golden coin (debris) and the bonus stage after a won night.</summary>
 public class ExtraNightTests : NightWorld
 {
     [Fact]
@@ -82,5 +119,56 @@ public class ExtraNightTests : NightWorld
         UICamera.Click(GameObject.Find("Panel_TalkBox(Clone)/TalkBoxButton"));
         Assert.False(GameConfiguration.enableInputFilter);
         Assert.True(MainMap_TalkBox.IsTutorialComplete(TutorialInfoType.Result1));
+    }
+
+    [Fact]
+    public void PriestsGoldenCoinPickedUpCountsADebrisOnTheHud()
+    {
+        SignIn();
+        // The golden enemies' event is on: the night's priest comes.
+        DataDictionary.Instance.EnableGoldenEnemy = 1;
+        LoadNight();
+        PlayUntil(() => DataDictionary.Instance.DebrisNumber == 1, e => e.prefabID == BaseEnemy.PrefabID.O);
+        Assert.Equal(1, server.State.Players[DataDictionary.Instance.PlayerID].Debris);
+        StepUntil(() => GameObject.Find("DebrisUIInGame/CurrentCount").GetComponent<UILabel>().text == "1", 1f);
+    }
+
+    // Waits on the result page for done, closing the items-unlocked panel it puts up on the way.
+    static void OnResultPage(Func<bool> done) => StepUntil(() =>
+    {
+        if (IG_HUDPage.Instance.unlockPanelScript.GetComponent<UIPanel>().enabled) UICamera.Click(GameObject.Find("IG_HUD_UnlockPanel/CloseButton"));
+        return done();
+    }, 30f);
+
+    [Fact]
+    public void BonusStageAfterAWonNightPlaysTheRewardWaveOnce()
+    {
+        const string page = "Result_Panel_result_main_Story(Clone)/";
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', Enum.GetValues(typeof(TutorialInfoType)).Length);
+        SignIn();
+        LoadNight();
+        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
+        OnResultPage(() => GameObject.Find(page + "buttonNext") != null);
+        // The page offers the bonus stage and waits for the choice once its rewards are shown.
+        Assert.NotNull(GameObject.Find(page + "buttonNext1"));
+        Engine.RunSeconds(3f);
+        UICamera.Click(GameObject.Find(page + "buttonNext"));
+        Assert.Equal(UIManager.UIPage.INGAME, GameService.CurrentUIManager.CurrentPage);
+        // Once the camera has shown the whole level and is back on Fang, he dashes to one of the reward wave's coins and eats it.
+        StepUntil(() => GameService.FangScript.InputControl.getCanRespondInput(), 5f);
+        Engine.RunSeconds(1f);
+        Coin coin = UnityEngine.Object.FindObjectsOfType(typeof(Coin)).Cast<Coin>().First(c => c.gameObject.activeInHierarchy);
+        Vector3 from = Camera.main.WorldToScreenPoint(GameService.FangTransform.position), to = Camera.main.WorldToScreenPoint(coin.transform.position);
+        Engine.SetTouch(0, from, TouchPhase.Began);
+        for (int i = 1; i <= 10; i++)
+        {
+            Engine.Step();
+            Engine.SetTouch(0, Vector3.Lerp(from, to, i / 10f), i < 10 ? TouchPhase.Moved : TouchPhase.Ended);
+        }
+        StepUntil(() => GameService.CurrentScoreManager.eatCoins > 0, 3f);
+        // The wave's time over, the result page is back, the bonus left and not offered again.
+        OnResultPage(() => GameObject.Find(page + "buttonNext2") != null && DataDictionary.Instance.CanBonusStage == 0);
+        Assert.Equal(1, (int)DataDictionary.Instance.LevelFinishedBonus[0]);
+        Assert.Null(GameObject.Find(page + "buttonNext1"));
     }
 }
