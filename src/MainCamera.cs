@@ -5,8 +5,9 @@ using UnityEngine;
 /// from offset, scaled by the zoom of the current move, and takes its moves as messages from the
 /// hero and the UI (DoCarmeraGameStartMove, DoCameraFeedMove, ...). The game-start move ends by
 /// starting play (UI page INGAME); the zoom out to the level's centre (the bonus stage) ends in
-/// EndZoomOutToCenterCallBack and gives the hero his input back; the die move ends in the hero's OnDieCameraEnd; a tutorial cut scene
-/// ends by completing its tutorial step. It also switches the screen effects that hang on it.
+/// EndZoomOutToCenterCallBack and gives the hero his input back; the die move ends in the hero's
+/// OnDieCameraEnd; a tutorial cut scene ends by completing its tutorial step. It also switches the
+/// screen effects that hang on it.
 /// </summary>
 public class MainCamera : MonoBehaviour
 {
