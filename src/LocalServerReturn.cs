@@ -7,8 +7,8 @@ public class LocalServerReturn
 {
     /// <summary>
     /// A win pays rewards, adds a life, may advance progress and grant gifts, and sets bonus
-    /// eligibility; a loss only goes through compute_life, which adds nothing. Kill counts, items
-    /// and the bonus flag are written either way, then saved once.
+    /// eligibility; a loss only goes through compute_life, which adds nothing. The red gems eaten in
+    /// the night, kill counts, items and the bonus flag are written either way, then saved once.
     /// </summary>
     public static void OnLeaveALevel(ObscuredInt levelID, ObscuredInt isWin, ObscuredInt redGemIncrement, Dictionary<int, ObscuredInt> itemPurchasedByRedGemInGame,
         Dictionary<int, ObscuredInt> itemUsedInGame, ObscuredInt finalScore, ObscuredInt smiles, Dictionary<int, ObscuredInt> missionProgress,
@@ -40,7 +40,7 @@ public class LocalServerReturn
         {
             compute_life(levelID, isWin);
         }
-        DataDictionary.Instance.AddRedGem(reward_red);
+        DataDictionary.Instance.AddRedGem(reward_red + redGemIncrement);
         DataDictionary.Instance.AddGreenGem(reward_green);
         add_killed_enemy(killedEnemyCount);
         clear_night_record();
@@ -56,6 +56,7 @@ public class LocalServerReturn
         // The level is marked as bonus finished, so update_level later clears hasBonus for that
         // night.
         DataDictionary.Instance.LevelFinishedBonus[levelID] = 1;
+        DataDictionary.Instance.AddRedGem(redGemIncrements);
         SaveAndLoad.DoSave();
 
         SaveAndLoad.DoSave(GameConfiguration.GetGameSaveInfo(false));

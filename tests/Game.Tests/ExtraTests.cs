@@ -152,6 +152,7 @@ public class ExtraNightTests : NightWorld
         // The page offers the bonus stage and waits for the choice once its rewards are shown.
         Assert.NotNull(GameObject.Find(page + "buttonNext1"));
         Engine.RunSeconds(3f);
+        int redGems = DataDictionary.Instance.RedGem;
         UICamera.Click(GameObject.Find(page + "buttonNext"));
         Assert.Equal(UIManager.UIPage.INGAME, GameService.CurrentUIManager.CurrentPage);
         // Once the camera has shown the whole level and is back on Fang, he dashes to one of the reward wave's coins and eats it.
@@ -166,8 +167,10 @@ public class ExtraNightTests : NightWorld
             Engine.SetTouch(0, Vector3.Lerp(from, to, i / 10f), i < 10 ? TouchPhase.Moved : TouchPhase.Ended);
         }
         StepUntil(() => GameService.CurrentScoreManager.eatCoins > 0, 3f);
-        // The wave's time over, the result page is back, the bonus left and not offered again.
+        int coins = GameService.CurrentScoreManager.eatCoins;
+        // The wave's time over, the result page is back, the bonus left with its coins kept and not offered again.
         OnResultPage(() => GameObject.Find(page + "buttonNext2") != null && DataDictionary.Instance.CanBonusStage == 0);
+        Assert.True(DataDictionary.Instance.RedGem >= redGems + coins);
         Assert.Equal(1, (int)DataDictionary.Instance.LevelFinishedBonus[0]);
         Assert.Null(GameObject.Find(page + "buttonNext1"));
     }

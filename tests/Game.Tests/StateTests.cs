@@ -46,12 +46,12 @@ public class StateTests : World
         night.reward.scoreForBonus = 500;
         GameConfiguration.ratingDataNight = night;
 
-        LocalServerReturn.OnLeaveALevel(1, 1, 0, new Dictionary<int, ObscuredInt>(), new Dictionary<int, ObscuredInt>(), 600, 2, d.ActiveMissionInfo,
+        LocalServerReturn.OnLeaveALevel(1, 1, 5, new Dictionary<int, ObscuredInt>(), new Dictionary<int, ObscuredInt>(), 600, 2, d.ActiveMissionInfo,
             new Dictionary<int, string> { { 1, "240101" } }, 7);
         Assert.Equal(1, (int)d.CanBonusStage);
         ReloadSaves();
         d = DataDictionary.Instance;
-        Assert.Equal(13, (int)d.RedGem);
+        Assert.Equal(13 + 5, (int)d.RedGem);
         Assert.Equal(0, (int)d.GreenGem);
         Assert.Equal(2, (int)d.GlobleLevelProgress);
         Assert.Equal(6, (int)d.LifeSystemLeftLives);
@@ -61,14 +61,14 @@ public class StateTests : World
 
         d.LevelSmiles[1] = 2;
         LocalServerReturn.OnLeaveALevel(1, 1, 0, null, null, 400, 3, d.ActiveMissionInfo, null, 0);
-        Assert.Equal(13 + 10 + 3, (int)d.RedGem);
+        Assert.Equal(18 + 10 + 3, (int)d.RedGem);
         Assert.Equal(4, (int)d.GreenGem);
         Assert.Equal(2, (int)d.GlobleLevelProgress);
         Assert.Equal(0, (int)d.CanBonusStage);
 
         GameConfiguration.nightIndexGlobal = 2;
-        LocalServerReturn.OnLeaveALevel(2, 0, 0, null, null, 900, 3, d.ActiveMissionInfo, null, 2);
-        Assert.Equal(26, (int)d.RedGem);
+        LocalServerReturn.OnLeaveALevel(2, 0, 4, null, null, 900, 3, d.ActiveMissionInfo, null, 2);
+        Assert.Equal(31 + 4, (int)d.RedGem);
         Assert.Equal(2, (int)d.GlobleLevelProgress);
         Assert.Equal(9, (int)d.KilledEnemyCount);
     }
