@@ -4,7 +4,8 @@
 // names another.
 //   dotnet run --project host -- [--seconds S | --frames N] [--fast]
 // Standard input takes one command a line, as the device would give input:
-//   press <button object name> | key <KeyCode> | touch <x> <y> | wait <seconds> | quit
+//   press <button object name> | key <KeyCode> | touch <x> <y> | type <input object name> <text>
+//   | wait <seconds> | quit
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -102,6 +103,12 @@ namespace Host
                         Engine.SetTouch(0, new Vector2(x, y), TouchPhase.Ended);
                     }
                     else Console.WriteLine("[host] touch needs x and y");
+                    break;
+                case "type":
+                    string[] field = word.Length > 1 ? word[1].Split(new[] { ' ' }, 2) : new string[0];
+                    GameObject input = field.Length > 0 ? GameObject.Find(field[0]) : null;
+                    if (input == null || input.GetComponent<UIInput>() == null) Console.WriteLine("[host] no active text input named " + (field.Length > 0 ? field[0] : ""));
+                    else input.GetComponent<UIInput>().text = field.Length > 1 ? field[1] : "";
                     break;
                 case "wait":
                     float s;

@@ -1,7 +1,8 @@
 // The main map scene FE_MainMap: the map with a node for each story night of the first level and
 // for the survival arena, the HUD with gems and lives, and the panels FE_MainMap makes from its
 // prefabs (talk box, consume panel with its item store, shop, VIP pack, message boxes, unlock,
-// more lives, goods got, abilities upgrade, missions board, wiki, game options).
+// more lives, goods got, abilities upgrade, missions board, wiki, game options), and the dialog that
+// names the player.
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -80,6 +81,7 @@ namespace Host
 
             map.prefabPanelTalkBox = TalkBoxPrefab();
             var messageBox = MessageBoxPrefab();
+            map.renameDialog = RenameDialog(anchor, messageBox);
             map.prefabPanelConsume = ConsumePrefab(messageBox);
             map.prefabPanelShop = ShopPrefab(messageBox);
             map.prefabPanelVip = VipPrefab(messageBox);
@@ -94,6 +96,20 @@ namespace Host
             map.prefabPanelObjective = ObjectivePrefab();
             map.prefabPanelWiki = WikiPrefab();
             map.prefabPanelGameOption = GameOptionPrefab(anchor);
+        }
+
+        // The naming dialog, hidden until shown: the name's input and the button that confirms it.
+        static GameObject RenameDialog(Transform parent, GameObject messageBox)
+        {
+            var rename = Obj<RenamePlayer>("RenameDialog", parent);
+            rename.MessageBoxObject = messageBox;
+            rename.MainUI = Obj("MainUI", rename.transform);
+            rename.nameInput = Obj<UIInput>("NameInput", rename.MainUI.transform);
+            Button(Obj("ConfirmButton", rename.MainUI.transform), rename.gameObject, "OnClick");
+            rename.WaitingUI = Obj("WaitingUI", rename.transform);
+            rename.TutObject = Obj("Tutorial", rename.transform);
+            rename.gameObject.SetActive(false);
+            return rename.gameObject;
         }
 
         static FadeInOut MenuFade(Transform parent)

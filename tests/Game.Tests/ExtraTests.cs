@@ -85,6 +85,23 @@ public class ExtraMapTests : FrontendWorld
     }
 
     [Fact]
+    public void NamelessPlayerNamesHimselfInTheMapsDialog()
+    {
+        PlayToMainMap();
+        // The program's `type NameInput Nosferatu`.
+        GameObject.Find("RenameDialog/MainUI/NameInput").GetComponent<UIInput>().text = "Nosferatu";
+        Press("RenameDialog/MainUI/ConfirmButton");
+        StepUntil(() => GameObject.Find("MessageBox/MainUI/Button01") != null);
+        Press("MessageBox/MainUI/Button01");
+        Assert.Null(GameObject.Find("RenameDialog"));
+        Engine.RunSeconds(2f);
+        Assert.Equal(GameLocalization.Localize("LOC_TUTORIAL_MAPTUTORIAL2"), Talk);
+        Assert.Equal("Nosferatu", server.State.Players[DataDictionary.Instance.PlayerID].NickName);
+        ReloadSaves();
+        Assert.Equal("Nosferatu", (string)DataDictionary.Instance.NickName);
+    }
+
+    [Fact]
     public void UpgradeTutorialLeadsThroughTheUpgradeButtonToABoughtLevel()
     {
         DataDictionary.Instance.NickName = "Me";
