@@ -136,9 +136,6 @@ public class LevelData : IData//levelmanager
 
 	}
 	/// <summary>
-	/// Main-map indices outside the level range return 0, and any other level type also returns 0.
-	/// </summary>
-	/// <summary>
 	/// The map icon of a night: its sprite by kind (bridge, survival arena or story night) and lock
 	/// state, tinted grey while locked.
 	/// </summary>
@@ -149,6 +146,9 @@ public class LevelData : IData//levelmanager
 		return "mainmap_icon_" + kind + (isLocked ? "_locked" : string.Empty);
 	}
 
+	/// <summary>
+	/// Main-map indices outside the level range return 0, and any other level type also returns 0.
+	/// </summary>
 	public int GetSceneIndexInGlobal(LevelSetting.LevelType levelType, int levelIndex, int sceneIndexInLevel)
 	{
 		int sceneIndexInGlobal = 0;
