@@ -8,7 +8,25 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+        // The levels that Application.LoadLevel may name, each with its builder (in the files under Scenes/).
+        static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+        {
+            ["FE_BootUp"] = BootUp,
+            ["FE_PlayMovie"] = PlayMovie,
+            ["FE_Mainmenu"] = Mainmenu,
+            ["FE_MainMap"] = MainMap,
+            ["FE_Loading"] = Loading,
+            ["GameSettings"] = GameSettings,
+            // The nights: one builder for all, the tutorial night told apart.
+            ["01_GY_ZXY"] = () => Night(true),
+            ["02_GY_Night1"] = () => Night(false),
+            ["03_GY_Night2"] = () => Night(false),
+            ["04_GY_Night3"] = () => Night(false),
+            ["05_GY_Night4"] = () => Night(false),
+            ["06_VL_Night1"] = () => Night(false),
+            ["07_VL_Night2"] = () => Night(false),
+            ["S1_GY_Arena"] = Survival,
+        };
 
         /// <summary>Hands the scene builders to the engine's Application.LoadLevel.</summary>
         public static void Register()

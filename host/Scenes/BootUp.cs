@@ -1,7 +1,6 @@
 // The boot scenes FE_BootUp and FE_PlayMovie, and the persistent objects the boot scene holds for
 // the rest of the game (Scenes.EnsurePersistent, which other builders and tests may call too).
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Assets.Scripts._SharedData;
 using Assets.Scripts._SharedData.MissionSystem;
 using UnityEngine;
@@ -10,13 +9,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        [ModuleInitializer]
-        internal static void AddBootScenes()
-        {
-            builders["FE_BootUp"] = BootUp;
-            builders["FE_PlayMovie"] = PlayMovie;
-        }
-
         static void BootUp()
         {
             EnsurePersistent(false);

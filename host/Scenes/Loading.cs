@@ -1,19 +1,11 @@
 // The loading scene FE_Loading and the scene GameSettings that it adds, whose ReplayResetAll object
 // (kept across loads) loads the night that GameConfiguration.loadLevelName names.
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Host
 {
     public static partial class Scenes
     {
-        [ModuleInitializer]
-        internal static void AddLoadingScenes()
-        {
-            builders["FE_Loading"] = Loading;
-            builders["GameSettings"] = GameSettings;
-        }
-
         static void Loading()
         {
             EnsurePersistent();

@@ -3,7 +3,6 @@
 // prefabs (talk box, consume panel with its item store, shop, VIP pack, message boxes, unlock,
 // more lives, goods got, abilities upgrade, missions board, wiki, game options), and the dialog that
 // names the player.
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Host
@@ -30,12 +29,6 @@ namespace Host
             FangAbilityType.HpUpgrade, FangAbilityType.FeedHp, FangAbilityType.DrawDistance,
             FangAbilityType.AttackRange, FangAbilityType.CoinMagnet, FangAbilityType.Defence,
         };
-
-        [ModuleInitializer]
-        internal static void AddMainMapScene()
-        {
-            builders["FE_MainMap"] = MainMap;
-        }
 
         static void MainMap()
         {

@@ -1,6 +1,5 @@
 // The main menu scene FE_Mainmenu: the menu with its Play button, the daily-reward panel that Play
 // opens, and the fade that carries the page change to the main map.
-using System.Runtime.CompilerServices;
 using Assets.Scripts;
 using UnityEngine;
 
@@ -8,12 +7,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        [ModuleInitializer]
-        internal static void AddMainMenuScene()
-        {
-            builders["FE_Mainmenu"] = Mainmenu;
-        }
-
         static void Mainmenu()
         {
             EnsurePersistent();

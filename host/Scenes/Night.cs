@@ -3,21 +3,12 @@
 // camera, Fang, the spawners with the wave group the EnemySequence/RewardWave tables fill, the
 // managers, the HUD and the result pages; the enemy and coin prefabs are assets.
 using System.Linq;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Host
 {
     public static partial class Scenes
     {
-        [ModuleInitializer]
-        internal static void AddNightScenes()
-        {
-            builders["01_GY_ZXY"] = () => Night(true);
-            foreach (string name in new[] { "02_GY_Night1", "03_GY_Night2", "04_GY_Night3", "05_GY_Night4", "06_VL_Night1", "07_VL_Night2" })
-                builders[name] = () => Night(false);
-        }
-
         static void Night(bool tutorial)
         {
             EnsurePersistent();

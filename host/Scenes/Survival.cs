@@ -1,19 +1,12 @@
 // The survival arena S1_GY_Arena: a night as Night builds it, made a survival level (the scene's
 // level type; a wave group named as a survival group, whose waves loop, without the reward wave),
 // with the survival result page that the result logic puts up when Fang has died.
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Host
 {
     public static partial class Scenes
     {
-        [ModuleInitializer]
-        internal static void AddSurvivalScenes()
-        {
-            builders["S1_GY_Arena"] = Survival;
-        }
-
         static void Survival()
         {
             Night(false);
