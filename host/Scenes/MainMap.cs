@@ -43,10 +43,7 @@ namespace Host
             foreach (string clip in new[] { "mainmap_TopLeftBtn_appear", "mainmap_TopLeftBtn_disappear" })
                 map.menuButtonAnimation.AddClip(new AnimationClip(), clip);
             map.levelAnimationComponent.colliderAboveAll = Obj("ColliderAboveAll", anchor);
-            map.unlockPanel = Obj<UIPanel>("UnlockPanel", anchor).gameObject.AddComponent<IG_HUD_UnlockPanel>();
-            map.unlockPanel.labelName = Obj<UILabel>("Name", map.unlockPanel.transform);
-            map.unlockPanel.spriteIcon = Obj<UISprite>("Icon", map.unlockPanel.transform);
-            Button(Obj("CloseButton", map.unlockPanel.transform), map.unlockPanel.gameObject, "OnClickClose");
+            map.unlockPanel = UnlockPanel("UnlockPanel", anchor);
             map.panelMap = MapPanel(anchor, map);
             map.btnUpgrade = MapMenuButton("UpgradeButton", anchor, go, "OnClickUpgrade", FE_MainMap.InputFilterType.ResultUpgradeButton);
             map.btnObjective = MapMenuButton("ObjectiveButton", anchor, go, "OnClickObjective", FE_MainMap.InputFilterType.ObjectiveMenuButton);

@@ -387,10 +387,7 @@ namespace Host
             Button(Obj("CancelButton", resurrection.transform), hud.gameObject, "OnCancelResurrection");
             // The debris counter that shows a collected golden coin.
             Wire(Obj<Assets.Scripts.DebrisUIInGameScript>("DebrisUIInGame", anchor), "CoreElement", "CurrentCount", "MaxCount");
-            var unlock = Panel<IG_HUD_UnlockPanel>(hud.nameUnlockPanel, anchor);
-            unlock.labelName = Obj<UILabel>("Name", unlock.transform);
-            unlock.spriteIcon = Obj<UISprite>("Icon", unlock.transform);
-            Button(Obj("CloseButton", unlock.transform), unlock.gameObject, "OnClickClose");
+            UnlockPanel(hud.nameUnlockPanel, anchor);
             // Buying an item that ran out, with red or green gems, and using one that may save Fang.
             var buyItem = Panel<IG_HUD_BuyItemInScenePanel>(hud.nameBuyItemInScenePanel, anchor);
             Wire(buyItem, "labelName", "spriteIcon", "btnRedGem", "labelRedGemPrice", "btnGreenGem", "labelGreenGemPrice");
@@ -449,13 +446,7 @@ namespace Host
             var fade = Obj<UISprite>("FadeInOut", anchor);
             fade.gameObject.AddComponent<FadeInOut>();
             hud.nameFadeInOut = fade.name;
-            var talkBox = Obj<MainMap_TalkBox>("Panel_TalkBox");
-            Wire(talkBox, "labelTalk", "objBox", "objBoxFinger", "objFinger", "highLight");
-            talkBox.objCharacters = new[] { Obj("Bat", talkBox.transform), Obj("Fang", talkBox.transform) };
-            Wire(talkBox.highLight, "scaleObj", "spriteHighLight");
-            Button(Obj("TalkBoxButton", talkBox.transform), talkBox.gameObject, "OnClickTalkBox").tutorialInputType = FE_MainMap.InputFilterType.TutorialScreenButton;
-            Engine.RegisterResource("UI/Panel_TalkBox", talkBox.gameObject);
-            hud.prefabPanelTalkBox = talkBox.gameObject;
+            hud.prefabPanelTalkBox = TalkBoxPrefab();
             Button(Obj("TutorialScreenButton", main.transform), main.gameObject, "OnTutorialFlowScreenButtonClick").tutorialInputType = FE_MainMap.InputFilterType.TutorialScreenButton;
 
             var result = Obj<IG_ResultPage2_MenuLogic>("IG_ResultPage2_MenuLogic", anchor);
@@ -467,6 +458,16 @@ namespace Host
             result.prefabPanelConsume = ConsumePrefab(hud.MessageBoxObject);
             result.prefabPanelShop = ShopPrefab(hud.MessageBoxObject);
             Panel<PanelObject>(result.nameResultNone, anchor);
+        }
+
+        // The panel that shows the items a level unlocked (on the map and in a night's HUD), hidden until shown.
+        static IG_HUD_UnlockPanel UnlockPanel(string name, Transform parent)
+        {
+            var unlock = Panel<IG_HUD_UnlockPanel>(name, parent);
+            unlock.labelName = Obj<UILabel>("Name", unlock.transform);
+            unlock.spriteIcon = Obj<UISprite>("Icon", unlock.transform);
+            Button(Obj("CloseButton", unlock.transform), unlock.gameObject, "OnClickClose");
+            return unlock;
         }
 
         // The story result page (a prefab the result logic puts up): title, score, smile bar, rewards and its buttons.
