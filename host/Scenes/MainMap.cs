@@ -40,8 +40,7 @@ namespace Host
             map.fadeObj = MenuFade(anchor);
             map.BillBoardButton = Obj("BillboardButton", anchor);
             map.menuButtonAnimation = Obj<Animation>("MenuButton", anchor);
-            foreach (string clip in new[] { "mainmap_TopLeftBtn_appear", "mainmap_TopLeftBtn_disappear" })
-                map.menuButtonAnimation.AddClip(new AnimationClip(), clip);
+            Clips(map.menuButtonAnimation, "mainmap_TopLeftBtn_appear", "mainmap_TopLeftBtn_disappear");
             map.levelAnimationComponent.colliderAboveAll = Obj("ColliderAboveAll", anchor);
             map.unlockPanel = UnlockPanel("UnlockPanel", anchor);
             map.panelMap = MapPanel(anchor, map);
@@ -232,7 +231,7 @@ namespace Host
             equip.emptyitemSelect3 = Obj<UISprite>("EmptyItem3", equip.transform);
 
             var lanLock = consume.itemLanLock = Obj<UI_FangItemLanLock>("ItemLanLock", consume.transform);
-            lanLock.gameObject.AddComponent<Animation>().AddClip(new AnimationClip(), "popup_normal_movein");
+            Clips(lanLock.gameObject.AddComponent<Animation>(), "popup_normal_movein");
             lanLock.labelItemLanDescript = Obj<UILabel>("Description", lanLock.transform);
             lanLock.objItemLanCoin = Obj("Coin", lanLock.transform);
             lanLock.labelItemLanCoin = Obj<UILabel>("Label", lanLock.objItemLanCoin.transform);
@@ -374,7 +373,7 @@ namespace Host
         static GameObject ObjectivePrefab()
         {
             var objective = Obj<MainMap_Objective>("Panel_Objective");
-            objective.gameObject.AddComponent<Animation>().AddClip(new AnimationClip(), "objective_movein");
+            Clips(objective.gameObject.AddComponent<Animation>(), "objective_movein");
             objective.VfxGetReward = Obj<FxInstanceLoader>("VfxGetReward", objective.transform);
             objective.TransCoinPos = Obj("CoinPosition", objective.transform).transform;
             objective.RewardAnimation = MapPrefab(Obj<coinFlowUI>("RewardAnimation"));
@@ -383,8 +382,7 @@ namespace Host
             for (int i = 0; i < 3; i++)
             {
                 var item = items[i] = Obj("Task" + (i + 1), objective.transform);
-                var animation = item.AddComponent<Animation>();
-                foreach (string clip in new[] { "_in", "_out" }) animation.AddClip(new AnimationClip(), "obj" + (i + 1) + clip);
+                Clips(item.AddComponent<Animation>(), "obj" + (i + 1) + "_in", "obj" + (i + 1) + "_out");
                 var row = objective.TaskItemDetailedUI[i] = new Assets.Scripts.Frontend_Logic.MainMap.TaskDisplayInfo();
                 row.desc = Obj<UILabel>("Description", item.transform);
                 row.cleanBtn = Obj("Reward", item.transform);
