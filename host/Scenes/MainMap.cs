@@ -3,7 +3,6 @@
 // prefabs (talk box, consume panel with its item store, shop, VIP pack, message boxes, unlock,
 // more lives, goods got, abilities upgrade, missions board, wiki, game options), and the dialog that
 // names the player.
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Host
@@ -31,12 +30,6 @@ namespace Host
             FangAbilityType.AttackRange, FangAbilityType.CoinMagnet, FangAbilityType.Defence,
         };
 
-        [ModuleInitializer]
-        internal static void AddMainMapScene()
-        {
-            builders["FE_MainMap"] = MainMap;
-        }
-
         static void MainMap()
         {
             EnsurePersistent();
@@ -47,13 +40,9 @@ namespace Host
             map.fadeObj = MenuFade(anchor);
             map.BillBoardButton = Obj("BillboardButton", anchor);
             map.menuButtonAnimation = Obj<Animation>("MenuButton", anchor);
-            foreach (string clip in new[] { "mainmap_TopLeftBtn_appear", "mainmap_TopLeftBtn_disappear" })
-                map.menuButtonAnimation.AddClip(new AnimationClip(), clip);
+            Clips(map.menuButtonAnimation, "mainmap_TopLeftBtn_appear", "mainmap_TopLeftBtn_disappear");
             map.levelAnimationComponent.colliderAboveAll = Obj("ColliderAboveAll", anchor);
-            map.unlockPanel = Obj<UIPanel>("UnlockPanel", anchor).gameObject.AddComponent<IG_HUD_UnlockPanel>();
-            map.unlockPanel.labelName = Obj<UILabel>("Name", map.unlockPanel.transform);
-            map.unlockPanel.spriteIcon = Obj<UISprite>("Icon", map.unlockPanel.transform);
-            Button(Obj("CloseButton", map.unlockPanel.transform), map.unlockPanel.gameObject, "OnClickClose");
+            map.unlockPanel = UnlockPanel("UnlockPanel", anchor);
             map.panelMap = MapPanel(anchor, map);
             map.btnUpgrade = MapMenuButton("UpgradeButton", anchor, go, "OnClickUpgrade", FE_MainMap.InputFilterType.ResultUpgradeButton);
             map.btnObjective = MapMenuButton("ObjectiveButton", anchor, go, "OnClickObjective", FE_MainMap.InputFilterType.ObjectiveMenuButton);
@@ -242,7 +231,7 @@ namespace Host
             equip.emptyitemSelect3 = Obj<UISprite>("EmptyItem3", equip.transform);
 
             var lanLock = consume.itemLanLock = Obj<UI_FangItemLanLock>("ItemLanLock", consume.transform);
-            lanLock.gameObject.AddComponent<Animation>().AddClip(new AnimationClip(), "popup_normal_movein");
+            Clips(lanLock.gameObject.AddComponent<Animation>(), "popup_normal_movein");
             lanLock.labelItemLanDescript = Obj<UILabel>("Description", lanLock.transform);
             lanLock.objItemLanCoin = Obj("Coin", lanLock.transform);
             lanLock.labelItemLanCoin = Obj<UILabel>("Label", lanLock.objItemLanCoin.transform);
@@ -384,7 +373,7 @@ namespace Host
         static GameObject ObjectivePrefab()
         {
             var objective = Obj<MainMap_Objective>("Panel_Objective");
-            objective.gameObject.AddComponent<Animation>().AddClip(new AnimationClip(), "objective_movein");
+            Clips(objective.gameObject.AddComponent<Animation>(), "objective_movein");
             objective.VfxGetReward = Obj<FxInstanceLoader>("VfxGetReward", objective.transform);
             objective.TransCoinPos = Obj("CoinPosition", objective.transform).transform;
             objective.RewardAnimation = MapPrefab(Obj<coinFlowUI>("RewardAnimation"));
@@ -393,8 +382,7 @@ namespace Host
             for (int i = 0; i < 3; i++)
             {
                 var item = items[i] = Obj("Task" + (i + 1), objective.transform);
-                var animation = item.AddComponent<Animation>();
-                foreach (string clip in new[] { "_in", "_out" }) animation.AddClip(new AnimationClip(), "obj" + (i + 1) + clip);
+                Clips(item.AddComponent<Animation>(), "obj" + (i + 1) + "_in", "obj" + (i + 1) + "_out");
                 var row = objective.TaskItemDetailedUI[i] = new Assets.Scripts.Frontend_Logic.MainMap.TaskDisplayInfo();
                 row.desc = Obj<UILabel>("Description", item.transform);
                 row.cleanBtn = Obj("Reward", item.transform);
