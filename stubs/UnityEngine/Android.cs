@@ -1,15 +1,12 @@
 // Stand-in for the Unity engine (UnityEngine): the Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNI); there is no Java machine here, so calls do nothing and return default values.
-using System;
-
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) => default;
         public T GetStatic<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -7,7 +7,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
     public enum QueueMode { CompleteOthers = 0, PlayNow = 5 }
     public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers, BasedOnClipBounds, BasedOnUserBounds }
 
@@ -59,10 +58,8 @@ namespace UnityEngine
             return s;
         }
         public bool Play() => clip != null && Play(states.FirstOrDefault(s => s.clip == clip)?.name ?? clip.name);
-        public bool Play(PlayMode mode) => Play();
-        public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
         // Stops the others; a clip already playing goes on without rewinding.
-        public bool Play(string animation, PlayMode mode)
+        public bool Play(string animation)
         {
             var s = Find(animation);
             if (s == null) return false;
@@ -72,8 +69,6 @@ namespace UnityEngine
         }
         public void CrossFade(string animation) => Play(animation);
         public void CrossFade(string animation, float fadeLength) => Play(animation);
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) => Play(animation, mode);
-        public AnimationState PlayQueued(string animation) => PlayQueued(animation, QueueMode.CompleteOthers);
         public AnimationState PlayQueued(string animation, QueueMode queue)
         {
             var s = Find(animation);
@@ -83,8 +78,6 @@ namespace UnityEngine
             states.Add(copy);
             return copy;
         }
-        public AnimationState CrossFadeQueued(string animation) => PlayQueued(animation);
-        public AnimationState CrossFadeQueued(string animation, float fadeLength) => PlayQueued(animation);
         public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) => PlayQueued(animation, queue);
         public bool IsPlaying(string name) => states.Any(s => s.name == name && s.enabled);
         public void Stop() { foreach (var s in states.ToArray()) StopState(s); }

@@ -30,7 +30,6 @@ namespace UnityEngine
                 return path;
             }
         }
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string loadedLevelName { get; internal set; } = "";
         public static bool isEditor => false;
         public static bool isPlaying => true;
@@ -212,11 +211,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
     }

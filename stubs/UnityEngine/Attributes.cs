@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): attributes the scripts carry (SerializeField and HideInInspector, which Instantiate reads, RequireComponent, which AddComponent follows, AddComponentMenu, ExecuteInEditMode).
+// Stand-in for the Unity engine (UnityEngine): attributes the scripts carry (SerializeField, which Instantiate reads, RequireComponent, which AddComponent follows, HideInInspector, AddComponentMenu, ExecuteInEditMode).
 using System;
 
 namespace UnityEngine
@@ -10,9 +10,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 }

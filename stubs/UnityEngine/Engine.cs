@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal bool done;
         internal Engine.Wait wait;
         internal object waitingFor;
@@ -39,7 +38,7 @@ namespace UnityEngine
         public static readonly string[] LayerNames = new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water" }.Concat(new string[27]).ToArray();
 
         internal enum Wait { Frame, Seconds, Fixed, EndOfFrame, Until }
-        sealed class Invocation { public MonoBehaviour owner; public string method; public float at, rate; }
+        sealed class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
         internal static readonly List<GameObject> scene = new List<GameObject>();
         static readonly List<MonoBehaviour> running = new List<MonoBehaviour>();
@@ -93,10 +92,10 @@ namespace UnityEngine
             foreach (var inv in invocations.ToArray())
             {
                 if (!invocations.Contains(inv) || Time.time < inv.at) continue;
-                if (inv.rate > 0f) inv.at += inv.rate; else invocations.Remove(inv);
-                if (inv.owner.destroyed) { invocations.Remove(inv); continue; }
+                invocations.Remove(inv);
+                if (inv.owner.destroyed) continue;
                 var m = FindMethod(inv.owner.GetType(), inv.method);
-                if (m != null) Call(inv.owner, m, null, true);
+                if (m != null) Call(inv.owner, m, null);
             }
             foreach (var c in ticking.ToArray())
                 if (!c.destroyed && c.go.activeInHierarchy && !c.go.isAsset && (!(c is Behaviour b) || b.enabled)) Guard(() => c.Tick(dt));
@@ -126,7 +125,7 @@ namespace UnityEngine
             {
                 if (!b.enabledCalled || !b.startCalled) continue;
                 var m = FindMethod(b.GetType(), method);
-                if (m != null) Call(b, m, null, true);
+                if (m != null) Call(b, m, null);
             }
         }
 
@@ -150,20 +149,18 @@ namespace UnityEngine
         internal static void CallByName(MonoBehaviour b, string name)
         {
             var m = FindMethod(b.GetType(), name);
-            if (m != null) Call(b, m, null, true);
+            if (m != null) Call(b, m, null);
         }
-        // Calls a script method with its one argument if it takes one; a method that returns IEnumerator runs as a coroutine when startCoroutine is set.
-        internal static object Call(MonoBehaviour target, MethodInfo m, object value, bool startCoroutine)
+        // Calls a script method with its one argument if it takes one; a method that returns IEnumerator runs as a coroutine.
+        internal static void Call(MonoBehaviour target, MethodInfo m, object value)
         {
             var ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null : new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
             try
             {
-                object result = m.Invoke(target, args);
-                if (startCoroutine && result is IEnumerator e) StartCoroutine(target, e, m.Name);
-                return result;
+                if (m.Invoke(target, args) is IEnumerator e) StartCoroutine(target, e);
             }
-            catch (Exception e) { ExceptionCount++; Debug.LogException(e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e); return null; }
+            catch (Exception e) { ExceptionCount++; Debug.LogException(e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e); }
         }
         internal static void Message(GameObject[] targets, string method, object value, SendMessageOptions options)
         {
@@ -177,7 +174,7 @@ namespace UnityEngine
                     var m = FindMethod(b.GetType(), method);
                     if (m == null) continue;
                     received = true;
-                    Call(b, m, value, true);
+                    Call(b, m, value);
                 }
             }
             if (!received && options == SendMessageOptions.RequireReceiver && targets.Length > 0)
@@ -214,7 +211,7 @@ namespace UnityEngine
             bool on = Live() && b.enabled;
             if (on && !b.enabledCalled) { b.enabledCalled = true; running.Add(b); CallByName(b, "OnEnable"); }
             else if (!on && b.enabledCalled) { b.enabledCalled = false; running.Remove(b); CallByName(b, "OnDisable"); }
-            if (!Live()) StopCoroutines(b, null);
+            if (!Live()) StopCoroutines(b);
         }
 
         internal static void QueueDestroy(Object obj, float delay) => destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
@@ -252,18 +249,18 @@ namespace UnityEngine
         {
             c.destroyed = true;
             ticking.Remove(c);
-            if (c is MonoBehaviour b) { StopCoroutines(b, null); invocations.RemoveAll(i => i.owner == b); }
+            if (c is MonoBehaviour b) { StopCoroutines(b); invocations.RemoveAll(i => i.owner == b); }
         }
 
         // ---- coroutines and Invoke ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Advance(co);
             return co;
@@ -323,15 +320,13 @@ namespace UnityEngine
                 if (Ready(co, phase)) Advance(co);
             }
         }
-        internal static void StopCoroutines(MonoBehaviour owner, string methodName)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (var co in coroutines.ToArray())
-                if (co.owner == owner && (methodName == null || co.methodName == methodName)) { co.done = true; coroutines.Remove(co); }
+                if (co.owner == owner) { co.done = true; coroutines.Remove(co); }
         }
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) =>
-            invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time, rate = rate });
-        internal static void CancelInvoke(MonoBehaviour owner, string method) => invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invocations.Any(i => i.owner == owner && (method == null || i.method == method));
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time) =>
+            invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
 
         // ---- finding ----
         internal static IEnumerable<GameObject> SceneObjects() => scene.ToArray();

@@ -8,7 +8,6 @@ namespace UnityEngine
     public static class GUI
     {
         public static bool Button(Rect position, string text) => false;
-        public static bool Button(Rect position, string text, GUIStyle style) => false;
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static string TextField(Rect position, string text) => text;
@@ -16,13 +15,11 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        public static void BeginArea(Rect screenRect) { }
         public static void BeginArea(Rect screenRect, GUIStyle style) { }
         public static void EndArea() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
         public static void FlexibleSpace() { }
-        public static void Label(string text, params GUILayoutOption[] options) { }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
     }
 }

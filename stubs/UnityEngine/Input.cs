@@ -23,7 +23,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static bool multiTouchEnabled { get; set; } = true;
         public static DeviceOrientation deviceOrientation => DeviceOrientation.Unknown;
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
         public static bool GetMouseButton(int button) => buttons[button];

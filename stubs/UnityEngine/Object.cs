@@ -59,14 +59,12 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) { this.name = name; transform = new Transform(); Attach(transform); Engine.Register(this); }
-        public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
 
         internal void Attach(Component c) { c.go = this; components.Add(c); }
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type required in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (required != null && GetComponent(required) == null) AddComponent(required);
+                if (r.m_Type0 != null && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             if (type.Namespace != "UnityEngine") Engine.FillSerializedDefaults(c, 0);
             Attach(c);
@@ -90,7 +88,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
-        public Component[] GetComponents(Type type) => Engine.TypedArray<Component>(type, components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
         public Component GetComponentInChildren(Type type) => Descendants(false).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
@@ -111,16 +108,8 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.Message(new[] { this }, methodName, value, options);
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => Engine.Message(Descendants(false).ToArray(), methodName, value, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            var chain = new List<GameObject>();
-            for (Transform t = transform; t != null; t = t.parentTransform) chain.Add(t.gameObject);
-            Engine.Message(chain.ToArray(), methodName, value, options);
-        }
 
         public static GameObject Find(string name) => Engine.FindByPath(name);
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
@@ -147,23 +136,17 @@ namespace UnityEngine
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(string type) => go.GetComponent(type);
-        public Component[] GetComponents(Type type) => go.GetComponents(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public Component[] GetComponentsInChildren(Type type) => go.GetComponentsInChildren(type);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) => go.GetComponentsInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName) => go.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
         public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object value) => go.BroadcastMessage(methodName, value);
         public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, options);
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => go.BroadcastMessage(methodName, value, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessageUpwards(methodName, value, options);
 
         public Renderer renderer => go.renderer;
         public Animation animation => go.animation;
@@ -187,27 +170,14 @@ namespace UnityEngine
     {
         internal bool awakeCalled, startCalled, enabledCalled;
         public static void print(object message) => Debug.Log(message);
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = Engine.FindMethod(GetType(), methodName);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, m, value, false), methodName);
-        }
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
     }
 
     public class ScriptableObject : Object { }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -288,12 +258,9 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string name) => Find(name);
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : TransformDirection(translation);
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
         public void Translate(Vector3 translation, Transform relativeTo) => position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
         public void Translate(float x, float y, float z, Transform relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
         public void Rotate(Vector3 eulerAngles) => Rotate(eulerAngles, Space.Self);
@@ -311,17 +278,10 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRot = localRot * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
         // The old forms take the angle in radians.
         public void RotateAround(Vector3 axis, float angle) => rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation;
         public void RotateAroundLocal(Vector3 axis, float angle) => localRot = localRot * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {

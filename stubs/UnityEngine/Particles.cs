@@ -57,16 +57,8 @@ namespace UnityEngine
         public float minSize { get; set; } = 0.1f;
         public float maxSize { get; set; } = 0.1f;
         public float minEnergy { get; set; } = 3f;
-        public float maxEnergy { get; set; } = 3f;
         public Particle[] particles { get; set; } = new Particle[0];
         public int particleCount => particles.Length;
-        public void Emit() => Emit(1);
-        public void Emit(int count)
-        {
-            var list = new System.Collections.Generic.List<Particle>(particles);
-            for (int i = 0; i < count; i++) list.Add(new Particle { position = transform.position, color = Color.white, size = Random.Range(minSize, maxSize), energy = Random.Range(minEnergy, maxEnergy) });
-            particles = list.ToArray();
-        }
         public void Emit(Vector3 pos, Vector3 velocity, float size, float energy, Color color, float rotation, float angularVelocity)
         {
             var list = new System.Collections.Generic.List<Particle>(particles) { new Particle { position = pos, velocity = velocity, size = size, energy = energy, color = color } };

@@ -18,7 +18,6 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
     }
 
@@ -32,7 +31,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         public int value;
-        public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
         public static int NameToLayer(string layerName) => Array.IndexOf(Engine.LayerNames, layerName);
     }
@@ -46,7 +44,6 @@ namespace UnityEngine
         bool sleeping;
         public void Sleep() => sleeping = true;
         public void WakeUp() => sleeping = false;
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         // Nothing is simulated: a force changes the velocity the way its mode says, over one physics step.
         public void AddForce(Vector3 force, ForceMode mode)
         {
@@ -166,7 +163,6 @@ namespace UnityEngine
         }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Cast(new Ray(origin, direction), 0f, out _, distance, layerMask);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Cast(new Ray(origin, direction), 0f, out hitInfo, distance, layerMask);
-        public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Cast(ray, 0f, out _, distance, layerMask);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Cast(ray, 0f, out hitInfo, distance, layerMask);
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Cast(new Ray(origin, direction), radius, out hitInfo, distance, layerMask);
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) => Colliders(layerMask).Where(c => c.SphereDistance(position) <= radius).ToArray();

@@ -60,21 +60,18 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
         public Material(Material source) { shader = source.shader; name = source.name; properties = new Dictionary<string, object>(source.properties); }
-        public Material(string contents) { name = contents; }
         internal override Object CloneAsset() => new Material(this) { name = name + "(Clone)" };
         public bool HasProperty(string propertyName) => properties.ContainsKey(propertyName);
         public Color GetColor(string propertyName) => properties.TryGetValue(propertyName, out var v) && v is Color c ? c : default;
         public void SetColor(string propertyName, Color color) => properties[propertyName] = color;
         public void SetFloat(string propertyName, float value) => properties[propertyName] = value;
         public void SetVector(string propertyName, Vector4 vector) => properties[propertyName] = vector;
-        public Texture GetTexture(string propertyName) => properties.TryGetValue(propertyName, out var v) ? v as Texture : null;
         public void SetTexture(string propertyName, Texture texture) => properties[propertyName] = texture;
         public Vector2 GetTextureOffset(string propertyName) => properties.TryGetValue(propertyName + "_Offset", out var v) && v is Vector2 o ? o : Vector2.zero;
         public void SetTextureOffset(string propertyName, Vector2 offset) => properties[propertyName + "_Offset"] = offset;
         public Vector2 GetTextureScale(string propertyName) => properties.TryGetValue(propertyName + "_Scale", out var v) && v is Vector2 o ? o : Vector2.one;
         public void SetTextureScale(string propertyName, Vector2 scale) => properties[propertyName + "_Scale"] = scale;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
     }
@@ -212,7 +209,6 @@ namespace UnityEngine
         public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawRay(Ray r) { }
         public static void DrawSphere(Vector3 center, float radius) { }
     }
 }

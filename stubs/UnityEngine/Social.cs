@@ -4,35 +4,15 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum UserState { Online, OnlineAndAway, OnlineAndBusy, Offline, Playing }
-
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-        bool isFriend { get; }
-        UserState state { get; }
-        Texture2D image { get; }
-    }
+    public interface IUserProfile { }
 
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
-        IUserProfile[] friends { get; }
         bool authenticated { get; }
-        bool underage { get; }
     }
 
-    public interface IScore
-    {
-        void ReportScore(Action<bool> callback);
-        string leaderboardID { get; set; }
-        long value { get; set; }
-        DateTime date { get; }
-        string formattedValue { get; }
-        string userID { get; }
-        int rank { get; }
-    }
+    public interface IScore { }
 }
 
 namespace UnityEngine
@@ -41,14 +21,7 @@ namespace UnityEngine
     {
         sealed class LocalUser : ILocalUser
         {
-            public string userName => "";
-            public string id => "";
-            public bool isFriend => false;
-            public UserState state => UserState.Offline;
-            public Texture2D image => null;
-            public IUserProfile[] friends => new IUserProfile[0];
             public bool authenticated => false;
-            public bool underage => false;
             // No social platform here: signing in fails.
             public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
         }

@@ -42,7 +42,6 @@ namespace UnityEngine
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
         // Reading the answer before it came waits for it.
         public byte[] bytes { get { task.Wait(); return result; } }
-        public string text => Encoding.UTF8.GetString(bytes);
         public string error { get { task.Wait(); return failure; } }
         public AssetBundle assetBundle => isDone && failure == null ? new AssetBundle() : null;
         public void Dispose() => cancel.Cancel();
@@ -75,7 +74,6 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         public Object mainAsset => null;
-        public Object Load(string name) => null;
         public Object Load(string name, Type type) => null;
         public void Unload(bool unloadAllLoadedObjects) => destroyed = true;
     }
