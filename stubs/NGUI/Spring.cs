@@ -29,19 +29,7 @@ public class SpringPosition : IgnoreTimeScale
 	}
 }
 
-public class SpringPanel : IgnoreTimeScale
+// Springs the panel's object as SpringPosition does (no clip area moves with it here).
+public class SpringPanel : SpringPosition
 {
-	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
-
-	void Update()
-	{
-		float delta = UpdateRealTimeDelta();
-		transform.localPosition = NGUIMath.SpringLerp(transform.localPosition, target, strength, delta);
-		if ((target - transform.localPosition).magnitude < 0.001f)
-		{
-			transform.localPosition = target;
-			enabled = false;
-		}
-	}
 }

@@ -14,7 +14,6 @@ public class UICamera : MonoBehaviour
 
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
 		public ClickNotification clickNotification = ClickNotification.Always;
 	}
 
@@ -40,7 +39,6 @@ public class UICamera : MonoBehaviour
 		lastHit.point = go.transform.position;
 		if (currentCamera != null) lastTouchPosition = currentCamera.WorldToScreenPoint(go.transform.position);
 		currentTouch = new MouseOrTouch();
-		currentTouch.pos = lastTouchPosition;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		if (currentTouch.clickNotification != ClickNotification.None) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

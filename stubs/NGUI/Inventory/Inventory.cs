@@ -20,7 +20,6 @@ public class InvBaseItem
 
 	// Number within its database.
 	public int id16;
-	public string name;
 	public Slot slot = Slot.None;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
