@@ -1,6 +1,6 @@
 // Stand-in for the StoreKit event listener of Prime31's StoreKit plugin: it turns the store's answers
-// into the states ApplePaymentClient and StoreInfoScript poll. Only the failure answers come from
-// StoreKitBinding; productListReceived and purchaseSuccessful run only when a test calls them.
+// into the states ApplePaymentClient and StoreInfoScript poll. StoreKitBinding only ever fails, so the
+// failure answers are the only ones there are.
 using System.Collections.Generic;
 
 public class StoreKitEventListener
@@ -28,21 +28,9 @@ public class StoreKitEventListener
 	// Product identifier -> price text, as the store gave it.
 	public Dictionary<string, string> PurchaseInfo = new Dictionary<string, string>();
 
-	public void productListReceived(Dictionary<string, string> prices)
-	{
-		PurchaseInfo = prices;
-		GetProductState = GetProductStates.Successed;
-	}
-
 	public void productListRequestFailed(string error)
 	{
 		GetProductState = GetProductStates.Failed;
-	}
-
-	public void purchaseSuccessful(StoreKitTransaction transaction)
-	{
-		ApplePaymentClient.OnPayPluginReturnTrue(transaction);
-		PurchaseState = PurchaseStates.Successed;
 	}
 
 	public void purchaseFailed(string error)
