@@ -36,10 +36,7 @@ namespace Host
 
             GameServer.Server server = null;
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
-            {
-                Directory.CreateDirectory(Application.persistentDataPath);
                 server = new GameServer.Server(30002, Path.Combine(Application.persistentDataPath, "server-state.json")).Start();
-            }
 
             var commands = new ConcurrentQueue<string>();
             var reader = new Thread(() => { string line; while ((line = Console.In.ReadLine()) != null) commands.Enqueue(line); }) { IsBackground = true };
@@ -66,7 +63,6 @@ namespace Host
             }
 
             Console.WriteLine("[host] stopped at " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + " s, level " + Application.loadedLevelName + ", " + Engine.ExceptionCount + " exception(s)");
-            PlayerPrefs.Save();
             if (server != null) server.Stop();
             return Engine.ExceptionCount == 0 ? 0 : 1;
         }
