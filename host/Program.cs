@@ -4,8 +4,9 @@
 // names another.
 //   dotnet run --project host -- [--seconds S | --frames N] [--fast]
 // Standard input takes one command a line, as the device would give input:
-//   press <button object name> | key <KeyCode> | touch <x> <y> | type <input object name> <text>
-//   | wait <seconds> | quit
+//   press <button object name> | key <KeyCode> | touch <x> <y> | drag <x1> <y1> <x2> <y2> [seconds]
+//   | type <input object name> <text> | look | wait <seconds> | quit
+// Waits and --seconds count the engine's unscaled time, which goes on while the game is paused.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -47,9 +48,9 @@ namespace Host
             var clock = Stopwatch.StartNew();
             float waitUntil = 0f;
             string command;
-            while (Time.frameCount < frames && Time.time < seconds && !Engine.QuitRequested)
+            while (Time.frameCount < frames && Time.realtimeSinceStartup < seconds && !Engine.QuitRequested)
             {
-                while (Time.time >= waitUntil && commands.TryPeek(out command))
+                while (Time.realtimeSinceStartup >= waitUntil && commands.TryPeek(out command))
                 {
                     commands.TryDequeue(out command);
                     waitUntil = Run(command.Trim());
@@ -90,15 +91,30 @@ namespace Host
                     else Console.WriteLine("[host] unknown key");
                     break;
                 case "touch":
-                    string[] xy = word.Length > 1 ? word[1].Split(' ') : new string[0];
-                    float x, y;
-                    if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+                    float[] xy = Numbers(word);
+                    if (xy.Length == 2)
                     {
-                        Engine.SetTouch(0, new Vector2(x, y), TouchPhase.Began);
+                        Engine.SetTouch(0, new Vector2(xy[0], xy[1]), TouchPhase.Began);
                         Engine.Step();
-                        Engine.SetTouch(0, new Vector2(x, y), TouchPhase.Ended);
+                        Engine.SetTouch(0, new Vector2(xy[0], xy[1]), TouchPhase.Ended);
                     }
                     else Console.WriteLine("[host] touch needs x and y");
+                    break;
+                case "drag":
+                    // The finger goes down at the first point, moves a frame at a time through the points between and lifts at the last.
+                    float[] line = Numbers(word);
+                    if (line.Length == 4 || line.Length == 5)
+                    {
+                        Vector2 from = new Vector2(line[0], line[1]), to = new Vector2(line[2], line[3]);
+                        int steps = Math.Max(1, (int)Math.Round((line.Length == 5 ? line[4] : 0.5f) / Engine.DeltaTime));
+                        Engine.SetTouch(0, from, TouchPhase.Began);
+                        for (int i = 1; i <= steps; i++)
+                        {
+                            Engine.Step();
+                            Engine.SetTouch(0, from + (to - from) * ((float)i / steps), i < steps ? TouchPhase.Moved : TouchPhase.Ended);
+                        }
+                    }
+                    else Console.WriteLine("[host] drag needs x1 y1 x2 y2 and may take seconds");
                     break;
                 case "type":
                     string[] field = word.Length > 1 ? word[1].Split(new[] { ' ' }, 2) : new string[0];
@@ -106,9 +122,17 @@ namespace Host
                     if (input == null || input.GetComponent<UIInput>() == null) Console.WriteLine("[host] no active text input named " + (field.Length > 0 ? field[0] : ""));
                     else input.GetComponent<UIInput>().text = field.Length > 1 ? field[1] : "";
                     break;
+                case "look":
+                    // What the device's screen shows in a night: its page (in game, paused, resurrection, result...), Fang and each enemy on screen, at its point on the screen.
+                    if (Camera.main == null || GameService.FangTransform == null) { Console.WriteLine("[screen] no night is shown"); break; }
+                    Console.WriteLine("[screen] page " + GameService.CurrentUIManager.CurrentPage);
+                    Look("Fang", GameService.FangTransform);
+                    foreach (var list in GameService.Spawner.ActiveEnemyList)
+                        foreach (GameObject enemy in list) Look(enemy.name, enemy.transform);
+                    break;
                 case "wait":
                     float s;
-                    if (word.Length > 1 && float.TryParse(word[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) return Time.time + s;
+                    if (word.Length > 1 && float.TryParse(word[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) return Time.realtimeSinceStartup + s;
                     break;
                 case "quit":
                     Engine.QuitRequested = true;
@@ -118,6 +142,26 @@ namespace Host
                     break;
             }
             return 0f;
+        }
+
+        static void Look(string name, Transform what)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(what.position);
+            if (p.z > 0f && p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height)
+                Console.WriteLine("[screen] " + name + " " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y));
+        }
+
+        // The numbers after a command's name; none if one of them is not a number.
+        static float[] Numbers(string[] word)
+        {
+            var numbers = new System.Collections.Generic.List<float>();
+            foreach (string text in word.Length > 1 ? word[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0])
+            {
+                float n;
+                if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out n)) return new float[0];
+                numbers.Add(n);
+            }
+            return numbers.ToArray();
         }
     }
 }

@@ -229,7 +229,6 @@ public class EnemyWaveSpawner : MonoBehaviour
 
     void Start()
     {
-        ReplayReset();
     }
 
     /// <summary>

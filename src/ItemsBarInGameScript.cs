@@ -196,11 +196,6 @@ public class ItemsBarInGameScript : MonoBehaviour
 
 	#region Private Functions
 
-	private void Start()
-	{
-		ReplayReset();
-	}
-
 	private void ReplayReset()
 	{
 		ItemsProperties[0].Init((int) DataDictionary.Instance.ItemSlot01);

@@ -24,6 +24,7 @@ public class ResetAll : MonoBehaviour {
 					
 				AsyncOperation async = Application.LoadLevelAsync( SharedDataBase.gLastLevel );
 				yield return async;				
+				ActiveAllObjects( true );
 				
 				// The scene bundle is unloaded only after the load completes, so the new scene is
 				// built before its bundle goes.

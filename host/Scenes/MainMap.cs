@@ -120,14 +120,15 @@ namespace Host
             var mapScript = panel.gameObject.AddComponent<MainMap_Map>();
             panel.gameObject.AddComponent<PlayNGUI_Action>();
             map.mapTransform = mapScript.dragTarget = Obj("Map", panel.transform).transform;
+            // Each node's place under a parent of its own, so that each node has its own path (Night2/StoryIcon(Clone)).
             for (int i = 0; i < MapStoryNights; i++)
             {
-                mapScript.tStoryList.Add(Obj("Night" + (i + 1), map.mapTransform).transform);
+                mapScript.tStoryList.Add(Obj("Place", Obj("Night" + (i + 1), map.mapTransform).transform).transform);
                 mapScript.tStoryList[i].localPosition = new Vector3(-300f + 200f * i, -100f + 60f * i, 0f);
             }
             for (int i = 0; i < MapArenas; i++)
             {
-                mapScript.tSurvivalList.Add(Obj("Arena" + (i + 1), map.mapTransform).transform);
+                mapScript.tSurvivalList.Add(Obj("Place", Obj("Arena" + (i + 1), map.mapTransform).transform).transform);
                 mapScript.tSurvivalList[i].localPosition = new Vector3(300f, -200f, 0f);
             }
             mapScript.prefabStoryIcon = MapNodePrefab("StoryIcon", FE_MainMap.InputFilterType.TapLevel);

@@ -206,17 +206,18 @@ namespace Host
             waves.waveGroupList.Add(group);
             if (tutorial)
             {
-                // The tutorial's one villager stands near Fang until he feeds on it.
+                // The tutorial's villager stands near Fang until he feeds on it; then three stand in a row
+                // for the dash, brought in as the talk of step 2 begins.
                 var wave = Wave("Wave00", group, 600f);
                 wave.isTutorial = true;
-                var villager = Obj<EnemySpawnSequence>("Villager", wave.transform);
-                villager.prefabToSpawn = BaseEnemy.PrefabID.A;
-                villager.spawnNum = 1;
-                villager.tutorialCanMove = false;
-                villager.spawnPoint = Obj<SpawnPoint>("Spawn_Tutorial");
-                villager.spawnPoint.transform.position = new Vector3(25f, 0f, 18f);
-                villager.presetWaypointList = Obj<WayPointList>("VillagerPost");
-                villager.presetWaypointList.presetNodes = new[] { new WayPointList.WayPointNode { wayPointTransform = villager.spawnPoint.transform } };
+                TutorialVillagers(wave, "Villager", new Vector3(25f, 0f, 18f), 0f);
+                for (int i = 0; i < 3; i++)
+                {
+                    var row = TutorialVillagers(wave, "DashVillager" + i, new Vector3(28f + 2f * i, 0f, 18f), 1f);
+                    row.needMoveUpAtTutorialIndex = 2;
+                    row.checkMoveUpLessThanEnemyNumber = 1;
+                    row.tutorialIngoreScreenLimit = true;
+                }
                 return;
             }
             // The tables fill the first two waves' sequences by the spawn points' names.
@@ -228,7 +229,23 @@ namespace Host
             reward.rewardCoins.spawnCoinGroupNumber = 3;
         }
 
-        // The plainest tutorial the flow supports: a talk the player taps through, then a feed on the villager.
+        // A villager of the tutorial that stands at its post (after delay, the step that moves it up).
+        static EnemySpawnSequence TutorialVillagers(WaveExecution wave, string name, Vector3 at, float delay)
+        {
+            var villager = Obj<EnemySpawnSequence>(name, wave.transform);
+            villager.prefabToSpawn = BaseEnemy.PrefabID.A;
+            villager.spawnNum = 1;
+            villager.delayTime = delay;
+            villager.tutorialCanMove = false;
+            villager.spawnPoint = Obj<SpawnPoint>("Spawn_" + name);
+            villager.spawnPoint.transform.position = at;
+            villager.presetWaypointList = Obj<WayPointList>(name + "Post");
+            villager.presetWaypointList.presetNodes = new[] { new WayPointList.WayPointNode { wayPointTransform = villager.spawnPoint.transform } };
+            return villager;
+        }
+
+        // The plainest tutorial the flow supports: a talk the player taps through, a feed on the villager,
+        // then a talk that brings three more and a dash that kills them all (the level's hint).
         static void Tutorial()
         {
             var flow = Obj<TutorialFlow>("TutorialFlow");
@@ -236,6 +253,8 @@ namespace Host
             {
                 new TutorialFlow.TutorialMove { type = TutorialFlow.OperateType.Talk, textUI = "A villager! Tap him to feed on his blood.", extraInfo = new TutorialFlow.TutorialFlowExtraInfo() },
                 new TutorialFlow.TutorialMove { type = TutorialFlow.OperateType.FeedEnemy, textUI = "Tap the villager.", extraInfo = new TutorialFlow.TutorialFlowExtraInfo() },
+                new TutorialFlow.TutorialMove { type = TutorialFlow.OperateType.Talk, textUI = "More of them! Draw a line over the villagers to dash through them.", enemySpawnMoveUpIndex = 2, extraInfo = new TutorialFlow.TutorialFlowExtraInfo() },
+                new TutorialFlow.TutorialMove { type = TutorialFlow.OperateType.DashUntilKillAll, textUI = "Draw a line over the villagers.", extraInfo = new TutorialFlow.TutorialFlowExtraInfo() },
             };
         }
 

@@ -497,7 +497,11 @@ namespace UnityEngine
             foreach (GameObject g in scene.ToArray())
                 if (!before.Contains(g)) foreach (var b in g.components.OfType<MonoBehaviour>().ToArray()) Refresh(b);
             if (!additive) Message(scene.ToArray(), "OnLevelWasLoaded", levelNames.IndexOf(name), SendMessageOptions.DontRequireReceiver);
-            if (operation != null) operation.isDone = true;
+            if (operation == null) return;
+            // As on the engine, what waits for the load goes on as soon as the level is in place, before its objects start.
+            operation.isDone = true;
+            foreach (var co in coroutines.ToArray())
+                if (!co.done && co.waitingFor == operation && !co.owner.destroyed) Advance(co);
         }
     }
 }

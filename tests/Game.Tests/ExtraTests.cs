@@ -172,18 +172,17 @@ public class ExtraNightTests : NightWorld
         int redGems = DataDictionary.Instance.RedGem;
         UICamera.Click(GameObject.Find(page + "buttonNext"));
         Assert.Equal(UIManager.UIPage.INGAME, GameService.CurrentUIManager.CurrentPage);
-        // Once the camera has shown the whole level and is back on Fang, he dashes to one of the reward wave's coins and eats it.
+        // Once the camera has shown the whole level and is back on Fang, he dashes to the nearest of the reward wave's coins (a dash at a time) and eats it.
         StepUntil(() => GameService.FangScript.InputControl.getCanRespondInput(), 5f);
         Engine.RunSeconds(1f);
-        Coin coin = UnityEngine.Object.FindObjectsOfType(typeof(Coin)).Cast<Coin>().First(c => c.gameObject.activeInHierarchy);
-        Vector3 from = Camera.main.WorldToScreenPoint(GameService.FangTransform.position), to = Camera.main.WorldToScreenPoint(coin.transform.position);
-        Engine.SetTouch(0, from, TouchPhase.Began);
-        for (int i = 1; i <= 10; i++)
+        for (int i = 0; i < 3 && GameService.CurrentScoreManager.eatCoins == 0; i++)
         {
-            Engine.Step();
-            Engine.SetTouch(0, Vector3.Lerp(from, to, i / 10f), i < 10 ? TouchPhase.Moved : TouchPhase.Ended);
+            Coin coin = UnityEngine.Object.FindObjectsOfType(typeof(Coin)).Cast<Coin>().Where(c => c.gameObject.activeInHierarchy)
+                .OrderBy(c => Vector3.Distance(c.transform.position, GameService.FangTransform.position)).First();
+            Drag(GameService.FangTransform.position, coin.transform.position, 10);
+            Engine.RunSeconds(1f);
         }
-        StepUntil(() => GameService.CurrentScoreManager.eatCoins > 0, 3f);
+        Assert.True(GameService.CurrentScoreManager.eatCoins > 0);
         int coins = GameService.CurrentScoreManager.eatCoins;
         // The wave's time over, the result page is back, the bonus left with its coins kept and not offered again.
         OnResultPage(() => GameObject.Find(page + "buttonNext2") != null && DataDictionary.Instance.CanBonusStage == 0);

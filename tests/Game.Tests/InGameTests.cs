@@ -136,16 +136,18 @@ public class InGameTests : NightWorld
     }
 
     [Fact]
-    public void GivingUpDeadLosesTheNightAndTheRetryCostsALife()
+    public void EnteringANightAndRetryingAfterGivingUpEachCostALife()
     {
+        // Entering the night spends a life, and so does hunting again.
         int lives = DataDictionary.Instance.LifeSystemLeftLives;
         LoadNight();
+        Assert.Equal(lives - 1, (int)DataDictionary.Instance.LifeSystemLeftLives);
         Die();
         Press("CancelButton");
         StepUntil(() => GameObject.Find("Panel_Consume(Clone)/HuntButton") != null);
         Press("Panel_Consume(Clone)/HuntButton");
         StepUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
-        Assert.Equal(lives - 1, (int)DataDictionary.Instance.LifeSystemLeftLives);
+        Assert.Equal(lives - 2, (int)DataDictionary.Instance.LifeSystemLeftLives);
 
         // Given up again, the lost night's panel goes back to the map.
         Die();

@@ -78,6 +78,14 @@ public class NightTests : NightWorld
         UICamera.Click(GameObject.Find("TutorialScreenButton"));
         StepUntil(() => GameService.InstanceTutorialFlow.CurrentStep == 1);
         Tap(Villagers().Single().transform.position);
+        // The next talk brings three villagers in a row; a line drawn over them kills them all in one dash.
+        StepUntil(() => GameService.InstanceTutorialFlow.CurrentStep == 2);
+        Engine.RunSeconds(0.5f);
+        UICamera.Click(GameObject.Find("TutorialScreenButton"));
+        Engine.RunSeconds(0.5f);
+        UICamera.Click(GameObject.Find("TutorialScreenButton"));
+        StepUntil(() => GameService.InstanceTutorialFlow.CurrentStep == 3 && Villagers().Length == 3);
+        Drag(GameService.FangTransform.position, Villagers().OrderBy(v => v.transform.position.x).Last().transform.position + Vector3.right);
         StepUntil(() => Application.loadedLevelName == "FE_MainMap");
         Assert.Equal("1", (string)DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialResult]);
 

@@ -158,6 +158,19 @@ public abstract class NightWorld : ServerWorld
         Engine.Step();
     }
 
+    /// <summary>A finger drawn on the screen from one ground point to another, a frame at a time.</summary>
+    internal static void Drag(Vector3 from, Vector3 to, int frames = 15)
+    {
+        Vector3 a = Camera.main.WorldToScreenPoint(from), b = Camera.main.WorldToScreenPoint(to);
+        Engine.SetTouch(0, a, TouchPhase.Began);
+        for (int i = 1; i <= frames; i++)
+        {
+            Engine.Step();
+            Engine.SetTouch(0, Vector3.Lerp(a, b, (float)i / frames), i < frames ? TouchPhase.Moved : TouchPhase.Ended);
+        }
+        Engine.Step();
+    }
+
     /// <summary>Signs the player in with the server, as the boot does.</summary>
     protected static void SignIn()
     {
