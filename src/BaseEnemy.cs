@@ -919,8 +919,6 @@ public abstract class BaseEnemy : IEnemy
             fangObj = GameService.FangScript.gameObject;
         }
 		
-		attackDoor = null;
-       
         mapPoints = pathfindingMap.GetSceneMap();
 		wayPointList = pathfindingMap.GetWayPoints();
         bleedVFX.FxActive = false;
@@ -977,7 +975,6 @@ public abstract class BaseEnemy : IEnemy
 		
 		hasFallingOver = false;
 		
-		// attackDoor was cleared a few lines above, so this branch never runs.
 		if( attackDoor )
 		{
 			attackDoor.RemoveObject(this.gameObject );

@@ -72,7 +72,7 @@ public class BeKilledEnemyState : EnemyFSMState
 		{
 			if (GlobalGameState.Instance.IsDropVitaeOnKill)
 			{
-				npc.DropVitae(npc.dropCoinByKilled, Coin.DropOccasion.ON_KILL, false, false);
+				npc.DropVitae(npc.dropCoinByKilled, Coin.DropOccasion.ON_KILL, npc.alwaysDropCoin, false);
 			}
 
 			float scoreMultiplier = SharedDataBase.Instance.fangAbilitySettings.ConsumeItemService.GetDoubleScoreMultiplier();

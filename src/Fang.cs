@@ -1386,9 +1386,7 @@ public class Fang : MonoBehaviour {
 
 	private void OnCollisionEnter(Collision collision) {
 		
-		// This tests the layer index against a bit mask, so it is not the same check as (1 <<
-		// layer) & mask.
-		if((collision.gameObject.layer & layerMaskBlockPlayer) != 0 && collision.contacts.Length > 0) {
+		if(((1 << collision.gameObject.layer) & layerMaskBlockPlayer) != 0 && collision.contacts.Length > 0) {
 			if(playerState == PlayerState.DASH) {
 				Vector3 normal = collision.contacts[0].normal;
 				if(hitNormal_0.Equals(Vector3.zero)) {
@@ -1405,7 +1403,7 @@ public class Fang : MonoBehaviour {
 	}
   
 	private void OnCollisionStay(Collision collision) {
-		if((collision.gameObject.layer & layerMaskBlockPlayer) != 0 && collision.contacts.Length > 0) {
+		if(((1 << collision.gameObject.layer) & layerMaskBlockPlayer) != 0 && collision.contacts.Length > 0) {
 			Vector3 normal = collision.contacts[0].normal;
 			if(hitNormal_0.Equals(Vector3.zero) && hitNormal_1.Equals(Vector3.zero)) {
 				hitNormal_0 = normal;
@@ -1434,7 +1432,7 @@ public class Fang : MonoBehaviour {
 	}
 
 	private void OnCollisionExit(Collision collision) {
-		if((collision.gameObject.layer & layerMaskBlockPlayer) != 0 && collision.contacts.Length > 0) {
+		if(((1 << collision.gameObject.layer) & layerMaskBlockPlayer) != 0 && collision.contacts.Length > 0) {
 			Vector3 normal = collision.contacts[0].normal;
 		    if(Vector3.Angle(hitNormal_0,normal) < epsilonAngle) {
 		    	hitNormal_0 = Vector3.zero;

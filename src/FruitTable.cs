@@ -166,7 +166,7 @@ public class FruitTable : MonoBehaviour {
                         }
                         else
                         {
-                            Coin.DropVitae(numCoin, transform.position, Coin.DropOccasion.ON_KILL);
+                            Coin.DropVitae(numCoin, transform.position, Coin.DropOccasion.ON_KILL, true);
                         }
                     }
                 }

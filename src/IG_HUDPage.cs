@@ -230,9 +230,7 @@ public class IG_HUDPage : MonoBehaviour
         GameConfiguration.isPauseGame = false;
         uiManager.IsClickHudButton = true;
 
-        // This resume forces normal speed (1) instead of the bullet-time scale used by the other
-        // resume paths.
-        Time.timeScale = 1f;
+        Time.timeScale = BulletTimeManager.GetCurrentScale(true);
         Time.fixedDeltaTime = GameConfiguration.fixedDeltaTime * Time.timeScale;
         buyItemInScenePanel.SendMessage("Hide");
     }

@@ -66,8 +66,7 @@ public class MainMap_GetMoreLives : MonoBehaviour
 					DataDictionary.Instance.LifeSystemMaxValue = 5;
 					DataDictionary.Instance.LifeSystemLeftLives += 5;
 					ObscuredInt cost = SharedDataBase.Instance.lives.PriceForRecoverAtOnce;
-					// The cost is multiplied by zero, so no gems are taken on the client here.
-					DataDictionary.Instance.AddGreenGem(cost * 0);
+					DataDictionary.Instance.AddGreenGem(-cost);
 					SaveAndLoad.DoSave();
 
 					OnClickClose ();

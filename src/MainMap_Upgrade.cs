@@ -76,7 +76,8 @@ public class MainMap_Upgrade : MonoBehaviour
 
         ObscuredInt temp = SharedDataBase.Instance.fangAbilitySettings.UpgradeCost(ability);
 
-        DataDictionary.Instance.AddRedGem(temp * 0);
+        if (moneyType == MainMap_Shop.MoneyType.GreenGem) DataDictionary.Instance.AddGreenGem(-moneyNumber);
+        else DataDictionary.Instance.AddRedGem(-moneyNumber);
 
         if (DataDictionary.Instance.AbilityItemInfo.TryGetValue((int) ability, out temp))
         {

@@ -60,11 +60,9 @@ public class prepartion_LevelSmileBar_Circle : Prepartion_LevelSmileBar_BaseClas
 		}
 		
 		if(type == WiningConditionType.GetEnoughScore && shake >= 0 && shake <= 2){
-			// Index 0 always counts as not reached here, so a target of the first star shows grey
-			// whatever hasGetSmile1 is.
 			bool get = shake == 1 ? hasGetSmile2:
 					shake == 2 ? hasGetSmile3:
-					false;
+					hasGetSmile1;
 			smileList[shake].sprite1.gameObject.SetActive(true);
 			smileList[shake].sprite1.spriteName = get? strStarColor:strStarGreyy;
 			smileList[shake].object1.SetActive(get);

@@ -55,6 +55,39 @@ public class DataTests : World
         Assert.Equal(Json(shipped), Json(back));
     }
 
+    // The feed combo column is the feed combo score, read into the score data and written back from it.
+    [Fact]
+    public void FeedComboScoreGoesToAndFromItsOwnColumn()
+    {
+        var score = new UnityEngine.GameObject().AddComponent<ScoreData>();
+        score.feedScore = new ScoreData.FeedScoreAttribute();
+        Assets.Services.Convertor.ScoreDataConverter.ToComponent(new List<ScoreDataParams> { new ScoreDataParams { feed = 2, feedCombo = 300 } }, ref score);
+        Assert.Equal(2f, score.feedScore.basicScore);
+        Assert.Equal(300, score.feedScore.comboScore);
+        var back = new List<ScoreDataParams>();
+        Assets.Services.Convertor.ScoreDataConverter.ToParam(ref score, back);
+        Assert.Equal(300f, back[0].feedCombo);
+        Assert.Equal(2f, back[0].feed);
+    }
+
+    // Each ability row keeps its own server upgrade id when the table is written.
+    [Fact]
+    public void AbilityTableWritesEachRowsServerUpgradeId()
+    {
+        XmlWrapper.ExtractFromResouce();
+        // As the game reads an ability's rows (FangsAbilitySetting.ImportAbilitySetting).
+        var table = new FangsAbilitySettingXmlOperator();
+        var rows = (IDataDriverOperator2<FangsAbilitySettingParams>)table;
+        var shipped = new List<FangsAbilitySettingParams>();
+        rows.QueryNonCondition(string.Empty, shipped, FangsAbilitySettingParams.ElementAttribute.ElementAttr1_UpgradeID, "0");
+        Assert.NotEmpty(shipped);
+        for (int i = 0; i < shipped.Count; i++) shipped[i].ServerUpgradeid = 100 + i;
+        File.Delete(table.FilePath);
+        Assert.Equal(ReturnResult.Success, table.Add(shipped));
+        var written = System.Xml.Linq.XDocument.Load(table.FilePath).Descendants().Where(e => e.Attribute("server_upgradeid") != null);
+        Assert.Equal(shipped.Select(r => r.ServerUpgradeid.ToString()), written.Select(e => e.Attribute("server_upgradeid").Value));
+    }
+
     [Fact]
     public void WorkbookGoesThroughTheImportIntoTheXmlTable()
     {

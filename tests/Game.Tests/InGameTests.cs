@@ -185,8 +185,11 @@ public class InGameTests : NightWorld
         DataDictionary.Instance.AddRedGem(price);
         int redGems = DataDictionary.Instance.RedGem;
         LoadNight();
+        // Bought in bullet time, the night goes on in bullet time.
+        ((BulletTimeManager)UnityEngine.Object.FindObjectOfType(typeof(BulletTimeManager))).BeginGlobalScale(0.3f, 10f);
         Press("Slot1");
         Press("btnRedGem");
+        Assert.Equal(0.3f, Time.timeScale);
         Assert.Equal(redGems - price, (int)DataDictionary.Instance.RedGem);
         Assert.Equal(1, (int)DataDictionary.Instance.ItemsPurchasedByRedGemInGame[(int)ConsumeItemType.Armor]);
         Assert.Equal(1, (int)DataDictionary.Instance.ItemsUsedInGame[(int)ConsumeItemType.Armor]);

@@ -19,14 +19,18 @@ public class MapPanelTests : FrontendWorld
     static string Label(string path) => GameObject.Find(path).GetComponent<UILabel>().text;
 
     [Fact]
-    public void UpgradeBuysAnAbilityLevel()
+    public void UpgradeBuysAnAbilityLevelForItsPriceInRedGems()
     {
-        DataDictionary.Instance.AddRedGem(SharedDataBase.Instance.fangAbilitySettings.UpgradeCost(FangAbilityType.HpUpgrade));
+        int price = SharedDataBase.Instance.fangAbilitySettings.UpgradeCost(FangAbilityType.HpUpgrade);
+        DataDictionary.Instance.AddRedGem(price);
         ToMap(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockUpgradeAtLevel);
+        int redGems = DataDictionary.Instance.RedGem, greenGems = DataDictionary.Instance.GreenGem;
         Press("UpgradeButton");
-        Assert.Equal(SharedDataBase.Instance.fangAbilitySettings.UpgradeCost(FangAbilityType.HpUpgrade).ToString(), Label("Ability/RedGemBuy/Value"));
+        Assert.Equal(price.ToString(), Label("Ability/RedGemBuy/Value"));
         Press("Ability/RedGemBuy");
         Assert.Equal(1, SharedDataBase.Instance.fangAbilitySettings.Level(FangAbilityType.HpUpgrade));
+        Assert.Equal(redGems - price, (int)DataDictionary.Instance.RedGem);
+        Assert.Equal(greenGems, (int)DataDictionary.Instance.GreenGem);
     }
 
     [Fact]
@@ -61,6 +65,7 @@ public class MapPanelTests : FrontendWorld
         Press("Panel_GetMoreLives(Clone)/BuyButton");
         StepUntil(() => Label("Hud/Lives") == "5");
         Assert.Equal("LOC_UI_LIFE_FULL_TEXT", Label("Hud/LifeRecoverTime"));
+        Assert.Equal(0, (int)DataDictionary.Instance.GreenGem);
     }
 
     [Fact]

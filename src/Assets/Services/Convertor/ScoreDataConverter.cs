@@ -36,7 +36,7 @@ namespace Assets.Services.Convertor{
 			ScoreDataParams tmp = new ScoreDataParams() {
 				tripleKill = tripleKill,
 				awesomeKill = awesome,
-				feedCombo = input.feedScore.basicScore,
+				feedCombo = input.feedScore.comboScore,
 				feed = input.feedScore.basicScore,
 				stealth = input.StealthKillScore,
 				hitTimes = input.scoreOfNoHit,
@@ -110,9 +110,7 @@ namespace Assets.Services.Convertor{
 				output.killComboScore[output.killComboScore.Length-1].killCount = 5;
 				output.killComboScore[output.killComboScore.Length-1].score = megaKill;
 			}
-			// The feed column overwrites the feed combo column, so an edit made only to feed combo
-			// has no effect.
-			output.feedScore.basicScore = input[0].feedCombo;
+			output.feedScore.comboScore = (int)input[0].feedCombo;
 			output.feedScore.basicScore = input[0].feed;
 			output.StealthKillScore = input[0].stealth;
 			output.scoreOfNoHit = input[0].hitTimes;

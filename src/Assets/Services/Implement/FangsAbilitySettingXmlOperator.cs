@@ -72,7 +72,7 @@ namespace Assets.Services.Implement
                 elementSetting.SetAttribute(FangsAbilitySettingParams.ElementAttribute.ElementAttr13_UnlockLevel,
                     fangsSetting.UnlockLevel.ToString(CultureInfo.InvariantCulture));
                 elementSetting.SetAttribute(FangsAbilitySettingParams.ElementAttribute.ElementAttr14_server_upgradeid,
-                    fangsSetting.UnlockLevel.ToString(CultureInfo.InvariantCulture));
+                    fangsSetting.ServerUpgradeid.ToString(CultureInfo.InvariantCulture));
 
                 // Records keep the order of inValue, and duplicate UpgradeIDs are stored as they
                 // are.
