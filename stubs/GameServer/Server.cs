@@ -61,7 +61,9 @@ namespace GameServer
                     HttpListenerContext context;
                     try { context = _listener.GetContext(); }
                     catch (Exception) { return; }
-                    Handle(context);
+                    // A client that dropped its request (it stopped waiting) ends that request only.
+                    try { Handle(context); }
+                    catch (HttpListenerException) { context.Response.Abort(); }
                 }
             }) { IsBackground = true }.Start();
             return this;
@@ -267,9 +269,9 @@ namespace GameServer
                         break;
                     case "leave_level":
                         {
-                            // As the game does: a story level costs the life spent at its start, and a win (as its
-                            // LocalServerReturn) gives one back, advances the progress when the level is the current
-                            // one and keeps the best score; kills count either way.
+                            // As the game does: a story level costs the life spent at its start (none below 0), and a
+                            // win (as its LocalServerReturn) gives it back, advances the progress when the level is the
+                            // current one and keeps the best score; kills count either way.
                             int level = number("level"), score = number("score");
                             player.KilledEnemies += number("killed");
                             if (level >= 0)
@@ -277,11 +279,11 @@ namespace GameServer
                                 LifeRules.Update(player);
                                 if (player.Lives == player.MaxLives)
                                     player.LifeTimeStamp = LifeRules.Now();
-                                player.Lives--;
+                                if (number("win") != 1)
+                                    player.Lives = Math.Max(0, player.Lives - 1);
                             }
                             if (number("win") == 1 && level >= 0)
                             {
-                                player.Lives++;
                                 string progress;
                                 if (player.Save.TryGetValue("night_progress", out progress) && progress == level.ToString(CultureInfo.InvariantCulture))
                                     player.Save["night_progress"] = (level + 1).ToString(CultureInfo.InvariantCulture);
