@@ -558,8 +558,8 @@ public class FacebooklLogin : MonoBehaviour
     /// <param name="loginEndAction">登录结束后的执行动作</param>
     public void Run (Action<bool> loginEndAction = null)
     {
-        // Only stores the callback; it does not start a login.
         _loginEndAction = loginEndAction;
+        Login ();
     }
 
     #region 公共

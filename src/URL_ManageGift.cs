@@ -125,6 +125,7 @@ public class URL_ManageGift
             if (response.Success)
             {
                 DataDictionary.Instance.LifeSystemLeftLives += Convert.ToInt32(response.ARRAY[1]);
+                SaveAndLoad.DoSave();
                 Approve(infos);
             }
             responseAction(response.Success);

@@ -1,6 +1,9 @@
-// Stand-in for the ShareSDK social platform wrapper (SShareSDK), the game's SocialInterface: nobody
-// can sign in here, so Login fails, user and friend requests answer with an error, and a share keeps
-// its image path, type and message but fails.
+// Stand-in for the ShareSDK social platform wrapper (SShareSDK), the game's SocialInterface: Login signs
+// in the player of this machine as the settings (environment variables) name him: SOCIAL_USER_ID (his
+// numeric user id on the platform), SOCIAL_USER_NAME and SOCIAL_FRIENDS (his friends' user ids,
+// separated by commas); user and friend requests answer from them. Without SOCIAL_USER_ID nobody can
+// sign in: Login fails and those requests answer with an error. A share keeps its image path, type and
+// message but fails.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +24,9 @@ public class SShareSDK : SocialInterface
 
 	public bool initialized;
 	public bool loginFailed;
+	private string userID = string.Empty;
+	private string userName = string.Empty;
+	private string[] friendIDs = new string[0];
 	public string imagePath;
 	public int shareType;
 	public readonly List<string> sharedMessages = new List<string>();
@@ -44,11 +50,17 @@ public class SShareSDK : SocialInterface
 
 	public void Login()
 	{
-		loginFailed = true;
+		userID = Environment.GetEnvironmentVariable("SOCIAL_USER_ID") ?? string.Empty;
+		userName = Environment.GetEnvironmentVariable("SOCIAL_USER_NAME") ?? string.Empty;
+		friendIDs = (Environment.GetEnvironmentVariable("SOCIAL_FRIENDS") ?? string.Empty)
+			.Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries);
+		loginFailed = !HasLogin();
 	}
 
 	public void Logout()
 	{
+		userID = userName = string.Empty;
+		friendIDs = new string[0];
 		loginFailed = false;
 	}
 
@@ -69,7 +81,7 @@ public class SShareSDK : SocialInterface
 
 	public bool HasLogin()
 	{
-		return false;
+		return userID.Length > 0;
 	}
 
 	public bool HasFailed()
@@ -84,22 +96,35 @@ public class SShareSDK : SocialInterface
 
 	public void GetUserInfo(Action<string, UserInfo> completionHandler)
 	{
-		completionHandler(NotSignedIn, null);
+		if (!HasLogin())
+		{
+			completionHandler(NotSignedIn, null);
+			return;
+		}
+		completionHandler(null, new UserInfo { ID = userID, Name = userName });
 	}
 
 	public void GetFriends(Action<string, FriendInfoList> completionHandler)
 	{
-		completionHandler(NotSignedIn, null);
+		if (!HasLogin())
+		{
+			completionHandler(NotSignedIn, null);
+			return;
+		}
+		var friends = new FriendInfoList();
+		foreach (string id in friendIDs)
+			friends.data.Add(new FriendInfo { ID = id });
+		completionHandler(null, friends);
 	}
 
 	public string GetUserID()
 	{
-		return string.Empty;
+		return userID;
 	}
 
 	public string GetUserName()
 	{
-		return string.Empty;
+		return userName;
 	}
 
 	public string GetUserImage()
