@@ -123,8 +123,16 @@ namespace Host
                     else input.GetComponent<UIInput>().text = field.Length > 1 ? field[1] : "";
                     break;
                 case "look":
-                    // What the device's screen shows in a night: its page (in game, paused, resurrection, result...), Fang and each enemy on screen, at its point on the screen.
-                    if (Camera.main == null || GameService.FangTransform == null) { Console.WriteLine("[screen] no night is shown"); break; }
+                    // What the device's screen shows: the talk or message up, the buttons that take a tap and, in a
+                    // night, its page, Fang and each enemy on screen at its point on the screen.
+                    foreach (MainMap_TalkBox talk in UnityEngine.Object.FindObjectsOfType(typeof(MainMap_TalkBox)))
+                        if (talk.objBox != null && talk.objBox.activeInHierarchy) Console.WriteLine("[screen] talk " + talk.labelTalk.text);
+                    foreach (MessageBox box in UnityEngine.Object.FindObjectsOfType(typeof(MessageBox)))
+                        if (box.MainUI.Target != null && box.MainUI.Target.activeInHierarchy) Console.WriteLine("[screen] message " + box.MainUI.Description.text);
+                    foreach (UIButtonMessage tap in UnityEngine.Object.FindObjectsOfType(typeof(UIButtonMessage)))
+                        if (tap.gameObject.activeInHierarchy && tap.GetComponent<Collider>() != null && tap.GetComponent<Collider>().enabled)
+                            Console.WriteLine("[screen] button " + (tap.transform.parent != null ? tap.transform.parent.name + "/" : "") + tap.name);
+                    if (Camera.main == null || GameService.FangTransform == null) break;
                     Console.WriteLine("[screen] page " + GameService.CurrentUIManager.CurrentPage);
                     Look("Fang", GameService.FangTransform);
                     foreach (var list in GameService.Spawner.ActiveEnemyList)
