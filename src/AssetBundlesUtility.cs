@@ -5,7 +5,8 @@ using System.Collections.Generic;
 
 public class AssetBundlesUtility
 {
-    static readonly string serverAddress;
+    // The bundles are served beside the game's server (its setting GAME_SERVER_URL).
+    static string serverAddress { get { return Assets.Plugins.GlobalUtility.Online.OnlineHelper.Instance.DefaultServer + "content/"; } }
     static readonly string sourceFolder;
     static readonly string systemFolder;
     static readonly string versionFolder;
@@ -31,7 +32,6 @@ public class AssetBundlesUtility
 
     static AssetBundlesUtility()
     {
-        serverAddress = "http://bundles.example/content/";
         sourceFolder = "source/";
         systemFolder = "android/";
         versionFolder = "10006/";

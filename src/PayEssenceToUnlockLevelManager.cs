@@ -7,10 +7,22 @@ public class PayEssenceToUnlockLevelManager{
     }
 
     /// <summary>
-    /// Global level numbers that have a bridge; the position in this array is compared with
-    /// GlobleBridgeProgress.
+    /// Global level numbers that have a bridge: the first night of each area after the first, as the
+    /// level data holds them; the position in this array is compared with GlobleBridgeProgress.
     /// </summary>
-    public static int[] hackBridgeList = new int[]{20,40};
+    public static int[] hackBridgeList
+    {
+        get
+        {
+            LevelData.LevelInfo[] levels = SharedDataBase.Instance.levelData.levels;
+            int[] bridges = new int[System.Math.Max(0, levels.Length - 1)];
+            for (int i = 1, night = 0; i < levels.Length; i++)
+            {
+                bridges[i - 1] = night += levels[i - 1].scenes.Length;
+            }
+            return bridges;
+        }
+    }
     public static bool IsEnable()
     {
 		return DataDictionary.Instance.GlobleLevelProgress >= 2;

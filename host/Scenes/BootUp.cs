@@ -86,7 +86,8 @@ namespace Host
 
         /// <summary>
         /// The objects the boot scene makes and keeps across loads (SharedDataBase with its data
-        /// components, FrontendPersistent, the payment client, input reset and bundle references),
+        /// components and the bundles' manager, FrontendPersistent, the payment client and store
+        /// info, input reset with the back key's quit confirmation, and bundle references),
         /// made once: a builder of any scene calls it so that the scene can be started directly.
         /// With loadData (not on the boot, which does it itself) the game data and the save are
         /// loaded as the boot loads them, right after SharedDataBase wakes.
@@ -154,9 +155,15 @@ namespace Host
             var dailyRewards = Data<DailyRewards>(root);
             dailyRewards.Rewards = new List<DailyRewardInfo>();
             dailyRewards.VipRewards = new List<VipDailyRewardInfo>();
-            Data<LocalizationData>(root).mListLocalization = new List<LocalizeInfo>();
+            var localization = Data<LocalizationData>(root);
+            localization.mListLocalization = new List<LocalizeInfo>();
+            // The fonts that the localized labels take for each language.
+            localization.EnglishFontPrefab = Obj<UIFont>("EnglishFont", localization.transform).gameObject;
+            localization.ChineseFontPrefab = Obj<UIFont>("ChineseFont", localization.transform).gameObject;
             Data<FreeCoin>(root);
             Data<AssetBundlesDataBase>(root);
+            // The bundles' version check at boot and their download in the background.
+            Obj<AssetBundlesManager>("AssetBundlesManager", root.transform);
             Data<LevelHintData>(root).HintList = new List<LevelHintData.HintData>();
             Data<FangLevelUpSetting>(root);
             Data<SpecialParamData>(root).Data = new List<SpecialParamData.ParamStruct>();
@@ -165,11 +172,23 @@ namespace Host
             Data<IOSPushNotification>(root);
             root.SetActive(true);
 
+            // The menus' music and sounds, muted while the options turn music off.
             var frontend = Obj<FrontendPersistent>("FrontendPersistent").gameObject;
             frontend.AddComponent<AudioSource>();
             frontend.AddComponent<AudioSource>();
+            frontend.AddComponent<AudioBgmSwitch>();
             Obj<PaymentsClientManager>("PaymentsClientManager");
-            Obj<ResetInput>("ResetInput");
+            Obj<StoreInfoScript>("StoreInfoScript");
+            // The device's input: the back key asks to quit (Yes quits), and the listener is silent while the options turn sound off.
+            var device = Obj("AndroidButtonKey", Obj<ResetInput>("ResetInput").transform);
+            device.SetActive(false);
+            device.AddComponent<AndroidButtonKey>();
+            device.AddComponent<AudioEffectSwitch>();
+            var quit = device.AddComponent<UIQuitConfirm>();
+            quit.panel = Obj("QuitConfirm", device.transform);
+            Button(Obj("YesButton", quit.panel.transform), device, "OnClickYes");
+            Button(Obj("NoButton", quit.panel.transform), device, "OnClickNo");
+            device.SetActive(true);
             Obj<ReferenceToLoadedBundleInGame>("ReferenceToLoadedBundleInGame");
         }
 

@@ -1,17 +1,14 @@
-// The main map scene FE_MainMap: the map with a node for each story night of the first level and
-// for the survival arena, the HUD with gems and lives, and the panels FE_MainMap makes from its
-// prefabs (talk box, consume panel with its item store, shop, VIP pack, message boxes, unlock,
-// more lives, goods got, abilities upgrade, missions board, wiki, game options), and the dialog that
-// names the player.
+// The main map scene FE_MainMap: the map with a node for each story night of the level data, a
+// bridge between its areas and a node for each survival arena, the HUD with gems and lives, the mail
+// box and the debris counter (Frontend.cs), the panels FE_MainMap makes from its prefabs (talk box,
+// consume panel with its item store, shop, VIP pack, message boxes, unlock, more lives, goods got,
+// abilities upgrade, missions board, wiki, game options), and the dialog that names the player.
 using UnityEngine;
 
 namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Map nodes: the story nights of the first level (Graveyard) and the survival arena.</summary>
-        const int MapStoryNights = 4, MapArenas = 1;
-
         /// <summary>
         /// The consumables the consume panel's item store offers: the item table's items, less the life
         /// and the two whose numbers the slot unlocks share (ItemLanSlot1/2).
@@ -33,7 +30,6 @@ namespace Host
         static void MainMap()
         {
             EnsurePersistent();
-            Obj<StoreInfoScript>("StoreInfoScript");
             var anchor = UiRoot().transform;
             var map = Obj<FE_MainMap>("FE_MainMap", anchor);
             var go = map.gameObject;
@@ -70,6 +66,8 @@ namespace Host
 
             map.prefabPanelTalkBox = TalkBoxPrefab();
             var messageBox = MessageBoxPrefab();
+            MailBox(anchor);
+            DebrisCounter(anchor, messageBox);
             map.renameDialog = RenameDialog(anchor, messageBox);
             map.prefabPanelConsume = ConsumePrefab(messageBox);
             map.prefabPanelShop = ShopPrefab(messageBox);
@@ -120,30 +118,55 @@ namespace Host
             var mapScript = panel.gameObject.AddComponent<MainMap_Map>();
             panel.gameObject.AddComponent<PlayNGUI_Action>();
             map.mapTransform = mapScript.dragTarget = Obj("Map", panel.transform).transform;
-            // Each node's place under a parent of its own, so that each node has its own path (Night2/StoryIcon(Clone)).
-            for (int i = 0; i < MapStoryNights; i++)
+            // A node's place for each story night of the level data, area after area, each under a parent of its
+            // own so that each node has its own path (Night2/StoryIcon(Clone)); before each area but the first, its
+            // bridge (Bridge1...), the node that unlocks the area's first night.
+            int night = 0;
+            var levels = SharedDataBase.Instance.levelData.levels;
+            for (int level = 0; level < levels.Length; level++)
             {
-                mapScript.tStoryList.Add(Obj("Place", Obj("Night" + (i + 1), map.mapTransform).transform).transform);
-                mapScript.tStoryList[i].localPosition = new Vector3(-300f + 200f * i, -100f + 60f * i, 0f);
+                if (level > 0)
+                {
+                    var bridge = MapNode(Obj<MainMap_SingleScene>("Bridge" + level, map.mapTransform), FE_MainMap.InputFilterType.Others);
+                    bridge.isBridge = true;
+                    bridge.nightIndexGlobal = night;
+                    bridge.transform.localPosition = new Vector3(-400f + 200f * night, -130f + 60f * night, 0f);
+                    mapScript.bridgeList.Add(bridge);
+                }
+                foreach (var scene in levels[level].scenes)
+                {
+                    mapScript.tStoryList.Add(Obj("Place", Obj("Night" + (night + 1), map.mapTransform).transform).transform);
+                    mapScript.tStoryList[night].localPosition = new Vector3(-300f + 200f * night, -100f + 60f * night, 0f);
+                    night++;
+                }
             }
-            for (int i = 0; i < MapArenas; i++)
+            for (int i = 0; i < SharedDataBase.Instance.levelData.arenaLevels.Length; i++)
             {
                 mapScript.tSurvivalList.Add(Obj("Place", Obj("Arena" + (i + 1), map.mapTransform).transform).transform);
-                mapScript.tSurvivalList[i].localPosition = new Vector3(300f, -200f, 0f);
+                mapScript.tSurvivalList[i].localPosition = new Vector3(300f, -200f - 100f * i, 0f);
             }
-            mapScript.prefabStoryIcon = MapNodePrefab("StoryIcon", FE_MainMap.InputFilterType.TapLevel);
-            mapScript.prefabSurvivalIcon = MapNodePrefab("SurvivalIcon", FE_MainMap.InputFilterType.Others);
+            mapScript.prefabStoryIcon = MapPrefab(MapNode(Obj<MainMap_SingleScene>("StoryIcon"), FE_MainMap.InputFilterType.TapLevel));
+            mapScript.prefabSurvivalIcon = MapPrefab(MapNode(Obj<MainMap_SingleScene>("SurvivalIcon"), FE_MainMap.InputFilterType.Others));
             return panel;
         }
 
-        // A night's node: its number, icon and the button that chooses it.
-        static GameObject MapNodePrefab(string name, FE_MainMap.InputFilterType inputType)
+        // A node of the map: its number, icon, the stars of the smiles won, the key of a node that can be bought and the button that chooses it.
+        static MainMap_SingleScene MapNode(MainMap_SingleScene node, FE_MainMap.InputFilterType inputType)
         {
-            var node = Obj<MainMap_SingleScene>(name);
             node.labelName = Obj<UILabel>("Name", node.transform);
             node.levelIcon = Obj<UISprite>("Icon", node.transform);
+            node.unlockIcon = Obj<UISprite>("Key", node.transform);
+            node.stars = Obj<MainMap_PopupStar>("Stars", node.transform);
+            node.stars.spriteStars = new UISprite[3];
+            node.stars.spriteShadows = new UISprite[3];
+            for (int i = 0; i < 3; i++)
+            {
+                node.stars.spriteStars[i] = Obj<UISprite>("Star" + (i + 1), node.stars.transform);
+                Clips(node.stars.spriteStars[i].gameObject.AddComponent<Animation>(), "pass_ani");
+                node.stars.spriteShadows[i] = Obj<UISprite>("Shadow", node.stars.spriteStars[i].transform);
+            }
             Button(node.gameObject, node.gameObject, "OnClickSceneButton").tutorialInputType = inputType;
-            return MapPrefab(node);
+            return node;
         }
 
         // A menu button that greys out while locked: its collider (the input a tutorial may wait for) and its two language versions.
@@ -334,6 +357,7 @@ namespace Host
             upgrade.vfxUpgrade = Obj<FxInstanceLoader>("VfxUpgrade", upgrade.transform);
             upgrade.btnBack = Obj("BackButton", upgrade.transform);
             Button(upgrade.btnBack, upgrade.gameObject, "OnClickBack");
+            FreeGems(upgrade);
             var page = Obj<UpdatePageLogic_Upgrade>("Page", upgrade.transform);
             upgrade.pageUpgrade = page;
             page.itemTypes = MapUpgradeAbilities;
@@ -416,14 +440,11 @@ namespace Host
             return MapPrefab(wiki);
         }
 
-        // The game options: each toggle shows one of its two buttons, and that one switches to the other state.
-        // The social sign-in it reads stays signed out.
+        // The game options: each toggle shows one of its two buttons, and that one switches to the other state
+        // (sound, music, the VIP costume, the language, the social sign-in and the daily notification).
         static GameObject GameOptionPrefab(Transform anchor)
         {
-            var login = Obj<FacebooklLogin>("FacebookLogin", anchor);
-            login.PanelConnect = Obj("Connect", login.transform);
-            login.PanelMask = Obj("Mask", login.transform);
-            login.PopBox.Target = Obj("PopBox", login.transform);
+            LoginDialog(anchor);
             var option = Obj<GameOptionBehvr>("Panel_GameOption");
             var panel = option.gameObject;
             option.soundOn = Button(Obj("SoundOn", option.transform), panel, "SoundOff").gameObject;
@@ -432,6 +453,15 @@ namespace Host
             option.musicOff = Button(Obj("MusicOff", option.transform), panel, "MusicOn").gameObject;
             option.modelOn = Button(Obj("ModelOn", option.transform), panel, "ModelOff").gameObject;
             option.modelOff = Button(Obj("ModelOff", option.transform), panel, "ModelOn").gameObject;
+            option.Englishlan = Button(Obj("Englishlan", option.transform), panel, "changToChinese").gameObject;
+            option.Chineselan = Button(Obj("Chineselan", option.transform), panel, "ChangeToEnglish").gameObject;
+            option.FacebookLogOff = Button(Obj("FacebookLogOff", option.transform), panel, "FaceBookLogIn").gameObject;
+            option.FacebookLogOn = Button(Obj("FacebookLogOn", option.transform), panel, "FaceBookLogOff").gameObject;
+            Caption(option.FacebookLogOn.transform, "LOC_LOGOUT_MESSAGE_BUTTON_TEXT");
+            var notification = Obj<NotificationUIScript>("Notification", option.transform);
+            notification.EnableUI = Button(Obj("NotificationOn", notification.transform), notification.gameObject, "OnClickDisable").gameObject;
+            notification.DisableUI = Button(Obj("NotificationOff", notification.transform), notification.gameObject, "OnClickEnable").gameObject;
+            Caption(notification.transform, "LOC_NOTIFOCATION_RECALL_TITLE");
             Button(Obj("CloseButton", option.transform), panel, "ClickGameOptionClose");
             return MapPrefab(option);
         }

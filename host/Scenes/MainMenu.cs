@@ -1,5 +1,6 @@
-// The main menu scene FE_Mainmenu: the menu with its Play button, the daily-reward panel that Play
-// opens, and the fade that carries the page change to the main map.
+// The main menu scene FE_Mainmenu: the menu with its Play, VIP, help and about buttons, the daily-reward
+// panel that Play opens, the VIP pack panel (the map's prefab), the help and about pages, and the fade
+// that carries the page change to the main map.
 using Assets.Scripts;
 using UnityEngine;
 
@@ -16,7 +17,25 @@ namespace Host
             menu.playPage = FE_GUI.PAGES.LevelPage;
             menu.MainmenuPanel = Obj("MainmenuPanel", anchor);
             Button(Obj("Play", menu.MainmenuPanel.transform), menu.gameObject, "OnClickPlay");
+            menu.btnVip = Obj("VipButton", menu.MainmenuPanel.transform);
+            Button(menu.btnVip, menu.gameObject, "ShowUIBuyVipPack");
+            Caption(menu.btnVip.transform, "LOC_UI_VIP_TITLE");
+            menu.prefabPanelVip = VipPrefab(MessageBoxPrefab());
+            Button(Obj("HelpButton", menu.MainmenuPanel.transform), menu.gameObject, "OpenHelp");
+            Button(Obj("AboutButton", menu.MainmenuPanel.transform), menu.gameObject, "OpenAbout");
+            menu.objHelp = MenuPage("Help", anchor, menu.gameObject, "CloseHelp");
+            menu.objAbout = MenuPage("About", anchor, menu.gameObject, "CloseAbout");
             menu.DailyRewardPanel = DailyRewardPanel(anchor);
+        }
+
+        // A page of text over the menu, hidden until its button opens it, with the button that closes it.
+        static GameObject MenuPage(string name, Transform parent, GameObject menu, string close)
+        {
+            var page = Obj(name, parent);
+            Obj<UILabel>("Text", page.transform);
+            Button(Obj("CloseButton", page.transform), menu, close);
+            page.SetActive(false);
+            return page;
         }
 
         // Seven days of daily and of VIP rewards, the claim button and the button that goes on.

@@ -540,9 +540,10 @@ namespace Host
         }
 
         // The level's leaderboard: a waiting box, a message with its retry button, the top rows (made from a
-        // sample row) and the player's own row.
+        // sample row) and the player's own row, which opens the naming dialog.
         static void Leaderboard(LeaderboardScript board)
         {
+            board.RenamePanel = MapPrefab(RenameDialog(null, MessageBoxPrefab()).GetComponent<RenamePlayer>());
             var ui = board.LeaderboardUIScriptElement;
             ui.MainUI = Obj("MainUI", board.transform);
             ui.WaitingBox = Obj("WaitingBox", board.transform);
@@ -559,6 +560,7 @@ namespace Host
             core.SampleSlot = LeaderboardSlot(core.AllSlotsPackageGrid.transform);
             core.MySlotParent = Obj("MySlot", ui.MainUI.transform);
             core.SelfSlot = LeaderboardSlot(core.MySlotParent.transform);
+            Button(core.SelfSlot.gameObject, board.gameObject, "OnSelfBarClicked");
         }
 
         static LeaderboardSlotScript LeaderboardSlot(Transform parent)
