@@ -1,6 +1,7 @@
 // The front end's social and reward objects that the map and its panels hold: the social sign-in
-// dialog, the friends' mail box with its button, the debris counter with its phone-credit exchange,
-// the free gems panel of the upgrade page, and the labels that follow the language.
+// dialog, the friends' mail box with its button, the friends' scores in the preparation, the debris
+// counter with its phone-credit exchange, the billboard, the free gems panel of the upgrade page, and
+// the labels that follow the language.
 using Assets.Scripts;
 using UnityEngine;
 
@@ -105,6 +106,48 @@ namespace Host
             var input = Obj<UIInput>(name, parent);
             input.gameObject.AddComponent<BoxCollider>();
             return input.label = Obj<UILabel>("Label", input.transform);
+        }
+
+        // The friends' scores of the chosen night (in the preparation): the sign-in button, the loading and
+        // failed notes (with retry), a row for each friend with the heart that sends him a life, and the invite.
+        static void FriendsBoard(Transform parent)
+        {
+            var board = Obj<FaceBookLeadboardScript>("FriendsBoard", parent);
+            var go = board.gameObject;
+            board.LoginButton = Button(Obj("LoginButton", board.transform), go, "LoginClicked").gameObject;
+            board.LoadingPanel = Obj("Loading", board.transform);
+            board.LoadingFailed = Obj("Failed", board.transform);
+            Button(Obj("RetryButton", board.LoadingFailed.transform), go, "OnReload");
+            var list = board.FriendsListPanel = Obj<Assets.FriendListScript>("Friends", board.transform);
+            list.InviteFriendsButton = Button(Obj("InviteButton", list.transform), go, "InviteFriends").gameObject;
+            list.LineElement = Obj<UISprite>("Line", list.transform);
+            for (int i = 1; i <= 6; i++)
+            {
+                var row = Obj("Friend" + i, list.transform);
+                list.UserElements.Add(new Assets.FriendListScript.LeadBoardUserElement
+                {
+                    ElementObject = row, Number = Obj<UILabel>("Number", row.transform), UserName = Obj<UILabel>("Name", row.transform),
+                    UserScore = Obj<UILabel>("Score", row.transform), LifeHeart = Button(Obj("Heart", row.transform), go, "SendLife0" + i).gameObject,
+                    IconDefault = Obj("IconDefault", row.transform), IconTexture = Obj<UITexture>("Icon", row.transform).gameObject,
+                });
+            }
+        }
+
+        // The map's billboard, opened from its button while the boot's billboard has pictures: the picture, the
+        // buttons that page through them (their "core" takes the tap) and close.
+        static void Billboard(Transform parent, FE_MainMap map, GameObject messageBox)
+        {
+            var billboard = map.BillboardInstance = Obj<BillboardScript>("Billboard", parent);
+            billboard.MessageBoxObject = messageBox;
+            billboard.CoreUI = Obj("CoreUI", billboard.transform);
+            billboard.AdUI = Obj<UITexture>("AdUI", billboard.CoreUI.transform);
+            billboard.WaitingPanel = Obj("WaitingPanel", billboard.transform);
+            billboard.BackwardButton = Obj("BackwardButton", billboard.CoreUI.transform);
+            Button(Obj<UISprite>("core", billboard.BackwardButton.transform).gameObject, billboard.gameObject, "OnBackwardClicked");
+            billboard.ForewardButton = Obj("ForewardButton", billboard.CoreUI.transform);
+            Button(Obj<UISprite>("core", billboard.ForewardButton.transform).gameObject, billboard.gameObject, "OnForewardClicked");
+            Button(Obj("CloseButton", billboard.CoreUI.transform), billboard.gameObject, "OnCloseButton");
+            Button(map.BillBoardButton, map.gameObject, "OnClickBillboard");
         }
 
         // The upgrade page's free gems button, hidden in a night, and the panel it opens (a prefab).

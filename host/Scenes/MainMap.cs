@@ -1,8 +1,9 @@
 // The main map scene FE_MainMap: the map with a node for each story night of the level data, a
 // bridge between its areas and a node for each survival arena, the HUD with gems and lives, the mail
-// box and the debris counter (Frontend.cs), the panels FE_MainMap makes from its prefabs (talk box,
-// consume panel with its item store, shop, VIP pack, message boxes, unlock, more lives, goods got,
-// abilities upgrade, missions board, wiki, game options), and the dialog that names the player.
+// box, the debris counter and the billboard (Frontend.cs), the panels FE_MainMap makes from its
+// prefabs (talk box, consume panel with its item store and friends' scores, shop, VIP pack, message
+// boxes, unlock, more lives, goods got, abilities upgrade, missions board, wiki, game options), and
+// the dialog that names the player.
 using UnityEngine;
 
 namespace Host
@@ -41,6 +42,10 @@ namespace Host
             map.unlockPanel = UnlockPanel("UnlockPanel", anchor);
             map.panelMap = MapPanel(anchor, map);
             map.btnUpgrade = MapMenuButton("UpgradeButton", anchor, go, "OnClickUpgrade", FE_MainMap.InputFilterType.ResultUpgradeButton);
+            // The notice on the upgrade button when a level opens an ability or the items.
+            var notice = map.btnUpgrade.AddComponent<CheckUpgradeGanTan>();
+            notice.itemTypes = MapUpgradeAbilities;
+            notice.GanTanHao = Obj("Notice", map.btnUpgrade.transform);
             map.btnObjective = MapMenuButton("ObjectiveButton", anchor, go, "OnClickObjective", FE_MainMap.InputFilterType.ObjectiveMenuButton);
             Button(Obj("WikiButton", anchor), go, "OnClickWikiBaike");
             Button(Obj("GameOptionButton", anchor), go, "OnClickGameOption");
@@ -68,6 +73,7 @@ namespace Host
             var messageBox = MessageBoxPrefab();
             MailBox(anchor);
             DebrisCounter(anchor, messageBox);
+            Billboard(anchor, map, messageBox);
             map.renameDialog = RenameDialog(anchor, messageBox);
             map.prefabPanelConsume = ConsumePrefab(messageBox);
             map.prefabPanelShop = ShopPrefab(messageBox);
@@ -210,6 +216,7 @@ namespace Host
             Button(Obj("HuntButton", consume.transform), panel, "OnClickConsumeHunt");
             Button(Obj("BackButton", consume.transform), panel, "OnClickConsumeBack");
             Button(Obj("ShopButton", consume.transform), panel, "OnClickConsumeRealMoney");
+            FriendsBoard(consume.transform);
 
             consume.itemsBarScript = Obj<ItemsBarInPrepareScript>("ItemsBar", consume.transform);
             for (int i = 1; i <= 3; i++)

@@ -189,6 +189,41 @@ public class FrontSceneTests : FrontendWorld
     }
 
     [Fact]
+    public void FriendsScoresOfTheNightSignInAndSendALife()
+    {
+        server.State.SocialUsers["2002"] = new GameServer.SocialUser { Name = "Carmilla", Friends = { "1001" }, LevelScores = { [1] = 800 } };
+        Environment.SetEnvironmentVariable("SOCIAL_USER_ID", "1001");
+        Environment.SetEnvironmentVariable("SOCIAL_FRIENDS", "2002");
+        ToMap(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockItemAtLevel);
+        Press("Night2/StoryIcon(Clone)");
+        StepUntil(() => Find("FriendsBoard/LoginButton") != null);
+        Press("FriendsBoard/LoginButton");
+        StepUntil(() => Find("Friends/Friend1/Name") != null && Label("Friend1/Name").Length > 0);
+        Assert.Equal(new[] { "Carmilla", "800" }, new[] { Label("Friend1/Name"), Label("Friend1/Score") });
+        Press("Friend1/Heart");
+        StepUntil(() => Find("Friend1/Heart") == null);
+        Assert.Equal(1, server.State.SocialUsers["2002"].LivesFrom["1001"]);
+    }
+
+    [Fact]
+    public void BillboardOfTheMapPagesThroughTheBootsPictures()
+    {
+        foreach (var param in SharedDataBase.Instance.SpecialParam.Data)
+            if (param.InnerType == Assets.Scripts._SharedData.SpecialParamData.ParamType.BillBoard01) param.Param1 = server.Url + "merry_go_round";
+        BootupBillboardScript.EnableBillBoard = true;
+        try
+        {
+            ToMap();
+            Press("BillboardButton");
+            StepUntil(() => Find("Billboard/WaitingPanel") == null);
+            Assert.NotNull(Find("Billboard/CoreUI/AdUI").GetComponent<UITexture>().mainTexture);
+            Press("Billboard/CoreUI/CloseButton");
+            Assert.Null(Find("Billboard/CoreUI"));
+        }
+        finally { BootupBillboardScript.EnableBillBoard = false; }
+    }
+
+    [Fact]
     public void DebrisAreExchangedForPhoneCreditOnceThereAreEnough()
     {
         ToMap();
@@ -204,6 +239,14 @@ public class FrontSceneTests : FrontendWorld
         Press("SubmitButton");
         StepUntil(() => DataDictionary.Instance.DebrisNumber == 0);
         Assert.Equal(GameLocalization.Localize("LOC_UI_PHONEBILL_SUCCEED"), MessageBox.FindExisted().MainUI.Description.text);
+    }
+
+    [Fact]
+    public void UpgradeButtonTellsOfTheItemsOpened()
+    {
+        CheckUpgradeGanTan.bTipList.Clear();
+        ToMap(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockItemAtLevel);
+        Assert.NotNull(Find("UpgradeButton/Notice"));
     }
 
     [Fact]
