@@ -76,6 +76,7 @@ namespace Host
             Obj<GlobalRandom>("GlobalRandom");
             NightSpawners(tutorial, coins.coinPrefeb);
             NightHud();
+            NightConditions();
             if (tutorial) Tutorial();
             // The level's part that a replay resets (ResetAll sends ReplayReset through it).
             var begining = Obj("Begining").transform;
