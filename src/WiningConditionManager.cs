@@ -219,7 +219,8 @@ public class WiningConditionManager : MonoBehaviour
 		else if (winingCondition.type == WiningConditionType.TowerDefence ||
 				winingCondition.type == WiningConditionType.Harzard)
 		{
-			if (EnemyWaveSpawner.Instance.CheckIsLastEnemyInGroup())
+			// Only a check: LevelWin ends the level, which it does only while it is still in progress.
+			if (EnemyWaveSpawner.Instance.CheckIsLastEnemyInGroup(null, false, false, true))
 			{
 				LevelWin(true);
 				return;
