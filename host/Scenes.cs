@@ -25,6 +25,18 @@ namespace Host
             ["05_GY_Night4"] = () => Night(false),
             ["06_VL_Night1"] = () => Night(false),
             ["07_VL_Night2"] = () => Night(false),
+            ["08_VL_Night3"] = () => Night(false),
+            ["09_VL_Night4"] = () => Night(false),
+            ["10_VL_Night5"] = () => Night(false),
+            ["11_VL_Night6"] = () => Night(false),
+            ["12_VL_Night7"] = () => Night(false),
+            ["13_VL_Night8"] = () => Night(false),
+            ["14_VL_Night9"] = () => Night(false),
+            ["15_VL_Night10"] = () => Night(false),
+            ["16_VL_Night11"] = () => Night(false),
+            ["17_VL_Night12"] = () => Night(false),
+            ["18_VL_Night13"] = () => Night(false),
+            ["19_VL_Night14"] = () => Night(false),
             ["S1_GY_Arena"] = Survival,
         };
 
