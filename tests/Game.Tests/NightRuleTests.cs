@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// Rules of a night that its jobs rest on: walls stop Fang's dash, coins that are always dropped
-/// are dropped whatever the drop chance, and an enemy reset at a door no longer knocks on it.
+/// are dropped whatever the drop chance, an enemy reset at a door no longer knocks on it, and the
+/// score bar of an enough-score night lights the star it targets once it is reached.
 /// </summary>
 public class NightRuleTests : NightWorld
 {
@@ -67,5 +68,20 @@ public class NightRuleTests : NightWorld
         villager.SendMessage("BaseStart");
         Engine.RunSeconds(2f);
         Assert.True(door.IsDoorEnabled());
+    }
+
+    [Fact]
+    public void ScoreBarLightsTheFirstStarAnEnoughScoreNightTargetsOnceReached()
+    {
+        // The enough-score night, its target the first star.
+        SignIn();
+        LoadNight(8);
+        Assert.Equal(WiningConditionType.GetEnoughScore, WiningConditionManager.WiningType);
+        WiningConditionManager.Instance.winingCondition.float1 = 1;
+        var page = (GameObject)Object.Instantiate(Resources.Load("UI/Result_Panel_result_main_Story"));
+        var bar = page.GetComponent<IG_ResultPage2_mainStory_RatingWin>().levelSmileBar;
+        bar.InitLevelBar(GameConfiguration.nightIndexGlobal, true);
+        bar.ShowProgressBarAtScore(GameConfiguration.ratingDataNight.reward.scoreForOneYes);
+        Assert.Equal("metal_star_on", bar.smileList[0].sprite1.spriteName);
     }
 }
