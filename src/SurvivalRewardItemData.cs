@@ -94,9 +94,8 @@ public class SurvivalRewardItemData : IData
         bool isTakeReward = false;
         RewardVitae = 0;
         RewardGem = 0;
-        // One slot per item type, indexed by the ConsumeItemType value; a type cast above 10 would
-        // fall outside this array.
-        RewardItemList = new int[11];
+        // One slot per item type, indexed by the ConsumeItemType value.
+        RewardItemList = new int[(int)ConsumeItemType.Max];
         for (int j = 0; j < RewardItemList.Length; j++)
         {
             RewardItemList[j] = 0;

@@ -126,6 +126,8 @@ namespace Host
             Data<RatingData>(root);
             // A talk for each tutorial the scenes show; its last talk waits for the input TalkBox_Detail sets for it.
             var tutorials = Data<TutorialData>(root);
+            // The item the use-item tutorial has Fang use in a night: Garlic Guard, given before the item slots open.
+            tutorials.itemTypeOfUseItem = ConsumeItemType.ConsumeItem_Immunity1;
             tutorials.tutorialList = new List<TutorialData.TutorialDataInfo>();
             foreach (TutorialInfoType type in new[]
             {

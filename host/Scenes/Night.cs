@@ -139,7 +139,11 @@ namespace Host
                 "dash", "dashout01", "dashout02", "dashout03", "dashkill01", "dashkill02", "dashkill03", "musonidle", "musonin", "musonout", "useitem", "walk",
                 "throwup", "victory01", "victory02", "victory03", "victory04", "gethit01", "suffer", "idlebreak", "idlebreak02", "laydown", "stablized",
                 "dontouchme01", "dontouchme02", "stun", "reborn", "quickfeed");
-            Obj<SkinnedMeshRenderer>("vampGirl", model.transform).gameObject.AddComponent<FXEdgeEffect>().bottomRingFx = Fx("BottomRing", fang.transform);
+            // The outline materials while an immunity item lasts, for the usual and the VIP outfit.
+            var edge = Obj<SkinnedMeshRenderer>("vampGirl", model.transform).gameObject.AddComponent<FXEdgeEffect>();
+            edge.bottomRingFx = Fx("BottomRing", fang.transform);
+            edge.edgeMaterial = new Material(Shader.Find("Outlined/Silhouetted Diffuse"));
+            edge.edgeVipMaterial = new Material(Shader.Find("Outlined/Silhouetted Diffuse"));
             var bone = model.transform;
             foreach (string name in new[] { "Bip01", "Bip01 Pelvis", "Bip01 Spine", "Bip01 Spine1", "Bip01 Spine2" }) bone = Obj(name, bone).transform;
             Obj("invincible", fang.transform);
@@ -222,7 +226,8 @@ namespace Host
             }
             // The tables fill the first two waves' sequences by the spawn points' names.
             Wave("Wave00", group, 20f);
-            Wave("Wave01", group, 600f).checkAllSpawnedBeKilled = true;
+            // The last story wave has no time limit: the night ends when its villagers are all killed.
+            Wave("Wave01", group, Mathf.Infinity).checkAllSpawnedBeKilled = true;
             // The bonus stage: coins in three groups (the coin spawner's patterns) to eat in its ten seconds.
             var reward = Wave("Wave04_reward", group, 10f);
             reward.rewardCoins.spawnCoinNumber = 10;
@@ -446,7 +451,8 @@ namespace Host
             for (int i = 1; i <= 3; i++)
             {
                 var slot = Obj("Slot" + i, itemsBar.transform);
-                Button(slot, itemsBar.gameObject, "OnClickSlot" + i);
+                // The use-item tutorial waits for a tap on a slot.
+                Button(slot, itemsBar.gameObject, "OnClickSlot" + i).tutorialInputType = FE_MainMap.InputFilterType.UseItem_UseItem;
                 itemsBar.ItemsProperties.Add(new ItemsBarInGameScript.ItemProperty
                 {
                     Target = slot, Frame = Obj<UISprite>("Frame", slot.transform), Icon = Obj<UISprite>("Icon", slot.transform), Number = Obj<UILabel>("Number", slot.transform),
@@ -495,7 +501,7 @@ namespace Host
             var page = Panel<IG_ResultPage2_mainStory_RatingWin>("Result_Panel_result_main_Story", null);
             page.gameObject.AddComponent<PlayNGUI_Action>();
             Clips(page.gameObject.AddComponent<Animation>(), "result01_move");
-            Wire(page, "labelVitae", "labelEssence", "coinPosition", "lifePosition", "labelTotalScore", "rewardCoin", "labelAddRewardVitae", "labelAddRewardEssence",
+            Wire(page, "labelVitae", "labelEssence", "coinPosition", "lifePosition", "labelTotalScore", "rewardCoin",
                 "normalButtonsGroup", "detailButtonsGroup", "buttonReplay", "buttonUpgrade", "buttonNext", "buttonNext1", "buttonNext2", "buttonNext3",
                 "titleObj", "scoreObj", "levelSmileBar", "ExternalLeaderBoardPanel", "labelRewardHelp", "HighLightFinalScore");
             page.labelRewardVitaeList = new UILabel[3];
@@ -505,6 +511,9 @@ namespace Host
                 page.labelRewardVitaeList[i] = Obj<UILabel>("Vitae", Obj("RewardVitae" + i, page.transform).transform);
                 page.labelRewardEssenceList[i] = Obj<UILabel>("Essence", Obj("RewardEssence" + i, page.transform).transform);
             }
+            // The bonus stage's added gems, each label in the box the page shows and hides.
+            page.labelAddRewardVitae = Obj<UILabel>("Vitae", Obj("AddRewardVitae", page.transform).transform);
+            page.labelAddRewardEssence = Obj<UILabel>("Essence", Obj("AddRewardEssence", page.transform).transform);
             page.titleObj.label1 = Obj<UILabel>("Title", page.titleObj.transform);
             Clips(page.titleObj.gameObject.AddComponent<Animation>(), "NewResult_title");
             var bar = page.levelSmileBar;

@@ -37,6 +37,8 @@ namespace Host
             Wire(page.ChestBoxObject, "label1", "label2", "object1", "object2");
             Clips(page.ChestBoxObject.object1.AddComponent<Animation>(), "open");
             Button(page.ChestBoxObject.object1, result.gameObject, "OnClickScreen");
+            // A tap anywhere on the page goes on as well (the chest is hidden when no item was won).
+            Button(Obj("ScreenButton", page.transform), result.gameObject, "OnClickScreen");
             // The numbers that jump to their value when the page plays them.
             page.ChestBoxObject.label1.gameObject.AddComponent<JumpingNumberLabel>().enabled = false;
             foreach (var reward in new[] { page.rewardObj, page.reward2Obj })
