@@ -31,7 +31,7 @@ public class BossRangeAttackState_Boss2_Normal : EnemyFSMState{
 
 
     public BossRangeAttackState_Boss2_Normal(){
-        stateID = StateID.BossRangeAttack;
+        stateID = StateID.ATTACK;
         invulnerable = true;
         AddTransition(Transition.ActionEnd, StateID.BossStun);
     }

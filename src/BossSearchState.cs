@@ -10,10 +10,9 @@ public class BossSearchState : EnemyFSMState {
     protected float timeCounter;
 
     public BossSearchState() {
-        stateID = StateID.SEARCH;
+        stateID = StateID.WALK;
         AddTransition(Transition.HasLeader, StateID.WALK_FOLLOW);
-        // ActionEnd loops back into SEARCH, which re-runs DoBeforeEntering and picks a new
-        // destination.
+        // ActionEnd goes on to the boss's SEARCH state, a look around before walking again.
         AddTransition(Transition.ActionEnd, StateID.SEARCH);
     
     }

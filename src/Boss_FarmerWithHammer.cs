@@ -99,7 +99,10 @@ public class Boss_FarmerWithHammer : Boss_Base
         rageSwitchState.playRageAnim += PlayRageEnterAnim;
         fsm.AddState(rageSwitchState);
 
-        // Starts in WALK, which none of the states added above is registered as here.
+        // Fang feeds on any boss whose HP is down to his feed damage, as on the other bosses.
+        fsm.AddState(new BeFedEnemyState_Boss(bossTimeAttribute.feedCheckKill));
+
+        // Starts in WALK, the search state.
         fsm.ForceTransition(StateID.WALK);
     }
 

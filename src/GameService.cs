@@ -31,6 +31,7 @@ public static class GameService
 	public static TutorialFlow InstanceTutorialFlow { get { return tutorialFlow; } }
 	public static DropItemSpawner DropItemSpawner { get { return dropItemSpawner; } }
 	public static BulletTimeManager BulletTimeManager { get { return bulletTimeManager; } }
+	public static Boss_CloseUpCamera BossCloseUpCamera { get { return bossCloseUpCamera; } }
 
 	/// <summary>
 	/// The ScoreManager of the scene's GameManager object (the object that also holds PauseObject

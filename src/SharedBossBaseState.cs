@@ -625,7 +625,7 @@ public class BossDieState : EnemyFSMState
 	
 	public BossDieState()
 	{
-		stateID = StateID.DEAD;
+		stateID = StateID.BE_KILLED;
 		invulnerable = true;
 	}
 	
@@ -924,6 +924,12 @@ public sealed class BossRageSwitchState : EnemyFSMState
 		if (playRageAnim != null)
 		{
 			playRageAnim(false);
+		}
+		
+		// The boss's entrance in close-up (the scene's boss close-up camera).
+		if (GameService.BossCloseUpCamera != null)
+		{
+			GameService.BossCloseUpCamera.Active(GetTargetNPC<Boss_Base>());
 		}
 		
 		timeCounter						= 0.0f;

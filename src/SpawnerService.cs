@@ -860,6 +860,13 @@ public class SpawnerService : MonoBehaviour {
                 activeCivilianList[index].Add(civilian);
             }
 
+            // A boss the waves send is also one of the night's bosses (the close-up camera's list).
+            Boss_Base boss = newObj.GetComponent<Boss_Base>();
+            if (boss != null && !activeBossList.Contains(boss))
+            {
+                activeBossList.Add(boss);
+            }
+
             GameService.SoundManager.PlayNormalAmbientMusic(true, true);
         }
         else

@@ -289,7 +289,7 @@ namespace Host
                 Info(priest),
                 Info(Enemy<Farmer>(BaseEnemy.PrefabID.T, FarmerAnimationPlay.CharacterType.FARMER)),
                 Info(hunter),
-            };
+            }.Concat(NightEnemyKinds()).ToArray();
         }
 
         // An enemy prefab (an asset that SpawnerService loads by its path): the enemy script, its
@@ -309,10 +309,12 @@ namespace Host
             shadow.AddComponent<MeshRenderer>();
             go.AddComponent<FarmerShadow>().shadowObject = shadow;
             go.AddComponent<FarmerAnimationPlay>().characterType = character;
-            var model = Obj<Animation>(character == FarmerAnimationPlay.CharacterType.FARMER ? "farmer" : character == FarmerAnimationPlay.CharacterType.HUNTER ? "hunter" : "civilian", go.transform);
+            // The model under the name FarmerAnimationPlay looks for (the coin civilian's is a civilian's).
+            var model = Obj<Animation>(character == FarmerAnimationPlay.CharacterType.COINCIVILIAN ? "civilian" : character.ToString().ToLowerInvariant(), go.transform);
             Clips(model, "aim", "alerted", "argue", "ass", "attack", "attack01", "attack02", "charge", "charge01", "charge02", "chat", "die", "diefed",
                 "dropgarlic", "fallingover", "fed", "fedback", "fedcombo", "fedjump", "fedtodeath", "feed", "fidget", "flirting", "idle", "knock", "quickfed",
-                "run", "runaway", "search", "sleep", "spot", "spot01", "spot02", "swing", "victory", "victory01", "victory02", "victory03", "walk");
+                "run", "runaway", "search", "sleep", "spot", "spot01", "spot02", "swing", "victory", "victory01", "victory02", "victory03", "walk",
+                "dash", "drag", "drag02", "throwup", "ihatecuiying01", "ihatecuiying02", "out", "run01");
             model.gameObject.AddComponent<FarmerAnimEvent>().neckObj = Obj("neck", model.transform).transform;
             Obj("DressingOnFire", go.transform);
             Obj("AlertMarker", go.transform);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): legacy Animation with AnimationState and AnimationClip (a clip "plays" for its length, 1 s unless set, then stops unless it loops), AnimationCurve and Keyframe.
+// Stand-in for the Unity engine (UnityEngine): legacy Animation with AnimationState and AnimationClip (a clip "plays" for its length, 1 s unless set, then stops unless it loops; its events call their function on the animated object as its time passes them), AnimationCurve and Keyframe.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +15,14 @@ namespace UnityEngine
         // The engine reads a clip's length from its keys; here the start program or a test sets it.
         public float length { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
+        internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        public void AddEvent(AnimationEvent evt) => events.Add(evt);
+    }
+
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
     }
 
     public class AnimationState
@@ -94,8 +102,15 @@ namespace UnityEngine
             if (!startedOnce) { startedOnce = true; if (playAutomatically && clip != null) Play(); }
             foreach (var s in states.Where(s => s.enabled).ToArray())
             {
+                float before = s.time;
                 s.time += deltaTime * s.speed;
                 WrapMode mode = s.Mode;
+                // An event fires each time the clip's time passes it (in every round of a looping clip).
+                bool loop = mode == WrapMode.Loop && s.length > 0f;
+                Func<float, bool> passed = t => loop ? Math.Floor((s.time - t) / s.length) > Math.Floor((before - t) / s.length) : before < t && t <= s.time;
+                foreach (var e in s.clip.events.Where(e => passed(e.time) || e.time == 0f && before == 0f).ToArray())
+                    gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+                if (!s.enabled) continue;
                 if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever) continue;
                 if ((s.speed >= 0f && s.time >= s.length) || (s.speed < 0f && s.time <= 0f)) StopState(s);
             }

@@ -31,7 +31,8 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public Vector3 destination { get => hasPath ? target : transform.position; set => SetDestination(value); }
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, target) : 0f;
-        public bool SetDestination(Vector3 target) { this.target = target; hasPath = true; return true; }
+        // A new destination sets a stopped agent going again (the engine version the scripts are written for).
+        public bool SetDestination(Vector3 target) { this.target = target; hasPath = true; stopped = false; return true; }
         public void Stop() => Stop(false);
         public void Stop(bool stopUpdates) { stopped = true; velocity = Vector3.zero; }
         public void Resume() => stopped = false;

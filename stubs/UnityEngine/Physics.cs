@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Physics queries (Raycast, SphereCast, OverlapSphere, CheckSphere) over the enabled colliders' shapes, trigger messages (OnTriggerEnter/Stay/Exit) after each physics step, colliders, Rigidbody (no motion is simulated), RaycastHit, Collision, LayerMask.
+// Stand-in for the Unity engine (UnityEngine): Physics queries (Raycast, SphereCast, OverlapSphere, CheckSphere) over the enabled colliders' shapes, trigger messages (OnTriggerEnter/Stay/Exit) after each physics step, colliders, Rigidbody (a body moves by its velocity; gravity and collisions are not simulated), RaycastHit, Collision, LayerMask.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,7 +44,8 @@ namespace UnityEngine
         bool sleeping;
         public void Sleep() => sleeping = true;
         public void WakeUp() => sleeping = false;
-        // Nothing is simulated: a force changes the velocity the way its mode says, over one physics step.
+        internal void Move(float step) { if (!isKinematic && !sleeping) transform.position += velocity * step; }
+        // A force changes the velocity the way its mode says, over one physics step.
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
@@ -167,11 +168,12 @@ namespace UnityEngine
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Cast(new Ray(origin, direction), radius, out hitInfo, distance, layerMask);
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) => Colliders(layerMask).Where(c => c.SphereDistance(position) <= radius).ToArray();
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) => Colliders(layerMask).Any(c => c.SphereDistance(position) <= radius);
-        // After each physics step: OnTriggerEnter/Stay/Exit for touching pairs where one is a trigger and one has a Rigidbody.
+        // Each physics step: the bodies move, then OnTriggerEnter/Stay/Exit for touching pairs where one is a trigger and one has a Rigidbody.
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         internal static void Clear() { touching.Clear(); ignored.Clear(); }
         internal static void SendTriggers()
         {
+            foreach (Rigidbody body in Engine.FindObjects(typeof(Rigidbody), false, false)) body.Move(Time.fixedDeltaTime);
             var colliders = Colliders(AllLayers).ToArray();
             var bodies = colliders.Select(c => c.attachedRigidbody != null).ToArray();
             var boxes = colliders.Select(c => c.bounds).ToArray();

@@ -176,7 +176,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] positions = new Vector3[0];
+        // A new line has two points, as in the engine.
+        Vector3[] positions = new Vector3[2];
         public bool useWorldSpace { get; set; } = true;
         public void SetVertexCount(int count) => Array.Resize(ref positions, count);
         public void SetPosition(int index, Vector3 position) => positions[index] = position;

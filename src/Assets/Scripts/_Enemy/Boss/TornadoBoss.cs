@@ -31,7 +31,7 @@ namespace Assets.Scripts._Enemy.Boss
         {
             base.ResetState();
             // Every reset begins at the rage entry state.
-            this.fsm.ForceTransition(StateID.BossRageEnter);
+            this.fsm.ForceTransition(StateID.BossRageSwitch);
         }
 
         protected override void Init()

@@ -10,7 +10,7 @@ namespace Assets.Scripts._Enemy._FSM._BossState {
 
         public FSMState.SpecialActionDelegate IsAnimFinished;
         public TornadoBossGotTarget(StateID nextAction) {
-            stateID = StateID.BossSearchTorandoGotTarget;
+            stateID = StateID.BOSS_GET_TARGET;
 
             AddTransition(Transition.ActionEnd, nextAction);
         }

@@ -14,11 +14,11 @@ namespace Assets.Scripts._Enemy._FSM._BossState {
         public float TornadoTime = 8;
 
         public TornadoBossModup() {
-            stateID = StateID.BossSearchTornado;
+            stateID = StateID.BossChase;
             // Invulnerable until the tornado time expires; re-set on entry because UpdateState
             // clears it.
             invulnerable = true;
-            AddTransition(Transition.ActionEnd,StateID.BossIdle);
+            AddTransition(Transition.ActionEnd,StateID.BossLaydown);
         }
 
         public override void DoBeforeEntering() {
