@@ -842,7 +842,8 @@ public class BossRangeAttackState_Boss3_Normal : BossMeleeAttackState
 		if (currentState						!= AttackState.Attack)
 			return;
 		
-		GameService.Spawner.GetGeneralObject(boss3.AttackObject, boss3.HitPosition);
+		// The pooled strike comes out reset (inactive); like the book priest's lights it is started with its owner and damage.
+		GameService.Spawner.GetGeneralObject(boss3.AttackObject, boss3.HitPosition).GetComponent<StaticAttacker>().InitParameters(boss3.gameObject, boss3.hpByAttack);
 	}
 	
 	public override void UpdateState()

@@ -55,6 +55,7 @@ namespace Host
             var bomb = bombMan.gameObject.AddComponent<Bomb_Enemy>();
             bomb.labelBomb = Obj<UILabel>("Count", Obj("BombLabel", bombMan.transform).transform);
             bomb.VfxEffect = Obj("Explosion", bombMan.transform);
+            bomb.clipExplode = new[] { Clip("explode") };
             return bombMan;
         }
 

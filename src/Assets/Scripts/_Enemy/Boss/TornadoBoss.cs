@@ -34,6 +34,13 @@ namespace Assets.Scripts._Enemy.Boss
             this.fsm.ForceTransition(StateID.BossRageSwitch);
         }
 
+        protected override void Start()
+        {
+            // A new boss's Start, after its first reset, puts its states back to walking: it enters raging all the same.
+            base.Start();
+            this.fsm.ForceTransition(StateID.BossRageSwitch);
+        }
+
         protected override void Init()
         {
             base.Init();
