@@ -12,6 +12,13 @@ using Xunit;
 /// </summary>
 public class NightEnemyTests : NightWorld
 {
+    // A player past every tutorial (no talk holds the nights up), signed in with the server that takes the nights' results.
+    public NightEnemyTests()
+    {
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', Enum.GetValues(typeof(TutorialInfoType)).Length);
+        SignIn();
+    }
+
     // A request the night sent last is answered before the server stand-in stops.
     public override void Dispose()
     {
@@ -20,36 +27,39 @@ public class NightEnemyTests : NightWorld
     }
 
     [Fact]
-    public void PriestOfTheSecondNightDrainsFangUntilFangFeedsOnHim()
+    public void PriestOfTheFeedBloodNightDrainsFangWhoThenFeedsTheBloodItAsks()
     {
         LoadNight(1);
-        PlayUntil(() => Kind<Priest>() != null && Kind<Priest>().FSM.CurrentStateID == StateID.ATTACK, v => !(v is Priest));
+        StepUntil(() => Kind<Priest>() != null && Kind<Priest>().FSM.CurrentStateID == StateID.ATTACK);
         Priest priest = Kind<Priest>();
         float hp = GameService.FangScript.CurrentHP;
         StepUntil(() => GameService.FangScript.CurrentHP < hp, 3f);
         Assert.True(priest.LineEnergy.gameObject.activeSelf);
-        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
+        PlayUntil(Won);
         Assert.Null(Kind<Priest>());
     }
 
     [Fact]
-    public void FishmanOfTheFourthNightHooksFangAndPullsHim()
+    public void FishmanOfTheSurvivalNightHooksFangStandingInHisSight()
     {
         LoadNight(3);
-        PlayUntil(() => GameService.FangScript.playerState == Fang.PlayerState.HOOKED, v => !(v is Fishman));
+        PlayUntil(() => Kind<Fishman>() != null, v => !(v is Fishman));
+        StepUntil(() => GameService.FangScript.playerState == Fang.PlayerState.HOOKED);
         Assert.Equal(StateID.HOOKFANGEND, Kind<Fishman>().FSM.CurrentStateID);
-        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
+        PlayUntil(Won);
     }
 
     [Fact]
-    public void BombManOfTheFourthNightCountsDownNearFangAndBlowsHimselfUp()
+    public void BombManOfTheSurvivalNightCountsDownNearFangAndBlowsHimselfUp()
     {
         LoadNight(3);
         PlayUntil(() => Kind<BombMan>() != null && Kind<BombMan>().IsBombCounting(), v => !(v is BombMan));
         BombMan bombMan = Kind<BombMan>();
+        float hp = GameService.FangScript.CurrentHP;
         StepUntil(() => bombMan.GetComponent<Bomb_Enemy>().GetStatus == Bomb_Enemy.Status.Exploded);
         Assert.Equal(StateID.BE_KILLED, bombMan.FSM.CurrentStateID);
-        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
+        Assert.True(GameService.FangScript.CurrentHP < hp - bombMan.hpByAttack / 2f);
+        PlayUntil(Won);
     }
 
     [Fact]
@@ -87,8 +97,7 @@ public class NightEnemyTests : NightWorld
         Assert.Equal(new[] { StateID.BossRageSwitch, StateID.WALK, StateID.BOSS_GET_TARGET, StateID.BossChase, StateID.BE_FED, StateID.BE_KILLED },
             states.Intersect(new[] { StateID.BossRageSwitch, StateID.WALK, StateID.BOSS_GET_TARGET, StateID.BossChase, StateID.BE_FED, StateID.BE_KILLED }));
         Assert.True(closeUp);
-        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
-        Assert.Equal(WiningConditionManager.LevelStatus.Win, WiningConditionManager.Instance.levelStatus);
+        PlayUntil(Won);
     }
 
     // The boss night (KillBoss, its bosses one after another) fought until the winning condition counts the bossth
@@ -116,23 +125,26 @@ public class NightEnemyTests : NightWorld
     }
 
     // Fang's play until done, sparing what spared says: he feeds on what he can (the farmer with the hammer only once
-    // he stands close: his shield hurts Fang coming at his front), dashes through a boss that his dash can hurt and
-    // keeps off one that it cannot.
+    // he stands close: his shield hurts Fang coming at his front), comes up to a boss far from him, dashes through a
+    // boss that his dash can hurt and keeps off one that it cannot.
     static void Fight(Func<bool> done, Func<BaseEnemy, bool> spared)
     {
         PlayUntil(() =>
         {
             if (done()) return true;
-            Boss_Base boss = Villagers().OfType<Boss_Base>().FirstOrDefault(b => !GlobalGameState.Instance.IsOutOfScreen(b.transform.position));
+            Boss_Base boss = Villagers().OfType<Boss_Base>().FirstOrDefault();
             if (boss == null || boss is Boss_FarmerWithHammer || boss.CanBeFed() || GameService.FangScript.playerState != Fang.PlayerState.IDLE)
                 return false;
             Vector3 fang = GameService.FangTransform.position, toBoss = boss.transform.position - fang;
             toBoss.y = 0f;
-            if (boss.CanBeDash() && !spared(boss)) Drag(fang, boss.transform.position + toBoss.normalized * Mathf.Max(2.5f, 6f - toBoss.magnitude));
+            if (toBoss.magnitude > 9f) Drag(fang, fang + toBoss.normalized * Mathf.Min(6f, toBoss.magnitude - 6f));
+            else if (boss.CanBeDash() && !spared(boss)) Drag(fang, boss.transform.position + toBoss.normalized * Mathf.Max(2.5f, 6f - toBoss.magnitude));
             else if (!boss.CanBeDash() && toBoss.magnitude < 7f) Drag(fang, new Vector3(Mathf.Clamp(fang.x - toBoss.normalized.x * 4f, 3f, 39f), 0f, Mathf.Clamp(fang.z - toBoss.normalized.z * 4f, 3f, 29f)));
             return false;
         }, e => !spared(e) && (!(e is Boss_FarmerWithHammer) || Vector3.Distance(e.transform.position, GameService.FangTransform.position) < 2.9f));
     }
 
     static T Kind<T>() where T : BaseEnemy => Villagers().OfType<T>().FirstOrDefault();
+
+    static bool Won() => IG_ResultPage2_MenuLogic.Instance.IsPanelActive(IG_ResultPage2_MenuLogic.PANELTYPE.MAIN) && IG_ResultPage2_MenuLogic.Instance.GetIsWinStoryMode();
 }
