@@ -21,8 +21,20 @@ public class Minion : BaseEnemy {
         return false;
     }
 
+    /// <summary>
+    /// The minion runs about until Fang feeds on it or kills it; a sleep bomb or fire stops it as any enemy.
+    /// </summary>
     public override void MakeFSM() {
-        
+        fsm = null;
+        fsm = new EnemyFSMSystem(this);
+        fsm.AddState(new WalkEnemyState());
+        fsm.AddState(new IdleEnemyState());
+        fsm.AddState(new SleepingEnemyState());
+        fsm.AddState(new OnFireEnemyState());
+        fsm.AddState(new BeFedEnemyState());
+        fsm.AddState(new BeKilledEnemyState());
+        fsm.AddState(new DisappearEnemyState());
+        fsm.AddState(new VictoryEnemyState());
     }
 
 }

@@ -15,9 +15,18 @@ public class Thief : BaseEnemy {
     }
 
     /// <summary>
-    /// No states are built here.
+    /// The thief runs his way and away when frightened, until Fang feeds on him or kills him.
     /// </summary>
     public override void MakeFSM()
     {
+        fsm = null;
+        fsm = new EnemyFSMSystem(this);
+        fsm.AddState(new WalkEnemyState());
+        fsm.AddState(new FleeWalkEnemyState());
+        fsm.AddState(new IdleEnemyState());
+        fsm.AddState(new BeFedEnemyState());
+        fsm.AddState(new BeKilledEnemyState());
+        fsm.AddState(new DisappearEnemyState());
+        fsm.AddState(new VictoryEnemyState());
     }
 }

@@ -228,6 +228,7 @@ namespace Host
             var reward = Wave("Wave04_reward", group, 10f);
             reward.rewardCoins.spawnCoinNumber = 10;
             reward.rewardCoins.spawnCoinGroupNumber = 3;
+            NightLevelObjects(reward);
         }
 
         // A villager of the tutorial that stands at its post (after delay, the step that moves it up).
@@ -292,7 +293,7 @@ namespace Host
             }.Concat(NightEnemyKinds()).ToArray();
         }
 
-        // An enemy prefab (an asset that SpawnerService loads by its path): the enemy script, its
+        // An enemy prefab (an asset that SpawnerService loads by its path, once Info registers it): the enemy script, its
         // agent, collider, body and shadow, the model whose animation the enemy plays, and its effects.
         static T Enemy<T>(BaseEnemy.PrefabID id, FarmerAnimationPlay.CharacterType character) where T : BaseEnemy
         {
@@ -325,12 +326,13 @@ namespace Host
             enemy.bleedVFX = Fx("BleedVFX", go.transform);
             enemy.bloodstain = Fx("Bloodstain", go.transform, Obj("BloodstainFx"));
             enemy.fxDieLinePlane = Fx("DieLinePlane", go.transform, Obj("DieLinePlaneFx"));
-            Engine.RegisterResource("Enemies/" + go.name, go);
             return enemy;
         }
 
+        // The finished prefab as the asset SpawnerService loads.
         static SpawnInfo Info(BaseEnemy enemy)
         {
+            Engine.RegisterResource("Enemies/" + enemy.name, enemy.gameObject);
             return new SpawnInfo { resourceLoadPath = "Enemies/" + enemy.name, preSpawnNumber = 3 };
         }
 

@@ -1,8 +1,9 @@
 // The enemy kinds of the later nights, beside the villagers, farmer and hunter of Night.cs: the
 // prefabs SpawnerService loads by the ids that the EnemySequence rows name (the priest F, the
-// fishman S, the bomb man K; the bosses: the farmer with the trunk Z, the priest with the book Y,
+// fishman S, the bomb man K, the coin civilian L, the minion M, the thief N; the bosses: the farmer with the trunk Z, the priest with the book Y,
 // the farmer with the hammer X, the tornado Q), each with the child objects, effects and animation
-// events its script looks up, and the boss close-up camera.
+// events its script looks up, and the boss close-up camera; the level's objects that the enemies and
+// Fang use: the reward wave's chest, the first village night's gate that the enemies knock down.
 using UnityEngine;
 
 namespace Host
@@ -14,7 +15,17 @@ namespace Host
             // Shows a boss's entrance; it pauses the others through the GameManager's PauseObject.
             var closeUp = Obj<Boss_CloseUpCamera>("BossCloseUpCamera");
             closeUp.gameObject.AddComponent<Camera>();
-            return new[] { Info(Priest()), Info(Fishman()), Info(BombMan()), Info(TrunkBoss()), Info(BookBoss()), Info(HammerBoss()), Info(TornadoBoss()) };
+            // The coin civilian carries his coins (all dropped when he dies).
+            var coinCivilian = Enemy<CoinCivilian>(BaseEnemy.PrefabID.L, FarmerAnimationPlay.CharacterType.COINCIVILIAN);
+            coinCivilian.dropCoinByKilled = 5;
+            coinCivilian.alwaysDropCoin = true;
+            return new[]
+            {
+                Info(Priest()), Info(Fishman()), Info(BombMan()), Info(coinCivilian),
+                Info(Enemy<Minion>(BaseEnemy.PrefabID.M, FarmerAnimationPlay.CharacterType.MINION)),
+                Info(Enemy<Thief>(BaseEnemy.PrefabID.N, FarmerAnimationPlay.CharacterType.THIEF)),
+                Info(TrunkBoss()), Info(BookBoss()), Info(HammerBoss()), Info(TornadoBoss()),
+            };
         }
 
         // The priest: the drain line he casts on Fang (fx_lineEnergy, with its cross), his glow and his bleeding.
@@ -178,6 +189,49 @@ namespace Host
             attacker.gameObject.SetActive(false);
             Engine.RegisterResource("Enemies/" + name, attacker.gameObject);
             return attacker;
+        }
+
+        // The level's objects that Fang and the enemies use: the glow of a door or chest Fang opens (FangInput's
+        // DoorFx), the chest the reward wave puts at its place (opened with a tap), and in the first village night the
+        // shut gate that the enemies coming from the west (Spawn_A) knock down.
+        static void NightLevelObjects(WaveExecution reward)
+        {
+            var fx = Obj<DoorFxContoller>("DoorFx");
+            Wire(fx, "BlueHaloWithParticles", "WhiteHaloWithParticles", "DoorFxSpeedLineChar", "DoorFxSpeedLineDoor", "DoorFxLightBream", "DoorHalo");
+            foreach (var halo in new[] { fx.BlueHaloWithParticles, fx.DoorFxSpeedLineChar, fx.DoorFxSpeedLineDoor }) halo.gameObject.AddComponent<ParticleSystem>();
+            Clips(fx.BlueHaloWithParticles.gameObject.AddComponent<Animation>(), "FX_doorGlow_blue_anim");
+            Clips(fx.WhiteHaloWithParticles.gameObject.AddComponent<Animation>(), "FX_doorGlow_white_anim");
+            var beam = fx.DoorFxLightBream.gameObject;
+            beam.AddComponent<MeshFilter>().mesh = new Mesh { uv = new Vector2[4], colors = new Color[4] };
+            beam.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+            beam.AddComponent<UvPlayer_lightbream>();
+            Clips(beam.AddComponent<Animation>(), "lightbream");
+            beam.animation.clip = beam.animation.GetClip("lightbream");
+            ((FangInput)Object.FindObjectOfType(typeof(FangInput))).DoorFx = fx.gameObject;
+
+            reward.rewardChests.chestRatioCoin = 1;
+            reward.rewardChests.chestRatioLifeEssence = 1;
+            var coins = (CoinSpawner)Object.FindObjectOfType(typeof(CoinSpawner));
+            Obj("ChestPlace", coins.transform.Find("CubePlaceHolders")).transform.position = new Vector3(24f, 0f, 16f);
+            var chest = Obj<Chest>("Chest");
+            var touch = Obj<BoxCollider>("TouchArea", Obj("Box", chest.transform).transform);
+            touch.gameObject.layer = (int)PathfindingMap.UserLayer.ChestTouchArea;
+            touch.size = new Vector3(2f, 2f, 2f);
+            coins.chestPrefeb = chest.gameObject;
+            Engine.RegisterResource("Items/Chest", chest.gameObject);
+
+            if (Application.loadedLevelName != "06_VL_Night1") return;
+            var door = Obj<Door>("Door", GameObject.Find("DoorObjects").transform);
+            door.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 3f, 16f);
+            Clips(door.gameObject.AddComponent<Animation>(), door.openAnimation, door.closeAnimation);
+            foreach (var part in new[] { PathfindingMap.UserLayer.Door, PathfindingMap.UserLayer.DoorActivation, PathfindingMap.UserLayer.DoorTouchArea })
+            {
+                var box = Obj<BoxCollider>(part.ToString(), door.transform);
+                box.gameObject.layer = (int)part;
+                box.isTrigger = part != PathfindingMap.UserLayer.Door;
+                box.size = new Vector3(part == PathfindingMap.UserLayer.DoorActivation ? 2f : 0.5f, 3f, 16f);
+            }
+            door.transform.position = new Vector3(7f, 0f, 16f);
         }
     }
 }

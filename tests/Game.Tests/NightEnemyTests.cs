@@ -63,6 +63,63 @@ public class NightEnemyTests : NightWorld
     }
 
     [Fact]
+    public void CoinCivilianMinionAndThiefOfTheBossNightRunTheirWayUntilFangTakesThem()
+    {
+        LoadNight(5);
+        var states = new Dictionary<BaseEnemy, List<StateID>>();
+        int coins = 0;
+        PlayUntil(() =>
+        {
+            foreach (BaseEnemy e in Villagers().Where(e => (e is CoinCivilian || e is Minion || e is Thief) && !states.ContainsKey(e))) states[e] = new List<StateID>();
+            foreach (var (e, kind) in states.Select(p => (p.Key, p.Value)))
+                if (kind.LastOrDefault() != e.FSM.CurrentStateID) kind.Add(e.FSM.CurrentStateID);
+            coins = Math.Max(coins, GameService.CurrentScoreManager.eatCoins);
+            return states.Count == 3 && Villagers().All(e => !(e is CoinCivilian || e is Minion || e is Thief));
+        });
+        foreach (var kind in states.Values)
+        {
+            Assert.Equal(StateID.WALK, kind[0]);
+            Assert.Contains(kind, state => state == StateID.BE_FED || state == StateID.BE_KILLED);
+        }
+        // The coin civilian's coins as well as the villagers'.
+        Assert.True(coins >= 5);
+    }
+
+    [Fact]
+    public void GateOfTheFirstVillageNightIsKnockedDownAndTheSunTakesFangStandingStill()
+    {
+        LoadNight(4);
+        Door gate = (Door)UnityEngine.Object.FindObjectOfType(typeof(Door));
+        Assert.True(gate.GetEnableDoor());
+        bool knocked = false;
+        StepUntil(() => (knocked |= Villagers().Any(e => e.FSM.CurrentStateID == StateID.ATTACK_DOOR)) && !gate.GetEnableDoor());
+        StepUntil(() => WiningConditionManager.Instance.levelStatus == WiningConditionManager.LevelStatus.Lose);
+        StepUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESURRECTION);
+    }
+
+    [Fact]
+    public void ChestOfTheBonusStageOpensWithATapAndGivesItsReward()
+    {
+        const string page = "Result_Panel_result_main_Story(Clone)/";
+        LoadNight();
+        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
+        StepUntil(() =>
+        {
+            if (IG_HUDPage.Instance.unlockPanelScript.GetComponent<UIPanel>().enabled) UICamera.Click(GameObject.Find("IG_HUD_UnlockPanel/CloseButton"));
+            return GameObject.Find(page + "buttonNext") != null;
+        }, 30f);
+        Engine.RunSeconds(3f);
+        UICamera.Click(GameObject.Find(page + "buttonNext"));
+        StepUntil(() => GameObject.Find("chest") != null && GameService.FangScript.InputControl.getCanRespondInput(), 10f);
+        Chest chest = GameObject.Find("chest").GetComponent<Chest>();
+        ScoreManager score = GameService.CurrentScoreManager;
+        int reward = score.eatCoins + score.eatLifeEssence;
+        Tap(chest.transform.position);
+        Assert.True(chest.HasEated());
+        StepUntil(() => score.eatCoins + score.eatLifeEssence > reward, 5f);
+    }
+
+    [Fact]
     public void FarmerWithTheTrunkChargesIsStunnedAgainstTheEdgeAndIsFedOn()
     {
         var states = Boss<Boss_FarmerWithTrunk>(1, boss => boss.FSM.CurrentStateID == StateID.BossStun);
