@@ -625,7 +625,7 @@ public class BossDieState : EnemyFSMState
 	
 	public BossDieState()
 	{
-		stateID = StateID.DEAD;
+		stateID = StateID.BE_KILLED;
 		invulnerable = true;
 	}
 	
@@ -842,7 +842,8 @@ public class BossRangeAttackState_Boss3_Normal : BossMeleeAttackState
 		if (currentState						!= AttackState.Attack)
 			return;
 		
-		GameService.Spawner.GetGeneralObject(boss3.AttackObject, boss3.HitPosition);
+		// The pooled strike comes out reset (inactive); like the book priest's lights it is started with its owner and damage.
+		GameService.Spawner.GetGeneralObject(boss3.AttackObject, boss3.HitPosition).GetComponent<StaticAttacker>().InitParameters(boss3.gameObject, boss3.hpByAttack);
 	}
 	
 	public override void UpdateState()
@@ -924,6 +925,12 @@ public sealed class BossRageSwitchState : EnemyFSMState
 		if (playRageAnim != null)
 		{
 			playRageAnim(false);
+		}
+		
+		// The boss's entrance in close-up (the scene's boss close-up camera).
+		if (GameService.BossCloseUpCamera != null)
+		{
+			GameService.BossCloseUpCamera.Active(GetTargetNPC<Boss_Base>());
 		}
 		
 		timeCounter						= 0.0f;

@@ -233,6 +233,7 @@ namespace Host
             var reward = Wave("Wave04_reward", group, 10f);
             reward.rewardCoins.spawnCoinNumber = 10;
             reward.rewardCoins.spawnCoinGroupNumber = 3;
+            NightLevelObjects(reward);
         }
 
         // A villager of the tutorial that stands at its post (after delay, the step that moves it up).
@@ -294,10 +295,10 @@ namespace Host
                 Info(priest),
                 Info(Enemy<Farmer>(BaseEnemy.PrefabID.T, FarmerAnimationPlay.CharacterType.FARMER)),
                 Info(hunter),
-            };
+            }.Concat(NightEnemyKinds()).ToArray();
         }
 
-        // An enemy prefab (an asset that SpawnerService loads by its path): the enemy script, its
+        // An enemy prefab (an asset that SpawnerService loads by its path, once Info registers it): the enemy script, its
         // agent, collider, body and shadow, the model whose animation the enemy plays, and its effects.
         static T Enemy<T>(BaseEnemy.PrefabID id, FarmerAnimationPlay.CharacterType character) where T : BaseEnemy
         {
@@ -314,10 +315,12 @@ namespace Host
             shadow.AddComponent<MeshRenderer>();
             go.AddComponent<FarmerShadow>().shadowObject = shadow;
             go.AddComponent<FarmerAnimationPlay>().characterType = character;
-            var model = Obj<Animation>(character == FarmerAnimationPlay.CharacterType.FARMER ? "farmer" : character == FarmerAnimationPlay.CharacterType.HUNTER ? "hunter" : "civilian", go.transform);
+            // The model under the name FarmerAnimationPlay looks for (the coin civilian's is a civilian's).
+            var model = Obj<Animation>(character == FarmerAnimationPlay.CharacterType.COINCIVILIAN ? "civilian" : character.ToString().ToLowerInvariant(), go.transform);
             Clips(model, "aim", "alerted", "argue", "ass", "attack", "attack01", "attack02", "charge", "charge01", "charge02", "chat", "die", "diefed",
                 "dropgarlic", "fallingover", "fed", "fedback", "fedcombo", "fedjump", "fedtodeath", "feed", "fidget", "flirting", "idle", "knock", "quickfed",
-                "run", "runaway", "search", "sleep", "spot", "spot01", "spot02", "swing", "victory", "victory01", "victory02", "victory03", "walk");
+                "run", "runaway", "search", "sleep", "spot", "spot01", "spot02", "swing", "victory", "victory01", "victory02", "victory03", "walk",
+                "dash", "drag", "drag02", "throwup", "ihatecuiying01", "ihatecuiying02", "out", "run01");
             model.gameObject.AddComponent<FarmerAnimEvent>().neckObj = Obj("neck", model.transform).transform;
             Obj("DressingOnFire", go.transform);
             Obj("AlertMarker", go.transform);
@@ -328,12 +331,13 @@ namespace Host
             enemy.bleedVFX = Fx("BleedVFX", go.transform);
             enemy.bloodstain = Fx("Bloodstain", go.transform, Obj("BloodstainFx"));
             enemy.fxDieLinePlane = Fx("DieLinePlane", go.transform, Obj("DieLinePlaneFx"));
-            Engine.RegisterResource("Enemies/" + go.name, go);
             return enemy;
         }
 
+        // The finished prefab as the asset SpawnerService loads.
         static SpawnInfo Info(BaseEnemy enemy)
         {
+            Engine.RegisterResource("Enemies/" + enemy.name, enemy.gameObject);
             return new SpawnInfo { resourceLoadPath = "Enemies/" + enemy.name, preSpawnNumber = 3 };
         }
 

@@ -31,7 +31,14 @@ namespace Assets.Scripts._Enemy.Boss
         {
             base.ResetState();
             // Every reset begins at the rage entry state.
-            this.fsm.ForceTransition(StateID.BossRageEnter);
+            this.fsm.ForceTransition(StateID.BossRageSwitch);
+        }
+
+        protected override void Start()
+        {
+            // A new boss's Start, after its first reset, puts its states back to walking: it enters raging all the same.
+            base.Start();
+            this.fsm.ForceTransition(StateID.BossRageSwitch);
         }
 
         protected override void Init()
