@@ -130,7 +130,7 @@ namespace Host
                     foreach (MessageBox box in UnityEngine.Object.FindObjectsOfType(typeof(MessageBox)))
                         if (box.MainUI.Target != null && box.MainUI.Target.activeInHierarchy) Console.WriteLine("[screen] message " + box.MainUI.Description.text);
                     foreach (UIButtonMessage tap in UnityEngine.Object.FindObjectsOfType(typeof(UIButtonMessage)))
-                        if (tap.gameObject.activeInHierarchy && tap.GetComponent<Collider>() != null && tap.GetComponent<Collider>().enabled)
+                        if (tap.gameObject.activeInHierarchy && tap.GetComponent<Collider>() != null && tap.GetComponent<Collider>().enabled && Shown(tap.transform))
                             Console.WriteLine("[screen] button " + (tap.transform.parent != null ? tap.transform.parent.name + "/" : "") + tap.name);
                     if (Camera.main == null || GameService.FangTransform == null) break;
                     Console.WriteLine("[screen] page " + GameService.CurrentUIManager.CurrentPage);
@@ -150,6 +150,14 @@ namespace Host
                     break;
             }
             return 0f;
+        }
+
+        // Whether every panel that holds the object is shown (a page hides its panel by disabling it).
+        static bool Shown(Transform what)
+        {
+            for (; what != null; what = what.parent)
+                if (what.GetComponent<UIPanel>() != null && !what.GetComponent<UIPanel>().enabled) return false;
+            return true;
         }
 
         static void Look(string name, Transform what)
