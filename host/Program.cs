@@ -123,8 +123,18 @@ namespace Host
                     else input.GetComponent<UIInput>().text = field.Length > 1 ? field[1] : "";
                     break;
                 case "look":
-                    // What the device's screen shows: the talk or message up, the buttons that take a tap and, in a
-                    // night, its page, Fang and each enemy on screen at its point on the screen.
+                    // What the device's screen shows and plays: the sounds and each music source on or muted, the map's
+                    // nodes with stars lit, the talk or message up, the buttons that take a tap and, in a night, its
+                    // page, Fang, each enemy and each vase not yet broken on screen at its point.
+                    Console.WriteLine("[screen] sound " + (AudioListener.volume > 0f ? "on" : "off"));
+                    foreach (AudioBgmSwitch music in UnityEngine.Object.FindObjectsOfType(typeof(AudioBgmSwitch)))
+                        Console.WriteLine("[screen] music " + music.name + (music.GetComponent<AudioSource>().mute ? " muted" : " on"));
+                    foreach (MainMap_PopupStar node in UnityEngine.Object.FindObjectsOfType(typeof(MainMap_PopupStar)))
+                    {
+                        int lit = 0;
+                        foreach (UISprite star in node.spriteStars) if (star.color == Color.white) lit++;
+                        if (lit > 0 && node.gameObject.activeInHierarchy) Console.WriteLine("[screen] stars " + node.transform.parent.parent.name + " " + lit);
+                    }
                     foreach (MainMap_TalkBox talk in UnityEngine.Object.FindObjectsOfType(typeof(MainMap_TalkBox)))
                         if (talk.objBox != null && talk.objBox.activeInHierarchy) Console.WriteLine("[screen] talk " + talk.labelTalk.text);
                     foreach (MessageBox box in UnityEngine.Object.FindObjectsOfType(typeof(MessageBox)))
@@ -137,6 +147,8 @@ namespace Host
                     Look("Fang", GameService.FangTransform);
                     foreach (var list in GameService.Spawner.ActiveEnemyList)
                         foreach (GameObject enemy in list) Look(enemy.name, enemy.transform);
+                    foreach (Breakablela vase in UnityEngine.Object.FindObjectsOfType(typeof(Breakablela)))
+                        if (vase.GetComponent<Renderer>().enabled) Look(vase.name, vase.transform);
                     break;
                 case "wait":
                     float s;

@@ -67,7 +67,9 @@ namespace Host
             combos.FxCombo = Fx("FxCombo", combos.transform);
             combos.FxAwesome = Fx("FxAwesome", combos.transform);
             var sound = Obj<StreamingSoundManager>("StreamingSoundManager").gameObject;
+            // The night's music and ambience, muted while the options turn music off.
             for (int i = 0; i < 3; i++) sound.AddComponent<AudioSource>();
+            sound.AddComponent<AudioBgmSwitch>();
             Obj<BulletTimeManager>("BulletTimeManager");
             var items = Obj<DropItemSpawner>("DropItemSpawner");
             Obj("CubePlaceHolders", items.transform);
