@@ -112,10 +112,11 @@ namespace Host
             go.AddComponent<Rigidbody>();
             go.AddComponent<NavMeshAgent>();
             for (int i = 0; i < 4; i++) go.AddComponent<AudioSource>();
-            // One sound group for each FangSoundType, in the type's order.
+            // One sound group for each FangSoundType, in the type's order, with the five clips Fang picks
+            // from (the invincible kill plays the fifth).
             fang.fangSoundGroup = new FangSoundItem[(int)FangSoundType.TorchHurt + 1];
             for (int i = 0; i < fang.fangSoundGroup.Length; i++)
-                fang.fangSoundGroup[i] = new FangSoundItem { soundType = (FangSoundType)i, soundClips = new[] { Clip(i + "a"), Clip(i + "b"), Clip(i + "c"), Clip(i + "d") } };
+                fang.fangSoundGroup[i] = new FangSoundItem { soundType = (FangSoundType)i, soundClips = new[] { Clip(i + "a"), Clip(i + "b"), Clip(i + "c"), Clip(i + "d"), Clip(i + "e") } };
             // The energy that keeps him invincible drains in ten seconds.
             fang.energyDecreaseSpeed = -0.1f;
             go.AddComponent<FangInput>().fangCalcuNav = Obj<NavMeshAgent>("FangCalcuNav");

@@ -15,10 +15,16 @@ public class NightConditionTests : NightWorld
 
     static bool Over() => Condition.levelStatus != WiningConditionManager.LevelStatus.InProgress;
 
-    // A night of the map's (its index in VitaeSetting), for a player signed in with the server that takes its result.
-    static void Play(int index)
+    // A night of the map's (its index in VitaeSetting), for a player signed in with the server that takes its result;
+    // one to be lost comes from the map, whose social sign-in the lost night's friends' board asks.
+    static void Play(int index, bool lost = false)
     {
         SignIn();
+        if (lost)
+        {
+            Application.LoadLevel("FE_MainMap");
+            StepUntil(() => FacebooklLogin.Instance != null);
+        }
         LoadNight(index);
     }
 
@@ -105,7 +111,7 @@ public class NightConditionTests : NightWorld
     [Fact]
     public void SunPursuitIsLostWhenTheSunReachesFang()
     {
-        Play(4);
+        Play(4, true);
         StepUntil(Over);
         Assert.Equal(WiningConditionManager.LevelStatus.Lose, Condition.levelStatus);
         GiveUp();
@@ -169,7 +175,7 @@ public class NightConditionTests : NightWorld
     [Fact]
     public void TowerDefenceIsLostWhenItsEnemiesGetAwayAlongTheirWay()
     {
-        Play(10);
+        Play(10, true);
         Assert.False(WiningConditionManager.CanEnemySeeFang());
         StepUntil(Over);
         Assert.Equal(WiningConditionManager.LevelStatus.Lose, Condition.levelStatus);
@@ -201,7 +207,7 @@ public class NightConditionTests : NightWorld
     [Fact]
     public void DefendedTargetKilledLosesTheNight()
     {
-        Play(12);
+        Play(12, true);
         StepUntil(Over);
         Assert.Equal(WiningConditionManager.LevelStatus.Lose, Condition.levelStatus);
         Assert.Equal(Condition.winingCondition.float1, Condition.getCounter());
