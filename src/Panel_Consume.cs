@@ -44,6 +44,13 @@ public class Panel_Consume : MonoBehaviour
         itemStore.OnPageEnter();
         itemsBarScript.RefreshItemsBar();
         SoundData.Play(SoundData.SoundType.Popup);
+
+        // The first preparation teaches the night's goal, then the item slot and buying an item
+        // (TalkBox_Detail chains TeachWiningCondition to Boost1_Slot to Boost1).
+        if (GameConfiguration.enableFlowChart && !MainMap_TalkBox.IsTutorialComplete(TutorialInfoType.Boost1))
+        {
+            _sceneObj.SendMessage("ShowTutorialTalkBox", TutorialInfoType.TeachWiningCondition, SendMessageOptions.DontRequireReceiver);
+        }
     }
 
     /// <summary>

@@ -139,7 +139,8 @@ namespace Host
                 TutorialInfoType.TeachWaveBarUi, TutorialInfoType.WiningCondition_DefendVip, TutorialInfoType.MouseInScene, TutorialInfoType.MouseInScene2,
                 TutorialInfoType.Night2TutWhenHpIsLess50, TutorialInfoType.Night12TutAfterCameraMove, TutorialInfoType.ComboSystem_FirstTalk,
                 TutorialInfoType.ComboSystem_IntroduceBar, TutorialInfoType.ComboSystem_Feed, TutorialInfoType.ComboSystem_FeedMore,
-                TutorialInfoType.ComboSystem_Success, TutorialInfoType.ComboSystem_Fail,
+                TutorialInfoType.ComboSystem_Success, TutorialInfoType.ComboSystem_Fail, TutorialInfoType.TeachWiningCondition,
+                TutorialInfoType.Boost1_Slot, TutorialInfoType.Boost1,
             })
                 tutorials.tutorialList.Add(new TutorialData.TutorialDataInfo { tutorialName = type.ToString(), tutorialType = type,
                     talks = new[] { new TutorialData.TutorialTalkInfo { word = "LOC_TUTORIAL_" + type.ToString().ToUpperInvariant() } } });

@@ -222,7 +222,7 @@ namespace Host
             for (int i = 1; i <= 3; i++)
             {
                 var slot = Obj("Slot" + i, consume.itemsBarScript.transform);
-                Button(slot, consume.itemsBarScript.gameObject, "OnClickSlot" + i);
+                Button(slot, consume.itemsBarScript.gameObject, "OnClickSlot" + i).tutorialInputType = i == 1 ? FE_MainMap.InputFilterType.BoostButton_Slot : FE_MainMap.InputFilterType.Others;
                 var close = Obj("Close", slot.transform);
                 Button(close, consume.itemsBarScript.gameObject, "OnClickCloseSlot" + i);
                 consume.itemsBarScript.ItemsProperties.Add(new ItemsBarInPrepareScript.ItemProperty
@@ -280,7 +280,7 @@ namespace Host
             var buy = Obj(name, item.transform);
             Obj<UILabel>("LabelPrice", buy.transform);
             var button = Obj("Button", buy.transform);
-            Button(button, item.gameObject, function);
+            Button(button, item.gameObject, function).tutorialInputType = FE_MainMap.InputFilterType.BoostButton;
             Obj<UISprite>("Background", button.transform);
             return buy;
         }

@@ -17,6 +17,7 @@ public class ExtraMapTests : FrontendWorld
     [Fact]
     public void LockedItemSlotIsBoughtWithRedGems()
     {
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', Enum.GetValues(typeof(TutorialInfoType)).Length);
         DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockItemAtLevel);
         int price = SharedDataBase.Instance.fangAbilitySettings.ConsumeItemService.GetItemLanPriceCoin(1);
         DataDictionary.Instance.AddRedGem(price);

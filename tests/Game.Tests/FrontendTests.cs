@@ -55,7 +55,14 @@ public class FrontendTests : FrontendWorld
         UICamera.Click(FE_MainMap.instance.mapScript.storyList[0].gameObject);
         StepUntil(() => Panel_Consume.Instance != null && GameObject.Find("Item01") != null);
         int redGems = DataDictionary.Instance.RedGem;
+        // The first preparation's tutorial: the night's goal, the item slot, then buying an item.
+        Engine.RunSeconds(3f);
+        Press("TalkBoxButton");
+        Press("HuntButton");
+        Assert.DoesNotContain("FE_Loading", loaded);
+        Press("ItemsBar/Slot1");
         Press("Item01/RedGemBuy/Button");
+        Assert.True(MainMap_TalkBox.IsTutorialComplete(TutorialInfoType.Boost1));
         ObscuredInt count;
         Assert.True(DataDictionary.Instance.ConsumeItemInfo.TryGetValue((int)ConsumeItemType.ConsumeItem_Gain, out count));
         Assert.Equal(1, (int)count);
