@@ -39,8 +39,10 @@ namespace Host
                     Route("TowerPath", new Vector3(10f, 0f, 6f), new Vector3(30f, 0f, 6f), new Vector3(40f, 0f, 16f));
                     break;
                 case WiningConditionType.PacMan:
-                    // The gems in three groups, one with garlic, that stay until eaten.
+                    // The gems in three groups, one with garlic, that stay until eaten: the night keeps its
+                    // first wave (a wave that begins clears the coins laid out).
                     manager.pacManManager = manager.gameObject.AddComponent<PacManManager>();
+                    group.transform.Find("Wave00").GetComponent<WaveExecution>().waveDuration = Mathf.Infinity;
                     manager.pacManManager.gems = new CoinSpawnRule { coinNumber = 10, groupNumber = 3, coinTime = 9999f, garlicGroupNumber = 1 };
                     break;
                 case WiningConditionType.DefendTargetObject:

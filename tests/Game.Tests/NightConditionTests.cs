@@ -148,7 +148,17 @@ public class NightConditionTests : NightWorld
     public void NotEnoughScoreLosesTheNightWithItsResultPage()
     {
         Play(8);
-        PlayUntil(Over);
+        // Killed with dashes, none fed on.
+        StepUntil(() =>
+        {
+            BaseEnemy villager = Villagers().FirstOrDefault(v => v.CanBeFed());
+            if (!Over() && villager != null && GameService.FangScript.playerState == Fang.PlayerState.IDLE)
+            {
+                Vector3 from = GameService.FangTransform.position, to = villager.transform.position;
+                Drag(from, from + (to - from).normalized * Mathf.Min(6f, Vector3.Distance(from, to) + 1f), 10);
+            }
+            return Over();
+        });
         Assert.Equal(WiningConditionManager.LevelStatus.Lose, Condition.levelStatus);
         Assert.True(GameService.CurrentScoreManager.GetScoreForDisplay() < WiningConditionManager.GetScoreInGetEnoughScoreMode());
         StepUntil(() => IG_ResultPage2_MenuLogic.Instance.IsPanelActive(IG_ResultPage2_MenuLogic.PANELTYPE.MAIN) && !IG_ResultPage2_MenuLogic.Instance.GetIsWinStoryMode());

@@ -31,4 +31,23 @@ public class NightPlayTests : NightWorld
             return false;
         }, 30f);
     }
+
+    [Fact]
+    public void ScoreNightIsWonByFeedingOnItsVillagersInARow()
+    {
+        // Its six villagers fed on one after another make the two smiles' score the night asks.
+        SignIn();
+        LoadNight(8);
+        PlayUntil(() => WiningConditionManager.Instance.levelStatus != WiningConditionManager.LevelStatus.InProgress);
+        Assert.Equal(WiningConditionManager.LevelStatus.Win, WiningConditionManager.Instance.levelStatus);
+    }
+
+    [Fact]
+    public void PacManGemsStayPastTheFirstWavesTime()
+    {
+        SignIn();
+        LoadNight(11);
+        Engine.RunSeconds(25f);
+        Assert.Equal(10, GameService.CurrentCoinSpawner.GetActiveCoinList().Count(c => c.activeSelf && c.GetComponent<Coin>().CanEat()));
+    }
 }
