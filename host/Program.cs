@@ -124,7 +124,7 @@ namespace Host
                     break;
                 case "look":
                     // What the device's screen shows and plays: the sounds and each music source on or muted, the map's
-                    // nodes with stars lit, the talk or message up, the buttons that take a tap and, in a night, its
+                    // nodes with stars lit, the talk or message up (with its buttons' labels), the buttons that take a tap and, in a night, its
                     // page, Fang, each enemy, each vase not yet broken and each coin or gem on screen at its point.
                     Console.WriteLine("[screen] sound " + (AudioListener.volume > 0f ? "on" : "off"));
                     foreach (AudioBgmSwitch music in UnityEngine.Object.FindObjectsOfType(typeof(AudioBgmSwitch)))
@@ -138,7 +138,10 @@ namespace Host
                     foreach (MainMap_TalkBox talk in UnityEngine.Object.FindObjectsOfType(typeof(MainMap_TalkBox)))
                         if (talk.objBox != null && talk.objBox.activeInHierarchy) Console.WriteLine("[screen] talk " + talk.labelTalk.text);
                     foreach (MessageBox box in UnityEngine.Object.FindObjectsOfType(typeof(MessageBox)))
-                        if (box.MainUI.Target != null && box.MainUI.Target.activeInHierarchy) Console.WriteLine("[screen] message " + box.MainUI.Description.text);
+                        if (box.MainUI.Target != null && box.MainUI.Target.activeInHierarchy)
+                            Console.WriteLine("[screen] message " + box.MainUI.Description.text + (box.MainUI.Button01.Target.activeSelf ? " / button " + box.MainUI.Button01.Text.text : "") + (box.MainUI.Button02.Target.activeSelf ? " / button " + box.MainUI.Button02.Text.text : ""));
+                    foreach (FacebooklLogin login in UnityEngine.Object.FindObjectsOfType(typeof(FacebooklLogin)))
+                        if (login.PopBox.Target.activeInHierarchy) Console.WriteLine("[screen] message " + login.PopBox.Description.text + (login.PopBox.Button.activeSelf ? " / button " + login.PopBox.ButtonLabel.text : ""));
                     foreach (UIButtonMessage tap in UnityEngine.Object.FindObjectsOfType(typeof(UIButtonMessage)))
                         if (tap.gameObject.activeInHierarchy && tap.GetComponent<Collider>() != null && tap.GetComponent<Collider>().enabled && Shown(tap.transform))
                             Console.WriteLine("[screen] button " + (tap.transform.parent != null ? tap.transform.parent.name + "/" : "") + tap.name);

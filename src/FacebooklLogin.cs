@@ -33,7 +33,7 @@ public class FacebooklLogin : MonoBehaviour
             bool showButton,
             string stringButton = null)
         {
-            Description.text = stringDescription;
+            Description.text = GameLocalization.instance.Get (stringDescription);
 
             // The button text is cleared first so a button shown without new text does not keep
             // the previous label.
@@ -44,7 +44,7 @@ public class FacebooklLogin : MonoBehaviour
 
                 // 需要修改按钮文字
                 if (stringButton != null) {
-                    ButtonLabel.text = stringButton;
+                    ButtonLabel.text = GameLocalization.instance.Get (stringButton);
                 }
             } else {
                 Button.SetActive (false);

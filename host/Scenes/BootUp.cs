@@ -159,7 +159,10 @@ namespace Host
             dailyRewards.Rewards = new List<DailyRewardInfo>();
             dailyRewards.VipRewards = new List<VipDailyRewardInfo>();
             var localization = Data<LocalizationData>(root);
+            // The text table the scene holds as it starts: the rows of the shipped Localization.xml (the boot reads the working tables only at its end).
             localization.mListLocalization = new List<LocalizeInfo>();
+            foreach (var row in System.Xml.Linq.XDocument.Load(Application.dataPath + "/Resources/Xml/Localization.xml").Descendants("Loc"))
+                localization.mListLocalization.Add(new LocalizeInfo { LangID = (string)row.Attribute("ID"), EnglishContent = (string)row.Attribute("Eng"), ChineseContent = (string)row.Attribute("Chs") });
             // The fonts that the localized labels take for each language.
             localization.EnglishFontPrefab = Obj<UIFont>("EnglishFont", localization.transform).gameObject;
             localization.ChineseFontPrefab = Obj<UIFont>("ChineseFont", localization.transform).gameObject;

@@ -42,4 +42,22 @@ public class BootTests : ServerWorld
         Assert.Equal(playerId, (string)DataDictionary.Instance.PlayerID);
         Assert.Single(server.State.Players);
     }
+
+    [Fact]
+    public void TheBootShowsTheTextsOfItsTableBeforeReadingTheWorkingTables()
+    {
+        server.AppVersion = "99999";
+        server.AppUrl = server.Url + "app";
+        Scenes.Register();
+        Application.LoadLevel("FE_BootUp");
+        string shown = null;
+        StepUntil(() =>
+        {
+            foreach (MessageBox box in UnityEngine.Object.FindObjectsOfType(typeof(MessageBox)))
+                if (box.MainUI.Target.activeInHierarchy) shown = box.MainUI.Description.text + box.MainUI.Button01.Text.text + box.MainUI.Button02.Text.text;
+            return shown != null;
+        });
+        Assert.DoesNotContain("LOC_", shown);
+        Assert.Equal("6", StoreInfoScript.ProductIdentifierList["GreenGem6"]);
+    }
 }

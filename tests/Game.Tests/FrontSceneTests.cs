@@ -114,8 +114,8 @@ public class FrontSceneTests : FrontendWorld
         Engine.Step();
         Press("FacebookLogOff");
         StepUntil(() => Find("FacebookLogin/PopBox") != null);
-        Assert.Equal("LOC_LOGIN_ERROR_TEXT", Label("PopBox/Description"));
-        Assert.Equal("LOC_LOGIN_RETRY_TEXT", Label("PopBox/Button/Label"));
+        Assert.Equal("登录失败，请稍后再试。", Label("PopBox/Description"));
+        Assert.Equal("重试", Label("PopBox/Button/Label"));
         Environment.SetEnvironmentVariable("SOCIAL_USER_ID", "1001");
         Environment.SetEnvironmentVariable("SOCIAL_USER_NAME", "Vlad");
         Press("PopBox/Button");
