@@ -150,12 +150,17 @@ namespace Host
             Button(map.BillBoardButton, map.gameObject, "OnClickBillboard");
         }
 
-        // The upgrade page's free gems button, hidden in a night, and the panel it opens (a prefab).
+        // The upgrade page's free gems button, hidden in a night, and the panel it opens (a prefab), with the
+        // row it copies for each offer (its icon, description and count; a tap takes the offer).
         static void FreeGems(MainMap_Upgrade upgrade)
         {
             Button(Obj<FreeGemButtonScript>("FreeGemsButton", upgrade.transform).gameObject, upgrade.gameObject, "OnClickFreegems");
             var freeGems = Obj<PanelFreegems>("Panel_FreeGems");
             Obj<UILabel>("Text", freeGems.transform);
+            freeGems.OfferItem = Button(Obj("Offer", freeGems.transform), freeGems.gameObject, "OnClickOffer").gameObject;
+            Obj<UISprite>("Icon", freeGems.OfferItem.transform);
+            Obj<UILabel>("Description", freeGems.OfferItem.transform);
+            Obj<UILabel>("Count", freeGems.OfferItem.transform);
             Button(Obj("CloseButton", freeGems.transform), freeGems.gameObject, "OnClickClose");
             upgrade.PrefabFreeGems = MapPrefab(freeGems);
         }

@@ -3,7 +3,7 @@
 // numeric user id on the platform), SOCIAL_USER_NAME and SOCIAL_FRIENDS (his friends' user ids,
 // separated by commas); user and friend requests answer from them. Without SOCIAL_USER_ID nobody can
 // sign in: Login fails and those requests answer with an error. A share keeps its image path, type and
-// message but fails.
+// message; it succeeds when someone is signed in, else it fails.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +17,7 @@ public class SShareSDK : SocialInterface
 	}
 
 	public const int ShareFailed = -1;
+	public const int ShareSucceeded = 1;
 
 	private const string NotSignedIn = "nobody is signed in";
 
@@ -135,7 +136,7 @@ public class SShareSDK : SocialInterface
 	public void ShareMessage(string msg)
 	{
 		sharedMessages.Add(msg);
-		shareState = ShareFailed;
+		shareState = HasLogin() ? ShareSucceeded : ShareFailed;
 	}
 
 	public int GetShareState()

@@ -250,13 +250,28 @@ public class FrontSceneTests : FrontendWorld
     }
 
     [Fact]
-    public void UpgradePageOpensAndClosesTheFreeGemsPanel()
+    public void FreeGemsShareGivesItsRedGemsOnceSignedInAndTheOfferWallNothing()
     {
         ToMap(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockUpgradeAtLevel);
+        int red = DataDictionary.Instance.RedGem, green = DataDictionary.Instance.GreenGem;
         Press("UpgradeButton");
         Press("FreeGemsButton");
-        Press("Panel__FreeGems/CloseButton");
-        Assert.Null(Find("Panel__FreeGems"));
+        Engine.Step();
+        Assert.Equal(new[] { "100", "5" }, new[] { Label("SocialShare/Count"), Label("Tapjoy/Count") });
+        Press("Panel__FreeGems/Tapjoy");
+        Press("Panel__FreeGems/SocialShare");
+        Engine.Step();
+        Assert.Equal(red, (int)DataDictionary.Instance.RedGem);
+        Environment.SetEnvironmentVariable("SOCIAL_USER_ID", "1001");
+        Press("GameOptionButton");
+        Engine.Step();
+        Press("FacebookLogOff");
+        StepUntil(() => FacebooklLogin.Instance.IsLogin);
+        Press("Panel__FreeGems/SocialShare");
+        Engine.Step();
+        Engine.Step();
+        ReloadSaves();
+        Assert.Equal(new[] { red + 100, green }, new[] { (int)DataDictionary.Instance.RedGem, (int)DataDictionary.Instance.GreenGem });
     }
 }
 
