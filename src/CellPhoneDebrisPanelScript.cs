@@ -73,6 +73,7 @@ public class CellPhoneDebrisPanelScript : MonoBehaviour
                     switch (result)
                     {
                         case Result.Success:
+                            SaveAndLoad.DoSave();
                             _messageBox.Show("LOC_UI_PHONEBILL_TITLE", "LOC_UI_PHONEBILL_SUCCEED",
                                                   "LOC_UI_DOWNLOADING_BUTTON", Close);
                             _messageBox.EnableDefaultCollision = true;

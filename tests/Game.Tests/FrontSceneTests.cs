@@ -231,7 +231,8 @@ public class FrontSceneTests : FrontendWorld
         Assert.NotNull(Find("Panel_CellPhoneDebris/Hint"));
         Press("Hint/CloseButton");
         bool collected = false;
-        Assets.Plugins.GlobalUtility.Online.OnlineHelper.Instance.CollectDebris(10, result => collected = true);
+        // Ten debris, kept as a night's end keeps them; the exchange's answer is kept over a new start.
+        Assets.Plugins.GlobalUtility.Online.OnlineHelper.Instance.CollectDebris(10, result => { collected = true; SaveAndLoad.DoSave(); });
         StepUntil(() => collected && Label("Debris/CurrentCount") == Label("Debris/MaxCount"));
         Press("ExchangeButton");
         Find("PhoneNumber01").GetComponent<UIInput>().text = "13800138000";
@@ -239,6 +240,8 @@ public class FrontSceneTests : FrontendWorld
         Press("SubmitButton");
         StepUntil(() => DataDictionary.Instance.DebrisNumber == 0);
         Assert.Equal(GameLocalization.Localize("LOC_UI_PHONEBILL_SUCCEED"), MessageBox.FindExisted().MainUI.Description.text);
+        ReloadSaves();
+        Assert.Equal(0, (int)DataDictionary.Instance.DebrisNumber);
     }
 
     [Fact]
