@@ -231,7 +231,8 @@ public class FrontSceneTests : FrontendWorld
         Assert.NotNull(Find("Panel_CellPhoneDebris/Hint"));
         Press("Hint/CloseButton");
         bool collected = false;
-        Assets.Plugins.GlobalUtility.Online.OnlineHelper.Instance.CollectDebris(10, result => collected = true);
+        // Ten debris, kept as a night's end keeps them; the exchange's answer is kept over a new start.
+        Assets.Plugins.GlobalUtility.Online.OnlineHelper.Instance.CollectDebris(10, result => { collected = true; SaveAndLoad.DoSave(); });
         StepUntil(() => collected && Label("Debris/CurrentCount") == Label("Debris/MaxCount"));
         Press("ExchangeButton");
         Find("PhoneNumber01").GetComponent<UIInput>().text = "13800138000";
@@ -239,6 +240,8 @@ public class FrontSceneTests : FrontendWorld
         Press("SubmitButton");
         StepUntil(() => DataDictionary.Instance.DebrisNumber == 0);
         Assert.Equal(GameLocalization.Localize("LOC_UI_PHONEBILL_SUCCEED"), MessageBox.FindExisted().MainUI.Description.text);
+        ReloadSaves();
+        Assert.Equal(0, (int)DataDictionary.Instance.DebrisNumber);
     }
 
     [Fact]
@@ -250,13 +253,28 @@ public class FrontSceneTests : FrontendWorld
     }
 
     [Fact]
-    public void UpgradePageOpensAndClosesTheFreeGemsPanel()
+    public void FreeGemsShareGivesItsRedGemsOnceSignedInAndTheOfferWallNothing()
     {
         ToMap(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockUpgradeAtLevel);
+        int red = DataDictionary.Instance.RedGem, green = DataDictionary.Instance.GreenGem;
         Press("UpgradeButton");
         Press("FreeGemsButton");
-        Press("Panel__FreeGems/CloseButton");
-        Assert.Null(Find("Panel__FreeGems"));
+        Engine.Step();
+        Assert.Equal(new[] { "100", "5" }, new[] { Label("SocialShare/Count"), Label("Tapjoy/Count") });
+        Press("Panel__FreeGems/Tapjoy");
+        Press("Panel__FreeGems/SocialShare");
+        Engine.Step();
+        Assert.Equal(red, (int)DataDictionary.Instance.RedGem);
+        Environment.SetEnvironmentVariable("SOCIAL_USER_ID", "1001");
+        Press("GameOptionButton");
+        Engine.Step();
+        Press("FacebookLogOff");
+        StepUntil(() => FacebooklLogin.Instance.IsLogin);
+        Press("Panel__FreeGems/SocialShare");
+        Engine.Step();
+        Engine.Step();
+        ReloadSaves();
+        Assert.Equal(new[] { red + 100, green }, new[] { (int)DataDictionary.Instance.RedGem, (int)DataDictionary.Instance.GreenGem });
     }
 }
 
