@@ -430,6 +430,15 @@ namespace Host
             Wire(useItem, "labelName", "labelNumber", "spriteIcon");
             Button(Obj("UseButton", useItem.transform), useItem.gameObject, "OnClickUse");
             Button(Obj("CloseButton", useItem.transform), hud.gameObject, "OnClickUseItemResume");
+            // A finger lifted from the pause menu's and the item panels' buttons gives the touches back to Fang a frame
+            // later (the HUD page's OnReleaseButton; the buttons that close them leave the HUD holding them).
+            foreach (var tap in new Component[] { pause, buyItem, useItem }.SelectMany(panel => panel.GetComponentsInChildren<UIButtonMessage>(true)).ToArray())
+            {
+                var release = tap.gameObject.AddComponent<UIButtonMessage>();
+                release.target = hud.gameObject;
+                release.functionName = "OnReleaseButton";
+                release.trigger = UIButtonMessage.Trigger.OnRelease;
+            }
             Panel<Assets.Scripts.Frontend_Logic.HUD.IG_HUD_PureTextPanel>(hud.namePureTextDlg, anchor);
             Clips(main.gameObject.AddComponent<Animation>(), "bar_tutorial_appear", "wavebar_tutorial_appear", "pickup_movein", "pickup_moveout", "wave_complete_movein", "wave_complete_moveout");
             Wire(main, "gameStart", "gameStartSurvival", "bonusStart", "gameLevel", "powerBar", "killCountObj", "scoreObj", "inGameScoreBg", "inGameBestScore",

@@ -193,12 +193,9 @@ public class NightConditionTests : NightWorld
         GiveUp();
     }
 
-    [Fact]
-    public void PacManNightIsWonByEatingAllItsGems()
+    // Fang dashes to the nearest gem left, again and again, until the night is over.
+    static void EatGems()
     {
-        Play(11);
-        Assert.Equal(Condition.winingCondition.float2, GameService.FangScript.CurrentHP);
-        Assert.False(WiningConditionManager.CanAttackEnemy());
         StepUntil(() =>
         {
             if (Over()) return true;
@@ -210,7 +207,29 @@ public class NightConditionTests : NightWorld
             }
             return false;
         });
+    }
+
+    [Fact]
+    public void PacManNightIsWonByEatingAllItsGems()
+    {
+        Play(11);
+        Assert.Equal(Condition.winingCondition.float2, GameService.FangScript.CurrentHP);
+        Assert.False(WiningConditionManager.CanAttackEnemy());
+        EatGems();
         Assert.Equal(WiningConditionManager.LevelStatus.Win, Condition.levelStatus);
+        StepUntil(Won);
+    }
+
+    [Fact]
+    public void PacManNightGoesOnOnceTheOfferOfTheFarmersReachingFangIsClosed()
+    {
+        // Past the item tutorial, the farmers who reach a Fang standing still bring the offer of an item; closed, it
+        // gives the touches back to Fang, who eats the gems.
+        MainMap_TalkBox.CompleteTutorial(TutorialInfoType.UseItem_UseItem);
+        Play(11);
+        StepUntil(() => IG_HUDPage.Instance.buyItemInSceneScript.GetComponent<UIPanel>().enabled);
+        UICamera.Click(GameObject.Find("IG_HUD_BuyItemInScenePanel/CloseButton"));
+        EatGems();
         StepUntil(Won);
     }
 
