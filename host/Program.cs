@@ -125,7 +125,7 @@ namespace Host
                 case "look":
                     // What the device's screen shows and plays: the sounds and each music source on or muted, the map's
                     // nodes with stars lit, the talk or message up, the buttons that take a tap and, in a night, its
-                    // page, Fang, each enemy, each vase not yet broken and each coin or gem on screen at its point.
+                    // page, Fang, each enemy, each vase not yet broken and each coin, gem or garlic on screen at its point.
                     Console.WriteLine("[screen] sound " + (AudioListener.volume > 0f ? "on" : "off"));
                     foreach (AudioBgmSwitch music in UnityEngine.Object.FindObjectsOfType(typeof(AudioBgmSwitch)))
                         Console.WriteLine("[screen] music " + music.name + (music.GetComponent<AudioSource>().mute ? " muted" : " on"));
@@ -151,6 +151,7 @@ namespace Host
                         if (vase.GetComponent<Renderer>().enabled) Look(vase.name, vase.transform);
                     foreach (GameObject coin in GameService.CurrentCoinSpawner.GetActiveCoinList())
                         if (coin.activeSelf) Look(coin.name, coin.transform);
+                    foreach (DropItem item in UnityEngine.Object.FindObjectsOfType(typeof(DropItem))) Look(item.name, item.transform);
                     break;
                 case "wait":
                     float s;

@@ -29,6 +29,9 @@ namespace Host
             var coins = Obj<CoinSpawner>("CoinSpawner", geometry.transform);
             Obj("CubePlaceHolders", coins.transform);
             coins.coinPrefeb = CoinPrefab();
+            // The garlic a pattern's garlic cell lays out (the coin spawner's pool of it): it works on Fang who reaches it.
+            coins.garlicPrefeb = Obj<DropItem>("Garlic").gameObject;
+            Engine.RegisterResource("Coins/Garlic", coins.garlicPrefeb);
             coins.patterns.Add(new CoinPattern { name = "Row", data = "111" });
             coins.patterns.Add(new CoinPattern { name = "Square", data = "11;11" });
             coins.rewardCoinMultiForMultiKill = new[] { 1, 2, 3 };
@@ -127,6 +130,7 @@ namespace Host
             var itemFx = go.AddComponent<ItemFxOnFang>();
             itemFx.FxGarlic = Fx("FxGarlic", fang.transform);
             itemFx.FxGarlicEat = Fx("FxGarlicEat", fang.transform);
+            itemFx.itemClip = new[] { Clip("good"), Clip("bad"), Clip("garlic"), Clip("sleeppotion"), Clip("scopebomb"), Clip("oniondizzy") };
             itemFx.explodeFxOnFang = Obj("ExplodeFx", fang.transform);
             var glow = go.AddComponent<drainGlow>();
             glow.prefebCage = Fx("Cage", fang.transform).gameObject;

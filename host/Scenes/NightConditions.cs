@@ -44,6 +44,8 @@ namespace Host
                     manager.pacManManager = manager.gameObject.AddComponent<PacManManager>();
                     group.transform.Find("Wave00").GetComponent<WaveExecution>().waveDuration = Mathf.Infinity;
                     manager.pacManManager.gems = new CoinSpawnRule { coinNumber = 10, groupNumber = 3, coinTime = 9999f, garlicGroupNumber = 1 };
+                    // The row holds the garlic between its two gems: the ten gems come in two squares and that row.
+                    ((CoinSpawner)Object.FindObjectOfType(typeof(CoinSpawner))).patterns[0].data = "10201";
                     break;
                 case WiningConditionType.DefendTargetObject:
                     Vip();

@@ -221,6 +221,18 @@ public class NightConditionTests : NightWorld
     }
 
     [Fact]
+    public void PacManGarlicLaidOutWithTheGemsHurtsFangWhileItWorksOnHim()
+    {
+        Play(11);
+        StepUntil(() => UnityEngine.Object.FindObjectOfType(typeof(DropItem)) != null);
+        Vector3 garlic = ((DropItem)UnityEngine.Object.FindObjectOfType(typeof(DropItem))).transform.position;
+        DashTo(new Vector3(garlic.x, 0f, garlic.z), () => GameService.FangScript.IsGarlicOn);
+        float hp = GameService.FangScript.CurrentHP;
+        Engine.RunSeconds(2f);
+        Assert.True(GameService.FangScript.CurrentHP < hp);
+    }
+
+    [Fact]
     public void PacManNightGoesOnOnceTheOfferOfTheFarmersReachingFangIsClosed()
     {
         // Past the item tutorial, the farmers who reach a Fang standing still bring the offer of an item; closed, it
