@@ -210,7 +210,7 @@ public class NightConditionTests : NightWorld
     }
 
     [Fact]
-    public void PacManNightIsWonByEatingAllItsGems()
+    public void PacManNightIsWonWithTwoSmilesByEatingAllItsGems()
     {
         Play(11);
         Assert.Equal(Condition.winingCondition.float2, GameService.FangScript.CurrentHP);
@@ -218,6 +218,8 @@ public class NightConditionTests : NightWorld
         EatGems();
         Assert.Equal(WiningConditionManager.LevelStatus.Win, Condition.levelStatus);
         StepUntil(Won);
+        // Its score, twice the health Fang keeps (the garlic on his way took some), makes the second smile's.
+        Assert.Equal(2, DataDictionary.Instance.GetLevelSmile(11));
     }
 
     [Fact]
