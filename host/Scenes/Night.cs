@@ -29,6 +29,9 @@ namespace Host
             var coins = Obj<CoinSpawner>("CoinSpawner", geometry.transform);
             Obj("CubePlaceHolders", coins.transform);
             coins.coinPrefeb = CoinPrefab();
+            // The garlic a pattern's garlic cell lays out (the coin spawner's pool of it): it works on Fang who reaches it.
+            coins.garlicPrefeb = Obj<DropItem>("Garlic").gameObject;
+            Engine.RegisterResource("Coins/Garlic", coins.garlicPrefeb);
             coins.patterns.Add(new CoinPattern { name = "Row", data = "111" });
             coins.patterns.Add(new CoinPattern { name = "Square", data = "11;11" });
             coins.rewardCoinMultiForMultiKill = new[] { 1, 2, 3 };
@@ -127,6 +130,7 @@ namespace Host
             var itemFx = go.AddComponent<ItemFxOnFang>();
             itemFx.FxGarlic = Fx("FxGarlic", fang.transform);
             itemFx.FxGarlicEat = Fx("FxGarlicEat", fang.transform);
+            itemFx.itemClip = new[] { Clip("good"), Clip("bad"), Clip("garlic"), Clip("sleeppotion"), Clip("scopebomb"), Clip("oniondizzy") };
             itemFx.explodeFxOnFang = Obj("ExplodeFx", fang.transform);
             var glow = go.AddComponent<drainGlow>();
             glow.prefebCage = Fx("Cage", fang.transform).gameObject;
@@ -430,6 +434,15 @@ namespace Host
             Wire(useItem, "labelName", "labelNumber", "spriteIcon");
             Button(Obj("UseButton", useItem.transform), useItem.gameObject, "OnClickUse");
             Button(Obj("CloseButton", useItem.transform), hud.gameObject, "OnClickUseItemResume");
+            // A finger lifted from the pause menu's and the item panels' buttons gives the touches back to Fang a frame
+            // later (the HUD page's OnReleaseButton; the buttons that close them leave the HUD holding them).
+            foreach (var tap in new Component[] { pause, buyItem, useItem }.SelectMany(panel => panel.GetComponentsInChildren<UIButtonMessage>(true)).ToArray())
+            {
+                var release = tap.gameObject.AddComponent<UIButtonMessage>();
+                release.target = hud.gameObject;
+                release.functionName = "OnReleaseButton";
+                release.trigger = UIButtonMessage.Trigger.OnRelease;
+            }
             Panel<Assets.Scripts.Frontend_Logic.HUD.IG_HUD_PureTextPanel>(hud.namePureTextDlg, anchor);
             Clips(main.gameObject.AddComponent<Animation>(), "bar_tutorial_appear", "wavebar_tutorial_appear", "pickup_movein", "pickup_moveout", "wave_complete_movein", "wave_complete_moveout");
             Wire(main, "gameStart", "gameStartSurvival", "bonusStart", "gameLevel", "powerBar", "killCountObj", "scoreObj", "inGameScoreBg", "inGameBestScore",

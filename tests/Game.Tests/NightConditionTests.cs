@@ -193,12 +193,9 @@ public class NightConditionTests : NightWorld
         GiveUp();
     }
 
-    [Fact]
-    public void PacManNightIsWonByEatingAllItsGems()
+    // Fang dashes to the nearest gem left, again and again, until the night is over.
+    static void EatGems()
     {
-        Play(11);
-        Assert.Equal(Condition.winingCondition.float2, GameService.FangScript.CurrentHP);
-        Assert.False(WiningConditionManager.CanAttackEnemy());
         StepUntil(() =>
         {
             if (Over()) return true;
@@ -210,7 +207,43 @@ public class NightConditionTests : NightWorld
             }
             return false;
         });
+    }
+
+    [Fact]
+    public void PacManNightIsWonWithTwoSmilesByEatingAllItsGems()
+    {
+        Play(11);
+        Assert.Equal(Condition.winingCondition.float2, GameService.FangScript.CurrentHP);
+        Assert.False(WiningConditionManager.CanAttackEnemy());
+        EatGems();
         Assert.Equal(WiningConditionManager.LevelStatus.Win, Condition.levelStatus);
+        StepUntil(Won);
+        // Its score, twice the health Fang keeps (the garlic on his way took some), makes the second smile's.
+        Assert.Equal(2, DataDictionary.Instance.GetLevelSmile(11));
+    }
+
+    [Fact]
+    public void PacManGarlicLaidOutWithTheGemsHurtsFangWhileItWorksOnHim()
+    {
+        Play(11);
+        StepUntil(() => UnityEngine.Object.FindObjectOfType(typeof(DropItem)) != null);
+        Vector3 garlic = ((DropItem)UnityEngine.Object.FindObjectOfType(typeof(DropItem))).transform.position;
+        DashTo(new Vector3(garlic.x, 0f, garlic.z), () => GameService.FangScript.IsGarlicOn);
+        float hp = GameService.FangScript.CurrentHP;
+        Engine.RunSeconds(2f);
+        Assert.True(GameService.FangScript.CurrentHP < hp);
+    }
+
+    [Fact]
+    public void PacManNightGoesOnOnceTheOfferOfTheFarmersReachingFangIsClosed()
+    {
+        // Past the item tutorial, the farmers who reach a Fang standing still bring the offer of an item; closed, it
+        // gives the touches back to Fang, who eats the gems.
+        MainMap_TalkBox.CompleteTutorial(TutorialInfoType.UseItem_UseItem);
+        Play(11);
+        StepUntil(() => IG_HUDPage.Instance.buyItemInSceneScript.GetComponent<UIPanel>().enabled);
+        UICamera.Click(GameObject.Find("IG_HUD_BuyItemInScenePanel/CloseButton"));
+        EatGems();
         StepUntil(Won);
     }
 
