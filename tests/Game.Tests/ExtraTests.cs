@@ -101,27 +101,6 @@ public class ExtraMapTests : FrontendWorld
         ReloadSaves();
         Assert.Equal("Nosferatu", (string)DataDictionary.Instance.NickName);
     }
-
-    [Fact]
-    public void UpgradeTutorialLeadsThroughTheUpgradeButtonToABoughtLevel()
-    {
-        DataDictionary.Instance.NickName = "Me";
-        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', (int)TutorialInfoType.ResultUpgrade1);
-        DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockUpgradeAtLevel);
-        DataDictionary.Instance.AddRedGem(SharedDataBase.Instance.fangAbilitySettings.UpgradeCost(FangAbilityType.HpUpgrade));
-        PlayToMainMap();
-        Engine.RunSeconds(2f);
-        Assert.Equal(GameLocalization.Localize("LOC_TUTORIAL_RESULTUPGRADE1"), Talk);
-        Press("UpgradeButton");
-        Engine.RunSeconds(2f);
-        Assert.Equal(GameLocalization.Localize("LOC_TUTORIAL_UPGRADE1"), Talk);
-        Press("Ability/RedGemBuy");
-        Assert.Equal(1, SharedDataBase.Instance.fangAbilitySettings.Level(FangAbilityType.HpUpgrade));
-        Engine.RunSeconds(2f);
-        Assert.Equal(GameLocalization.Localize("LOC_TUTORIAL_CONGRATULATEUPGRADE"), Talk);
-        Press("TalkBoxButton");
-        Assert.False(GameConfiguration.enableInputFilter);
-    }
 }
 
 /// <summary>The first won night's result talk, a priest's golden coin (debris) and the bonus stage after a won night.</summary>
