@@ -149,6 +149,9 @@ namespace Host
                         foreach (GameObject enemy in list) Look(enemy.name, enemy.transform);
                     foreach (Breakablela vase in UnityEngine.Object.FindObjectsOfType(typeof(Breakablela)))
                         if (vase.GetComponent<Renderer>().enabled) Look(vase.name, vase.transform);
+                    // and the bonus stage's chest not yet opened
+                    foreach (Chest chest in UnityEngine.Object.FindObjectsOfType(typeof(Chest)))
+                        if (!chest.HasEated()) Look(chest.name, chest.transform);
                     foreach (GameObject coin in GameService.CurrentCoinSpawner.GetActiveCoinList())
                         if (coin.activeSelf) Look(coin.name, coin.transform);
                     break;

@@ -310,7 +310,7 @@ public class IG_ResultPage2_MenuLogic : MonoBehaviour
 				{
 					if (result == OnlineResult.Result.kOK)
 					{
-						LocalServerReturn.OnLeaveBonusStage(GameConfiguration.nightIndexGlobal, GameService.CurrentScoreManager.eatCoins);
+						LocalServerReturn.OnLeaveBonusStage(GameConfiguration.nightIndexGlobal, GameService.CurrentScoreManager.eatCoins, GameService.CurrentScoreManager.eatLifeEssence);
 						CreateResultPanelMain();
 						bWinStoryMode = bWin;
 						SwichToPanel(PANELTYPE.MAIN);

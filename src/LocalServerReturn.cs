@@ -51,12 +51,13 @@ public class LocalServerReturn
         SaveAndLoad.DoSave(GameConfiguration.GetGameSaveInfo(false));
     }
 
-    public static void OnLeaveBonusStage(ObscuredInt levelID, ObscuredInt redGemIncrements)
+    public static void OnLeaveBonusStage(ObscuredInt levelID, ObscuredInt redGemIncrements, ObscuredInt greenGemIncrements)
     {
         // The level is marked as bonus finished, so update_level later clears hasBonus for that
         // night.
         DataDictionary.Instance.LevelFinishedBonus[levelID] = 1;
         DataDictionary.Instance.AddRedGem(redGemIncrements);
+        DataDictionary.Instance.AddGreenGem(greenGemIncrements);
         SaveAndLoad.DoSave();
 
         SaveAndLoad.DoSave(GameConfiguration.GetGameSaveInfo(false));

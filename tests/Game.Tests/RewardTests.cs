@@ -33,3 +33,35 @@ public class UpgradeTutorialTests : FrontendWorld
         Assert.False(GameConfiguration.enableInputFilter);
     }
 }
+
+/// <summary>Part 6: the bonus stage's chest, its life essence given to the player's green gems.</summary>
+public class BonusChestTests : NightWorld
+{
+    [Fact]
+    public void ChestsLifeEssenceGoesToTheGreenGemsInTheSave()
+    {
+        const string page = "Result_Panel_result_main_Story(Clone)/";
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', Enum.GetValues(typeof(TutorialInfoType)).Length);
+        SignIn();
+        LoadNight();
+        PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
+        StepUntil(() =>
+        {
+            if (IG_HUDPage.Instance.unlockPanelScript.GetComponent<UIPanel>().enabled) UICamera.Click(GameObject.Find("IG_HUD_UnlockPanel/CloseButton"));
+            return GameObject.Find(page + "buttonNext") != null;
+        }, 30f);
+        Engine.RunSeconds(3f);
+        int greenGems = DataDictionary.Instance.GreenGem;
+        UICamera.Click(GameObject.Find(page + "buttonNext"));
+        StepUntil(() => GameObject.Find("chest") != null && GameService.FangScript.InputControl.getCanRespondInput(), 10f);
+        // A chest that rolls its life essence.
+        Chest chest = GameObject.Find("chest").GetComponent<Chest>();
+        chest.chestAttribute.chestRatioCoin = 0;
+        Tap(chest.transform.position);
+        Assert.True(GameService.CurrentScoreManager.eatLifeEssence > 0);
+        int essence = GameService.CurrentScoreManager.eatLifeEssence;
+        StepUntil(() => DataDictionary.Instance.CanBonusStage == 0, 30f);
+        ReloadSaves();
+        Assert.Equal(greenGems + essence, (int)DataDictionary.Instance.GreenGem);
+    }
+}
