@@ -125,7 +125,7 @@ namespace Host
                 case "look":
                     // What the device's screen shows and plays: the sounds and each music source on or muted, the map's
                     // nodes with stars lit, the talk or message up (with its buttons' labels), the buttons that take a tap and, in a night, its
-                    // page, Fang, each enemy, each vase not yet broken and each coin, gem or garlic on screen at its point.
+                    // page, Fang, each enemy, each vase not yet broken, the chest not yet opened and each coin, gem or garlic on screen at its point.
                     Console.WriteLine("[screen] sound " + (AudioListener.volume > 0f ? "on" : "off"));
                     foreach (AudioBgmSwitch music in UnityEngine.Object.FindObjectsOfType(typeof(AudioBgmSwitch)))
                         Console.WriteLine("[screen] music " + music.name + (music.GetComponent<AudioSource>().mute ? " muted" : " on"));
@@ -158,7 +158,7 @@ namespace Host
                         foreach (GameObject enemy in list) Look(enemy.name, enemy.transform);
                     foreach (Breakablela vase in UnityEngine.Object.FindObjectsOfType(typeof(Breakablela)))
                         if (vase.GetComponent<Renderer>().enabled) Look(vase.name, vase.transform);
-                    // and the bonus stage's chest not yet opened
+                    // The bonus stage's chest not yet opened.
                     foreach (Chest chest in UnityEngine.Object.FindObjectsOfType(typeof(Chest)))
                         if (!chest.HasEated()) Look(chest.name, chest.transform);
                     foreach (GameObject coin in GameService.CurrentCoinSpawner.GetActiveCoinList())
