@@ -125,7 +125,7 @@ namespace Host
                 case "look":
                     // What the device's screen shows and plays: the sounds and each music source on or muted, the map's
                     // nodes with stars lit, the talk or message up, the buttons that take a tap and, in a night, its
-                    // page, Fang, each enemy, each vase not yet broken and each coin or gem on screen at its point.
+                    // page, Fang, each enemy, each torch, each vase not yet broken and each coin or gem on screen at its point.
                     Console.WriteLine("[screen] sound " + (AudioListener.volume > 0f ? "on" : "off"));
                     foreach (AudioBgmSwitch music in UnityEngine.Object.FindObjectsOfType(typeof(AudioBgmSwitch)))
                         Console.WriteLine("[screen] music " + music.name + (music.GetComponent<AudioSource>().mute ? " muted" : " on"));
@@ -147,6 +147,8 @@ namespace Host
                     Look("Fang", GameService.FangTransform);
                     foreach (var list in GameService.Spawner.ActiveEnemyList)
                         foreach (GameObject enemy in list) Look(enemy.name, enemy.transform);
+                    foreach (LighteningAttacker torch in UnityEngine.Object.FindObjectsOfType(typeof(LighteningAttacker)))
+                        Look(torch.name, torch.transform);
                     foreach (Breakablela vase in UnityEngine.Object.FindObjectsOfType(typeof(Breakablela)))
                         if (vase.GetComponent<Renderer>().enabled) Look(vase.name, vase.transform);
                     foreach (GameObject coin in GameService.CurrentCoinSpawner.GetActiveCoinList())

@@ -1,7 +1,7 @@
 // A night's winning condition (VitaeSetting's WingType with its time limit and values, which LevelData
 // hands to GameConfiguration.winingCondition before the level loads): the WiningConditionManager that
 // judges it (and tells the enemies whether they may see Fang) and the scene objects that the condition
-// looks up; and the torch prefab that Fang throws in the lightening mode.
+// looks up; and the torch prefab that Fang throws in the lightening mode, which holds its tutorial.
 using System.Linq;
 using UnityEngine;
 
@@ -12,7 +12,11 @@ namespace Host
         static void NightConditions()
         {
             var manager = Obj<WiningConditionManager>("WiningConditionManager");
-            if (GameConfiguration.isLighteningMode()) ((Fang)Object.FindObjectOfType(typeof(Fang))).prefabLightening = Lightening();
+            if (GameConfiguration.isLighteningMode())
+            {
+                ((Fang)Object.FindObjectOfType(typeof(Fang))).prefabLightening = Lightening();
+                Obj<FireModeTutorialFlow>("FireModeTutorialFlow");
+            }
             var group = (WaveGroup)Object.FindObjectOfType(typeof(WaveGroup));
             switch (GameConfiguration.winingCondition.type)
             {

@@ -36,18 +36,6 @@ public class NightConditionTests : NightWorld
         StepUntil(() => GameObject.Find("Panel_Consume(Clone)/HuntButton") != null);
     }
 
-    // The talk that a night of a new kind opens with (the game waits while it is up), tapped through.
-    static void CloseTalk()
-    {
-        World.StepUntil(() => GameObject.Find("Panel_TalkBox(Clone)/TalkBoxButton") != null);
-        World.StepUntil(() =>
-        {
-            GameObject button = GameObject.Find("Panel_TalkBox(Clone)/TalkBoxButton");
-            if (button != null) UICamera.Click(button);
-            return button == null;
-        });
-    }
-
     // Fang dashes along lines drawn towards a point (a few steps at a time) until done.
     static void DashTo(Vector3 at, Func<bool> done)
     {
@@ -249,6 +237,7 @@ public class NightConditionTests : NightWorld
         Vector3 at = fog.transform.position;
         float hp = GameService.FangScript.CurrentHP;
         StepUntil(() => GameService.FangScript.CurrentHP < hp && UnityEngine.Object.FindObjectOfType(typeof(LighteningAttacker)) != null);
+        CloseTalk();
         Assert.NotEqual(at, fog.transform.position);
         PlayUntil(Won);
     }

@@ -207,5 +207,17 @@ public abstract class NightWorld : ServerWorld
         });
     }
 
+    // The talk that a night of a new kind opens with (the game waits while it is up), tapped through.
+    internal static void CloseTalk()
+    {
+        World.StepUntil(() => GameObject.Find("Panel_TalkBox(Clone)/TalkBoxButton") != null);
+        World.StepUntil(() =>
+        {
+            GameObject button = GameObject.Find("Panel_TalkBox(Clone)/TalkBoxButton");
+            if (button != null) UICamera.Click(button);
+            return button == null;
+        });
+    }
+
     internal static BaseEnemy[] Villagers() => GameService.Spawner.ActiveEnemyList.SelectMany(l => l).Select(e => e.GetComponent<BaseEnemy>()).ToArray();
 }
