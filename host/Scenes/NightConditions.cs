@@ -1,7 +1,8 @@
 // A night's winning condition (VitaeSetting's WingType with its time limit and values, which LevelData
 // hands to GameConfiguration.winingCondition before the level loads): the WiningConditionManager that
 // judges it (and tells the enemies whether they may see Fang) and the scene objects that the condition
-// looks up; and the torch prefab that Fang throws in the lightening mode, which holds its tutorial.
+// looks up; and the torch prefab that Fang throws in the lightening mode, which holds its tutorial, as the
+// VIP nights hold theirs.
 using System.Linq;
 using UnityEngine;
 
@@ -57,6 +58,7 @@ namespace Host
                     // The VIP walks his way, waiting a while at its middle; in DefendVip2 the farmers the
                     // tables give a route keep to it.
                     var vip = Vip();
+                    Obj<VipModeTutorialFlow>("VipModeTutorialFlow");
                     foreach (var at in new[] { new Vector3(22f, 0f, 20f), new Vector3(28f, 0f, 22f), new Vector3(34f, 0f, 24f) })
                     {
                         var point = Obj<VipWayPointScript>("VipWayPoint" + vip.pathList.Count);

@@ -246,6 +246,7 @@ public class NightConditionTests : NightWorld
     public void VipReachingTheEndOfHisWayWinsTheNight()
     {
         Play(16);
+        CloseTalk();
         StepUntil(Won);
         Assert.Equal(Fang_DefenceTarget.Instance.pathList.Last().position.x, Fang_DefenceTarget.Instance.transform.position.x, 0);
     }
@@ -254,6 +255,7 @@ public class NightConditionTests : NightWorld
     public void VipWithEnemiesOnTheirRouteReachingTheEndWinsTheNight()
     {
         Play(17);
+        CloseTalk();
         StepUntil(() => Villagers().Length > 0);
         Assert.NotNull(Villagers()[0].PresetNodes);
         StepUntil(Won);

@@ -29,4 +29,15 @@ public class NightTutorialTests : NightWorld
         Answer(TutorialInfoType.Night12TutAfterCameraMove);
         Assert.True(MainMap_TalkBox.IsTutorialComplete(TutorialInfoType.Night12TutAfterCameraMove));
     }
+
+    // The VIP nights' tutorial: the second VIP night tells of the VIP, and the first then no more.
+    [Fact]
+    public void VipNightTellsOfItsVipOnce()
+    {
+        LoadNight(17);
+        Answer(TutorialInfoType.WiningCondition_DefendVip);
+        LoadNight(16);
+        Engine.RunSeconds(1f);
+        Assert.Equal(TutorialInfoType.None, Talk);
+    }
 }

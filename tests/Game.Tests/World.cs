@@ -180,13 +180,15 @@ public abstract class NightWorld : ServerWorld
         StepUntil(() => signedIn);
     }
 
-    // A story night (the first unless told), loaded through FE_Loading as the main map loads it, until play starts.
+    // A story night (the first unless told), loaded through FE_Loading as the main map loads it, until play starts
+    // (or a talk stops the game before).
     protected static void LoadNight(int index = 0)
     {
         Host.Scenes.EnsurePersistent();
         Assert.True(SharedDataBase.Instance.levelData.SetLevelToLoad(index));
         Application.LoadLevel("FE_Loading");
-        StepUntil(() => Application.loadedLevelName == GameConfiguration.loadLevelName && GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME);
+        StepUntil(() => Application.loadedLevelName == GameConfiguration.loadLevelName
+            && (GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME || GameObject.Find("Panel_TalkBox(Clone)/TalkBoxButton") != null));
     }
 
     // While Fang stands idle, taps a villager he can feed on that is on screen and that chosen(villager) accepts (any when not given).
