@@ -125,7 +125,8 @@ namespace Host
                 case "look":
                     // What the device's screen shows and plays: the sounds and each music source on or muted, the map's
                     // nodes with stars lit, the talk or message up, the buttons that take a tap and, in a night, its
-                    // page, Fang, each enemy, each torch, each vase not yet broken and each coin or gem on screen at its point.
+                    // page, Fang, the combo bar's fill, each enemy, each torch, each vase not yet broken and each coin or gem on
+                    // screen at its point.
                     Console.WriteLine("[screen] sound " + (AudioListener.volume > 0f ? "on" : "off"));
                     foreach (AudioBgmSwitch music in UnityEngine.Object.FindObjectsOfType(typeof(AudioBgmSwitch)))
                         Console.WriteLine("[screen] music " + music.name + (music.GetComponent<AudioSource>().mute ? " muted" : " on"));
@@ -145,6 +146,8 @@ namespace Host
                     if (Camera.main == null || GameService.FangTransform == null) break;
                     Console.WriteLine("[screen] page " + GameService.CurrentUIManager.CurrentPage);
                     Look("Fang", GameService.FangTransform);
+                    foreach (ComboVisual bar in UnityEngine.Object.FindObjectsOfType(typeof(ComboVisual)))
+                        Console.WriteLine("[screen] combo bar " + bar.GetComponent<UISlider>().sliderValue.ToString("0.00", CultureInfo.InvariantCulture));
                     foreach (var list in GameService.Spawner.ActiveEnemyList)
                         foreach (GameObject enemy in list) Look(enemy.name, enemy.transform);
                     foreach (LighteningAttacker torch in UnityEngine.Object.FindObjectsOfType(typeof(LighteningAttacker)))

@@ -73,7 +73,18 @@ namespace Host
             Obj<BulletTimeManager>("BulletTimeManager");
             var items = Obj<DropItemSpawner>("DropItemSpawner");
             Obj("CubePlaceHolders", items.transform);
-            Obj<ComboSystem>("ComboSystem", Obj("ComboManager").transform);
+            // The combo bar fills with a combo's hits; full, a tap on it starts the combo's effect for a while.
+            Obj<ComboSystem>("ComboSystem", Obj("ComboManager").transform).TriggerComboList = new[]
+            {
+                new ComboSystem.TriggerComboLevel { TriggerCombos = 3, TimerInEffect = 5, fComboScale = 1f },
+                new ComboSystem.TriggerComboLevel { TriggerCombos = 6, TimerInEffect = 8, fComboScale = 1.2f },
+            };
+            // The combo tutorial of its night, whose villagers stand at two posts: three to be dashed through
+            // together for a full bar (the priest sets out for it too), and three to feed on, the first where the
+            // tutorial expects him.
+            Obj<ComboSystemTutorial>("ComboSystemTutorial").firstFeedEnemyPos = new Vector3(26f, 0f, 16f);
+            Route("ComboDashPost", new Vector3(14f, 0f, 16f));
+            Route("ComboFeedPost", new Vector3(26f, 0f, 16f));
             Obj<RatingSystem>("RatingSystem");
             Obj<GlobalRandom>("GlobalRandom");
             NightSpawners(tutorial, coins.coinPrefeb);
@@ -110,6 +121,8 @@ namespace Host
             var go = fang.gameObject;
             go.layer = (int)PathfindingMap.UserLayer.Player;
             go.transform.position = new Vector3(20f, 0f, 16f);
+            // His start, where the combo tutorial puts him back.
+            Obj("Start", Obj("PlayerSpawner").transform).transform.position = go.transform.position;
             go.AddComponent<CapsuleCollider>().radius = 0.5f;
             go.AddComponent<Rigidbody>();
             go.AddComponent<NavMeshAgent>();
@@ -150,6 +163,9 @@ namespace Host
             edge.edgeVipMaterial = new Material(Shader.Find("Outlined/Silhouetted Diffuse"));
             var bone = model.transform;
             foreach (string name in new[] { "Bip01", "Bip01 Pelvis", "Bip01 Spine", "Bip01 Spine1", "Bip01 Spine2" }) bone = Obj(name, bone).transform;
+            // The wings that a full combo bar shows.
+            fang.vfxWing1 = Wing("Blood Power VFX01", bone.parent);
+            fang.vfxWing2 = Wing("Blood Power VFX02", bone.parent);
             Obj("invincible", fang.transform);
             Fx("PowerFx_combo1", fang.transform);
             Fx("PowerFx_combo2", fang.transform);
@@ -187,6 +203,14 @@ namespace Host
             fang.fxBigBlood = Obj("FxBigBlood");
             Engine.RegisterResource("Fx/FxBigBlood", fang.fxBigBlood);
             fang.bloodingFxMaterial = new Material(Shader.Find("Particles/Additive"));
+        }
+
+        static UVShift Wing(string name, Transform parent)
+        {
+            var wing = Obj<UVShift>(name, parent);
+            wing.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+            wing.gameObject.SetActive(false);
+            return wing;
         }
 
         // SpawnerService with the enemy prefabs, the wave spawner with its wave group and the spawn points.
@@ -467,6 +491,11 @@ namespace Host
                     AddButton = Obj("Add", slot.transform), UsedAnimSprite = Obj<UIFilledSprite>("InUse", slot.transform),
                 });
             }
+            // The combo bar (its effect's time left beneath it), which takes a tap once full.
+            var comboBar = Obj<UISlider>("ComboBar", main.transform).gameObject.AddComponent<ComboVisual>();
+            comboBar.LineMaterial = new Material(Shader.Find("Particles/Additive"));
+            comboBar.lblTimerIngame = Obj<UILabel>("Time", comboBar.transform);
+            Button(comboBar.gameObject, main.gameObject, "OnStopFangToCombo").tutorialInputType = FE_MainMap.InputFilterType.ComboSystemActiveButton;
             main.touchMarker.AddComponent<UISprite>();
             main.touchMarker.AddComponent<UITouchMarkerAnimation>().validType = true;
             main.touchMarker.AddComponent<UITouchMarkerAnimation>();

@@ -54,6 +54,8 @@ public class NightConditionTests : NightWorld
     [Fact]
     public void FeedBloodNightIsWonOnceFangHasFedTheBloodItAsks()
     {
+        // A player past the night's combo tutorial, whose talks wait for their input.
+        MainMap_TalkBox.CompleteTutorial(TutorialInfoType.ComboSystem_Complete);
         Play(1);
         PlayUntil(Over);
         Assert.Equal(WiningConditionManager.LevelStatus.Win, Condition.levelStatus);

@@ -29,6 +29,8 @@ public class NightEnemyTests : NightWorld
     [Fact]
     public void PriestOfTheFeedBloodNightDrainsFangWhoThenFeedsTheBloodItAsks()
     {
+        // A player past the night's combo tutorial, whose talks wait for their input.
+        MainMap_TalkBox.CompleteTutorial(TutorialInfoType.ComboSystem_Complete);
         LoadNight(1);
         StepUntil(() => Kind<Priest>() != null && Kind<Priest>().FSM.CurrentStateID == StateID.ATTACK);
         Priest priest = Kind<Priest>();

@@ -40,4 +40,31 @@ public class NightTutorialTests : NightWorld
         Engine.RunSeconds(1f);
         Assert.Equal(TutorialInfoType.None, Talk);
     }
+
+    // The combo tutorial of the second night: three villagers dashed through together fill the combo bar, a tap on it
+    // starts the combo's effect, then a feed on the villager at his post and more; the first night then counts combos.
+    [Fact]
+    public void ComboTutorialOfTheSecondNightRunsToItsEndAndTheFirstNightCountsCombos()
+    {
+        LoadNight(1);
+        Answer(TutorialInfoType.ComboSystem_FirstTalk);
+        Vector3 row = GameObject.Find("ComboDashPost0").transform.position, post = ComboSystemTutorial.Instance.firstFeedEnemyPos;
+        StepUntil(() => Villagers().Count(v => Vector3.Distance(v.transform.position, row) < 1f && v.NavAgent.remainingDistance < 0.5f) == 3);
+        Drag(GameService.FangTransform.position, row + (row - GameService.FangTransform.position).normalized * 2f, 10);
+        StepUntil(() => Talk == TutorialInfoType.ComboSystem_IntroduceBar);
+        UICamera.Click(GameObject.Find("ComboBar"));
+        // Its talks ask for a feed on the villager at the other post, then for more: the one left there and the priest.
+        StepUntil(() => Talk == TutorialInfoType.ComboSystem_Feed);
+        StepUntil(() =>
+        {
+            if (!ComboSystemTutorial.Instance.IsInTutorial) return true;
+            if (GameService.FangScript.playerState == Fang.PlayerState.IDLE)
+                Tap(Villagers().Where(v => v.CanBeFed()).OrderBy(v => Vector3.Distance(v.transform.position, post)).First().transform.position);
+            return false;
+        });
+        CloseTalk();
+        Assert.True(MainMap_TalkBox.IsTutorialComplete(TutorialInfoType.ComboSystem_Complete));
+        LoadNight(0);
+        PlayUntil(() => ComboSystem.Instance != null && ComboSystem.Instance.GetCombos() > 0);
+    }
 }
