@@ -36,18 +36,6 @@ public class NightConditionTests : NightWorld
         StepUntil(() => GameObject.Find("Panel_Consume(Clone)/HuntButton") != null);
     }
 
-    // The talk that a night of a new kind opens with (the game waits while it is up), tapped through.
-    static void CloseTalk()
-    {
-        World.StepUntil(() => GameObject.Find("Panel_TalkBox(Clone)/TalkBoxButton") != null);
-        World.StepUntil(() =>
-        {
-            GameObject button = GameObject.Find("Panel_TalkBox(Clone)/TalkBoxButton");
-            if (button != null) UICamera.Click(button);
-            return button == null;
-        });
-    }
-
     // Fang dashes along lines drawn towards a point (a few steps at a time) until done.
     static void DashTo(Vector3 at, Func<bool> done)
     {
@@ -66,6 +54,8 @@ public class NightConditionTests : NightWorld
     [Fact]
     public void FeedBloodNightIsWonOnceFangHasFedTheBloodItAsks()
     {
+        // A player past the night's combo tutorial, whose talks wait for their input.
+        MainMap_TalkBox.CompleteTutorial(TutorialInfoType.ComboSystem_Complete);
         Play(1);
         PlayUntil(Over);
         Assert.Equal(WiningConditionManager.LevelStatus.Win, Condition.levelStatus);
@@ -282,6 +272,7 @@ public class NightConditionTests : NightWorld
         Vector3 at = fog.transform.position;
         float hp = GameService.FangScript.CurrentHP;
         StepUntil(() => GameService.FangScript.CurrentHP < hp && UnityEngine.Object.FindObjectOfType(typeof(LighteningAttacker)) != null);
+        CloseTalk();
         Assert.NotEqual(at, fog.transform.position);
         PlayUntil(Won);
     }
@@ -290,6 +281,7 @@ public class NightConditionTests : NightWorld
     public void VipReachingTheEndOfHisWayWinsTheNight()
     {
         Play(16);
+        CloseTalk();
         StepUntil(Won);
         Assert.Equal(Fang_DefenceTarget.Instance.pathList.Last().position.x, Fang_DefenceTarget.Instance.transform.position.x, 0);
     }
@@ -298,6 +290,7 @@ public class NightConditionTests : NightWorld
     public void VipWithEnemiesOnTheirRouteReachingTheEndWinsTheNight()
     {
         Play(17);
+        CloseTalk();
         StepUntil(() => Villagers().Length > 0);
         Assert.NotNull(Villagers()[0].PresetNodes);
         StepUntil(Won);
