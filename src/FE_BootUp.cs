@@ -254,6 +254,7 @@ public class FE_BootUp : MonoBehaviour
 			DataDictionary.Instance.DailyRewardRewardIndex = -1;
 			DataDictionary.Instance.ExternalReward.Clear();
 			DataDictionary.Instance.IsNewYear = 0;
+			DataDictionary.Instance.EnableGoldenEnemy = 0;
 			#endregion
 
 			OnlineHelper.Instance.CheckApplicationVersion(XmlWrapper.ApplicationVersion, XmlWrapper.Fingerprint, DataDictionary.Instance.ChannelID,

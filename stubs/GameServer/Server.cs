@@ -31,6 +31,8 @@ namespace GameServer
         public bool AppEnforce;
         /// <summary>Newer game data to offer: the file served at "data" and its fingerprint; null offers none.</summary>
         public string DataFile, DataFingerprint;
+        /// <summary>The golden enemies' event: on, the nights send their golden enemies (whose coins are debris).</summary>
+        public bool GoldenEnemy;
         public State State = new State();
 
         static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
@@ -156,6 +158,7 @@ namespace GameServer
                             answer["data_url"] = newerData ? baseUrl + "data" : string.Empty;
                             answer["data_md5"] = newerData ? DataFingerprint : string.Empty;
                             answer["daily_reward_index"] = DailyRewardIndex(player);
+                            answer["golden_enemy"] = GoldenEnemy;
                         }
                         break;
                     case "lives":

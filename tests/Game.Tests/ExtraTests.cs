@@ -142,9 +142,10 @@ public class ExtraNightTests : NightWorld
     [Fact]
     public void PriestsGoldenCoinPickedUpCountsADebrisOnTheHud()
     {
-        SignIn();
-        // The golden enemies' event is on: the night's priest comes.
-        DataDictionary.Instance.EnableGoldenEnemy = 1;
+        // The server's golden enemies' event is on as the boot asks for the version: the night's priest comes.
+        server.GoldenEnemy = true;
+        Application.LoadLevel("FE_BootUp");
+        StepUntil(() => Application.loadedLevelName == "FE_Loading");
         LoadNight();
         PlayUntil(() => DataDictionary.Instance.DebrisNumber == 1, e => e.prefabID == BaseEnemy.PrefabID.O);
         Assert.Equal(1, server.State.Players[DataDictionary.Instance.PlayerID].Debris);

@@ -132,6 +132,7 @@ namespace Assets.Plugins.GlobalUtility.Online
                 DataDictionary.Instance.NewXmlDownloadURL = (string)answer["data_url"];
                 DataDictionary.Instance.NewXmlMD5 = (string)answer["data_md5"];
                 DataDictionary.Instance.DailyRewardRewardIndex = Number(answer["daily_reward_index"]);
+                DataDictionary.Instance.EnableGoldenEnemy = (bool)answer["golden_enemy"] ? 1 : 0;
             }, "version", applicationVersion, "fingerprint", fingerprint, "channel", channelID);
         }
 
