@@ -145,12 +145,14 @@ namespace Host
                     foreach (UIButtonMessage tap in UnityEngine.Object.FindObjectsOfType(typeof(UIButtonMessage)))
                         if (tap.gameObject.activeInHierarchy && tap.GetComponent<Collider>() != null && tap.GetComponent<Collider>().enabled && Shown(tap.transform))
                             Console.WriteLine("[screen] button " + (tap.transform.parent != null ? tap.transform.parent.name + "/" : "") + tap.name);
-                    // The check boxes that take a tap, and the mail button's count of unanswered mail.
+                    // The check boxes that take a tap, the mail button's count of unanswered mail and the map's debris count.
                     foreach (UICheckbox box in UnityEngine.Object.FindObjectsOfType(typeof(UICheckbox)))
                         if (box.gameObject.activeInHierarchy && box.GetComponent<Collider>() != null && box.GetComponent<Collider>().enabled && Shown(box.transform))
                             Console.WriteLine("[screen] check box " + box.transform.parent.name + "/" + box.name + (box.isChecked ? " checked" : " unchecked"));
                     foreach (CheckMail mail in UnityEngine.Object.FindObjectsOfType(typeof(CheckMail)))
                         if (mail.MailInfoHint.Target.activeInHierarchy) Console.WriteLine("[screen] mail count " + mail.MailInfoHint.Count.text);
+                    foreach (Assets.Scripts.DebrisUIScript debris in UnityEngine.Object.FindObjectsOfType(typeof(Assets.Scripts.DebrisUIScript)))
+                        if (debris.gameObject.activeInHierarchy) Console.WriteLine("[screen] debris " + debris.CurrentCount.text + "/" + debris.MaxCount.text);
                     if (Camera.main == null || GameService.FangTransform == null) break;
                     Console.WriteLine("[screen] page " + GameService.CurrentUIManager.CurrentPage);
                     Look("Fang", GameService.FangTransform);
