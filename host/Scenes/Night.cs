@@ -328,6 +328,13 @@ namespace Host
                 "dropgarlic", "fallingover", "fed", "fedback", "fedcombo", "fedjump", "fedtodeath", "feed", "fidget", "flirting", "idle", "knock", "quickfed",
                 "run", "runaway", "search", "sleep", "spot", "spot01", "spot02", "swing", "victory", "victory01", "victory02", "victory03", "walk",
                 "dash", "drag", "drag02", "throwup", "ihatecuiying01", "ihatecuiying02", "out", "run01");
+            // A farmer's (and the fishman's) swing hurts Fang at its middle; at its end he swings again or stops (FarmerAnimEvent).
+            if (character == FarmerAnimationPlay.CharacterType.FARMER)
+            {
+                var attack = model.GetClip("attack");
+                attack.AddEvent(new AnimationEvent { functionName = "CastAttack", time = attack.length / 2f });
+                attack.AddEvent(new AnimationEvent { functionName = "OnAttackAnimationEnd", time = attack.length });
+            }
             model.gameObject.AddComponent<FarmerAnimEvent>().neckObj = Obj("neck", model.transform).transform;
             Obj("DressingOnFire", go.transform);
             Obj("AlertMarker", go.transform);

@@ -94,7 +94,7 @@ public class NightConditionTests : NightWorld
         float hp = GameService.FangScript.CurrentHP;
         Engine.RunSeconds(3f);
         Assert.True(GameService.FangScript.CurrentHP < hp);
-        StepUntil(Won);
+        PlayAvoiding(Won);
         Assert.Equal(Condition.winingCondition.float1, Condition.getCounter());
     }
 

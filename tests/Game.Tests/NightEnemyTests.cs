@@ -59,7 +59,7 @@ public class NightEnemyTests : NightWorld
         StepUntil(() => bombMan.GetComponent<Bomb_Enemy>().GetStatus == Bomb_Enemy.Status.Exploded);
         Assert.Equal(StateID.BE_KILLED, bombMan.FSM.CurrentStateID);
         Assert.True(GameService.FangScript.CurrentHP < hp - bombMan.hpByAttack / 2f);
-        PlayUntil(Won);
+        PlayAvoiding(Won);
     }
 
     [Fact]

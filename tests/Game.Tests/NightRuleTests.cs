@@ -4,8 +4,9 @@ using Xunit;
 
 /// <summary>
 /// Rules of a night that its jobs rest on: walls stop Fang's dash, coins that are always dropped
-/// are dropped whatever the drop chance, an enemy reset at a door no longer knocks on it, and the
-/// score bar of an enough-score night lights the star it targets once it is reached.
+/// are dropped whatever the drop chance, a farmer who reaches Fang hurts him, an enemy reset at a
+/// door no longer knocks on it, and the score bar of an enough-score night lights the star it
+/// targets once it is reached.
 /// </summary>
 public class NightRuleTests : NightWorld
 {
@@ -53,6 +54,20 @@ public class NightRuleTests : NightWorld
         table.transform.position = GameService.FangTransform.position;
         table.DropCoinList = new[] { new FruitTable.DropCoinInfo { prefabObject = GameService.CurrentCoinSpawner.coinPrefeb, minCoinNumber = 2, maxCoinNumber = 3, CoinChance = 100f } };
         StepUntil(() => ActiveCoins() > 0, 2f);
+    }
+
+    [Fact]
+    public void FarmerWhoReachesFangGoesAfterHimDashingOffAndHisBlowHurtsHim()
+    {
+        LoadNight(2);
+        StepUntil(() => Villagers().OfType<Farmer>().Any(f => f.FSM.CurrentStateID == StateID.ATTACK), 60f);
+        Farmer farmer = Villagers().OfType<Farmer>().First(f => f.FSM.CurrentStateID == StateID.ATTACK);
+        // Fang dashes off before the blow: at the swing's end the farmer goes after him, and his next blow hurts him.
+        Vector3 from = GameService.FangTransform.position;
+        Drag(from, from + (from - farmer.transform.position).normalized * 8f, 3);
+        StepUntil(() => farmer.FSM.CurrentStateID != StateID.ATTACK, 2f);
+        float hp = GameService.FangScript.CurrentHP;
+        StepUntil(() => GameService.FangScript.CurrentHP < hp, 30f);
     }
 
     [Fact]

@@ -207,5 +207,24 @@ public abstract class NightWorld : ServerWorld
         });
     }
 
+    // PlayUntil keeping off the farmers and the fishman, whose blow kills: Fang, standing idle, dashes away from one who
+    // comes near and feeds only on the others.
+    internal static void PlayAvoiding(Func<bool> done)
+    {
+        Func<BaseEnemy, bool> striker = e => e is Farmer || e is Fishman;
+        PlayUntil(() =>
+        {
+            if (done()) return true;
+            Vector3 fang = GameService.FangTransform.position;
+            BaseEnemy near = Villagers().FirstOrDefault(e => striker(e) && e.IsAlive() && Vector3.Distance(e.transform.position, fang) < 6f);
+            if (near != null && GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.INGAME && GameService.FangScript.playerState == Fang.PlayerState.IDLE)
+            {
+                Vector3 to = fang + (fang - near.transform.position).normalized * 8f;
+                Drag(fang, new Vector3(Mathf.Clamp(to.x, 3f, 39f), 0f, Mathf.Clamp(to.z, 3f, 29f)), 10);
+            }
+            return false;
+        }, e => !striker(e));
+    }
+
     internal static BaseEnemy[] Villagers() => GameService.Spawner.ActiveEnemyList.SelectMany(l => l).Select(e => e.GetComponent<BaseEnemy>()).ToArray();
 }
