@@ -5,8 +5,9 @@ using Xunit;
 
 /// <summary>
 /// The map's jobs that read the inspector data the boot scene gives (the locked item slot bought on
-/// the consume panel, the map's tutorial talks closed by the input each waits for), a spent life
-/// recovering on the HUD and the refused VIP pack.
+/// the consume panel, the map's tutorial talks closed by the input each waits for, the upgrade
+/// tutorial paid with the red gems the earlier ones leave), a spent life recovering on the HUD and
+/// the refused VIP pack.
 /// </summary>
 public class ExtraMapTests : FrontendWorld
 {
@@ -100,6 +101,32 @@ public class ExtraMapTests : FrontendWorld
         Assert.Equal("Nosferatu", server.State.Players[DataDictionary.Instance.PlayerID].NickName);
         ReloadSaves();
         Assert.Equal("Nosferatu", (string)DataDictionary.Instance.NickName);
+    }
+
+    [Fact]
+    public void UpgradeTutorialIsFinishedWithTheRedGemsTheEarlierTutorialsLeave()
+    {
+        DataDictionary.Instance.NickName = "Me";
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', (int)TutorialInfoType.ResultUpgrade1);
+        DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockUpgradeAtLevel);
+        PlayToMainMap();
+        // The day's reward (taken on Play), the first objective's and a red gem of the nights', less the
+        // item the first preparation's tutorial buys.
+        TaskMng.Instance.CloseTask(1, true);
+        DataDictionary.Instance.AddRedGem(1);
+        Assert.True(Panel_Consume.PayAndAddItem(ConsumeItemType.ConsumeItem_Gain, MainMap_Shop.MoneyType.RedGem,
+            SharedDataBase.Instance.fangAbilitySettings.ConsumeItemService.GetItemPriceCoin(ConsumeItemType.ConsumeItem_Gain)));
+        Engine.RunSeconds(2f);
+        Assert.Equal(GameLocalization.Localize("LOC_TUTORIAL_RESULTUPGRADE1"), Talk);
+        Press("UpgradeButton");
+        Engine.RunSeconds(2f);
+        Assert.Equal(GameLocalization.Localize("LOC_TUTORIAL_UPGRADE1"), Talk);
+        Press("Ability/RedGemBuy");
+        Assert.Equal(1, SharedDataBase.Instance.fangAbilitySettings.Level(FangAbilityType.HpUpgrade));
+        Engine.RunSeconds(2f);
+        Assert.Equal(GameLocalization.Localize("LOC_TUTORIAL_CONGRATULATEUPGRADE"), Talk);
+        Press("TalkBoxButton");
+        Assert.False(GameConfiguration.enableInputFilter);
     }
 }
 

@@ -100,9 +100,11 @@ public class NightEnemyTests : NightWorld
     }
 
     [Fact]
-    public void ChestOfTheBonusStageOpensWithATapAndGivesItsReward()
+    public void ChestOfTheBonusStageOpensWithATapAndItsLifeEssenceGoesToTheGreenGemsInTheSave()
     {
         const string page = "Result_Panel_result_main_Story(Clone)/";
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', Enum.GetValues(typeof(TutorialInfoType)).Length);
+        SignIn();
         LoadNight();
         PlayUntil(() => GameService.CurrentUIManager.CurrentPage == UIManager.UIPage.RESULT);
         StepUntil(() =>
@@ -111,14 +113,19 @@ public class NightEnemyTests : NightWorld
             return GameObject.Find(page + "buttonNext") != null;
         }, 30f);
         Engine.RunSeconds(3f);
+        int greenGems = DataDictionary.Instance.GreenGem;
         UICamera.Click(GameObject.Find(page + "buttonNext"));
         StepUntil(() => GameObject.Find("chest") != null && GameService.FangScript.InputControl.getCanRespondInput(), 10f);
+        // A chest that rolls its life essence.
         Chest chest = GameObject.Find("chest").GetComponent<Chest>();
-        ScoreManager score = GameService.CurrentScoreManager;
-        int reward = score.eatCoins + score.eatLifeEssence;
+        chest.chestAttribute.chestRatioCoin = 0;
         Tap(chest.transform.position);
         Assert.True(chest.HasEated());
-        StepUntil(() => score.eatCoins + score.eatLifeEssence > reward, 5f);
+        int essence = GameService.CurrentScoreManager.eatLifeEssence;
+        Assert.True(essence > 0);
+        StepUntil(() => DataDictionary.Instance.CanBonusStage == 0, 30f);
+        ReloadSaves();
+        Assert.Equal(greenGems + essence, (int)DataDictionary.Instance.GreenGem);
     }
 
     [Fact]
