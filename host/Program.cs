@@ -140,9 +140,9 @@ namespace Host
                         if (talk.objBox != null && talk.objBox.activeInHierarchy) Console.WriteLine("[screen] talk " + talk.labelTalk.text);
                     foreach (MessageBox box in UnityEngine.Object.FindObjectsOfType(typeof(MessageBox)))
                         if (box.MainUI.Target != null && box.MainUI.Target.activeInHierarchy)
-                            Console.WriteLine("[screen] message " + box.MainUI.Description.text + (box.MainUI.Button01.Target.activeSelf ? " / button " + box.MainUI.Button01.Text.text : "") + (box.MainUI.Button02.Target.activeSelf ? " / button " + box.MainUI.Button02.Text.text : ""));
+                            Console.WriteLine("[screen] message " + box.MainUI.Description.text + Label(box.MainUI.Button01.Target, box.MainUI.Button01.Text) + Label(box.MainUI.Button02.Target, box.MainUI.Button02.Text));
                     foreach (FacebooklLogin login in UnityEngine.Object.FindObjectsOfType(typeof(FacebooklLogin)))
-                        if (login.PopBox.Target.activeInHierarchy) Console.WriteLine("[screen] message " + login.PopBox.Description.text + (login.PopBox.Button.activeSelf ? " / button " + login.PopBox.ButtonLabel.text : ""));
+                        if (login.PopBox.Target.activeInHierarchy) Console.WriteLine("[screen] message " + login.PopBox.Description.text + Label(login.PopBox.Button, login.PopBox.ButtonLabel));
                     foreach (UIButtonMessage tap in UnityEngine.Object.FindObjectsOfType(typeof(UIButtonMessage)))
                         if (tap.gameObject.activeInHierarchy && tap.GetComponent<Collider>() != null && tap.GetComponent<Collider>().enabled && Shown(tap.transform))
                             Console.WriteLine("[screen] button " + (tap.transform.parent != null ? tap.transform.parent.name + "/" : "") + tap.name);
@@ -192,6 +192,12 @@ namespace Host
             for (; what != null; what = what.parent)
                 if (what.GetComponent<UIPanel>() != null && !what.GetComponent<UIPanel>().enabled) return false;
             return true;
+        }
+
+        // A message's button, as its line tells it: its label while it is shown.
+        static string Label(GameObject button, UILabel label)
+        {
+            return button.activeSelf ? " / button " + label.text : "";
         }
 
         static void Look(string name, Transform what)
