@@ -52,6 +52,8 @@ namespace Host
             map.btnVip = Obj("VipButton", anchor);
             Obj<UISlicedSprite>("Background", map.btnVip.transform);
             Button(map.btnVip, go, "OnClickVipButton");
+            map.btnVipNewYear = Obj("VipNewYearButton", anchor);
+            Button(map.btnVipNewYear, go, "OnClickVipButton");
             Button(Obj("ShopButton", anchor), go, "OnClickShop");
             map.objBgNotice = Obj<Animation>("BgNotice", Obj("ObjectiveNotice", anchor).transform).gameObject;
             map.livesPlus = Obj("LivesPlus", anchor);

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the console program.
 //   GameServer [--port 30002] [--state FILE.json] [--app-version V --app-url URL [--app-enforce]]
-//              [--data FILE --data-fingerprint FINGERPRINT] [--golden-enemy]
+//              [--data FILE --data-fingerprint FINGERPRINT] [--golden-enemy] [--new-year]
 // It serves http://127.0.0.1:PORT/fangs/ (the client's default GAME_SERVER_URL) until it is stopped.
 using System;
 using System.Globalization;
@@ -14,7 +14,7 @@ namespace GameServer
         {
             int port = 30002;
             string statePath = null, appVersion = null, appUrl = null, dataFile = null, dataFingerprint = null;
-            bool appEnforce = false, goldenEnemy = false;
+            bool appEnforce = false, goldenEnemy = false, newYear = false;
             for (var i = 0; i < args.Length; i++)
             {
                 Func<string> value = () => i + 1 < args.Length ? args[++i] : throw new ArgumentException(args[i] + " needs a value");
@@ -28,6 +28,7 @@ namespace GameServer
                     case "--data": dataFile = value(); break;
                     case "--data-fingerprint": dataFingerprint = value(); break;
                     case "--golden-enemy": goldenEnemy = true; break;
+                    case "--new-year": newYear = true; break;
                     default:
                         Console.Error.WriteLine("unknown argument " + args[i]);
                         return 2;
@@ -36,7 +37,7 @@ namespace GameServer
             var server = new Server(port, statePath)
             {
                 AppVersion = appVersion, AppUrl = appUrl, AppEnforce = appEnforce,
-                DataFile = dataFile, DataFingerprint = dataFingerprint, GoldenEnemy = goldenEnemy,
+                DataFile = dataFile, DataFingerprint = dataFingerprint, GoldenEnemy = goldenEnemy, NewYear = newYear,
             }.Start();
             Console.WriteLine("game server stand-in at " + server.Url);
             var stop = new ManualResetEventSlim();

@@ -33,6 +33,8 @@ namespace GameServer
         public string DataFile, DataFingerprint;
         /// <summary>The golden enemies' event: on, the nights send their golden enemies (whose coins are debris).</summary>
         public bool GoldenEnemy;
+        /// <summary>The New Year event: on, the game offers its New Year VIP pack.</summary>
+        public bool NewYear;
         public State State = new State();
 
         static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
@@ -159,6 +161,10 @@ namespace GameServer
                             answer["data_md5"] = newerData ? DataFingerprint : string.Empty;
                             answer["daily_reward_index"] = DailyRewardIndex(player);
                             answer["golden_enemy"] = GoldenEnemy;
+                            answer["new_year"] = NewYear;
+                            // The rewards queued for the player are handed out once.
+                            answer["rewards"] = IntMap(player.Rewards);
+                            player.Rewards.Clear();
                         }
                         break;
                     case "lives":

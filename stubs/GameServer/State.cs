@@ -35,6 +35,8 @@ namespace GameServer
         public string DailyRewardDay = string.Empty;
         public int DailyRewardIndex;
         public int Debris;
+        /// <summary>Rewards queued for the player (item type to count), given by the next version check.</summary>
+        public Dictionary<int, int> Rewards = new Dictionary<int, int>();
         public string DeviceToken = string.Empty;
     }
 

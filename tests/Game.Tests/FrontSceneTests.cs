@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -7,7 +8,7 @@ using Xunit;
 /// The front end's objects as the start program's scenes hold them, each reached with taps from the
 /// boot: the main menu's VIP, help and about; the back key; the bundles' manager; the options' sound,
 /// music, notification, language and social sign-in; the map's stars, bridge, mail box, debris
-/// exchange and free gems.
+/// exchange, free gems and the rewards and New Year pack the server gives.
 /// </summary>
 public class FrontSceneTests : FrontendWorld
 {
@@ -275,6 +276,24 @@ public class FrontSceneTests : FrontendWorld
         Engine.Step();
         ReloadSaves();
         Assert.Equal(new[] { red + 100, green }, new[] { (int)DataDictionary.Instance.RedGem, (int)DataDictionary.Instance.GreenGem });
+    }
+
+    [Fact]
+    public void NextStartGivesTheRewardQueuedOnTheServerOnTheMapAndOffersTheNewYearPack()
+    {
+        // Queued after this start's version check: the next start's answer brings it, with the New Year event.
+        server.State.Players.Values.Single().Rewards[(int)ConsumeItemType.CrystalRewardNew_BaseValue] = 5;
+        server.NewYear = true;
+        Application.LoadLevel("FE_BootUp");
+        StepUntil(() => loaded.Count(level => level == "FE_Mainmenu") == 2 && Find("Play") != null);
+        int green = DataDictionary.Instance.GreenGem;
+        ToMap();
+        Assert.Equal(green + 5, (int)DataDictionary.Instance.GreenGem);
+        Press("VipNewYearButton");
+        Press("Panel_Vip(Clone)/BuyButton");
+        StepUntil(() => !BasePaymentsService.IsDoingPurchase);
+        Assert.Equal((int)ConsumeItemType.Card_Monthly_New_AG218055, server.State.Orders.Single().Item);
+        Assert.False(DataDictionary.Instance.IsVip((ObscuredInt)1));
     }
 }
 

@@ -121,7 +121,8 @@ namespace Assets.Plugins.GlobalUtility.Online
         /// <summary>
         /// Success when the server offers a newer application, UpToDate when not. The answer also tells
         /// the newer game data (its address and fingerprint, empty when the data is up to date) and the
-        /// daily reward the player may take (-1 for none).
+        /// daily reward the player may take (-1 for none), the events that are on and the rewards queued
+        /// for the player (item type to count), which the main map grants.
         /// </summary>
         public void CheckApplicationVersion(int applicationVersion, string fingerprint, int channelID, Action<Result> callback)
         {
@@ -133,6 +134,9 @@ namespace Assets.Plugins.GlobalUtility.Online
                 DataDictionary.Instance.NewXmlMD5 = (string)answer["data_md5"];
                 DataDictionary.Instance.DailyRewardRewardIndex = Number(answer["daily_reward_index"]);
                 DataDictionary.Instance.EnableGoldenEnemy = (bool)answer["golden_enemy"] ? 1 : 0;
+                DataDictionary.Instance.IsNewYear = (bool)answer["new_year"] ? 1 : 0;
+                foreach (var pair in (Dictionary<string, object>)answer["rewards"])
+                    DataDictionary.Instance.ExternalReward[Number(pair.Key)] = Number(pair.Value);
             }, "version", applicationVersion, "fingerprint", fingerprint, "channel", channelID);
         }
 
