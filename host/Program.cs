@@ -136,6 +136,9 @@ namespace Host
                         foreach (UISprite star in node.spriteStars) if (star.color == Color.white) lit++;
                         if (lit > 0 && node.gameObject.activeInHierarchy) Console.WriteLine("[screen] stars " + node.transform.parent.parent.name + " " + lit);
                     }
+                    // The name of each night's best player on its node.
+                    foreach (MainMap_SingleScene node in UnityEngine.Object.FindObjectsOfType(typeof(MainMap_SingleScene)))
+                        if (node.Top1Info.Base != null && node.Top1Info.Base.gameObject.activeInHierarchy) Console.WriteLine("[screen] best player " + node.transform.parent.name + " " + node.Top1Info.Name.text);
                     foreach (MainMap_TalkBox talk in UnityEngine.Object.FindObjectsOfType(typeof(MainMap_TalkBox)))
                         if (talk.objBox != null && talk.objBox.activeInHierarchy) Console.WriteLine("[screen] talk " + talk.labelTalk.text);
                     foreach (MessageBox box in UnityEngine.Object.FindObjectsOfType(typeof(MessageBox)))

@@ -16,8 +16,6 @@ public class DataDictionary
 		MainMenu,
 		MainScreen,
 		Home,
-		STATE_HOME,
-		STATE_HOME_NOT_VISIBLE,
 		PlayMenu,
 		Consume,
 		HUB,
@@ -29,6 +27,8 @@ public class DataDictionary
 		GlobleGameState_LEVEL_RESULT,
 		GlobleGameState_LEVEL_FAILED,
 		AfterGame,
+		STATE_HOME = PlayMenu,
+		STATE_HOME_NOT_VISIBLE = Consume,
 	}
 
 	/// <summary>

@@ -151,9 +151,17 @@ namespace Host
                 mapScript.tSurvivalList.Add(Obj("Place", Obj("Arena" + (i + 1), map.mapTransform).transform).transform);
                 mapScript.tSurvivalList[i].localPosition = new Vector3(300f, -200f - 100f * i, 0f);
             }
-            mapScript.prefabStoryIcon = MapPrefab(MapNode(Obj<MainMap_SingleScene>("StoryIcon"), FE_MainMap.InputFilterType.TapLevel));
-            mapScript.prefabSurvivalIcon = MapPrefab(MapNode(Obj<MainMap_SingleScene>("SurvivalIcon"), FE_MainMap.InputFilterType.Others));
+            mapScript.prefabStoryIcon = MapPrefab(Top1Panel(MapNode(Obj<MainMap_SingleScene>("StoryIcon"), FE_MainMap.InputFilterType.TapLevel)));
+            mapScript.prefabSurvivalIcon = MapPrefab(Top1Panel(MapNode(Obj<MainMap_SingleScene>("SurvivalIcon"), FE_MainMap.InputFilterType.Others)));
             return panel;
+        }
+
+        // A night's node (not a bridge) holds the panel with the name of the night's best player.
+        static MainMap_SingleScene Top1Panel(MainMap_SingleScene node)
+        {
+            node.Top1Info.Base = Obj<UIPanel>("Top1", node.transform);
+            node.Top1Info.Name = Obj<UILabel>("Name", node.Top1Info.Base.transform);
+            return node;
         }
 
         // A node of the map: its number, icon, the stars of the smiles won, the key of a node that can be bought and the button that chooses it.

@@ -141,6 +141,17 @@ public class FrontSceneTests : FrontendWorld
     }
 
     [Fact]
+    public void MapNodeShowsTheNightsBestPlayerOnceTheServerAnswers()
+    {
+        server.State.Players["1"] = new GameServer.Player { Id = "1", NickName = "Rival", LevelScores = { [0] = 1000 } };
+        ToMap();
+        Assert.Empty(DataDictionary.Instance.LeaderboardTop1Data);
+        StepUntil(() => DataDictionary.Instance.LeaderboardTop1Data.Count > 0);
+        Engine.Step();
+        Assert.Equal("Rival", Find("Night1/StoryIcon(Clone)/Top1/Name")?.GetComponent<UILabel>().text);
+    }
+
+    [Fact]
     public void BridgeUnlocksTheVillageWithSmilesAndItsFirstNightLoads()
     {
         var levels = SharedDataBase.Instance.levelData.levels;
