@@ -139,6 +139,9 @@ namespace Host
                     // The name of each night's best player on its node.
                     foreach (MainMap_SingleScene node in UnityEngine.Object.FindObjectsOfType(typeof(MainMap_SingleScene)))
                         if (node.Top1Info.Base != null && node.Top1Info.Base.gameObject.activeInHierarchy) Console.WriteLine("[screen] best player " + node.transform.parent.name + " " + node.Top1Info.Name.text);
+                    // The map's news ticker: the messages its labels show on the screen.
+                    foreach (var label in GUILayout.Labels)
+                        if (label.Value.Length > 0 && label.Key.x < Screen.width && label.Key.xMax > 0f) Console.WriteLine("[screen] ticker " + label.Value);
                     foreach (MainMap_TalkBox talk in UnityEngine.Object.FindObjectsOfType(typeof(MainMap_TalkBox)))
                         if (talk.objBox != null && talk.objBox.activeInHierarchy) Console.WriteLine("[screen] talk " + talk.labelTalk.text);
                     foreach (MessageBox box in UnityEngine.Object.FindObjectsOfType(typeof(MessageBox)))

@@ -100,6 +100,7 @@ namespace UnityEngine
             foreach (var c in ticking.ToArray())
                 if (!c.destroyed && c.go.activeInHierarchy && !c.go.isAsset && (!(c is Behaviour b) || b.enabled)) Guard(() => c.Tick(dt));
             Phase("LateUpdate");
+            GUILayout.Labels.Clear();
             Phase("OnGUI");
             Resume(Wait.EndOfFrame);
             foreach (var entry in destroyQueue.ToArray())

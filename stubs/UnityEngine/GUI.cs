@@ -1,4 +1,7 @@
-// Stand-in for the Unity engine (UnityEngine): immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin): nothing is drawn and no button is ever clicked.
+// Stand-in for the Unity engine (UnityEngine): immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin): nothing is drawn (GUILayout keeps
+// the frame's labels) and no button is ever clicked.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class GUIStyle { }
@@ -15,11 +18,14 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        public static void BeginArea(Rect screenRect, GUIStyle style) { }
+        /// <summary>The labels the frame's OnGUI drew, each with the area that holds it (cleared before OnGUI).</summary>
+        public static readonly List<KeyValuePair<Rect, string>> Labels = new List<KeyValuePair<Rect, string>>();
+        static Rect area;
+        public static void BeginArea(Rect screenRect, GUIStyle style) { area = screenRect; }
         public static void EndArea() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
         public static void FlexibleSpace() { }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Labels.Add(new KeyValuePair<Rect, string>(area, text)); }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -232,6 +233,16 @@ public class FrontSceneTests : FrontendWorld
             Assert.Null(Find("Billboard/CoreUI"));
         }
         finally { BootupBillboardScript.EnableBillBoard = false; }
+    }
+
+    [Fact]
+    public void MapTickerShowsTheServersMessagesTheUrgentFirst()
+    {
+        server.State.Broadcasts[1] = "Double coins this weekend";
+        server.State.UrgentBroadcasts[1] = "Maintenance at 02:00";
+        ToMap();
+        StepUntil(() => GUILayout.Labels.Any(label => label.Value == "Double coins this weekend"));
+        Assert.Equal(new[] { "Maintenance at 02:00", "Double coins this weekend" }, GUILayout.Labels.Select(label => label.Value).Where(text => text.Length > 0));
     }
 
     [Fact]
