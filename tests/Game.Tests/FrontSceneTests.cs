@@ -142,6 +142,17 @@ public class FrontSceneTests : FrontendWorld
     }
 
     [Fact]
+    public void MapNodeShowsTheNightsBestPlayerOnceTheServerAnswers()
+    {
+        server.State.Players["1"] = new GameServer.Player { Id = "1", NickName = "Rival", LevelScores = { [0] = 1000 } };
+        ToMap();
+        Assert.Empty(DataDictionary.Instance.LeaderboardTop1Data);
+        StepUntil(() => DataDictionary.Instance.LeaderboardTop1Data.Count > 0);
+        Engine.Step();
+        Assert.Equal("Rival", Find("Night1/StoryIcon(Clone)/Top1/Name")?.GetComponent<UILabel>().text);
+    }
+
+    [Fact]
     public void BridgeUnlocksTheVillageWithSmilesAndItsFirstNightLoads()
     {
         var levels = SharedDataBase.Instance.levelData.levels;
@@ -222,6 +233,16 @@ public class FrontSceneTests : FrontendWorld
             Assert.Null(Find("Billboard/CoreUI"));
         }
         finally { BootupBillboardScript.EnableBillBoard = false; }
+    }
+
+    [Fact]
+    public void MapTickerShowsTheServersMessagesTheUrgentFirst()
+    {
+        server.State.Broadcasts[1] = "Double coins this weekend";
+        server.State.UrgentBroadcasts[1] = "Maintenance at 02:00";
+        ToMap();
+        StepUntil(() => GUILayout.Labels.Any(label => label.Value == "Double coins this weekend"));
+        Assert.Equal(new[] { "Maintenance at 02:00", "Double coins this weekend" }, GUILayout.Labels.Select(label => label.Value).Where(text => text.Length > 0));
     }
 
     [Fact]
