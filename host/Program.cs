@@ -154,6 +154,9 @@ namespace Host
                         if (mail.MailInfoHint.Target.activeInHierarchy) Console.WriteLine("[screen] mail count " + mail.MailInfoHint.Count.text);
                     foreach (Assets.Scripts.DebrisUIScript debris in UnityEngine.Object.FindObjectsOfType(typeof(Assets.Scripts.DebrisUIScript)))
                         if (debris.gameObject.activeInHierarchy) Console.WriteLine("[screen] debris " + debris.CurrentCount.text + "/" + debris.MaxCount.text);
+                    // The result page's popup of a rank risen: the text of the players passed, once its digits have rolled.
+                    foreach (RankingScript ranking in UnityEngine.Object.FindObjectsOfType(typeof(RankingScript)))
+                        if (ranking.CoreUI.Base.activeInHierarchy) Console.WriteLine("[screen] ranking " + ranking.CoreUI.ExLabel.text);
                     if (Camera.main == null || GameService.FangTransform == null) break;
                     Console.WriteLine("[screen] page " + GameService.CurrentUIManager.CurrentPage);
                     Look("Fang", GameService.FangTransform);

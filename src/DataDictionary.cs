@@ -28,7 +28,7 @@ public class DataDictionary
 		GlobleGameState_LEVEL_RETRY,
 		GlobleGameState_LEVEL_RESULT,
 		GlobleGameState_LEVEL_FAILED,
-		AfterGame,
+		AfterGame = GlobleGameState_LEVEL_RESULT, // the result page's state, by the leaderboard's name
 	}
 
 	/// <summary>

@@ -627,6 +627,30 @@ namespace Host
             core.MySlotParent = Obj("MySlot", ui.MainUI.transform);
             core.SelfSlot = LeaderboardSlot(core.MySlotParent.transform);
             Button(core.SelfSlot.gameObject, board.gameObject, "OnSelfBarClicked");
+            board.RankingUIElement = Ranking();
+        }
+
+        // The popup of a rank the night's score raised: the rank's three digit wheels rolling from the old rank
+        // (or the courage view of a score below the board's line), then the text of the players passed.
+        static GameObject Ranking()
+        {
+            var ranking = Obj("Ranking");
+            ranking.SetActive(false);
+            var ui = ranking.AddComponent<RankingScript>().CoreUI;
+            ui.Base = Obj("Base", ranking.transform);
+            ui.ExLabel = Obj<UILabel>("ExLabel", Obj("ExText", ui.Base.transform).transform);
+            Clips(ui.ExLabel.transform.parent.gameObject.AddComponent<Animation>(), "ranking_exttext");
+            ui.Number = Obj<RankingNumberScript>("Number", ui.Base.transform);
+            Wire(ui.Number, "NormalObject", "CourageObject");
+            foreach (var wheel in new[] { ui.Number.HundredsRankingUI, ui.Number.TensRankingUI, ui.Number.SingleRankingUI })
+            {
+                wheel.Base = Obj("Wheel", ui.Number.NormalObject.transform);
+                wheel.Label1 = Obj<UILabel>("Label1", wheel.Base.transform);
+                wheel.Label2 = Obj<UILabel>("Label2", wheel.Base.transform);
+            }
+            Engine.RegisterResource("UI/Ranking", ranking);
+            ranking.SetActive(true);
+            return ranking;
         }
 
         static LeaderboardSlotScript LeaderboardSlot(Transform parent)

@@ -70,6 +70,19 @@ public class InGameTests : NightWorld
     }
 
     [Fact]
+    public void WonNightThatRaisesTheRankShowsTheRankingPopup()
+    {
+        // Last seen second behind a rival whose score the night's beats.
+        server.State.Players["1"] = new GameServer.Player { Id = "1", NickName = "Rival", LevelScores = { [0] = 1 } };
+        server.State.Players[DataDictionary.Instance.PlayerID].NickName = DataDictionary.Instance.NickName = "Me";
+        DataDictionary.Instance.PlayerSelfRankingInLeaderboard[0] = 2;
+        WinFirstNight();
+        StepUntil(() => GameObject.Find("Ranking(Clone)/Base/ExText") != null);
+        Assert.Equal(GameLocalization.instance.CheckSpecialSymbol("LOC_UI_LEADERBOARD_EXCEED", new System.Collections.Generic.List<string> { "1" }),
+            GameObject.Find("Ranking(Clone)/Base/ExText/ExLabel").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
     public void PauseMenuResumesRestartsAndQuitsToTheMap()
     {
         DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockPauseMenuAtLeveln);
