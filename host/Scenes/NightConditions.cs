@@ -151,12 +151,12 @@ namespace Host
             }).ToArray();
         }
 
-        // A vase that breaks when Fang runs into it.
+        // A vase that breaks when Fang runs into it, dropping the night's coin worth 1 to 3 red gems.
         static void Vase(Vector3 at)
         {
             var vase = Obj<Breakablela>("Vase");
             vase.transform.position = at;
-            vase.DropCoinList = new Breakablela.DropCoinInfo[0];
+            vase.DropCoinList = new[] { new Breakablela.DropCoinInfo { prefabObject = ((CoinSpawner)Object.FindObjectOfType(typeof(CoinSpawner))).coinPrefeb, minCoinNumber = 1, maxCoinNumber = 4, CoinChance = 100f } };
             Clips(vase.gameObject.AddComponent<Animation>(), "broken");
             var trigger = vase.gameObject.AddComponent<SphereCollider>();
             trigger.isTrigger = true;

@@ -77,6 +77,15 @@ public class NightConditionTests : NightWorld
     }
 
     [Fact]
+    public void VaseBrokenByFangDropsCoinsHeEats()
+    {
+        Play(2);
+        var vase = (Breakablela)UnityEngine.Object.FindObjectOfType(typeof(Breakablela));
+        DashTo(vase.transform.position, () => Condition.getCounter() > 0);
+        DashTo(vase.transform.position, () => GameService.CurrentScoreManager.eatCoins > 0);
+    }
+
+    [Fact]
     public void SurvivalNightInPoisonIsWonWhenItsTimeIsOverThoughFangBleeds()
     {
         Play(3);
