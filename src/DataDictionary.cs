@@ -26,7 +26,7 @@ public class DataDictionary
 		GlobleGameState_LEVEL_RETRY,
 		GlobleGameState_LEVEL_RESULT,
 		GlobleGameState_LEVEL_FAILED,
-		AfterGame,
+		AfterGame = GlobleGameState_LEVEL_RESULT, // the result page's state, by the leaderboard's name
 		STATE_HOME = PlayMenu,
 		STATE_HOME_NOT_VISIBLE = Consume,
 	}
