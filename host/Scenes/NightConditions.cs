@@ -19,6 +19,7 @@ namespace Host
                 Obj<FireModeTutorialFlow>("FireModeTutorialFlow");
             }
             var group = (WaveGroup)Object.FindObjectOfType(typeof(WaveGroup));
+            var coins = (CoinSpawner)Object.FindObjectOfType(typeof(CoinSpawner));
             switch (GameConfiguration.winingCondition.type)
             {
                 case WiningConditionType.DoAwesomeKill:
@@ -28,7 +29,7 @@ namespace Host
                     break;
                 case WiningConditionType.DestroyVases:
                     foreach (var at in new[] { new Vector3(16f, 0f, 12f), new Vector3(24f, 0f, 20f), new Vector3(26f, 0f, 12f) })
-                        Vase(at);
+                        Vase(at, coins.coinPrefeb);
                     break;
                 case WiningConditionType.SurvivalTime:
                     Wire(((IG_HUD_MainPanel)Object.FindObjectOfType(typeof(IG_HUD_MainPanel))).survivalTime, "label1");
@@ -50,7 +51,7 @@ namespace Host
                     group.transform.Find("Wave00").GetComponent<WaveExecution>().waveDuration = Mathf.Infinity;
                     manager.pacManManager.gems = new CoinSpawnRule { coinNumber = 10, groupNumber = 3, coinTime = 9999f, garlicGroupNumber = 1 };
                     // The row holds the garlic between its two gems: the ten gems come in two squares and that row.
-                    ((CoinSpawner)Object.FindObjectOfType(typeof(CoinSpawner))).patterns[0].data = "10201";
+                    coins.patterns[0].data = "10201";
                     break;
                 case WiningConditionType.DefendTargetObject:
                     Vip();
@@ -151,12 +152,12 @@ namespace Host
             }).ToArray();
         }
 
-        // A vase that breaks when Fang runs into it, dropping the night's coin worth 1 to 3 red gems.
-        static void Vase(Vector3 at)
+        // A vase that breaks when Fang runs into it, dropping 1 to 3 of the night's coins.
+        static void Vase(Vector3 at, GameObject coin)
         {
             var vase = Obj<Breakablela>("Vase");
             vase.transform.position = at;
-            vase.DropCoinList = new[] { new Breakablela.DropCoinInfo { prefabObject = ((CoinSpawner)Object.FindObjectOfType(typeof(CoinSpawner))).coinPrefeb, minCoinNumber = 1, maxCoinNumber = 4, CoinChance = 100f } };
+            vase.DropCoinList = new[] { new Breakablela.DropCoinInfo { prefabObject = coin, minCoinNumber = 1, maxCoinNumber = 4, CoinChance = 100f } };
             Clips(vase.gameObject.AddComponent<Animation>(), "broken");
             var trigger = vase.gameObject.AddComponent<SphereCollider>();
             trigger.isTrigger = true;
