@@ -160,6 +160,9 @@ namespace Host
                         if (mail.MailInfoHint.Target.activeInHierarchy) Console.WriteLine("[screen] mail count " + mail.MailInfoHint.Count.text);
                     foreach (Assets.Scripts.DebrisUIScript debris in UnityEngine.Object.FindObjectsOfType(typeof(Assets.Scripts.DebrisUIScript)))
                         if (debris.gameObject.activeInHierarchy) Console.WriteLine("[screen] debris " + debris.CurrentCount.text + "/" + debris.MaxCount.text);
+                    // The preparation's item picker moved in by a slot's tap.
+                    foreach (Preparation_EquipItemUI picker in UnityEngine.Object.FindObjectsOfType(typeof(Preparation_EquipItemUI)))
+                        if (picker.gameObject.activeInHierarchy && picker.animation.IsPlaying(picker.clipIn.name)) Console.WriteLine("[screen] item picker");
                     // The result page's popup of a rank risen: the text of the players passed, once its digits have rolled.
                     foreach (RankingScript ranking in UnityEngine.Object.FindObjectsOfType(typeof(RankingScript)))
                         if (ranking.CoreUI.Base.activeInHierarchy) Console.WriteLine("[screen] ranking " + ranking.CoreUI.ExLabel.text);

@@ -217,7 +217,8 @@ namespace Host
             return MapPrefab(talkBox);
         }
 
-        // The preparation before a night: item slots, the item store, the slot unlock and the hunt button.
+        // The preparation before a night: item slots, the item store (its back closes it), the slot unlock and the hunt,
+        // back, shop and upgrade buttons.
         static GameObject ConsumePrefab(GameObject messageBox)
         {
             var consume = Obj<Panel_Consume>("Panel_Consume");
@@ -226,6 +227,7 @@ namespace Host
             Button(Obj("HuntButton", consume.transform), panel, "OnClickConsumeHunt");
             Button(Obj("BackButton", consume.transform), panel, "OnClickConsumeBack");
             Button(Obj("ShopButton", consume.transform), panel, "OnClickConsumeRealMoney");
+            Button(Obj("UpgradeButton", consume.transform), panel, "OnClickConsumeUpgrade");
             FriendsBoard(consume.transform);
 
             consume.itemsBarScript = Obj<ItemsBarInPrepareScript>("ItemsBar", consume.transform);
@@ -245,6 +247,7 @@ namespace Host
             consume.itemStore = Obj<UI_Prepare_ItemStore>("ItemStore", consume.transform);
             consume.itemStore.itemTypes = MapStoreItems;
             consume.itemStore.basicHeight = 100f;
+            Button(Obj("BackButton", consume.itemStore.transform), consume.itemStore.gameObject, "OnClickBackToLeaderBoard");
             var item = Obj<UI_Prepare_ItemStore_Item>("Item", consume.itemStore.transform);
             consume.itemStore.unitPrefeb = item.gameObject;
             item.nameLabel = Obj<UILabel>("Name", item.transform);
@@ -266,6 +269,8 @@ namespace Host
             equip.clipOut = new AnimationClip { name = "EquipItemOut" };
             equipAnimation.AddClip(equip.clipIn, equip.clipIn.name);
             equipAnimation.AddClip(equip.clipOut, equip.clipOut.name);
+            // The picker stays where its last move put it (in, after a slot's tap; out, after its back).
+            equip.clipIn.wrapMode = equip.clipOut.wrapMode = WrapMode.ClampForever;
             equip.labelDescription = Obj<UILabel>("Description", equip.transform);
             equip.emptyitemSelect1 = Obj<UISprite>("EmptyItem1", equip.transform);
             equip.emptyitemSelect2 = Obj<UISprite>("EmptyItem2", equip.transform);

@@ -498,6 +498,8 @@ namespace Host
             main.dropItemSlot.gameObject.AddComponent<BoxCollider>();
             Wire(main.waveBar, "progressSlider", "icon", "waveNumber", "labelText");
             Button(main.btnPause, main.gameObject, "OnPressPause");
+            // The gem shop over the paused night.
+            Button(main.btnBuyRealMoney, main.gameObject, "OnPressBuyRealMoneyInGame");
             // The item bar: three slots, each its item's icon, count, buy mark and in-use fill.
             var itemsBar = main.hideItemLan.AddComponent<ItemsBarInGameScript>();
             for (int i = 1; i <= 3; i++)
@@ -539,6 +541,7 @@ namespace Host
             // After a lost night: the preparation to hunt again or go back to the map; the gem shop.
             result.prefabPanelConsume = ConsumePrefab(hud.MessageBoxObject);
             result.prefabPanelShop = ShopPrefab(hud.MessageBoxObject);
+            result.prefabPanelUpgrade = UpgradePrefab(hud.MessageBoxObject);
             Panel<PanelObject>(result.nameResultNone, anchor);
         }
 
@@ -584,6 +587,7 @@ namespace Host
             Wire(bar.myBestScore, "label2");
             Button(page.buttonReplay, page.gameObject, "OnClickReplay");
             Button(page.buttonNext, page.gameObject, "OnClickNextLevel");
+            Button(page.buttonUpgrade, page.gameObject, "OnClickUpgrade");
             page.HighLightFinalScore.Target = Obj("Target", page.HighLightFinalScore.transform);
             Clips(page.HighLightFinalScore.gameObject.AddComponent<Animation>(), "result_highlightscore", "arena_result_highlightscore");
             // The leaderboard that slides in beside the result, under the page's anchor.
@@ -627,11 +631,12 @@ namespace Host
             core.MySlotParent = Obj("MySlot", ui.MainUI.transform);
             core.SelfSlot = LeaderboardSlot(core.MySlotParent.transform);
             Button(core.SelfSlot.gameObject, board.gameObject, "OnSelfBarClicked");
+            Button(Obj("InviteButton", ui.MainUI.transform), board.gameObject, "InviteFriends");
             board.RankingUIElement = Ranking();
         }
 
         // The popup of a rank the night's score raised: the rank's three digit wheels rolling from the old rank
-        // (or the courage view of a score below the board's line), then the text of the players passed.
+        // (or the courage view of a score below the board's line), then the text of the players passed; its share and close.
         static GameObject Ranking()
         {
             var ranking = Obj("Ranking");
@@ -648,6 +653,8 @@ namespace Host
                 wheel.Label1 = Obj<UILabel>("Label1", wheel.Base.transform);
                 wheel.Label2 = Obj<UILabel>("Label2", wheel.Base.transform);
             }
+            Button(Obj("ShareButton", ui.Base.transform), ranking, "OnShareMessage");
+            Button(Obj("CloseButton", ui.Base.transform), ranking, "Close");
             Engine.RegisterResource("UI/Ranking", ranking);
             ranking.SetActive(true);
             return ranking;

@@ -3,7 +3,7 @@
 // numeric user id on the platform), SOCIAL_USER_NAME and SOCIAL_FRIENDS (his friends' user ids,
 // separated by commas); user and friend requests answer from them. Without SOCIAL_USER_ID nobody can
 // sign in: Login fails and those requests answer with an error. A share keeps its image path, type and
-// message; it succeeds when someone is signed in, else it fails.
+// message and prints it (one line, "[share] " and the text); it succeeds when someone is signed in, else it fails.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -136,6 +136,7 @@ public class SShareSDK : SocialInterface
 	public void ShareMessage(string msg)
 	{
 		sharedMessages.Add(msg);
+		Debug.Log("[share] " + msg);
 		shareState = HasLogin() ? ShareSucceeded : ShareFailed;
 	}
 

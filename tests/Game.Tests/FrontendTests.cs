@@ -71,4 +71,26 @@ public class FrontendTests : FrontendWorld
         Press("HuntButton");
         StepUntil(() => loaded.Contains("FE_Loading"));
     }
+
+    [Fact]
+    public void PreparationOpensTheUpgradePageAndThePickersBackClosesItEquippingNothing()
+    {
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', System.Enum.GetValues(typeof(TutorialInfoType)).Length);
+        DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockUpgradeAtLevel);
+        PlayToMainMap();
+        UICamera.Click(FE_MainMap.instance.mapScript.storyList[0].gameObject);
+        StepUntil(() => Panel_Consume.Instance != null && GameObject.Find("Item01") != null);
+        Press("Panel_Consume(Clone)/UpgradeButton");
+        Assert.NotNull(GameObject.Find("Panel_Upgrade(Clone)"));
+        Press("Panel_Upgrade(Clone)/BackButton");
+        Assert.Null(GameObject.Find("Panel_Upgrade(Clone)"));
+        Assert.NotNull(GameObject.Find("Panel_Consume(Clone)/HuntButton"));
+
+        Preparation_EquipItemUI picker = Panel_Consume.Instance.equipItemUI;
+        Press("ItemsBar/Slot1");
+        Assert.True(picker.animation.IsPlaying(picker.clipIn.name));
+        Press("ItemStore/BackButton");
+        Assert.True(picker.animation.IsPlaying(picker.clipOut.name));
+        Assert.Equal((int)ConsumeItemType.SLOT_INFO_NONE, (int)DataDictionary.Instance.ItemSlot01);
+    }
 }

@@ -70,7 +70,7 @@ public class InGameTests : NightWorld
     }
 
     [Fact]
-    public void WonNightThatRaisesTheRankShowsTheRankingPopup()
+    public void WonNightThatRaisesTheRankShowsTheRankingPopupThatSharesAndCloses()
     {
         // Last seen second behind a rival whose score the night's beats.
         server.State.Players["1"] = new GameServer.Player { Id = "1", NickName = "Rival", LevelScores = { [0] = 1 } };
@@ -80,6 +80,47 @@ public class InGameTests : NightWorld
         StepUntil(() => GameObject.Find("Ranking(Clone)/Base/ExText") != null);
         Assert.Equal(GameLocalization.instance.CheckSpecialSymbol("LOC_UI_LEADERBOARD_EXCEED", new System.Collections.Generic.List<string> { "1" }),
             GameObject.Find("Ranking(Clone)/Base/ExText/ExLabel").GetComponent<UILabel>().text);
+
+        // Its share tells the night's number and score; its close hides it.
+        StepUntil(() => !DataDictionary.Instance.DisableButtonMessage);
+        Press("Ranking(Clone)/Base/ShareButton");
+        Assert.Equal(GameLocalization.instance.CheckSpecialSymbol("LOC_NORMAL_SHARE_TO_FACEBOOK_TEXT",
+            new System.Collections.Generic.Dictionary<int, string> { [0] = "1", [1] = DataDictionary.Instance.GetLevelScore(0).ToString() }), SShareSDK.Instance.sharedMessages[^1]);
+        Press("Ranking(Clone)/Base/CloseButton");
+        Assert.Null(GameObject.Find("Ranking(Clone)/Base"));
+    }
+
+    [Fact]
+    public void ResultPagesLeaderboardInvitesWithTheInvitationText()
+    {
+        WinFirstNight();
+        Press("InnerLeaderBoardPanel(Clone)/MainUI/InviteButton");
+        Assert.Equal(GameLocalization.instance.Get("LOC_FREE_COIN_SNS_SHARE_01"), SShareSDK.Instance.sharedMessages[^1]);
+    }
+
+    [Fact]
+    public void UpgradeOnTheResultPageBuysAnAbilityLevelAndItsBackReturnsToThePage()
+    {
+        DataDictionary.Instance.SyncLevelProgress(SharedDataBase.Instance.fangAbilitySettings.UnlockSetting.unlockUpgradeAtLevel);
+        DataDictionary.Instance.AddRedGem(1000);
+        WinFirstNight();
+        Press(ResultPage + "buttonUpgrade");
+        Press("Panel_Upgrade(Clone)/Page/DragPlane/Ability/RedGemBuy");
+        Assert.Equal(1, SharedDataBase.Instance.fangAbilitySettings.Level(FangAbilityType.HpUpgrade));
+        Press("Panel_Upgrade(Clone)/BackButton");
+        Assert.Null(GameObject.Find("Panel_Upgrade(Clone)"));
+        Assert.NotNull(GameObject.Find(ResultPage + "buttonNext"));
+    }
+
+    [Fact]
+    public void NightsShopPausesTheNightAndItsCloseResumesIt()
+    {
+        LoadNight(1);
+        Press("btnBuyRealMoney");
+        Assert.Equal(0f, Time.timeScale);
+        Press("Panel_Shop(Clone)/CloseButton");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(UIManager.UIPage.INGAME, GameService.CurrentUIManager.CurrentPage);
     }
 
     [Fact]
