@@ -84,8 +84,7 @@ public class InGameTests : NightWorld
         // Its share tells the night's number and score; its close hides it.
         StepUntil(() => !DataDictionary.Instance.DisableButtonMessage);
         Press("Ranking(Clone)/Base/ShareButton");
-        Assert.Equal(GameLocalization.instance.CheckSpecialSymbol("LOC_NORMAL_SHARE_TO_FACEBOOK_TEXT",
-            new System.Collections.Generic.Dictionary<int, string> { [0] = "1", [1] = DataDictionary.Instance.GetLevelScore(0).ToString() }), SShareSDK.Instance.sharedMessages[^1]);
+        Assert.Equal("我在第1夜得了" + DataDictionary.Instance.GetLevelScore(0) + "分，你能超过我吗？", SShareSDK.Instance.sharedMessages[^1]);
         Press("Ranking(Clone)/Base/CloseButton");
         Assert.Null(GameObject.Find("Ranking(Clone)/Base"));
     }
