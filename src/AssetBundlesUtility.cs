@@ -186,6 +186,10 @@ public class AssetBundlesUtility
 
         for (int i = 0; i < bundleDataBase.bundlesDataList.Count; i++)
         {
+            if (bundleDataBase.bundlesDataList[i] == null)
+            {
+                continue;
+            }
             bool isNeededToCheckWhetherDownloadedNow = false;
             if (Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
             {
