@@ -99,9 +99,9 @@ namespace Assets
                     }
                     else
                     {
-                        // On a failed decode, a row reused from an earlier call keeps IconTexture
-                        // active.
+                        // On a missing icon or a failed decode, the default icon shows.
                         UserElements[i].IconDefault.SetActive(true);
+                        UserElements[i].IconTexture.SetActive(false);
                     }
                 }
                 else
