@@ -517,7 +517,7 @@ namespace GameServer
                     elapsed -= player.RecoverSeconds;
                     player.RecoverSeconds = Math.Min(player.RecoverSeconds + MinRecoverSeconds, MaxRecoverSeconds);
                     player.Lives++;
-                    player.LifeTimeStamp = now;
+                    player.LifeTimeStamp = now - elapsed;
                 }
                 if (player.Lives < player.MaxLives)
                     player.LeftSeconds = player.RecoverSeconds - elapsed;

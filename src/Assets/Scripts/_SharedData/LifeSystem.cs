@@ -172,8 +172,8 @@ namespace Assets.Scripts._SharedData
                 var subSec = curSecond - lastSeconds;
                 subSec = subSec < 0 ? 0 : subSec;
                 // Catches up on all elapsed intervals. Example: 20 minutes away starts at 7 and
-                // grows to 14, so one life comes back with 13 minutes carried. The stamp is reset
-                // to now each step, so any leftover past an interval is dropped.
+                // grows to 14, so one life comes back with 13 minutes carried. The stamp advances
+                // by each consumed interval, so any leftover past an interval is kept.
                 while (subSec > curRecoverTime)
                 {
                     subSec -= curRecoverTime;
@@ -181,7 +181,7 @@ namespace Assets.Scripts._SharedData
                     if(curRecoverTime > maxRecoverTime)
                         curRecoverTime = maxRecoverTime;
                     DataDictionary.Instance.LifeSystemLeftLives = DataDictionary.Instance.LifeSystemLeftLives + 1;
-                    DataDictionary.Instance.LifeSystemTimeStamp = GetTimeStamp();
+                    DataDictionary.Instance.LifeSystemTimeStamp = curSecond - subSec;
                     // Stops the catch-up at full, so offline time never adds lives past the
                     // maximum.
                     if (IsLifeFull())
