@@ -597,13 +597,14 @@ namespace Assets.Scripts2
              
             }
 
+            PreLevelState = CurrentLevelState;
             CurrentLevelState = 0;
 
-            PreLevelIndex = CurrentLevelIndex;
             if (PreLevelIndex != CurrentLevelIndex)
             {
                 PreLevelState = 0;
             }
+            PreLevelIndex = CurrentLevelIndex;
 
             // The backup is taken before Reload so IncreasedRanking and IncreasedScore compare
             // against the values from before this visit.
