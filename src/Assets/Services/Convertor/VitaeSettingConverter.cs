@@ -39,6 +39,7 @@ namespace Assets.Services.Convertor{
 			Dictionary<string, int> areaCountMap = new Dictionary<string, int>();
 			List<string> areaList = new List<string>();
 			for (int idx=0; idx<paramList.Count; idx++) {
+				if(paramList[idx] == null) continue;
 				string area = paramList[idx].Area;
 				// Rows with a blank area create no scene slot, yet they still receive a rating and
 				// take a position in the scene counter.
@@ -64,7 +65,7 @@ namespace Assets.Services.Convertor{
 				// Area-wide settings come from the first row of that area; the values in later
 				// rows are ignored.
 				for(int idxParam=0; idxParam<paramList.Count; idxParam++) {
-					if(string.Compare(paramList[idxParam].Area, curArea, System.StringComparison.CurrentCultureIgnoreCase) == 0) {
+					if(paramList[idxParam] != null && string.Compare(paramList[idxParam].Area, curArea, System.StringComparison.CurrentCultureIgnoreCase) == 0) {
 						levelInfo[idxAreaList].Friendsneed = paramList[idxParam].Friendsneed;
 						levelInfo[idxAreaList].TimetoWait = paramList[idxParam].TimetoWait;
 						levelInfo[idxAreaList].Price = paramList[idxParam].Price;
