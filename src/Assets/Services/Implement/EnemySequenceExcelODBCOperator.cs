@@ -67,8 +67,17 @@ namespace Assets.Services.Implement
                 // The sum is taken before the row's other fields are parsed, so it depends on row
                 // order; a row that fails parsing ends the read, and no later time is built from
                 // its missing offset.
-                spawnTimeCount += (double)dsInfo.Tables[0].Rows[i]
-                    [Parameter.EnemySequenceParams.DatabaseField.Field10_SpawnTime]; // 每行的出生時間是從上一行開始
+                try
+                {
+                    spawnTimeCount += (double)dsInfo.Tables[0].Rows[i]
+                        [Parameter.EnemySequenceParams.DatabaseField.Field10_SpawnTime]; // 每行的出生時間是從上一行開始
+                }
+                catch (Exception)
+                {
+                    UnityEngine.Debug.LogError("Sequence List Error:@" + i);
+                    conn.Close();
+                    return Assets.Services.ReturnResult.R99_SystemError;
+                }
 
                 EnemySequenceParams sequenceInfo = new EnemySequenceParams();
                 try
@@ -171,18 +180,19 @@ namespace Assets.Services.Implement
                 catch (Exception)
                 {
                     UnityEngine.Debug.LogError("Sequence List Error:@" + i);
+                    conn.Close();
                     return Assets.Services.ReturnResult.R99_SystemError;
                 }
 
                 // ★ 需要這兩行的原因是怪物序列資料表存在一個BUG，
                 //    即當"出生位置"為空時，字段會被寫為null，十分麻煩
                 //    這樣的話讀取時紀錄的實際上已經變成了"null"字串
-                if (sequenceInfo.SpawnLoc == "null")
+                if (sequenceInfo.SpawnLoc == null || sequenceInfo.SpawnLoc == "null")
                     sequenceInfo.SpawnLoc = string.Empty;
                 // A missing routine path or spawn location is stored as the text "null", so it is
                 // turned back into an empty string here; later code calls Trim on both, which
                 // would throw if either were still null.
-                if (sequenceInfo.RoutinePath == "null")
+                if (sequenceInfo.RoutinePath == null || sequenceInfo.RoutinePath == "null")
                     sequenceInfo.RoutinePath = string.Empty;
 
                 string s = string.Empty; // 提取怪物型號
@@ -203,15 +213,14 @@ namespace Assets.Services.Implement
                     + ">"
                     + (Convert.ToInt32(sequenceInfo.SpawnTime)).ToString().Trim() // 防止因浮點數帶來的BUG
                     + "_"
-                    + (sequenceInfo.TypeFlag ? "Pattern" : sequenceInfo.EnID.Trim())
+                    + (sequenceInfo.TypeFlag ? "Pattern" : (sequenceInfo.EnID ?? string.Empty).Trim())
                     + "_"
                     + (string.IsNullOrEmpty(s) ? "x" : s)
                     + "_"
                     + (string.IsNullOrEmpty(sequenceInfo.RoutinePath.Trim()) ? "x" : sequenceInfo.RoutinePath.Trim());
                 outValueList.Add(sequenceInfo);
             }
-            // The connection is closed only on the success path and the connection-failure path;
-            // the row-error return leaves it open.
+            // The connection is closed on the success path and on every error return.
             conn.Close();
             return Assets.Services.ReturnResult.R01_Success;
         }
