@@ -132,7 +132,7 @@ namespace Assets.Services.Implement
                         var currentEnID = attributes[EnemySequenceParams.ElementAttribute.ElementAttr4_EnemyID].Value;
                         // The total is bumped before the rest of the entry is parsed; this does no
                         // harm because any parse error returns at once.
-                        totalSpawnIntervals += Convert.ToDouble(attributes[EnemySequenceParams.ElementAttribute.ElementAttr9_SpawnTime].Value);
+                        totalSpawnIntervals += Convert.ToDouble(attributes[EnemySequenceParams.ElementAttribute.ElementAttr9_SpawnTime].Value, CultureInfo.InvariantCulture);
                         enSeq = new EnemySequenceParams
                         {
                             NightID = keyValue,
@@ -142,7 +142,7 @@ namespace Assets.Services.Implement
                             SpawnLoc = attributes[EnemySequenceParams.ElementAttribute.ElementAttr5_SpawnLoc].Value,
                             RoutinePath = attributes[EnemySequenceParams.ElementAttribute.ElementAttr6_RoutinePath].Value,
                             SpawnNumber = Convert.ToInt32(attributes[EnemySequenceParams.ElementAttribute.ElementAttr7_SpawnNumber].Value),
-                            SpawnIntervals = Convert.ToDouble(attributes[EnemySequenceParams.ElementAttribute.ElementAttr8_SpawnIntervals].Value),
+                            SpawnIntervals = Convert.ToDouble(attributes[EnemySequenceParams.ElementAttribute.ElementAttr8_SpawnIntervals].Value, CultureInfo.InvariantCulture),
                             SpawnTime = totalSpawnIntervals,
                             IsMoveUp = Convert.ToBoolean(attributes[EnemySequenceParams.ElementAttribute.ElementAttr10_IsMoveUp].Value),
                             MoveUpNum = Convert.ToInt32(attributes[EnemySequenceParams.ElementAttribute.ElementAttr11_MoveUpNum].Value),
@@ -246,7 +246,7 @@ namespace Assets.Services.Implement
                         {
                             // Skipped enemies add nothing to the total, so the remaining entries
                             // get earlier start times than Read gives them.
-                            totalSpawnIntervals += Convert.ToDouble(attributes[EnemySequenceParams.ElementAttribute.ElementAttr9_SpawnTime].Value);
+                            totalSpawnIntervals += Convert.ToDouble(attributes[EnemySequenceParams.ElementAttribute.ElementAttr9_SpawnTime].Value, CultureInfo.InvariantCulture);
                             enSeq = new EnemySequenceParams
                             {
                                 NightID = keyName,
@@ -256,7 +256,7 @@ namespace Assets.Services.Implement
                                 SpawnLoc = attributes[EnemySequenceParams.ElementAttribute.ElementAttr5_SpawnLoc].Value,
                                 RoutinePath = attributes[EnemySequenceParams.ElementAttribute.ElementAttr6_RoutinePath].Value,
                                 SpawnNumber = Convert.ToInt32(attributes[EnemySequenceParams.ElementAttribute.ElementAttr7_SpawnNumber].Value),
-                                SpawnIntervals = Convert.ToDouble(attributes[EnemySequenceParams.ElementAttribute.ElementAttr8_SpawnIntervals].Value),
+                                SpawnIntervals = Convert.ToDouble(attributes[EnemySequenceParams.ElementAttribute.ElementAttr8_SpawnIntervals].Value, CultureInfo.InvariantCulture),
                                 SpawnTime = totalSpawnIntervals,
                                 IsMoveUp = Convert.ToBoolean(attributes[EnemySequenceParams.ElementAttribute.ElementAttr10_IsMoveUp].Value),
                                 MoveUpNum = Convert.ToInt32(attributes[EnemySequenceParams.ElementAttribute.ElementAttr11_MoveUpNum].Value),
