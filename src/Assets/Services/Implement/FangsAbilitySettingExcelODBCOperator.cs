@@ -180,7 +180,13 @@ namespace Assets.Services.Implement
                     myCommand.Connection = myConnection;
                 }
 
-                returnValue = Convert.ToDouble(myCommand.ExecuteScalar());
+                var scalar = myCommand.ExecuteScalar();
+                if (scalar is DBNull)
+                {
+                    myConnection.Close();
+                    return (ReturnResult)(-1);
+                }
+                returnValue = Convert.ToDouble(scalar);
                 myConnection.Close();
 
                 return ReturnResult.SUCCESSFUL;

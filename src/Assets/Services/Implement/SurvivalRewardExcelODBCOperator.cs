@@ -209,9 +209,9 @@ namespace Assets.Services.Implement
 					TheCommand.CommandText = "SELECT MIN(" + keyName + ") FROM " + TableName;
 				}
 				TheCommand.Connection = TheConnection;
-				// When no row matches, MAX/MIN yields DBNull and Convert.ToInt32 throws
-				// InvalidCastException instead of returning a value.
-				returnValue = Convert.ToInt32(TheCommand.ExecuteScalar());
+				// When no row matches, MAX/MIN yields DBNull, which gives 0 as the XML operator does.
+				object scalar = TheCommand.ExecuteScalar();
+				returnValue = Convert.IsDBNull(scalar) ? 0 : Convert.ToInt32(scalar);
 				TheConnection.Close();
 				return ReturnResult.OK;
 			}
@@ -261,7 +261,8 @@ namespace Assets.Services.Implement
 											" = " + Convert.ToInt32(condition1Value);
 				}
 				TheCommand.Connection = TheConnection;
-				returnValue = Convert.ToInt32(TheCommand.ExecuteScalar());
+				object scalar = TheCommand.ExecuteScalar();
+				returnValue = Convert.IsDBNull(scalar) ? 0 : Convert.ToInt32(scalar);
 				TheConnection.Close();
 				return ReturnResult.OK;
 			}
@@ -311,7 +312,8 @@ namespace Assets.Services.Implement
 											" = " + Convert.ToInt32(condition2Value);
 				}
 				TheCommand.Connection = TheConnection;
-				returnValue = Convert.ToInt32(TheCommand.ExecuteScalar());
+				object scalar = TheCommand.ExecuteScalar();
+				returnValue = Convert.IsDBNull(scalar) ? 0 : Convert.ToInt32(scalar);
 				TheConnection.Close();
 				return ReturnResult.OK;
 			}
