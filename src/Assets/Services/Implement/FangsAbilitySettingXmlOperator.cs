@@ -103,8 +103,9 @@ namespace Assets.Services.Implement
 
             // This path selects every record element under the upgrade root.
             var elements = GetElements(servantNodeName);
-            // The running extreme starts at 0, so the result is compared against 0 as well as
-            // against the stored IDs. For example, IDs 3, 7 and 5 give 7 for Maximum.
+            // The running extreme starts at 0. Maximum compares the result against 0 as well as
+            // against the stored IDs, and Minimum starts from the first stored ID. For example,
+            // IDs 3, 7 and 5 give 7 for Maximum.
             int tempValue = 0;
 
             // The query only proceeds when keyName matches the UpgradeID field name. Any other
@@ -133,7 +134,7 @@ namespace Assets.Services.Implement
                         }
                         else
                         {
-                            if (currentValue < tempValue)
+                            if (i == 0 || currentValue < tempValue)
                             {
                                 tempValue = currentValue;
                             }
@@ -178,6 +179,7 @@ namespace Assets.Services.Implement
             // The running extreme starts at 0. If no record matches condition1Value, the method
             // still succeeds and returns 0.
             int tempValue = 0;
+            bool matched = false;
 
             // Only one combination is accepted: an UpgradeLevel query filtered by UpgradeID. Any
             // other pair of names returns QueryFailure.
@@ -212,9 +214,10 @@ namespace Assets.Services.Implement
                             }
                             else
                             {
-                                if (currentValue < tempValue)
+                                if (!matched || currentValue < tempValue)
                                 {
                                     tempValue = currentValue;
+                                    matched = true;
                                 }
                             }
                         }
@@ -301,7 +304,8 @@ namespace Assets.Services.Implement
                                         attributes[FangsAbilitySettingParams.ElementAttribute.ElementAttr8_UpgradeLevel].Value),
                                 AbilityValue =
                                     Convert.ToDouble(
-                                        attributes[FangsAbilitySettingParams.ElementAttribute.ElementAttr9_AbilityValue].Value),
+                                        attributes[FangsAbilitySettingParams.ElementAttribute.ElementAttr9_AbilityValue].Value,
+                                        CultureInfo.InvariantCulture),
                                 UpgradeCoin =
                                     Convert.ToInt32(
                                         attributes[FangsAbilitySettingParams.ElementAttribute.ElementAttr10_UpgradeCoin].Value),
