@@ -61,7 +61,7 @@ namespace Assets.Services.Implement
             strItems = "?, " +
                        inValue.ChestCoinNumber + ", " + 
                        inValue.ChestLiftEssenceNumber + ", " +
-                       inValue.ChestLifeTime;
+                       inValue.ChestLifeTime.ToString(System.Globalization.CultureInfo.InvariantCulture);
             // No column list is given, so the values must follow the sheet's column order:
             // NightID, coins, essence, lifetime. Only NightID is a bound parameter.
             var strInsertString = "INSERT INTO " + TableName + " VALUES (" + strItems + ")";
