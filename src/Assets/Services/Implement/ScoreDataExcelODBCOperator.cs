@@ -5,6 +5,7 @@ using Assets.Services.Parameter;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Assets.Services.Implement
 {
@@ -83,24 +84,24 @@ namespace Assets.Services.Implement
                 // Several properties are named differently from their columns: HpBonus fills
                 // HPBonus, megakill fills Megakill, baseComboScore fills Combo, and
                 // ComboScoreIncrease fills ComboIncrease.
-                strCreateString = item.tripleKill + ", " +
-                                  item.awesomeKill + ", " +
-                                  item.feedCombo + ", " +
-                                  item.feed + ", " +
-                                  item.stealth + ", " +
-                                  item.hitTimes + ", " +
-                                  item.lowestHP + ", " +
-                                  item.lowestHPValue + ", " +
-                                  item.hitByFire + ", " +
-                                  item.killInLight + ", " +
-                                  item.killInLightValue + ", " +
-                                  item.HPOfVIP + ", " +
-                                  item.HPOfVIPValue + ", " +
-                                  item.HpBonus + ", " +
-                                  item.megakill + ", " +
-                                  item.baseComboScore + ", " +
-                                  item.ComboScoreIncrease + ", " +
-                                  item.friendlies;
+                strCreateString = Convert.ToString(item.tripleKill, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.awesomeKill, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.feedCombo, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.feed, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.stealth, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.hitTimes, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.lowestHP, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.lowestHPValue, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.hitByFire, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.killInLight, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.killInLightValue, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.HPOfVIP, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.HPOfVIPValue, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.HpBonus, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.megakill, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.baseComboScore, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.ComboScoreIncrease, CultureInfo.InvariantCulture) + ", " +
+                                  Convert.ToString(item.friendlies, CultureInfo.InvariantCulture);
                 
                 var strInsertString = "INSERT INTO " + TableName +
                                       " VALUES (" + strCreateString + ")";
