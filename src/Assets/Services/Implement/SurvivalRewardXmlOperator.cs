@@ -78,8 +78,8 @@ namespace Assets.Services.Implement
             XmlNodeList elementList = GetElements(strRootPath);
 
             // The running result starts at zero, and a row replaces it only when its value is
-            // strictly larger (MAXIMUM) or strictly smaller. With no rows, NO_ERROR is returned
-            // with a value of zero.
+            // strictly larger (MAXIMUM) or, for the minimum, when it is the first row or strictly
+            // smaller. With no rows, NO_ERROR is returned with a value of zero.
             int QueryedValue = 0;
 
             // Only the arena ID column can be scanned here. Any other keyName returns
@@ -101,7 +101,7 @@ namespace Assets.Services.Implement
                         }
                         else
                         {
-                            if (curVale < QueryedValue)
+                            if (i == 0 || curVale < QueryedValue)
                             {
                                 QueryedValue = curVale;
                             }
@@ -141,6 +141,7 @@ namespace Assets.Services.Implement
             XmlNodeList elementList = GetElements(strRootPath);
 
             int QueryedValue = 0;
+            bool HasMatched = false;
 
             // This overload only takes the reward ID as the key and the arena ID as the filter.
             // Any other pairing is rejected with UNDEFINED_ERROR.
@@ -167,9 +168,10 @@ namespace Assets.Services.Implement
                         else
                         {
                             if (curAttrList[condition1KeyName].Value == condition1Value &&
-                                curVale < QueryedValue)
+                                (!HasMatched || curVale < QueryedValue))
                             {
                                 QueryedValue = curVale;
+                                HasMatched = true;
                             }
                         }
                     }
@@ -205,6 +207,7 @@ namespace Assets.Services.Implement
             XmlNodeList elementList = GetElements(strRootPath);
 
             int QueryedValue = 0;
+            bool HasMatched = false;
 
             // This overload only allows the item ID as the key, filtered by arena ID and then
             // reward ID, in that order. Swapping the two conditions is rejected.
@@ -234,9 +237,10 @@ namespace Assets.Services.Implement
                         {
                             if (curAttrList[condition1KeyName].Value == condition1Value &&
                                 curAttrList[condition2KeyName].Value == condition2Value &&
-                                curVale < QueryedValue)
+                                (!HasMatched || curVale < QueryedValue))
                             {
                                 QueryedValue = curVale;
+                                HasMatched = true;
                             }
                         }
                     }
