@@ -46,7 +46,7 @@ namespace Assets.Services.Implement
                 curXmlElem.SetAttribute(SurvivalRewardParams.XMLField.Attr6_ItemID, exdata.ItemID.ToString());
                 curXmlElem.SetAttribute(SurvivalRewardParams.XMLField.Attr7_ItemType, exdata.ItemType.ToString());
                 curXmlElem.SetAttribute(SurvivalRewardParams.XMLField.Attr8_ItemNum, exdata.ItemNum.ToString());
-                curXmlElem.SetAttribute(SurvivalRewardParams.XMLField.Attr9_ItemProbablity, exdata.ItemProbablity.ToString());
+                curXmlElem.SetAttribute(SurvivalRewardParams.XMLField.Attr9_ItemProbablity, exdata.ItemProbablity.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 curXmlElem.SetAttribute(SurvivalRewardParams.XMLField.Attr10_server_survival_id, exdata.ServerSurvivalID.ToString());
                 curXmlElem.SetAttribute(SurvivalRewardParams.XMLField.Attr11_server_red_gem, exdata.ServerRedGem.ToString());
                 curXmlElem.SetAttribute(SurvivalRewardParams.XMLField.Attr12_server_green_gem, exdata.ServerGreenGem.ToString());
@@ -307,7 +307,7 @@ namespace Assets.Services.Implement
                                     ItemID = Convert.ToInt32(curAttrList[SurvivalRewardParams.XMLField.Attr6_ItemID].Value),
                                     ItemType = Convert.ToInt32(curAttrList[SurvivalRewardParams.XMLField.Attr7_ItemType].Value),
                                     ItemNum = Convert.ToInt32(curAttrList[SurvivalRewardParams.XMLField.Attr8_ItemNum].Value),
-                                    ItemProbablity = Convert.ToDouble(curAttrList[SurvivalRewardParams.XMLField.Attr9_ItemProbablity].Value),
+                                    ItemProbablity = Convert.ToDouble(curAttrList[SurvivalRewardParams.XMLField.Attr9_ItemProbablity].Value, System.Globalization.CultureInfo.InvariantCulture),
                                 };
                             }
                             catch (Exception)

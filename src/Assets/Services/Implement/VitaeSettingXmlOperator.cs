@@ -73,9 +73,9 @@ namespace Assets.Services.Implement
                         monsterDisplayParams.AwesomeKill = Convert.ToInt32(collection[VitaeSettingParams.ElementAttribute.Attr6_AwesomeKill].Value);
                         monsterDisplayParams.HitTimes = Convert.ToInt32(collection[VitaeSettingParams.ElementAttribute.Attr7_HitTimes].Value);
                         monsterDisplayParams.KillNumber = Convert.ToInt32(collection[VitaeSettingParams.ElementAttribute.Attr4_KillNumber].Value);
-                        monsterDisplayParams.LighteningCD = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr16_LighteningCD].Value);
-                        monsterDisplayParams.LighteningDamage = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr17_LighteningDamage].Value);
-                        monsterDisplayParams.LighteningPrepareTime = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr19_LighteningPrepareTime].Value);
+                        monsterDisplayParams.LighteningCD = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr16_LighteningCD].Value, CultureInfo.InvariantCulture);
+                        monsterDisplayParams.LighteningDamage = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr17_LighteningDamage].Value, CultureInfo.InvariantCulture);
+                        monsterDisplayParams.LighteningPrepareTime = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr19_LighteningPrepareTime].Value, CultureInfo.InvariantCulture);
                         monsterDisplayParams.LighteningReward = Convert.ToInt32(collection[VitaeSettingParams.ElementAttribute.Attr18_LighteningReward].Value);
                         monsterDisplayParams.LimitedHp = Convert.ToInt32(collection[VitaeSettingParams.ElementAttribute.Attr14_LimitedHp].Value);
                         monsterDisplayParams.LimitedHpReward = Convert.ToInt32(collection[VitaeSettingParams.ElementAttribute.Attr15_LimitedHpReward].Value);
@@ -98,10 +98,10 @@ namespace Assets.Services.Implement
                         monsterDisplayParams.Price = Convert.ToInt32(collection[VitaeSettingParams.ElementAttribute.Attr22_Price].Value);
                         monsterDisplayParams.WingType = collection[VitaeSettingParams.ElementAttribute.Attr23_WingType].Value;
                         monsterDisplayParams.WingTimeLimit = Convert.ToInt32(collection[VitaeSettingParams.ElementAttribute.Attr24_WingTimeLimit].Value);
-                        monsterDisplayParams.WingFloat1 = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr25_WingFloat1].Value);
-                        monsterDisplayParams.WingFloat2 = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr26_WingFloat2].Value);
-                        monsterDisplayParams.WingFloat3 = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr27_WingFloat3].Value);
-                        monsterDisplayParams.WingFloat4 = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr28_WingFloat4].Value);
+                        monsterDisplayParams.WingFloat1 = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr25_WingFloat1].Value, CultureInfo.InvariantCulture);
+                        monsterDisplayParams.WingFloat2 = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr26_WingFloat2].Value, CultureInfo.InvariantCulture);
+                        monsterDisplayParams.WingFloat3 = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr27_WingFloat3].Value, CultureInfo.InvariantCulture);
+                        monsterDisplayParams.WingFloat4 = (float)Convert.ToDouble(collection[VitaeSettingParams.ElementAttribute.Attr28_WingFloat4].Value, CultureInfo.InvariantCulture);
                         monsterDisplayParams.WingString1 = collection[VitaeSettingParams.ElementAttribute.Attr29_WingString1].Value;
 
                         monsterDisplayParams.firstSmileScore = Convert.ToInt32(collection[VitaeSettingParams.ElementAttribute.Attr30_firstSmileScore].Value);
@@ -174,10 +174,10 @@ namespace Assets.Services.Implement
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr14_LimitedHp, (vitaeSettingParams.LimitedHp).ToString());
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr15_LimitedHpReward, (vitaeSettingParams.LimitedHpReward).ToString());
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr7_HitTimes, (vitaeSettingParams.HitTimes).ToString());
-                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr16_LighteningCD, (vitaeSettingParams.LighteningCD).ToString());
-                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr17_LighteningDamage, (vitaeSettingParams.LighteningDamage).ToString());
+                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr16_LighteningCD, (vitaeSettingParams.LighteningCD).ToString(CultureInfo.InvariantCulture));
+                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr17_LighteningDamage, (vitaeSettingParams.LighteningDamage).ToString(CultureInfo.InvariantCulture));
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr18_LighteningReward, (vitaeSettingParams.LighteningReward).ToString());
-                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr19_LighteningPrepareTime, (vitaeSettingParams.LighteningPrepareTime).ToString());
+                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr19_LighteningPrepareTime, (vitaeSettingParams.LighteningPrepareTime).ToString(CultureInfo.InvariantCulture));
                 // Area, Scene, WingType and WingString1 are written as strings without conversion.
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr2_Area, vitaeSettingParams.Area);
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr3_Scene, vitaeSettingParams.Scene);
@@ -188,16 +188,16 @@ namespace Assets.Services.Implement
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr22_Price, (vitaeSettingParams.Price).ToString());
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr23_WingType, vitaeSettingParams.WingType);
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr24_WingTimeLimit, (vitaeSettingParams.WingTimeLimit).ToString());
-                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr25_WingFloat1, (vitaeSettingParams.WingFloat1).ToString());
-                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr26_WingFloat2, (vitaeSettingParams.WingFloat2).ToString());
-                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr27_WingFloat3, (vitaeSettingParams.WingFloat3).ToString());
-                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr28_WingFloat4, (vitaeSettingParams.WingFloat4).ToString());
+                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr25_WingFloat1, (vitaeSettingParams.WingFloat1).ToString(CultureInfo.InvariantCulture));
+                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr26_WingFloat2, (vitaeSettingParams.WingFloat2).ToString(CultureInfo.InvariantCulture));
+                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr27_WingFloat3, (vitaeSettingParams.WingFloat3).ToString(CultureInfo.InvariantCulture));
+                element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr28_WingFloat4, (vitaeSettingParams.WingFloat4).ToString(CultureInfo.InvariantCulture));
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr29_WingString1, (vitaeSettingParams.WingString1));
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr30_firstSmileScore, (vitaeSettingParams.firstSmileScore).ToString());
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr31_secondSmileScore, (vitaeSettingParams.secondSmileScore).ToString());
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr32_thirdSmileScore, (vitaeSettingParams.thirdSmileScore).ToString());
-                // Only these two scores are written with the invariant culture. The other numbers,
-                // floats included, are formatted with the current culture.
+                // The floats and these two scores are written with the invariant culture; the other
+                // integers are formatted with the current culture.
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr33_ScoreForBonus, (vitaeSettingParams.ScoreForBonus).ToString(CultureInfo.InvariantCulture));
                 element.SetAttribute(VitaeSettingParams.ElementAttribute.Attr34_RegularRewardVitae, (vitaeSettingParams.RegularRewardVitae).ToString(CultureInfo.InvariantCulture));
 
