@@ -635,15 +635,17 @@ public abstract class BaseEnemy : IEnemy
         rhs = tmp;
     }
 
+    private bool survivalValuesSwapped = false;
+
     /// <summary>
-    /// ResetState calls this again, and the survival swap is not guarded, so each extra call in
-    /// survival mode flips the values back.
+    /// ResetState calls this again; the survival swap runs only on the first call.
     /// </summary>
     protected virtual void Start()
     {
         // Swapping keeps both sets in the object, so the normal values sit in the add* fields for
         // the rest of the run.
-        if (GameConfiguration.isSurvivalMode) {
+        if (GameConfiguration.isSurvivalMode && !survivalValuesSwapped) {
+            survivalValuesSwapped = true;
             Swap(ref hpByAttack, ref hpByAddAttack);
             Swap(ref speedAttribute.chargeWalkSpeed, ref speedAttribute.addChargeWalkSpeed);
             Swap(ref speedAttribute.normalWalkSpeed, ref speedAttribute.addNormalWalkSpeed);
