@@ -103,9 +103,9 @@ public class BloodFlowController : MonoBehaviour {
 		transform.LookAt(target);
 		transform.Rotate(0,0,zRot);
 						
-		// Also assigns mesh, which SetVertexAlpha needs; it must run before SetVertexAlpha each
-		// frame.
-		meshVert = GetMeshVertices(gameObject);
+		// The first call also assigns mesh, which SetVertexAlpha needs; it must run before
+		// SetVertexAlpha.
+		if(meshVert == null) meshVert = GetMeshVertices(gameObject);
 	}
 	
 	void DoMeshNoise(){
