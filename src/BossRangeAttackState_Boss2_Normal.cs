@@ -162,6 +162,11 @@ public class BossRangeAttackState_Boss2_Normal : EnemyFSMState{
     public override void OnPrepareEnd(){
         Boss_Base boss = GetTargetNPC<Boss_Base>();
 
+        if(lightCounter>=maxLight){
+            currentState = RangeState.Attack;
+            return;
+        }
+
         GameObject projectiles= null;
         if(lightCounter ==0){
             projectiles = boss2.FirstLightObject;
