@@ -353,8 +353,11 @@ public class Boss_FarmerWithTrunk : Boss_Base
         anim.Play("boss1_chargestop01_addevent");
         fxCharge.FxActive = false;
         // The wall-hit effect becomes visible only here; damageFx is null if fxHitwall has no
-        // FXDamage, and this line then throws.
-        damageFx.alpha = 1;
+        // FXDamage, and the alpha is then left unset.
+        if (damageFx)
+        {
+            damageFx.alpha = 1;
+        }
         PlaySoundOneShot(audioClips.actAtk.GetARandomClip());
         
         // Passing null stops the looping run footsteps that were started in PlayChargeAnim.
