@@ -107,6 +107,11 @@ public class Civilian : BaseEnemy
 		blobShadowObj.active = false;
 		
 		// A reused civilian must not carry over a pending garlic drop from an earlier life.
+		if(dropGarlicLeft > 0 && CivilianDropGarlicManager.Instance)
+		{
+			dropGarlicLeft = 0;
+			CivilianDropGarlicManager.Instance.OnDropGarlicCallBack();
+		}
 		dropGarlicLeft = 0;
 	}
 	
