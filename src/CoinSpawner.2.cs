@@ -78,7 +78,11 @@ public class CoinSpawner : MonoBehaviour {
         //Despawn the coliiders have been used
         for (int i = 0; i < soonDespawnCoins.Count; ) {
             if (soonDespawnCoins[i].timeOfDespawn <= Time.time) {
-                RemoveCoin(soonDespawnCoins[i].obj);
+                if (soonDespawnCoins[i].coinType == CoinType.garlic) {
+                    RemoveGarlicToPool(soonDespawnCoins[i].obj);
+                } else {
+                    RemoveCoin(soonDespawnCoins[i].obj);
+                }
                 soonDespawnCoins.RemoveAt(i);
             } else {
                 i++;
@@ -516,6 +520,7 @@ public class CoinSpawner : MonoBehaviour {
     /// <param name="obj"></param>
     private void RemoveCoin(GameObject obj) {
         if (obj != null) {
+            activeCoinList.Remove(obj);
             Transform trans = obj.transform;
             // Only active coins are released, so releasing an already pooled coin twice is
             // skipped.
@@ -548,7 +553,11 @@ public class CoinSpawner : MonoBehaviour {
                 spawnedCoinGroups.RemoveAt(i);
             }
             for (int i = 0; i < soonDespawnCoins.Count;) {
-                RemoveCoin(soonDespawnCoins[i].obj);
+                if (soonDespawnCoins[i].coinType == CoinType.garlic) {
+                    RemoveGarlicToPool(soonDespawnCoins[i].obj);
+                } else {
+                    RemoveCoin(soonDespawnCoins[i].obj);
+                }
                 soonDespawnCoins.RemoveAt(i);
             }
         }
