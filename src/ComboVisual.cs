@@ -512,9 +512,9 @@ public class ComboVisual : MonoBehaviour {
                         {
                             activesucceed = false;
                         }
-                        else if(_TrackPoints[_TrackPoints.Count-1] == ActiveLines[0])
+                        else if(_TrackPoints[_TrackPoints.Count-1] != ActiveLines[0])
                         {
-                            activesucceed = activesucceed && true;
+                            activesucceed = false;
                         }
 
                         if (activesucceed)
