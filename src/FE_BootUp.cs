@@ -184,8 +184,8 @@ public class FE_BootUp : MonoBehaviour
 					string[] FixedDeltaTime_MaximumDeltaTime_Cpu = content.Split(new char[]{' '});
 					if(FixedDeltaTime_MaximumDeltaTime_Cpu.Length>2){
 						try{
-							Time.fixedDeltaTime = Convert.ToSingle(FixedDeltaTime_MaximumDeltaTime_Cpu[1]);
-							Time.maximumDeltaTime =Convert.ToSingle(FixedDeltaTime_MaximumDeltaTime_Cpu[2]);
+							Time.fixedDeltaTime = Convert.ToSingle(FixedDeltaTime_MaximumDeltaTime_Cpu[1], CultureInfo.InvariantCulture);
+							Time.maximumDeltaTime =Convert.ToSingle(FixedDeltaTime_MaximumDeltaTime_Cpu[2], CultureInfo.InvariantCulture);
 						}catch(Exception ex){
 							Debug.Log(ex.Message);
 							Debug.Log("invalid values in FangsUpdateTimeConfig.txt file");
