@@ -75,7 +75,7 @@ public class FE_Loading : MonoBehaviour
 				Debug.Log("________[1]LoadingRandomIndex:" + randomIndex + "___name:" + _currentData.ImageName);
 			}
 		}
-		else if (levelIndex < userIndex && !alwaysAtThisLevel)
+		else if (levelIndex < userIndex && !alwaysAtThisLevel && _randomList.Count > 0)
 		{
 		    int randomIndex = UnityEngine.Random.Range(0, _randomList.Count);
 			_currentData = _randomList[randomIndex];
