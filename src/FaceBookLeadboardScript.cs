@@ -50,10 +50,11 @@ public class FaceBookLeadboardScript : MonoBehaviour
 
     private readonly List<string> _friendIDList = new List<string>();
     /// <summary>
-    /// -10 means no board has been shown since start. Update checks it to decide whether friends
-    /// and icon are pulled again.
+    /// -10 means no board has been shown since start. OnEnable compares it to decide whether the
+    /// list is loaded again.
     /// </summary>
     private int _preNightIndex = -10;
+    private bool _friendsAndIconPulled;
     private SocialInterface SocialPlatform;
     private bool IsClicked;
 
@@ -350,7 +351,7 @@ public class FaceBookLeadboardScript : MonoBehaviour
                 case LoadingSubState.None:
                     // Friends and the own icon are only fetched the first time. Later boards skip
                     // straight to the score upload.
-                    EnterSub(_preNightIndex == -10 ? LoadingSubState.PullFriends : LoadingSubState.UploadScore);
+                    EnterSub(!_friendsAndIconPulled ? LoadingSubState.PullFriends : LoadingSubState.UploadScore);
                     break;
                 case LoadingSubState.PullFriendsEnd:
 
@@ -369,10 +370,12 @@ public class FaceBookLeadboardScript : MonoBehaviour
                     EnterSub(LoadingSubState.UploadMe);
                     break;
                 case LoadingSubState.PullMeFailed:
+                    _friendsAndIconPulled = true;
                     EnterSub(LoadingSubState.UploadScore);
                     break;
                 case LoadingSubState.UploadMeFailed:
                 case LoadingSubState.UploadMeEnd:
+                    _friendsAndIconPulled = true;
                     EnterSub(LoadingSubState.UploadScore);
                     break;
                 case LoadingSubState.UploadScoreEnd:
@@ -441,6 +444,11 @@ public class FaceBookLeadboardScript : MonoBehaviour
                 break;
             }
             yield return new WaitForSeconds(0.1f);
+        }
+        if (iconWww != null && !string.IsNullOrEmpty(iconWww.error))
+        {
+            iconWww.Dispose();
+            iconWww = null;
         }
         if (iconWww != null)
         {
