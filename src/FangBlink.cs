@@ -77,7 +77,7 @@ public class FangBlink : MonoBehaviour
         for (int i = 0; i < fangOnFirFx.Length; i++)
         {
             if (i == fxId)
-                fangOnFirFx[i].gameObject.active = false;
+                fangOnFirFx[i].gameObject.active = true;
             else
                 fangOnFirFx[i].gameObject.active = false;
         }
