@@ -44,8 +44,7 @@ public class FangTrailAnim : MonoBehaviour{
 
         if(BaseBuildDifferenceService.DisableSomeVfx)
         {
-            enableRenderer = false;
-            return;
+            enabled = false;
         }
 
         // Ghosts are snapped to their recorded poses when shown, so they don't appear at stale
