@@ -292,7 +292,7 @@ public class Fang_DefenceTarget : Fang {
 
 		// if is not facing path, do moving and facing
 		if(WiningConditionManager.Instance.levelStatus == WiningConditionManager.LevelStatus.InProgress && 
-           !GameService.FangScript.IsDead(true) && pathList.Count > 0 ) {
+           !GameService.FangScript.IsDead(true) && !IsVipDead && pathList.Count > 0 ) {
 
             // player not pass all path
             if (currentPathIndex < pathList.Count) {
