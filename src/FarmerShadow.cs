@@ -290,8 +290,8 @@ public class FarmerShadow : MonoBehaviour
 						break;
 					}
 				}
-				// The box is skipped unless this loop filled at least three crossing slots.
-				if (pointIndex <= 6)
+				// The box is skipped unless this loop filled at least two crossing slots.
+				if (pointIndex <= 5)
 				{
 					continue;
 				}
@@ -524,11 +524,14 @@ public class FarmerShadow : MonoBehaviour
 	{
 		int addedAreas = 0;
 		bool resolved = true;
+		// Removed areas free no buffer slot, so after a pass the live indices can point past
+		// NumConeAreas; appended areas are written after the highest slot used so far.
+		int usedAreas = this.NumConeAreas;
 		this.currentLoopNum = 0;
 		while (this.currentLoopNum < FarmerShadow.MAX_LOOP_NUM)
 		{
 			this.currentLoopNum++;
-			addedAreas = 0;
+			addedAreas = usedAreas - this.NumConeAreas;
 			resolved = true;
 			for (int i = 0; i < this.NumConeAreas - 1; i++)
 			{
@@ -800,7 +803,13 @@ public class FarmerShadow : MonoBehaviour
 				break;
 			}
 			// Appended areas join only now, so within one pass the inner loop never sees them.
-			this.NumConeAreas += addedAreas;
+			int newAreas = this.NumConeAreas + addedAreas - usedAreas;
+			for (int k = 0; k < newAreas; k++)
+			{
+				this.SortedAreaIndices[this.NumConeAreas + k] = usedAreas + k;
+			}
+			this.NumConeAreas += newAreas;
+			usedAreas += newAreas;
 			this.SortConeAreas(false);
 		}
 	}
