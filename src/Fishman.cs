@@ -377,7 +377,7 @@ public class Fishman : BaseEnemy {
         }
 
         _hookAlloc.transform.position = HookLaunchPosition;
-        _hookAlloc.transform.rotation = Quaternion.FromToRotation(Vector3.back, directionXZ);
+        _hookAlloc.transform.rotation = Quaternion.FromToRotation(Vector3.back, new Vector3(directionXZ.x, 0, directionXZ.y));
 
         // Horizontal velocity of magnitude HookSpeed, for example 50 units per second. It is zero
         // if forward has no horizontal part.
