@@ -118,8 +118,8 @@ public class FrontendPersistent : MonoBehaviour
     {
         if (null != instance)
         {
-            // This destroys the component, not its GameObject.
-            Destroy(instance);
+            // This destroys the GameObject along with its audio sources.
+            Destroy(instance.gameObject);
         }
     }
 
