@@ -282,6 +282,7 @@ public class FxInstanceLoader : MonoBehaviour {
 			}
 			
 			InitInstant();
+			needTimeCount = false;
 			if( ShowAfterDelay > 0 && value )
 			{
 				starterTime = Time.realtimeSinceStartup;
