@@ -374,7 +374,7 @@ public class IG_ResultPage2_mainSurvive : IG_ResultPage2_baseResult
 				{
 					// update new level highest score
 					UILabel tLabel = bestScoreObj.label1;
-					tLabel.text = DataDictionary.Instance.GetLevelScore((GameConfiguration.nightIndexGlobal + FaceBookLeadboardScript.ArenaLeadBoardIndexBegin)).ToString();
+					tLabel.text = scoreManager.finalScoreForDisplay.ToString();
 					Vector3 oriScale = new Vector3(tLabel.transform.localScale.x, tLabel.transform.localScale.y, tLabel.transform.localScale.z);
 					tLabel.transform.localScale = oriScale *2f;
 					if (tLabel.gameObject.GetComponent<TweenScale>())
