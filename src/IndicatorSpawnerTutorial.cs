@@ -134,6 +134,9 @@ public class IndicatorSpawnerTutorial : MonoBehaviour
 		int indicaterCounter = 0;
 		for(int i = 0; i < hackedList.Count; i++)
 		{
+			if(hackedList[i] >= GameService.Spawner.ActiveEnemyList.Length)
+				continue;
+			
 			List<GameObject> enemies = GameService.Spawner.ActiveEnemyList[hackedList[i]];
 			
 			if(enemies == null) // the enemy has no active one
