@@ -144,6 +144,8 @@ public class IndicatorSpawner_ComboTutorial : MonoBehaviour
 		int indicaterCounter = 0;
 		for(int i = 0; i < hackedList.Count; i++)
 		{
+			if(hackedList[i] >= GameService.Spawner.ActiveEnemyList.Length)
+				continue;
 			List<GameObject> enemies = GameService.Spawner.ActiveEnemyList[hackedList[i]];
 			
 			if(enemies == null) // the enemy has no active one
