@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// An ingredient's id and enhance value, stored as "id,value" text.
@@ -28,9 +29,9 @@ public class IngredientInfo
 			return;
 		}
 		
-		// Parse throws on non-numeric text, and float.Parse follows the current culture.
+		// Parse throws on non-numeric text, and float.Parse uses the invariant culture.
 		this.id = long.Parse(result[0]);
-		this.enhanceValue = float.Parse(result[1]);		
+		this.enhanceValue = float.Parse(result[1], CultureInfo.InvariantCulture);		
 	}
 	
 	private float enhanceValue;
@@ -50,7 +51,7 @@ public class IngredientInfo
 	{
 		// Writes the value with two decimals, e.g. id 5 and 1.234 give "5,1.23", so reparsing
 		// loses precision.
-		return string.Format("{0:d},{1:f2}",
+		return string.Format(CultureInfo.InvariantCulture, "{0:d},{1:f2}",
 			id, enhanceValue);
 	}
 }
