@@ -51,8 +51,6 @@ public class KButtonMessage : MonoBehaviour
             return;
         }
 
-        isClicked = true;
-
 		if (trigger == Trigger.OnClick) Send();
 	} 
 
@@ -93,6 +91,8 @@ public class KButtonMessage : MonoBehaviour
 
 		if ( enabled && gameObject.active && !string.IsNullOrEmpty(functionName)) 
 		{
+			if (trigger == Trigger.OnClick) isClicked = true;
+
 			// With no target set, this object becomes the target and stays so for later sends.
 			if (target == null) target = gameObject;
 
