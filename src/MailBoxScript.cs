@@ -29,8 +29,8 @@ public class MailBoxScript : MonoBehaviour
 
     private readonly List < URL_ManageGift.DetailedUserInfo > _activeList = new List < URL_ManageGift.DetailedUserInfo >();
     /// <summary>
-    /// Indexes into _activeList of the entries now shown in rows. RefreshUI adds to it and never
-    /// clears it, so each Show appends more indexes.
+    /// Indexes into _activeList of the entries now shown in rows. RefreshUI clears it and then
+    /// adds the indexes it shows.
     /// </summary>
     private readonly List < int > _currentTakenIndex = new List < int >();
 
@@ -98,15 +98,14 @@ public class MailBoxScript : MonoBehaviour
             {
                 int count = _currentTakenIndex.Count;
 
-                // Tries to fill back up to MaxMailItemCount shown indexes. The scan starts at the
-                // last shown index, so that same index can be added a second time when it is not
-                // approved. Example: shown {0,1,2} with 1 approved leaves {0,2}; the next pass
-                // scans from 2 and adds 2 again.
+                // Tries to fill back up to MaxMailItemCount shown indexes. The scan starts after
+                // the last shown index. Example: shown {0,1,2} with 1 approved leaves {0,2}; the
+                // next pass scans from 3.
                 for ( int i = count; i < MaxMailItemCount; ++i )
                 {
                     int baseIndex = _currentTakenIndex [ _currentTakenIndex.Count - 1 ];
 
-                    for ( int j = baseIndex; j < _activeList.Count; ++j )
+                    for ( int j = baseIndex + 1; j < _activeList.Count; ++j )
                     {
                         if ( _activeList [ j ].ActionStatus != URL_ManageGift.DetailedUserInfo.ActionType.Approved )
                         {
@@ -123,7 +122,7 @@ public class MailBoxScript : MonoBehaviour
                 // inject data
                 for ( int i = 0; i < MaxMailItemCount; ++i )
                 {
-                    Items [ i ].Inject ( i < _activeList.Count ? _activeList [ i ] : null, this );
+                    Items [ i ].Inject ( i < _currentTakenIndex.Count ? _activeList [ _currentTakenIndex [ i ] ] : null, this );
                 }
             }
         }
@@ -146,6 +145,8 @@ public class MailBoxScript : MonoBehaviour
         {
             _activeList.Add ( detailedUserInfo );
         }
+
+        _currentTakenIndex.Clear ();
 
         for ( int i = 0; i < MaxMailItemCount; ++i )
         {
