@@ -31,6 +31,7 @@ public class MainMap_SingleScene : MonoBehaviour
             {
                 _isValid = true;
                 Base.gameObject.SetActive( true );
+                _isActive = true;
                 Name.text = name;   
             }
             else 
