@@ -130,13 +130,13 @@ public class MessageBox : MonoBehaviour
                     // Time scale is reset before relaunching or reloading, so the next scene does
                     // not start paused or slowed.
                     Time.timeScale = 1.0f;
-                    Time.fixedDeltaTime = 1.0f;
+                    Time.fixedDeltaTime = GameConfiguration.fixedDeltaTime;
                     IG_ResultPage2_MenuLogic.Instance.OnClickRelaunch ();
                 }
                 else
                 {
                     Time.timeScale = 1.0f;
-                    Time.fixedDeltaTime = 1.0f;
+                    Time.fixedDeltaTime = GameConfiguration.fixedDeltaTime;
                     Application.LoadLevel ( "FE_BootUp" );
                 }
             } );
@@ -159,14 +159,14 @@ public class MessageBox : MonoBehaviour
             if ( IG_ResultPage2_MenuLogic.Instance != null )
             {
                 Time.timeScale = 1.0f;
-                Time.fixedDeltaTime = 1.0f;
+                Time.fixedDeltaTime = GameConfiguration.fixedDeltaTime;
 
                 IG_ResultPage2_MenuLogic.Instance.OnClickRelaunch ();
             }
             else
             {
                 Time.timeScale = 1.0f;
-                Time.fixedDeltaTime = 1.0f;
+                Time.fixedDeltaTime = GameConfiguration.fixedDeltaTime;
 
                 Application.LoadLevel ( "FE_BootUp" );
             }
