@@ -102,7 +102,7 @@ public class PatternManager
 
     public void TeamSawPlayer(BaseEnemy source)
     {
-        if (leader != source)
+        if (leader != null && leader != source)
         {
             // leader can be null here once the pattern is dissolved.
             MemberReactionSawPlayer(leader, source);
