@@ -57,6 +57,7 @@ public class PaymentsClientManager : MonoBehaviour
 		if (actionList == null || targetScript == null)
 		{
 		    OnPaymentEnd(false);
+		    return;
 		}
 		
 		BasePaymentsService.IsDoingPurchase = true;
