@@ -56,7 +56,7 @@ public class PopUpCountDown : MonoBehaviour
 				break;
 			case 1:
 				// Flooring makes this fire once per whole second; e.g. 10.0 to 9.98 shows "00:09".
-				if( Mathf.FloorToInt(countDownCounter) < Mathf.FloorToInt(lastCountDown)  )
+				if( countDownCounter >= 0 && Mathf.FloorToInt(countDownCounter) < Mathf.FloorToInt(lastCountDown)  )
 				{
 					label.text = string.Format("{0:D2}:{1:D2} ",
 					                           Mathf.FloorToInt(countDownCounter)/60,
