@@ -20,10 +20,12 @@ public class PopUpShow : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Both clip names must exist on the Animation component, as indexing it by name happens
-		// before any empty check.
-		animation[moveIn].wrapMode = WrapMode.Once;
-		animation[moveOut].wrapMode = WrapMode.Once;
+		// Non-empty clip names must exist on the Animation component; an empty name is skipped
+		// here, as in Update.
+		if( !string.IsNullOrEmpty(moveIn) )
+			animation[moveIn].wrapMode = WrapMode.Once;
+		if( !string.IsNullOrEmpty(moveOut) )
+			animation[moveOut].wrapMode = WrapMode.Once;
 	}
 
 	// Update is called once per frame
