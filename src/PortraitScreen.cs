@@ -50,7 +50,8 @@ public class PortraitScreen : MonoBehaviour {
 	public float elapseTimeStay;
 	public float elapseTimeCutOut;
 
-	float initialX = 1020f;
+	const float baseInitialX = 1020f;
+	float initialX = baseInitialX;
 	float initialXLength = 1000f;
 	float initialY = 118f;
 	ScreenState currentState;
@@ -63,12 +64,12 @@ public class PortraitScreen : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// initialX is scaled by aspect ratio over 1.5, e.g. a 16:9 screen (1.78) gives 1020 *
-		// 1.185, about 1209. Because ReplayReset calls Start again, the scaling compounds on every
-		// replay.
+		// 1.185, about 1209. The scaling starts from the base value, so it does not compound when
+		// ReplayReset calls Start again.
 		float scale = 1.5f;
 		float screenRatio = (float)Screen.width/(float)Screen.height;
 		float ratioScale = screenRatio/scale;
-		initialX *= ratioScale;
+		initialX = baseInitialX * ratioScale;
 		screenCamera = GetComponentInChildren<Camera>();
 		panel = GetComponentInChildren<UIPanel>().gameObject;
 
