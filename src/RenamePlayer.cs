@@ -232,6 +232,8 @@ public class RenamePlayer : MonoBehaviour
 
                             if (result == Assets.Plugins.GlobalUtility.Online.OnlineResult.Result.OK)
                             {
+                                WaitingUI.SetActive(false);
+                                MainUI.SetActive(true);
                                 Enter(State.Rename);
                             }
                             else
