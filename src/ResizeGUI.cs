@@ -7,6 +7,7 @@ using UnityEngine;
 public class ResizeGUI : MonoBehaviour
 {
 	private float ratio;
+	private float appliedRatio = 1f;
 
 	public GameObject[] noScaleObjects = null;
 	public bool ignoreCustomAnchor = false;
@@ -68,11 +69,12 @@ public class ResizeGUI : MonoBehaviour
 			{
 				if(noScaleObjects[i] != null)
 				{
-					// Divides x by ratio to cancel the parent stretch; because it multiplies the
-					// current scale, each recompute compounds on these children.
-					noScaleObjects[i].transform.localScale = new Vector3(1/ratio*noScaleObjects[i].transform.localScale.x, noScaleObjects[i].transform.localScale.y, noScaleObjects[i].transform.localScale.z);
+					// Divides x by ratio to cancel the parent stretch; the previously applied ratio is
+					// undone first so repeated recomputes do not compound on these children.
+					noScaleObjects[i].transform.localScale = new Vector3(appliedRatio/ratio*noScaleObjects[i].transform.localScale.x, noScaleObjects[i].transform.localScale.y, noScaleObjects[i].transform.localScale.z);
 				}
 			}
+			appliedRatio = ratio;
 		}
 	}
 
