@@ -179,8 +179,9 @@ public class RotateOnDrag : IgnoreTimeScale
 			if(preesDownAndNotYetPlaySound && mMomentum.magnitude > (momentumAmount * Screen.width) * 10)
 			{
 				preesDownAndNotYetPlaySound = false;
-				// menuLogic is dereferenced here without a null check, unlike in OnDrag.
-				menuLogic.SendMessage("PlayUIMove",SendMessageOptions.DontRequireReceiver);
+				// menuLogic is optional here, as in OnDrag.
+				if(menuLogic!=null)
+					menuLogic.SendMessage("PlayUIMove",SendMessageOptions.DontRequireReceiver);
 			}
 			if(!preesDownAndNotYetPlaySound && mMomentum.magnitude < 1)
 			{
