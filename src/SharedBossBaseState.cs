@@ -807,6 +807,7 @@ public class BossRangeAttackState_Boss3_Normal : BossMeleeAttackState
 		rotateSpeed							= boss3.AttackRotateSpeed;
 		timeCounter							= 0;
 		attackCounter						= 0;
+		currentState						= AttackState.Prepare;
 		
 		if (playPrepareAnim != null)
 		{
