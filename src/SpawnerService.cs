@@ -1117,6 +1117,7 @@ public class SpawnerService : MonoBehaviour {
         for (int i = 0; i < coreVfxAxePool.Count; i++)
         {
             result = coreVfxAxePool[i].GetObject(pos);
+            result.transform.rotation = rot;
             break;
         }
 
@@ -1578,6 +1579,13 @@ public class SpawnerService : MonoBehaviour {
         {
             GameObject obj = base.Instanciate();
             obj.transform.parent = GameService.Spawner.SpawnVFXContainer;
+            return obj;
+        }
+
+        public override GameObject GetObject(Vector3 pos)
+        {
+            GameObject obj = base.GetObject(pos);
+            obj.SetActiveRecursively(true);
             return obj;
         }
     }
