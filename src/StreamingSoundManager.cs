@@ -262,6 +262,7 @@ AudioClip GetCurrentNormalAmbience()
 
 	public void StopAmbientMusic() {
 		sources[(int)AudioSourceType.Exchange1].Stop();
+		sources[(int)AudioSourceType.Exchange2].Stop();
 	}
 	
 	/// <summary>
