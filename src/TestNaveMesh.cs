@@ -10,6 +10,7 @@ public class TestNaveMesh : MonoBehaviour{
 	void Start () {
 		agent = GetComponent<NavMeshAgent>();
 		prevPos = target.position;
+		agent.SetDestination(target.position);
 	}
 	void Update () {
 		// Start needs target assigned, or reading its position throws.
