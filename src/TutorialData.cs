@@ -238,6 +238,7 @@ public class TutorialData : IData
     /// </summary>
     public TutorialDataInfo FindTutorialDataInfo(TutorialInfoType type)
 	{
+        if (this.tutorialList != null)
         foreach (TutorialData.TutorialDataInfo info in this.tutorialList)
         {
             if (info.tutorialType == type)
