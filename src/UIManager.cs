@@ -262,6 +262,11 @@ public float indicatorPathDistance = 30f;
 		case UIPage.SPECIAL:
 			break;
         case UIPage.RESURRECTION:
+            if (prevPage == UIPage.INGAME)
+            {
+                gamePlayTime += Time.realtimeSinceStartup - gamePlayBeginTime;
+                gamePlayBeginTime = Time.realtimeSinceStartup;
+            }
             IG_HUDPage.Instance.OnShowResurrectionPanel();
             break;
 		case UIPage.NONE:
