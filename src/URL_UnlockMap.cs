@@ -40,23 +40,24 @@ public class URL_UnlockMap
     IEnumerator Send(URL_Protocol pro, ArrayList arr, Action<URL_Response> callback)
     {
         Create(pro, arr);
+        var www = _www;
 
         float maxTimes = 3;
-        while (_www.isDone == false)//find time out
+        while (www.isDone == false)//find time out
         {
             // Subtracts the poll interval, so 3 counts seconds: roughly 30 polls before giving up.
             maxTimes -= 0.1f;
             if (maxTimes < 0)
             {
-                _www.Dispose();
-                _www = null;
+                www.Dispose();
+                www = null;
                 break;
             }
             yield return new WaitForSeconds(0.1f);
         }
 
-        // A null _www here means the loop timed out, so it is never passed to Process.
-        var response = (_www != null) ? URL_Request.Process(_www) : URL_Response.GeneralError("time out!");
+        // A null www here means the loop timed out, so it is never passed to Process.
+        var response = (www != null) ? URL_Request.Process(www) : URL_Response.GeneralError("time out!");
         callback(response);
     }
 

@@ -48,15 +48,16 @@ public class URL_UserPlayData
     IEnumerator send(URL_Protocol pro, ArrayList arr, Action<URL_Response> callback)
     {
         createWWW(pro, arr);
+        var www = _sendProtocol;
 
         var maxTimes = 5;
-        while (_sendProtocol.isDone == false)//find time out
+        while (www.isDone == false)//find time out
         {
             maxTimes--;
             if (maxTimes < 0)
             {
-                _sendProtocol.Dispose();
-                _sendProtocol = null;
+                www.Dispose();
+                www = null;
                 break;
             }
             yield return new WaitForSeconds(1);
@@ -64,9 +65,9 @@ public class URL_UserPlayData
 
         URL_Response response;
 
-        if (_sendProtocol != null)
+        if (www != null)
         {
-            response = URL_Request.Process(_sendProtocol);
+            response = URL_Request.Process(www);
         }
         else
         {
