@@ -57,16 +57,15 @@ public class UVAnim : MonoBehaviour {
             {
                 linearOffset.x += xSpeed * Time.deltaTime;
 
-                // Mathf.Lerp clamps linearOffset to 0..1, so with range (0,1) and speed 1, per
-                // reaches 1 after one second.
-                per = Mathf.Lerp(xRange.x, xRange.y, linearOffset.x);
-
 
                 // The curve is sampled at the raw linear value, then capped at the range end,
                 // which stops this axis advancing.
                 currentOffset.x = xCurve.Evaluate(linearOffset.x);
 
                 currentOffset.x = Mathf.Min(currentOffset.x, xRange.y);
+                // per is the fraction of the range covered, so it reaches 1 when this axis
+                // reaches its range end.
+                per = Mathf.InverseLerp(xRange.x, xRange.y, currentOffset.x);
             }
         }
 
@@ -78,10 +77,10 @@ public class UVAnim : MonoBehaviour {
 
                 // When both axes animate, Y writes per last, so Y alone decides when a loop
                 // restarts.
-                per = Mathf.Lerp(yRange.x, yRange.y, linearOffset.y);
 
                 currentOffset.y = yCurve.Evaluate(linearOffset.y);
                 currentOffset.y = Mathf.Min(currentOffset.y, yRange.y);
+                per = Mathf.InverseLerp(yRange.x, yRange.y, currentOffset.y);
             }
 
         }
