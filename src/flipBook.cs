@@ -37,9 +37,9 @@ public class flipBook : MonoBehaviour {
 	{
 		if(reverse)
 		{
-			// Flipped on every enable, so the step direction alternates each time a reversed
-			// object is re-enabled.
-			offsetTok *= -1;
+			// Made negative on every enable, so a reversed object always steps backwards
+			// however often it is re-enabled.
+			offsetTok = new Vector2(-Mathf.Abs(offsetTok.x), -Mathf.Abs(offsetTok.y));
 			UVCoord = Vector2.one;
 			checker = Vector2.zero;
 		}
