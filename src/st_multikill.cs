@@ -50,6 +50,7 @@ public class st_multikill : MonoBehaviour
 		waveSize = fxWave.InstantParticleSystem.startSize;
 		
 		inited = true;
+		OnEnable();
 	}
 	
 	void Update()
