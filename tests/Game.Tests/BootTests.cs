@@ -60,4 +60,21 @@ public class BootTests : ServerWorld
         Assert.DoesNotContain("LOC_", shown);
         Assert.Equal("6", StoreInfoScript.ProductIdentifierList["GreenGem6"]);
     }
+
+    // A table from the server that is not the one it names is refused; the message's button boots again at
+    // the game's own fixed step.
+    [Fact]
+    public void BootThatRefusesTheServersTableBootsAgainAtTheGamesFixedStep()
+    {
+        server.DataFile = Path.Combine(Application.persistentDataPath, "newer.xml");
+        File.WriteAllText(server.DataFile, "<GameData><Item /></GameData>");
+        server.DataFingerprint = "0123456789abcdef";
+        Scenes.Register();
+        Application.LoadLevel("FE_BootUp");
+        StepUntil(() => GameObject.Find("MessageBox/MainUI/Button01") != null);
+        UICamera.Click(GameObject.Find("MessageBox/MainUI/Button01"));
+        Engine.Step();
+        Assert.Equal("FE_BootUp", Application.loadedLevelName);
+        Assert.Equal(GameConfiguration.fixedDeltaTime, Time.fixedDeltaTime);
+    }
 }

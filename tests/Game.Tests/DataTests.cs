@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Odbc;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -53,6 +54,38 @@ public class DataTests : World
         var back = new List<T>();
         Assert.Equal(ReturnResult.Success, rows.Read(back));
         Assert.Equal(Json(shipped), Json(back));
+    }
+
+    // A device whose culture writes decimals with a comma reads the tables' decimals as they are written:
+    // night 3's half-second spawns, an ability's values, an arena reward's chances and the wings' fractions.
+    [Fact]
+    public void TablesReadTheirDecimalsAlikeOnADeviceThatWritesThemWithAComma()
+    {
+        XmlWrapper.ExtractFromResouce();
+        string Read()
+        {
+            var night = new List<EnemySequenceParams>();
+            var ability = new List<FangsAbilitySettingParams>();
+            var reward = new List<SurvivalRewardParams>();
+            var vitae = new List<VitaeSettingParams>();
+            Assert.Equal(ReturnResult.Success, new EnemySequenceXmlOperator().Read("08_VL_Night3", night));
+            Assert.Equal(ReturnResult.Success, new FangsAbilitySettingXmlOperator().QueryNonCondition(string.Empty, ability, FangsAbilitySettingParams.ElementAttribute.ElementAttr1_UpgradeID, "3"));
+            Assert.Equal(ReturnResult.Success, new SurvivalRewardXmlOperator().QueryNonCondition(string.Empty, reward, SurvivalRewardParams.XMLField.Attr1_ArenaID, "1", SurvivalRewardParams.XMLField.Attr2_RewardID, "1"));
+            Assert.Equal(ReturnResult.Success, new VitaeSettingXmlOperator().Read(vitae));
+            return Json(new object[] { night, ability, reward, vitae });
+        }
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            string written = Read();
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.Equal(written, Read());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     // The feed combo column is the feed combo score, read into the score data and written back from it.

@@ -51,6 +51,20 @@ public class ExtraMapTests : FrontendWorld
     }
 
     [Fact]
+    public void TimeAwayPastALifesRecoveryCountsTowardTheNextLife()
+    {
+        DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', Enum.GetValues(typeof(TutorialInfoType)).Length);
+        SharedDataBase.Instance.lives.LoseLife();
+        SharedDataBase.Instance.lives.LoseLife();
+        PlayToMainMap();
+        // Twenty minutes away: the first life takes seven, the next fourteen, so one minute is left of it.
+        DataDictionary.Instance.LifeSystemTimeStamp -= 20 * 60;
+        Engine.RunSeconds(1.1f);
+        Assert.Equal("4", Label("Hud/Lives"));
+        Assert.Matches("^(01:00|00:5[0-9])$", Label("Hud/LifeRecoverTime"));
+    }
+
+    [Fact]
     public void VipPackOnTheMapIsRefusedAndGrantsNothing()
     {
         DataDictionary.Instance.CommomDataList[DataDictionary.CommomData.TutorialStatus] = new string('1', Enum.GetValues(typeof(TutorialInfoType)).Length);
