@@ -81,6 +81,7 @@ public class ExplodeController : MonoBehaviour
 
     public void PutBomb(Vector3 targetPosition)
     {
+        ResetBomb();
         // Range with int bounds excludes the top, so the index stays inside the array; an empty
         // array gives an index that fails on use.
         crackIndex = UnityEngine.Random.Range(0, ScreenCrackObject.Length);

@@ -20,12 +20,10 @@ public class FE_Hunt_00 : MonoBehaviour {
 		GameConfiguration.isGotAMinion = false;
 		
 		GameObject ff = GameObject.Find("FrontendPersistent");
-		if (ff!=null)
+		if (FE_GUI.ChangePage(fadeObj, FE_GUI.PAGES.LoadingPage) && ff!=null)
 		{
 			Destroy(ff);
 		}
-		
-		FE_GUI.ChangePage(fadeObj, FE_GUI.PAGES.LoadingPage);
 	}
 	
 	void OnClickBack()
@@ -40,11 +38,9 @@ public class FE_Hunt_00 : MonoBehaviour {
 		GameConfiguration.isGotAMinion = false;
 		
 		GameObject ff = GameObject.Find("FrontendPersistent");
-		if (ff!=null)
+		if (FE_GUI.ChangePage(fadeObj, FE_GUI.PAGES.LoadingPage) && ff!=null)
 		{
 			Destroy(ff);
 		}
-		
-		FE_GUI.ChangePage(fadeObj, FE_GUI.PAGES.LoadingPage);
 	}
 }

@@ -16,20 +16,20 @@ public class FE_Hunt_01 : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Saves and removes the persistent front-end object before switching to the loading page.
+	/// Saves, then switches to the loading page and, when the switch is taken, removes the persistent front-end object.
 	/// </summary>
 	void OnClickHunt(){
 		GameConfiguration.isReplayGame = false;
 		GameConfiguration.isGotAMinion  = false;
 		
 		
+		info = GameConfiguration.GetGameSaveInfo(false);
 		SaveAndLoad.DoSave(info);
 		GameObject obj = GameObject.Find("FrontendPersistent");
-		if (obj != null)
+		if (FE_GUI.ChangePage( fadeObj, FE_GUI.PAGES.LoadingPage ) && obj != null)
 		{
 			Destroy(obj);
 		}
-		FE_GUI.ChangePage( fadeObj, FE_GUI.PAGES.LoadingPage );
 	}
 	
 	void OnClickBack(){

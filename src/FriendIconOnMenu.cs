@@ -62,12 +62,12 @@ public class FriendIconOnMenu : MonoBehaviour
 
     private void Init()
     {
+        // Slot 0's starting texture becomes the fallback for every slot, so the scene must assign
+        // one there; it is kept before DisableFacebookIcon puts the fallback in every slot.
+        _defaultTexture = (Texture2D)HeadIcons[0].Icon.mainTexture ;
         DisableFacebookIcon();
         gameObject.animation["unwind"].wrapMode = WrapMode.Once;
         _nightIndex = mapSingleScene.nightIndexGlobal;
-        // Slot 0's starting texture becomes the fallback for every slot, so the scene must assign
-        // one there; DisableFacebookIcon runs before this and gets the null field.
-        _defaultTexture = (Texture2D)HeadIcons[0].Icon.mainTexture ;
         HeadIcons[0].Target.SetActive(false);
         
     }

@@ -34,9 +34,6 @@ public class FruitTable : MonoBehaviour {
         if (null != BrokenObj)
         {
             BrokenRenderList = BrokenObj.GetComponentsInChildren<Renderer>();
-            // Clearing BrokenObj after caching its renderers means the animation block in
-            // OnTriggerEnter never runs and the broken piece is not activated there.
-            BrokenObj = null;
         }
     }
 

@@ -240,6 +240,9 @@ public static class SaveAndLoad
 		if ( PlayerPrefsObscured.HasKey ( "SpecialUnlockInfo" ) ) {
 			SaveAndLoad.ConvertJsonToDictionary ( PlayerPrefsObscured.GetString ( "SpecialUnlockInfo", string.Empty ), ref DataDictionary.Instance.SpecialUnlockInfo );
 		}
+		if ( PlayerPrefsObscured.HasKey ( "WakingNedInfo" ) ) {
+			SaveAndLoad.ConvertJsonToDictionary ( PlayerPrefsObscured.GetString ( "WakingNedInfo", string.Empty ), ref DataDictionary.Instance.WakingNedInfo );
+		}
 		if ( PlayerPrefsObscured.HasKey ( "PlayerID" ) ) {
 			// PlayerID is trimmed on load but not on save, so surrounding whitespace never
 			// survives a round trip.
@@ -247,6 +250,9 @@ public static class SaveAndLoad
 		}
 		if ( PlayerPrefsObscured.HasKey ( "DebrisNumber" ) ) {
 			DataDictionary.Instance.DebrisNumber = ( ObscuredInt )PlayerPrefsObscured.GetInt ( "DebrisNumber", ( int )0 );
+		}
+		if ( PlayerPrefsObscured.HasKey ( "EnableWakingNed" ) ) {
+			DataDictionary.Instance.EnableWakingNed = ( ObscuredInt )PlayerPrefsObscured.GetInt ( "EnableWakingNed", ( int )0 );
 		}
 		if ( PlayerPrefsObscured.HasKey ( "ActiveMissionInfo" ) ) {
 			SaveAndLoad.ConvertJsonToDictionary ( PlayerPrefsObscured.GetString ( "ActiveMissionInfo", string.Empty ), ref DataDictionary.Instance.ActiveMissionInfo );

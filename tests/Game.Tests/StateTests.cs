@@ -104,8 +104,8 @@ public class StateTests : World
         Assert.Equal(new[] { 4, 2, 3 }, tasks.GetCurrentTasks().ConvertAll(t => t.Info.TaskID));
     }
 
-    // Every part of the player's state that SaveAndLoad writes (but the two it never reads back), set
-    // to a value of its type, comes back the same after a new start.
+    // Every part of the player's state that SaveAndLoad writes, set to a value of its type, comes back
+    // the same after a new start.
     [Fact]
     public void EverySavedPartOfThePlayersStateLoadsBackTheSame()
     {
@@ -116,7 +116,7 @@ public class StateTests : World
             "GlobleBridgeProgress", "ItemSlot01", "ItemSlot02", "ItemSlot03", "CommomDataList", "KilledEnemyCount", "LifeSystemTimeStamp",
             "NickName", "LeaderboardTopNNames", "LeaderboardTopNScores", "LeaderboardTop1Data", "PlayerXRankingOfLeaderboard",
             "PlayerXScoreOfLeaderboard", "LevelLimitRanksOfLeaderboard", "PlayerSelfRankingInLeaderboard", "PlayerSelfScoreInLeaderboard",
-            "TimeStampOfGetLeaderboardTop1Data", "TimeStampOfGetLevelLeaderboard" };
+            "TimeStampOfGetLeaderboardTop1Data", "TimeStampOfGetLevelLeaderboard", "WakingNedInfo", "EnableWakingNed" };
         var members = saved.Select(name => typeof(DataDictionary).GetMember(name).Single()).ToArray();
         foreach (var member in members)
         {
